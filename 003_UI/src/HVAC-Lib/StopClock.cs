@@ -37,7 +37,7 @@ namespace ClockDesign
 				if (verbs == null)
 				{
 					verbs = new DesignerVerbCollection();
-					if (((DigitalClock)base.Component).license.GUM())
+					if (((DigitalClock)base.Component).license.IsTimeLimited())
 					{
 						verbs.Add(new DesignerVerb(StringTable.StringLookup.oDj(508), ShowRegistration));
 					}
@@ -275,7 +275,7 @@ namespace ClockDesignActions
 			designerActionItemCollection.Add(new DesignerActionPropertyItem(StringTable.StringLookup.oDj(4666), StringTable.StringLookup.oDj(5230), StringTable.StringLookup.oDj(2886), StringTable.StringLookup.oDj(5262)));
 			designerActionItemCollection.Add(new DesignerActionPropertyItem(StringTable.StringLookup.oDj(4688), StringTable.StringLookup.oDj(5422), StringTable.StringLookup.oDj(2886), StringTable.StringLookup.oDj(5470)));
 			designerActionItemCollection.Add(new DesignerActionMethodItem(this, StringTable.StringLookup.oDj(3860), StringTable.StringLookup.oDj(3890), StringTable.StringLookup.oDj(2886), StringTable.StringLookup.oDj(5566), includeAsDesignerVerb: true));
-			if (ClockType == DigitalClock.ClockStyleType.TimeOfDay || ClockType == DigitalClock.ClockStyleType.Freeze)
+			if (ClockType == DigitalClock.ClockStyleType.DigitalClock || ClockType == DigitalClock.ClockStyleType.Freeze)
 			{
 				designerActionItemCollection.Add(new DesignerActionPropertyItem(StringTable.StringLookup.oDj(6028), StringTable.StringLookup.oDj(6050), StringTable.StringLookup.oDj(2910), StringTable.StringLookup.oDj(6076)));
 			}

@@ -31,7 +31,7 @@ namespace ProppFrexx.UI
     [DefaultProperty("Value")]
     [Guid("C4B70091-29DD-4855-9393-A70CFA8A8001")]
     [DesignerAttribute(typeof(WheelDesign.JogWheelDesigner))]
-    [LicenseProviderAttribute(typeof(Licensing.ClockLicenseProvider))]
+    [LicenseProviderAttribute(typeof(Licensing.ProductLicenseProvider))]
     public class JogWheel : System.Windows.Forms.UserControl
     {
 
@@ -40,7 +40,7 @@ namespace ProppFrexx.UI
         #region fields
 
         // license obtained when the control is created
-        internal LicenseModel.LicenseHandle licenseHandle;
+        internal LicenseModel.ProductLicense licenseHandle;
         //
         private double centerValue;                     // middle between minimum and maximum
         private double valueSpan = 200d;                // span between the min and max value
@@ -185,7 +185,7 @@ namespace ProppFrexx.UI
         //
         public JogWheel()
         {
-            licenseHandle = (LicenseModel.LicenseHandle)LicenseManager.Validate(typeof(JogWheel), this);
+            licenseHandle = (LicenseModel.ProductLicense)LicenseManager.Validate(typeof(JogWheel), this);
             if (licenseHandle == null)
                 return;
 

@@ -12,7 +12,7 @@ using App.Display.Large;
 using App.Display.Small;
 using App.Display.Separator;
 
-namespace VelriFen.UI
+namespace ProppFrexx.UI
 {
     /// <summary>
     /// GorgyClock : A LCD-style clock.
@@ -870,10 +870,10 @@ namespace VelriFen.UI
                     {
                         // draw ticks only for seconds                    
                         Last_Second = second;
-                        lock (VelriFen.UI.Utils.GDICache.SyncRoot)
+                        lock (ProppFrexx.UI.Utils.GDICache.SyncRoot)
                         {
-                            Brush Light_Fill = VelriFen.UI.Utils.GDICache.Instance.GetSolidBrush(Multi_Color_Display ? Second_Tick_Color : this.ForeColor);
-                            Brush Dark_Fill = VelriFen.UI.Utils.GDICache.Instance.GetSolidBrush(Dimmed_Color);
+                            Brush Light_Fill = ProppFrexx.UI.Utils.GDICache.Instance.GetSolidBrush(Multi_Color_Display ? Second_Tick_Color : this.ForeColor);
+                            Brush Dark_Fill = ProppFrexx.UI.Utils.GDICache.Instance.GetSolidBrush(Dimmed_Color);
                             for (int X = 1; X <= 60; X++)
                             {
                                 if (X <= second || X == 60)
@@ -885,9 +885,9 @@ namespace VelriFen.UI
                     }
 
                     // Ticks for hours
-                    lock (VelriFen.UI.Utils.GDICache.SyncRoot)
+                    lock (ProppFrexx.UI.Utils.GDICache.SyncRoot)
                     {
-                        Brush Hour_Fill = VelriFen.UI.Utils.GDICache.Instance.GetSolidBrush(Multi_Color_Display ? Minute_Tick_Color : this.ForeColor);
+                        Brush Hour_Fill = ProppFrexx.UI.Utils.GDICache.Instance.GetSolidBrush(Multi_Color_Display ? Minute_Tick_Color : this.ForeColor);
 
                         for (int X = 1; X <= 12; X++)
                         {
@@ -900,10 +900,10 @@ namespace VelriFen.UI
                         if (Last_Minute != minute)
                         {
                             Last_Minute = minute;
-                            lock (VelriFen.UI.Utils.GDICache.SyncRoot)
+                            lock (ProppFrexx.UI.Utils.GDICache.SyncRoot)
                             {
-                                Brush Light_Fill = VelriFen.UI.Utils.GDICache.Instance.GetSolidBrush(Multi_Color_Display ? Minute_Rim_Color : this.ForeColor);
-                                Brush Dark_Fill = VelriFen.UI.Utils.GDICache.Instance.GetSolidBrush(Dimmed_Color);
+                                Brush Light_Fill = ProppFrexx.UI.Utils.GDICache.Instance.GetSolidBrush(Multi_Color_Display ? Minute_Rim_Color : this.ForeColor);
+                                Brush Dark_Fill = ProppFrexx.UI.Utils.GDICache.Instance.GetSolidBrush(Dimmed_Color);
 
                                 for (int X = 1; X <= 60; X++)
                                 {

@@ -7,10 +7,10 @@ namespace ProppFrexx.UI.Utils
     /// Represents an RGB to Hue Lightness Saturation Color converter. This class gives the user
     /// control to manipulate colors by adjusting different values.
     /// </summary>
-    public sealed class HlsColor
+    public sealed class HLSRGB
     {
         /// <summary>Contructs a new instance from a Color structure.</summary>
-        public HlsColor(Color color)
+        public HLSRGB(Color color)
         {
             // Set the red, green, and blue values to be converted
             r = color.R;
@@ -20,7 +20,7 @@ namespace ProppFrexx.UI.Utils
         }
 
         /// <summary>Contructs a new instance from a specific hue, luminance, and saturation.</summary>
-        public HlsColor(float hue, float luminance, float saturation)
+        public HLSRGB(float hue, float luminance, float saturation)
         {
             h = hue;
             l = luminance;
@@ -29,7 +29,7 @@ namespace ProppFrexx.UI.Utils
         }
 
         /// <summary>Contructs a new instance from a specific red, green, and blue values.</summary>
-        public HlsColor(byte red, byte green, byte blue)
+        public HLSRGB(byte red, byte green, byte blue)
         {
             r = red;
             g = green;
@@ -38,7 +38,7 @@ namespace ProppFrexx.UI.Utils
         }
 
         /// <summary>Contructs a new instance from an existing instance.</summary>
-        public HlsColor(HlsColor hlsrgb)
+        public HLSRGB(HLSRGB hlsrgb)
         {
             r = hlsrgb.Red;
             b = hlsrgb.Blue;
@@ -49,7 +49,7 @@ namespace ProppFrexx.UI.Utils
         }
 
         /// <summary>Contructs a new instance with default values.</summary>
-        public HlsColor()
+        public HLSRGB()
         {
         }
 
@@ -207,8 +207,8 @@ namespace ProppFrexx.UI.Utils
 				return Color.Transparent;
             }
 
-            HlsColor backColorHLS = new HlsColor(backColor);
-            HlsColor foreColorHLS = new HlsColor(foreColor);
+            HLSRGB backColorHLS = new HLSRGB(backColor);
+            HLSRGB foreColorHLS = new HLSRGB(foreColor);
             backColorHLS.DarkenColor(0.95f);
             foreColorHLS.DarkenColor(0.22f);
             if (backColorHLS.Luminance > foreColorHLS.Luminance)

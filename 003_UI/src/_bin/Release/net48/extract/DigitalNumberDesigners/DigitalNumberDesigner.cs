@@ -30,7 +30,7 @@ namespace DigitalNumberDesigners
                 {
                     verbs = new DesignerVerbCollection();
                     if (((global::ProppFrexx.UI.DigitalNumber)Component)
-                        .License.GUM())
+                        .License.IsTimeLimited())
                     {
                         verbs.Add(new DesignerVerb(global::StringTable.StringLookup.oDj(508), ShowRegistration));
                     }

@@ -29,7 +29,7 @@ namespace FaderDesigners
                 if (verbs == null)
                 {
                     verbs = new DesignerVerbCollection();
-                    if (((global::ProppFrexx.UI.AVFader)Component).License.GUM())
+                    if (((global::ProppFrexx.UI.AVFader)Component).License.IsTimeLimited())
                     {
                         verbs.Add(new DesignerVerb(global::StringTable.StringLookup.oDj(508), ShowRegistration));
                     }
