@@ -1531,7 +1531,7 @@ namespace ProppFrexx.UI
 
         private bool _SmoothMover_IsBusy()
         {
-            return _SmoothMover.IsBusy;
+            return _SmoothMover != null && _SmoothMover.IsBusy;
         }
         #endregion
 
