@@ -13,7 +13,7 @@ static class Program
 	{
 		Application.EnableVisualStyles();
 		var form = new Form { Text = "ProppFrexx.UI example", ClientSize = new Size(900, 420) };
-		var clock = new GorgyClock { Location = new Point(10, 10), Size = new Size(560, 300), ShowSeconds = true };
+		var clock = new GorgyClock { Location = new Point(10, 10), Size = new Size(560, 300), ShowSeconds = true, ShowDate = true };
 		var timer = new Timer { Interval = 500, Enabled = true };
 		timer.Tick += (s, e) => clock.Time = DateTime.Now;
 		form.Controls.Add(clock);
