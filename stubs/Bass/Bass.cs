@@ -311,7 +311,7 @@ namespace Un4seen.Bass
 					s.Position = next;
 				}
 			}
-			catch (IOException) { }
+			catch (Exception) { }
 			s.Dispose();
 			_error = BASSError.BASS_ERROR_FILEFORM;
 			return 0;
