@@ -67,9 +67,8 @@ namespace Un4seen.Bass
 
 	public enum BASSError
 	{
-		BASS_OK = 0, BASS_ERROR_MEM = 1, BASS_ERROR_FILEOPEN = 2, BASS_ERROR_HANDLE = 5, BASS_ERROR_FORMAT = 6, BASS_ERROR_POSITION = 7,
-		BASS_ERROR_INIT = 8, BASS_ERROR_ALREADY = 14, BASS_ERROR_NOTAUDIO = 17, BASS_ERROR_ILLPARAM = 20, BASS_ERROR_ILLTYPE = 19,
-		BASS_ERROR_DEVICE = 23, BASS_ERROR_NOTAVAIL = 37, BASS_ERROR_DECODE = 38, BASS_ERROR_FILEFORM = 41, BASS_ERROR_ENDED = 45, BASS_ERROR_UNKNOWN = -1
+		BASS_OK = 0, BASS_ERROR_FILEOPEN = 2, BASS_ERROR_HANDLE = 5, BASS_ERROR_POSITION = 7, BASS_ERROR_INIT = 8, BASS_ERROR_ALREADY = 14,
+		BASS_ERROR_ILLTYPE = 19, BASS_ERROR_ILLPARAM = 20, BASS_ERROR_DEVICE = 23, BASS_ERROR_NOTAVAIL = 37, BASS_ERROR_DECODE = 38, BASS_ERROR_FILEFORM = 41, BASS_ERROR_ENDED = 45
 	}
 
 	public enum BASSData { BASS_DATA_AVAILABLE = 0, BASS_DATA_FFT2048 = unchecked((int)0x80000003), BASS_DATA_FFT4096 = unchecked((int)0x80000004), BASS_DATA_FLOAT = 0x40000000 }
@@ -85,7 +84,7 @@ namespace Un4seen.Bass
 	[Serializable]
 	public sealed class BASS_CHANNELINFO
 	{
-		public int freq, chans, origres, sample, plugin;
+		public int freq, chans, origres;
 		public BASSFlag flags;
 		public BASSChannelType ctype;
 		public string filename = string.Empty;
@@ -94,25 +93,22 @@ namespace Un4seen.Bass
 
 	public sealed class BASS_DEVICEINFO
 	{
-		public string name = string.Empty, driver = string.Empty;
-		public bool IsEnabled = true, IsDefault;
-		public override string ToString() { return name; }
+		public string name = string.Empty;
+		public bool IsEnabled = true;
 	}
 
 	public sealed class BASS_INFO
 	{
-		public int dsver = 9, freq = 44100, speakers = 2, latency, minbuf;
+		public int dsver = 9;
 	}
 
 	public sealed class BASS_PLUGINFORM
 	{
-		public string name = string.Empty, exts = string.Empty;
-		public BASSChannelType ctype;
+		public string exts = string.Empty;
 	}
 
 	public sealed class BASS_PLUGININFO
 	{
-		public int version;
 		public BASS_PLUGINFORM[] formats = new BASS_PLUGINFORM[0];
 	}
 
@@ -131,7 +127,6 @@ namespace Un4seen.Bass
 		public BASSTimer() : this(50) { }
 		public BASSTimer(int interval) { Interval = interval; _t.Tick += (s, e) => Tick?.Invoke(this, e); }
 		public int Interval { get { return _interval; } set { _interval = value; _t.Interval = Math.Max(1, value); } }
-		public bool Enabled { get { return _t.Enabled; } set { _t.Enabled = value; } }
 		public void Start() { _t.Start(); }
 		public void Stop() { _t.Stop(); }
 		public void Dispose() { _t.Dispose(); }
@@ -243,7 +238,7 @@ namespace Un4seen.Bass
 		public static int BASS_GetDeviceCount() { return Inited.Length; }
 		public static BASS_DEVICEINFO[] BASS_GetDeviceInfos()
 		{
-			return new[] { new BASS_DEVICEINFO { name = "No sound" }, new BASS_DEVICEINFO { name = "Default", driver = "silent", IsDefault = true } };
+			return new[] { new BASS_DEVICEINFO { name = "No sound" }, new BASS_DEVICEINFO { name = "Default" } };
 		}
 		public static BASS_INFO BASS_GetInfo() { return _device >= 0 && Inited[_device] ? new BASS_INFO() : null; }
 		public static bool BASS_SetConfig(BASSConfig option, int value) { lock (Lock) Config[option] = value; return Ok(); }
@@ -453,14 +448,15 @@ namespace Un4seen.Bass
 			long pos = CurPos(c) + (long)(offset * c.Freq) * c.Block;
 			if (c.IsMixer)
 			{
-				n = (c.Flags & BASSFlag.BASS_MIXER_END) != 0 ? 0 : frames;
+				int extent = 0;
+				bool alive = false;
 				long mf = pos / c.Block;
 				foreach (Chan s in new List<Chan>(c.Sources))
 				{
 					if (s.MixPaused || s.Ended) continue;
 					long st = s.MixStart / c.Block, en = s.MixLen > 0 ? st + s.MixLen / c.Block : long.MaxValue;
 					int d = (int)Math.Max(0, Math.Min(frames, st - mf)), e = (int)Math.Max(0, Math.Min(frames, en - mf));
-					if (e <= d) { if (mf >= en && advance) s.Ended = true; if (d > 0) n = frames; continue; }
+					if (e <= d) { if (mf >= en && advance) s.Ended = true; alive |= d > 0; continue; }
 					int sf = (int)((long)(e - d) * s.Freq / c.Freq);
 					float[] sb = new float[Math.Max(1, sf) * s.Chans];
 					int got = Read(s, sb, sf, offset, advance, fire);
@@ -470,8 +466,10 @@ namespace Un4seen.Bass
 						int j = (int)((long)i * s.Freq / c.Freq);
 						for (int ch = 0; ch < c.Chans; ch++) buf[(d + i) * c.Chans + ch] += sb[j * s.Chans + ch % s.Chans];
 					}
-					n = Math.Max(n, d + outN);
+					extent = Math.Max(extent, d + outN);
+					alive |= !s.Ended;
 				}
+				n = (c.Flags & BASSFlag.BASS_MIXER_END) != 0 && !alive ? extent : frames;
 			}
 			else n = ReadAt(c, pos, buf, frames);
 			if (!advance) return n;
@@ -548,14 +546,6 @@ namespace Un4seen.Bass
 			Ok();
 			return n;
 		}
-		public static int BASS_ChannelGetData(int handle, float[] buffer, int length)
-		{
-			return GetData(handle, length, (b, n, c) => { n = Math.Min(n, buffer.Length); Array.Copy(b, buffer, n); return n * 4; });
-		}
-		public static int BASS_ChannelGetData(int handle, short[] buffer, int length)
-		{
-			return GetData(handle, length, (b, n, c) => { n = Math.Min(n, buffer.Length); for (int i = 0; i < n; i++) buffer[i] = ToShort(b[i]); return n * 2; });
-		}
 		public static int BASS_ChannelGetData(int handle, byte[] buffer, int length)
 		{
 			return GetData(handle, length, (b, n, c) =>
@@ -589,15 +579,6 @@ namespace Un4seen.Bass
 				if (restart || c.Ended) { c.Pos = c.LastPos = 0; c.Ended = false; }
 				c.State = BASSActive.BASS_ACTIVE_PLAYING;
 			}
-			return Ok();
-		}
-		public static bool BASS_ChannelPause(int handle) { return SetState(handle, BASSActive.BASS_ACTIVE_PAUSED); }
-		public static bool BASS_ChannelStop(int handle) { return SetState(handle, BASSActive.BASS_ACTIVE_STOPPED); }
-		private static bool SetState(int handle, BASSActive state)
-		{
-			Chan c = Get(handle);
-			if (c == null) return false;
-			lock (Lock) { Freeze(); c.State = state; }
 			return Ok();
 		}
 		public static BASSActive BASS_ChannelIsActive(int handle)
@@ -650,7 +631,6 @@ namespace Un4seen.Bass
 			}
 			return Ok();
 		}
-		public static bool BASS_ChannelSetPosition(int handle, double seconds) { return BASS_ChannelSetPosition(handle, BASS_ChannelSeconds2Bytes(handle, seconds)); }
 		public static double BASS_ChannelBytes2Seconds(int handle, long pos)
 		{
 			Chan c = Get(handle);
@@ -801,7 +781,7 @@ namespace Un4seen.Bass
 	public static class Utils
 	{
 		public static int HighWord(int dWord) { return (dWord >> 16) & 0xFFFF; }
-		public static int LowWord(int dWord) { return dWord & 0xFFFF; }
+		internal static int LowWord(int dWord) { return dWord & 0xFFFF; }
 		public static int MakeLong(int lowWord, int highWord) { return (highWord << 16) | (lowWord & 0xFFFF); }
 		public static double LevelToDB(double level, double maxLevel) { return 20.0 * Math.Log10(level / maxLevel); }
 		public static double LevelToDB(int level, int maxLevel) { return LevelToDB((double)level, maxLevel); }

@@ -9,8 +9,7 @@ namespace Un4seen.Bass.AddOn.Fx
 
 	public enum BASSFXReverse { BASS_FX_RVS_REVERSE = -1, BASS_FX_RVS_FORWARD = 1 }
 
-	[Flags]
-	public enum BASSFXBpm { BASS_FX_BPM_DEFAULT = 0, BASS_FX_BPM_BKGRND = 1, BASS_FX_BPM_MULT2 = 2 }
+	public enum BASSFXBpm { BASS_FX_BPM_DEFAULT = 0 }
 
 	public delegate void BPMPROGRESSPROC(int channel, float percent, IntPtr user);
 
@@ -20,17 +19,11 @@ namespace Un4seen.Bass.AddOn.Fx
 		public BASSFXChan lChannel;
 		public float fVolume = 1f;
 		public BASS_BFX_VOLUME() { }
-		public BASS_BFX_VOLUME(float Volume) { fVolume = Volume; }
 		public BASS_BFX_VOLUME(float Volume, BASSFXChan Channel) { fVolume = Volume; lChannel = Channel; }
 	}
 
 	[Serializable]
-	public sealed class BASS_BFX_PEAKEQ
-	{
-		public int lBand;
-		public float fBandwidth = 1f, fQ, fCenter = 1000f, fGain;
-		public BASSFXChan lChannel = BASSFXChan.BASS_BFX_CHANALL;
-	}
+	public sealed class BASS_BFX_PEAKEQ { }
 
 	[Serializable]
 	public struct BASS_BFX_ENV_NODE
@@ -46,9 +39,7 @@ namespace Un4seen.Bass.AddOn.Fx
 		public BASSFXChan lChannel = BASSFXChan.BASS_BFX_CHANALL;
 		public int lNodeCount;
 		public BASS_BFX_ENV_NODE[] pNodes;
-		public bool bFollow = true;
 		public BASS_BFX_VOLUME_ENV() { }
-		public BASS_BFX_VOLUME_ENV(int nodeCount) { lNodeCount = nodeCount; pNodes = new BASS_BFX_ENV_NODE[nodeCount]; }
 		public BASS_BFX_VOLUME_ENV(BASS_BFX_ENV_NODE[] nodes) { pNodes = nodes; lNodeCount = nodes == null ? 0 : nodes.Length; }
 
 		// Level at a position (seconds): linear between nodes, held before the first and after the last.

@@ -200,7 +200,7 @@ namespace Un4seen.Bass.Misc
 		private int _playBlock = 4;
 		private double Bps { get { return Wave == null ? 176400 : Wave.bps; } }
 		public long Position2Playback(long position) { return (long)(position / Bps * _playBps) / _playBlock * _playBlock; }
-		public long Position2Rendering(long position) { return (long)(position / _playBps * Bps); }
+		private long Position2Rendering(long position) { return (long)(position / _playBps * Bps); }
 		public long Frame2Bytes(int frame) { return Wave == null ? 0 : Position2Playback((long)frame * Wave.bpf); }
 		public int Position2Frames(double seconds) { return (int)Math.Round(seconds / FrameResolution); }
 		public long GetBytePositionFromX(int x, int graphicsWidth, int frameStart, int frameEnd)

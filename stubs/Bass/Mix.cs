@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace Un4seen.Bass.AddOn.Mix
 {
-	public enum BASSMIXEnvelope { BASS_MIXER_ENV_FREQ = 1, BASS_MIXER_ENV_VOL = 2, BASS_MIXER_ENV_PAN = 3 }
+	public enum BASSMIXEnvelope { BASS_MIXER_ENV_VOL = 2 }
 
 	[Serializable]
 	public struct BASS_MIXER_NODE

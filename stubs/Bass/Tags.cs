@@ -10,7 +10,7 @@ using System.Text;
 
 namespace Un4seen.Bass.AddOn.Tags
 {
-	public enum TAGINFOEncoding { Ansi = 0, Latin1 = 1, Utf8 = 2, Utf8OrLatin1 = 3 }
+	public enum TAGINFOEncoding { Utf8 = 2, Utf8OrLatin1 = 3 }
 
 	[Serializable]
 	public sealed class TagPicture
@@ -22,8 +22,9 @@ namespace Un4seen.Bass.AddOn.Tags
 			VideoCapture = 16, ColouredFish = 17, Illustration = 18, BandLogo = 19, PublisherLogo = 20
 		}
 		public TagLib.PictureType PictureType = TagLib.PictureType.FrontCover;
-		public string Description = string.Empty, MIMEType = "image/jpeg";
-		public byte[] Data;
+		public string Description = string.Empty;
+		internal string MIMEType = "image/jpeg";
+		internal byte[] Data;
 		public Image PictureImage { get { try { return Data == null ? null : Image.FromStream(new MemoryStream(Data)); } catch { return null; } } }
 
 		public TagPicture(string file)
@@ -37,7 +38,7 @@ namespace Un4seen.Bass.AddOn.Tags
 			if (image == null) return;
 			using (var ms = new MemoryStream()) { new Bitmap(image).Save(ms, ImageFormat.Jpeg); Data = ms.ToArray(); }
 		}
-		public TagPicture(byte[] data, string mimeType, PICTURE_TYPE pictureType, string description)
+		internal TagPicture(byte[] data, string mimeType, PICTURE_TYPE pictureType, string description)
 		{
 			Data = data; MIMEType = mimeType ?? MIMEType; PictureType = (TagLib.PictureType)pictureType; Description = description ?? string.Empty;
 		}
@@ -54,7 +55,6 @@ namespace Un4seen.Bass.AddOn.Tags
 			if (image == null || string.IsNullOrEmpty(file)) return false;
 			try { using (var b = new Bitmap(image)) b.Save(file, format); return true; } catch { return false; }
 		}
-		public override string ToString() { return string.Format("{0} ({1})", Description, PictureType); }
 	}
 
 	[Serializable]

@@ -4,15 +4,13 @@ using System;
 namespace Un4seen.Bass.AddOn.Vst
 {
 	[Flags]
-	public enum BASSVSTDsp { BASS_VST_DEFAULT = 0, BASS_VST_KEEP_CHANS = 1 }
+	public enum BASSVSTDsp { BASS_VST_DEFAULT = 0 }
 
 	[Serializable]
 	public sealed class BASS_VST_INFO
 	{
-		public int channelHandle, uniqueID, effectVersion, vstVersion, chansIn, chansOut, initialDelay;
-		public string effectName = string.Empty, vendorName = string.Empty, productName = string.Empty;
+		public string effectName = string.Empty;
 		public bool hasEditor;
-		public int editorWidth, editorHeight;
 	}
 
 	public static class BassVst

@@ -11,10 +11,9 @@ namespace Un4seen.BassWasapi
 	[Serializable]
 	public sealed class BASS_WASAPI_DEVICEINFO
 	{
-		public string name = string.Empty, id = string.Empty;
+		public string name = string.Empty;
 		public int mixfreq, mixchans;
-		public bool IsEnabled, IsDefault, IsInput, SupportsRecording;
-		public override string ToString() { return name; }
+		public bool IsEnabled, IsDefault, SupportsRecording;
 	}
 
 	public static class BassWasapi
@@ -39,7 +38,6 @@ namespace Un4seen.BassWasapi
 		public bool AddOutputSource(int channel, BASSFlag flags) { return Bass.Get(channel) != null; }
 		public bool Init(bool buffered) { return Bass.Fail(BASSError.BASS_ERROR_DEVICE); }
 		public bool Start() { return Bass.Fail(BASSError.BASS_ERROR_INIT); }
-		public bool Stop() { return Bass.Fail(BASSError.BASS_ERROR_INIT); }
 		public void Dispose() { }
 	}
 }
