@@ -8,7 +8,6 @@ using DevExpress.XtraBars;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
-using ProppFrexx_Tagger;
 
 namespace ProppFrexx
 {

@@ -237,7 +237,7 @@ namespace ProppFrexx
 			}
 		}
 
-		private void popupMenu_Popup(object sender, System.ComponentModel.CancelEventArgs e)
+		private void popupMenuAlbumArt_Popup(object sender, System.ComponentModel.CancelEventArgs e)
 		{
 			// copy image to clipboard is only possible, if there's an image loaded in the picture box
 			this.miCopyToClipboard.Enabled = this.AlbumArt.Image != null;

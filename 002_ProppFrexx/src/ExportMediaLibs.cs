@@ -1,11 +1,12 @@
-using VelriFen.ImportExport;
+using ProppFrexx.ImportExport;
+using VelriFen_Tagger = ProppFrexx.ProppFrexx_Tagger;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 
-namespace VelriFen
+namespace ProppFrexx
 {
     public class ExportMediaLibs : global::DevExpress.XtraEditors.XtraForm
     {

@@ -1,14 +1,12 @@
 #nullable disable
 
 using System;
-using MM.Extensions;
-using MM.IO;
 using System.Xml;
 using System.Xml.Xsl;
 using System.Xml.Schema;
 using System.Collections.Generic;
 
-namespace VelriFen
+namespace ProppFrexx
 {
 	public sealed partial class MediaLibraryFile : MediaLibrary
 	{

@@ -4,7 +4,7 @@ using System.IO;
 using System.Text;
 using System.Drawing;
 
-namespace VelriFen
+namespace ProppFrexx
 {
   /// <summary>
   /// Application Control Class implementing Helpy InI processing,

@@ -1,4 +1,4 @@
-using VelriFen.Channels;
+using VelriFen_ONAIR = ProppFrexx.ProppFrexx_ONAIR;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -9,7 +9,7 @@ using System.Linq;
 using System.Windows.Forms;
 
 
-namespace VelriFen
+namespace ProppFrexx
 {
     public sealed partial class MediaLibraryDB : MediaLibrary
     {

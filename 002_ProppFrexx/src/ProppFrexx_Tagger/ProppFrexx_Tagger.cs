@@ -31,7 +31,7 @@ namespace ProppFrexx
 {
     public partial class ProppFrexx_Tagger : RibbonForm
     {
-        private void fPk()
+        private void Initializecomponents()
         {
             SuperToolTip applicationButtonSuperTip = new SuperToolTip();
             ToolTipTitleItem applicationButtonTitle = new ToolTipTitleItem();

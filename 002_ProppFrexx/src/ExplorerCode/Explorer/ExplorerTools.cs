@@ -17,7 +17,6 @@ using System.Xml.Schema;
 using System.Threading;
 using System.Reflection;
 using System.Runtime.Remoting.Messaging;
-using ProppFrexx_Tagger;
 using DevExpress.XtraTreeList.Rows;
 namespace ProppFrexx
 {

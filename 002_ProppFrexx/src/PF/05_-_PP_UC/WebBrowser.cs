@@ -8,7 +8,7 @@ using DevExpress.XtraEditors.Controls;
 using Microsoft.Web.WebView2.Core;
 using System.Threading.Tasks;
 
-namespace VelriFen
+namespace ProppFrexx
 {
     public partial class WebBrowser : XtraUserControl
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
+using System.Drawing;
 using System.Threading.Tasks;
 using System.Runtime.InteropServices;
 using DevExpress.XtraTreeList.Nodes;
@@ -195,6 +196,35 @@ namespace ProppFrexx
                 r_source = CreateSourceStream(filename, true);
             }
             return r_source;
+        }
+
+        public static int CreateWaveSourceStream(MediaEntry track, DateTime targetDate, ref long trackLength, bool useHook = false, int outputFrequency = 44100)
+        {
+            int result = 0;
+            trackLength = 0L;
+            if (track.IsAudioFile && !track.IsURL)
+            {
+                result = CreateSourceStream(track.Filename, true, 44100);
+                trackLength = Bass.BASS_ChannelGetLength(result);
+            }
+            return result;
+        }
+
+        public static bool IsBitmapNullOrDisposed(Bitmap image)
+        {
+            if (image == null)
+            {
+                return true;
+            }
+            try
+            {
+                int height = image.Height;
+            }
+            catch
+            {
+                return true;
+            }
+            return false;
         }
 
         public static int CreateEmbeddedPlaylistStream(string plsFilename, int outputFrequency, bool useHook,

@@ -1,5 +1,4 @@
 using DevExpress.XtraPrinting;
-using ProppFrexx.UI.Utilities;
 using System;
 using System.Collections;
 using System.Collections.Generic;

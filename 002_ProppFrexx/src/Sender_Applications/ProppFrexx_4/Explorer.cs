@@ -24,7 +24,6 @@ using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList;
 
 using ProppFrexx;
-using ProppFrexx.Controls;
 
 
 namespace ProppFrexx

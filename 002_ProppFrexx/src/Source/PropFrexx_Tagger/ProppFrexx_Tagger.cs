@@ -49,7 +49,6 @@ namespace ProppFrexx
 		CancellationTokenSource TagAnalyzerCancellationTokenSource;
 		internal PFLPlayer nowPlaying;
 		private string _startDirectory;		
-		public DateTime FilterLessDate { get; set; }
 		public static readonly Version INTERNALVERSION;
 		public static string COPYRIGHTSTRING;
 		public bool _isHighDPI = false;

@@ -1,5 +1,4 @@
 using System;
-using Extensions;
 using System.Xml.Serialization;
 using System.Windows.Forms;
 

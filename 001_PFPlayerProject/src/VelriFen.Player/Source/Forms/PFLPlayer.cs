@@ -15,7 +15,7 @@ using DevExpress.XtraTreeList.Columns;
 using DevExpress.XtraTreeList.Nodes;
 using DevExpress.XtraTreeList.StyleFormatConditions;
 using DevExpress.Utils;
-using VelriFen.UI;
+using ProppFrexx.UI;
 using BASS_NFX;
 using System;
 using System.Drawing;
@@ -23,7 +23,7 @@ using System.Data;
 using System.Windows.Forms;
 
 
-namespace VelriFen
+namespace ProppFrexx
 {
 	public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 	{

@@ -12,6 +12,7 @@ namespace ProppFrexx
     public class OutputMixer
     {
         internal OutputDeviceConfig _config = null;
+        internal OutputDeviceConfig OutputConfig { get { return _config; } }
         private int _mixer;
         private BassWasapiHandler _wasapi;
         private List<int> _mixerSource;
