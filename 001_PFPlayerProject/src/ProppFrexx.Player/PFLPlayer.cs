@@ -410,7 +410,7 @@ namespace ProppFrexx
             }
         }
 
-        private void LoadEntry(MediaEntry entry, bool prepare = true)
+        internal void LoadEntry(MediaEntry entry, bool prepare = true)
         {
             if (entry == null || !entry.IsAudioFile)
             {

@@ -221,7 +221,7 @@ namespace ProppFrexx
 		private void UpdateUI(bool updateSetting)
 		{
 			if (this.nowPlaying != null)
-				this.nowPlaying.UpdatePreview();
+				this.nowPlaying.ApplySkinColors();
 			if (updateSetting)
 			{
 				ApplicationEngine.Current.UISettings.SkinName = defaultLookAndFeel.LookAndFeel.ActiveSkinName;

@@ -798,14 +798,13 @@ namespace ProppFrexx
 		{
 			if (nPv == null || nPv.IsDisposed)
 			{
-				nPv = new PFLPlayer(Output);
+				nPv = new PFLPlayer(Output, new Arguments(null));
 				nPv.Show();
 				nPv.DesktopLocation = new Point(xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276382), nPv.Location.X), xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276406), nPv.Location.Y));
 				nPv.Width = xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276430), nPv.DesktopBounds.Width);
 				nPv.Height = xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276462), nPv.DesktopBounds.Height);
 				nPv.Hide();
 				nPv.Opacity = 1.0;
-				nPv.Ykl(null, EventArgs.Empty);
 			}
 		}
 
@@ -825,7 +824,7 @@ namespace ProppFrexx
 				{
 					if (nPv != null && nPv.Visible)
 					{
-						nPv.PFLStop(smoothfade: true);
+						nPv.PFLStop(); nPv.Hide();
 					}
 					gvN.Down = IsPFLPlayerShown;
 				}
@@ -839,7 +838,7 @@ namespace ProppFrexx
 			{
 				if (nPv != null)
 				{
-					nPv.PFLStop(smoothfade: true);
+					nPv.PFLStop(); nPv.Hide();
 				}
 			}
 			else if (CurrentExplorer != null)
@@ -860,7 +859,7 @@ namespace ProppFrexx
 			{
 				CreatePFLPlayer();
 			}
-			nPv.AssignTrack(track, player, fromStart, node);
+			nPv.Show(); nPv.LoadEntry(track);
 			gvN.Down = nPv.Visible;
 			return nPv.Visible;
 		}
@@ -873,7 +872,7 @@ namespace ProppFrexx
 			}
 			if (nPv.Visible)
 			{
-				nPv.PFLStop(smoothfade: true);
+				nPv.PFLStop(); nPv.Hide();
 			}
 			return !nPv.Visible;
 		}
