@@ -6,7 +6,6 @@ using System.IO;
 using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using ProppFrexx.UI;
-using xP = General;
 
 namespace ProppFrexx
 {

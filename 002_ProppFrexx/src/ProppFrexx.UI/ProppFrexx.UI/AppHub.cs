@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Un4seen.Bass;
+using Un4seen.Bass.AddOn.Vst;
+using G = xP.Glob;
+
+namespace ProppFrexx
+{
+	// The application as its callers reach it under many names (ApplicationEngine.Current, AppContext.Current,
+	// Global.This, PP.Current, ...): every member is Glob's member of that meaning.
+	internal sealed class AppHub
+	{
+		internal static readonly AppHub One = new AppHub();
+
+		internal PFConfig Settings => G.Config;
+		internal PFConfig Options => G.Config;
+		internal PFConfig UISettings => G.AppConfig;
+		internal PFConfigMixing Config => G.MixingConfig;
+		internal PFConfigMixing Player => G.MixingConfig;
+		internal ProppFrexx_Tagger MainWindow { get => G.MainForm; set => G.MainForm = value; }
+		internal ProppFrexx_Tagger MainForm => G.MainForm;
+		internal ProppFrexx_Tagger FrexxTagger => G.MainForm;
+		internal ProppFrexx_Tagger Monitor => G.MainForm;
+		internal ProppFrexx_Tagger UI => G.MainForm;
+		internal ProppFrexx_Tagger BusyIndicator => G.MainForm;
+		internal string AudioFileFilter => G.SupportedFileFilter;
+		internal object SyncRoot => G.SyncRoot;
+		internal List<WASAPI_DEVICE> WasapiDevices => G.WasapiOutputDevices;
+		internal bool DatabaseEnabled => G.Flag1;
+		internal bool ProFeaturesEnabled => G.Flag3;
+		internal Dictionary<string, MediaLibrary> MediaLibraries => G.Libraries;
+		internal Dictionary<string, MediaLibrary> Libraries => G.Libraries;
+		internal bool MediaLibrariesReloadRequired { get => G.LibrariesChanged; set => G.LibrariesChanged = value; }
+
+		internal bool Init() => G.InitBass();
+		internal void ReloadLibraries(bool all) => G.LoadLibraries(all);
+		internal void RefreshLibraries(List<MediaLibrary> libraries) => G.ReloadLibrariesAsync(libraries);
+		internal bool RefreshLibrary(MediaLibrary library, bool checkReference, bool save, bool rescan) => G.ReloadLibrary(library, checkReference, save, rescan);
+		internal bool AddLibrary(string filename, string category, int maxHistory, bool isAdditional, string innerPlaylistName, bool dontReload, bool autoWatch, bool clearHistory, MediaEntryType entryType, bool sorted, bool save)
+			=> G.AddLibrary(filename, category, maxHistory, isAdditional, innerPlaylistName, dontReload, autoWatch, clearHistory, entryType, sorted, save);
+		internal void RemoveLibrary(string filename) => G.RemoveLibrary(filename);
+		internal MediaLibrary FindLibrary(MediaLibraryLink link) => G.GetLibraryFromLink(link);
+		internal MediaLibrary GetLibFromMenu(MediaLibraryLink link) => G.GetLibraryFromLink(link);
+		internal List<FileInfo> GetFiles(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) => G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts);
+		internal int NextRandom(int maxValue) => G.NextRandom(maxValue);
+		internal BASS_VST_INFO GetVstInfo(string vstFile) => G.GetVstInfo(vstFile);
+		internal BASSError GetLastBassError() => G.LastBassError;
+
+		// What the program keeps between runs: the settings are written as they change, the lists here.
+		internal void SaveAllSettings()
+		{
+			G.SaveIgnoredFolderNames();
+			G.SaveMfpList();
+			G.SaveSentList();
+			G.SaveSsrList();
+			G.SaveSflList();
+			G.SaveRapList();
+			G.SaveMerList();
+		}
+
+		// Nothing in this program holds a Genius API key or a file cache index: nothing to save.
+		internal void SaveGeniusApi() { }
+		internal void saveFileCacheInd() { }
+	}
+
+	internal static class ApplicationEngine { internal static AppHub Current => AppHub.One; }
+	internal static class AppContext { internal static AppHub Current => AppHub.One; }
+	internal static class AppGlobals { internal static AppHub Current => AppHub.One; internal static AppHub Main => AppHub.One; }
+	internal static class Global { internal static AppHub Context => AppHub.One; internal static AppHub This => AppHub.One; internal static AppHub App => AppHub.One; }
+	internal static class Globals { internal static AppHub Instance => AppHub.One; internal static bool PFPDataRead => G.Flag4; }
+	internal static class PP { internal static AppHub Current => AppHub.One; }
+	internal static class Core { internal static AppHub Instance => AppHub.One; }
+	internal static class RPM { internal static AppHub Instance => AppHub.One; }
+	internal static class NativeManager { internal static AppHub Instance => AppHub.One; }
+	internal static class MixerFunction { internal static AppHub MF => AppHub.One; }
+	internal static class LibraryManager { internal static AppHub Current => AppHub.One; }
+
+	internal static class AppConfig { internal static PFConfig Settings => G.Config; }
+	internal static class Settings { internal static PFConfig Default => G.Config; }
+	internal static class TagHelper { internal static PFConfig Settings => G.Config; }
+	internal static class PropprFrexxApp { internal static PFConfig appConfig => G.Config; }
+	internal static class CTAudioAnalyzer { internal static PFConfig ProppFrexxMain => G.Config; }
+	internal static class Setting { internal static ProppFrexx_Tagger FormParent => G.MainForm; internal static PFConfig TaggerConfig => G.Config; }
+	internal static class nxt
+	{
+		internal static PFConfigMixing Core => G.MixingConfig;
+		internal static ProppFrexx_Tagger MainForm => G.MainForm;
+		internal static PFConfig Settings => G.Config;
+		internal static string AudioFileFilter => G.SupportedFileFilter;
+	}
+	internal static class Program
+	{
+		internal static ProppFrexx_Tagger Form1 => G.MainForm;
+		internal static ProppFrexx_Tagger UI => G.MainForm;
+		internal static PFConfig Settings => G.Config;
+		internal static PFConfig AppSettings => G.Config;
+		internal static PFConfig OptionsFile => G.Config;
+		internal static void OnPlayFile(string file) => G.MainForm.DoQuickMonitor(file, true);
+	}
+	internal static class Frexx
+	{
+		internal static PFConfig Default => G.Config;
+		internal static PFConfig Instance => G.AppConfig;
+		internal static void Default_Load(Form form, string name) => G.LoadFormSettings(form, name);
+		internal static void Default_FormClosing(Form form, string name) => G.SaveFormSettings(form, name);
+	}
+	internal static class GlobalVars
+	{
+		internal static PFConfig GV_Settings => G.Config;
+		internal static Control GV_ProgressBar => G.MainForm;
+		internal static string GetMachineName() => Environment.MachineName;
+	}
+}
