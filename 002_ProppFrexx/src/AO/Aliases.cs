@@ -20,6 +20,9 @@ namespace ProppFrexx
 
 	public static class UniDic { public static string bbQ(int id) { return AO.ON.bbQ(id); } }
 
+	/// <summary>Texts that the program carries in an encoded form whose key is lost: they are used as they stand.</summary>
+	public static class FUNC { public static string bbQ(string text) { return text; } }
+
 	public class Stringtable
 	{
 		public static readonly Stringtable Default = new Stringtable();
