@@ -1,0 +1,685 @@
+// Stand-in for DevExpress WinForms TreeList (not served here): nodes and their column values are held for real and shown plainly in a TreeView, see README.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using DevExpress.Data;
+using DevExpress.Data.Filtering;
+using DevExpress.Utils;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Data;
+using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList.Nodes.Operations;
+using DevExpress.XtraTreeList.ViewInfo;
+
+namespace DevExpress.XtraGrid
+{
+	public enum ColumnSortMode { Default, Value, DisplayText, Custom }
+}
+
+namespace DevExpress.XtraTreeList.Data
+{
+	public enum UnboundColumnType { Bound, Integer, Decimal, DateTime, String, Boolean, Object }
+}
+
+namespace DevExpress.XtraTreeList.Columns
+{
+	public enum FixedStyle { None, Left, Right }
+
+	public class OptionsColumn
+	{
+		public bool AllowEdit { get; set; } = true;
+		public bool AllowFocus { get; set; } = true;
+		public bool AllowMove { get; set; } = true;
+		public bool AllowMoveToCustomizationForm { get; set; } = true;
+		public bool AllowSize { get; set; } = true;
+		public bool AllowSort { get; set; } = true;
+		public bool ReadOnly { get; set; }
+		public bool ShowInCustomizationForm { get; set; } = true;
+		public bool ShowInExpressionEditor { get; set; } = true;
+	}
+
+	public class TreeListColumn : Component
+	{
+		int visibleIndex = -1;
+		SortOrder sortOrder;
+		internal TreeList Owner;
+		public string Caption { get; set; }
+		public string FieldName { get; set; }
+		public string Name { get; set; }
+		public int Width { get; set; } = 75;
+		public int MinWidth { get; set; }
+		public RepositoryItem ColumnEdit { get; set; }
+		public XtraGrid.ColumnSortMode SortMode { get; set; }
+		public SortOrder SortOrder { get => sortOrder; set { sortOrder = value; Owner?.ApplySort(); } }
+		public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
+		public UnboundColumnType UnboundType { get; set; }
+		public XtraEditors.Repository.FormatInfo Format { get; } = new XtraEditors.Repository.FormatInfo();
+		public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
+		public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
+		public bool AllowIncrementalSearch { get; set; } = true;
+		public FixedStyle Fixed { get; set; }
+		public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; Owner?.RefreshTexts(); } }
+		public bool Visible { get => visibleIndex >= 0; set { if (value != Visible) VisibleIndex = value ? (Owner?.Columns.Max(c => c.VisibleIndex) ?? -1) + 1 : -1; } }
+		public int AbsoluteIndex => Owner?.Columns.IndexOf(this) ?? -1;
+		public TreeList TreeList => Owner;
+		public void BestFit() { }
+		public override string ToString() => Caption ?? FieldName ?? Name;
+	}
+
+	public class TreeListColumnCollection : Collection<TreeListColumn>
+	{
+		readonly TreeList owner;
+		internal TreeListColumnCollection(TreeList owner) { this.owner = owner; }
+		public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
+		public TreeListColumn Add() { var c = new TreeListColumn(); Add(c); return c; }
+		public TreeListColumn this[string fieldName] => ColumnByFieldName(fieldName);
+		public TreeListColumn ColumnByFieldName(string fieldName) => this.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
+		public TreeListColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
+		protected override void InsertItem(int index, TreeListColumn item) { item.Owner = owner; base.InsertItem(index, item); owner.RefreshTexts(); }
+	}
+}
+
+namespace DevExpress.XtraTreeList.Nodes
+{
+	public class TreeListNode
+	{
+		internal readonly TreeNode Node;
+		internal readonly Dictionary<TreeListColumn, object> Values = new Dictionary<TreeListColumn, object>();
+		internal bool Fits = true;
+		bool hasChildren;
+		internal TreeListNode(TreeList tree, TreeListNode parent, int id)
+		{
+			TreeList = tree; ParentNode = parent; Id = id;
+			Node = new TreeNode { Tag = this };
+			Nodes = new TreeListNodes(tree, this);
+		}
+		public TreeList TreeList { get; }
+		public TreeListNode ParentNode { get; internal set; }
+		public TreeListNodes Nodes { get; }
+		public int Id { get; }
+		public object Tag { get; set; }
+		public int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
+		public bool Checked { get => Node.Checked; set => Node.Checked = value; }
+		public CheckState CheckState { get => Checked ? CheckState.Checked : CheckState.Unchecked; set => Checked = value != CheckState.Unchecked; }
+		public bool Expanded { get => Node.IsExpanded; set { if (value) Node.Expand(); else Node.Collapse(); } }
+		public bool Selected => TreeList.Selection.Contains(this);
+		public bool Visible { get; set; } = true;
+		public int ImageIndex { get; set; } = -1;
+		public int SelectImageIndex { get; set; } = -1;
+		public int StateImageIndex { get; set; } = -1;
+		public int Index => ParentNode?.Nodes.IndexOf(this) ?? TreeList.Nodes.IndexOf(this);
+		public TreeListNode FirstNode => Nodes.FirstNode;
+		public TreeListNode LastNode => Nodes.LastNode;
+		public TreeListNode NextNode => Sibling(1);
+		public TreeListNode PrevNode => Sibling(-1);
+		TreeListNode Sibling(int d) { var list = ParentNode?.Nodes ?? TreeList.Nodes; int i = list.IndexOf(this) + d; return i >= 0 && i < list.Count ? list[i] : null; }
+		// A node may show an expand button before its children are loaded: a placeholder child stands for them.
+		public bool HasChildren
+		{
+			get => Nodes.Count > 0 || hasChildren;
+			set { hasChildren = value; if (value && Nodes.Count == 0 && Node.Nodes.Count == 0) Node.Nodes.Add(new TreeNode()); else if (!value) RemovePlaceholder(); }
+		}
+		internal void RemovePlaceholder() { foreach (var n in Node.Nodes.Cast<TreeNode>().Where(n => n.Tag == null).ToList()) n.Remove(); }
+		public object this[object columnID] { get => GetValue(columnID); set => SetValue(columnID, value); }
+		public object GetValue(object columnID) { var c = TreeList.ColumnOf(columnID); return c != null && Values.TryGetValue(c, out var v) ? v : null; }
+		public void SetValue(object columnID, object value)
+		{
+			var c = TreeList.ColumnOf(columnID);
+			if (c == null) return;
+			Values[c] = value;
+			TreeList.UpdateText(this);
+		}
+		public string GetDisplayText(object columnID) => TreeList.DisplayText(this, TreeList.ColumnOf(columnID));
+		public void ExpandAll() { Node.ExpandAll(); }
+		public void Collapse() => Node.Collapse();
+		public void Expand() => Node.Expand();
+		public void Remove() => (ParentNode?.Nodes ?? TreeList.Nodes).Remove(this);
+	}
+
+	// The nodes of a level. The model list is the truth; the TreeView shows the nodes that fit the filter.
+	public class TreeListNodes : IEnumerable<TreeListNode>
+	{
+		readonly TreeList tree;
+		readonly List<TreeListNode> list = new List<TreeListNode>();
+		internal TreeListNodes(TreeList tree, TreeListNode parent) { this.tree = tree; ParentNode = parent; }
+		public TreeListNode ParentNode { get; }
+		public TreeList TreeList => tree;
+		public int Count => list.Count;
+		public TreeListNode this[int index] => list[index];
+		public TreeListNode FirstNode => list.FirstOrDefault();
+		public TreeListNode LastNode => list.LastOrDefault();
+		public int IndexOf(TreeListNode node) => list.IndexOf(node);
+		internal TreeNodeCollection View => ParentNode == null ? tree.ViewNodes : ParentNode.Node.Nodes;
+		internal void Add(TreeListNode node)
+		{
+			list.Add(node);
+			ParentNode?.RemovePlaceholder();
+			tree.UpdateText(node);
+			node.Fits = tree.Fits(node);
+			if (node.Fits) View.Add(node.Node);
+		}
+		internal void Show(TreeListNode node)
+		{
+			if (node.Node.TreeView != null) return;
+			int at = list.TakeWhile(n => n != node).Count(n => n.Node.TreeView != null);
+			View.Insert(at, node.Node);
+		}
+		public void Remove(TreeListNode node)
+		{
+			if (!list.Remove(node)) return;
+			tree.Selection.Remove(node);
+			node.Node.Remove();
+		}
+		public void Clear()
+		{
+			foreach (var n in list) tree.Selection.Remove(n);
+			list.Clear();
+			View.Clear();
+		}
+		public IEnumerator<TreeListNode> GetEnumerator() => list.ToList().GetEnumerator();
+		IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+	}
+}
+
+namespace DevExpress.XtraTreeList.Nodes.Operations
+{
+	public abstract class TreeListOperation
+	{
+		public abstract void Execute(TreeListNode node);
+		public virtual bool NeedsVisitChildren(TreeListNode node) => true;
+		public virtual bool CanContinueIteration(TreeListNode node) => true;
+	}
+
+	public class TreeListNodesIterator
+	{
+		readonly TreeList tree;
+		internal TreeListNodesIterator(TreeList tree) { this.tree = tree; }
+		public void DoOperation(TreeListOperation operation) => Do(tree.Nodes, operation);
+		public void DoOperation(Action<TreeListNode> operation) { foreach (var n in All(tree.Nodes)) operation(n); }
+		static IEnumerable<TreeListNode> All(TreeListNodes nodes) { foreach (var n in nodes) { yield return n; foreach (var c in All(n.Nodes)) yield return c; } }
+		static bool Do(TreeListNodes nodes, TreeListOperation op)
+		{
+			foreach (var n in nodes)
+			{
+				if (!op.CanContinueIteration(n)) return false;
+				op.Execute(n);
+				if (op.NeedsVisitChildren(n) && !Do(n.Nodes, op)) return false;
+			}
+			return true;
+		}
+	}
+}
+
+namespace DevExpress.XtraTreeList.ViewInfo
+{
+	public class CellInfo
+	{
+		internal CellInfo(Rectangle bounds) { Bounds = bounds; }
+		public Rectangle Bounds { get; }
+	}
+
+	public class RowInfo
+	{
+		internal RowInfo(Rectangle bounds) { Bounds = bounds; }
+		public Rectangle Bounds { get; }
+		public CellInfo this[TreeListColumn column] => new CellInfo(Bounds);
+	}
+
+	public class RowsInfo
+	{
+		public RowInfo this[TreeListNode node] => node?.Node.TreeView == null ? null : new RowInfo(node.Node.Bounds);
+	}
+
+	public class ViewRects
+	{
+		readonly TreeList tree;
+		internal ViewRects(TreeList tree) { this.tree = tree; }
+		public Rectangle Rows => tree.ClientRectangle;
+	}
+
+	public class TreeListViewInfo
+	{
+		readonly TreeList tree;
+		internal TreeListViewInfo(TreeList tree) { this.tree = tree; ViewRects = new ViewRects(tree); }
+		public RowsInfo RowsInfo { get; } = new RowsInfo();
+		public ViewRects ViewRects { get; }
+		public int RowHeight => tree.ItemHeight;
+	}
+}
+
+// Namespaces the kept files import; nothing else of them is used.
+namespace DevExpress.XtraTreeList.Rows { public class TreeListRow { } }
+namespace DevExpress.XtraTreeList.Drawing { public class TreeListPainter { } }
+namespace DevExpress.XtraTreeList.Menu { public class TreeListMenu { } }
+namespace DevExpress.XtraTreeList.StyleFormatConditions { public class StyleFormatCondition { } }
+
+namespace DevExpress.XtraTreeList
+{
+	public enum FilterMode { Default, Standard, Smart, Extended, Matches, ParentBranch, EntireBranch }
+	public enum HitInfoType { None, Cell, Column, ColumnEdge, RowIndent, Row, Button, StateImage, SelectImage, Empty, BehindColumn }
+	public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
+	public enum TreeListBestFitNodes { All, Display, Visible }
+
+	public class NodeEventArgs : EventArgs
+	{
+		public NodeEventArgs(TreeListNode node) { Node = node; }
+		public TreeListNode Node { get; }
+	}
+	public delegate void NodeEventHandler(object sender, NodeEventArgs e);
+
+	public class BeforeExpandEventArgs : NodeEventArgs
+	{
+		public BeforeExpandEventArgs(TreeListNode node) : base(node) { }
+		public bool CanExpand { get; set; } = true;
+	}
+	public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
+
+	public class FocusedNodeChangedEventArgs : NodeEventArgs
+	{
+		public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
+		public TreeListNode OldNode { get; }
+	}
+	public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
+
+	public class CellValueChangedEventArgs : NodeEventArgs
+	{
+		public CellValueChangedEventArgs(TreeListColumn column, TreeListNode node, object value) : base(node) { Column = column; Value = value; }
+		public TreeListColumn Column { get; }
+		public object Value { get; }
+	}
+	public delegate void CellValueChangedEventHandler(object sender, CellValueChangedEventArgs e);
+
+	public class GetNodeDisplayValueEventArgs : NodeEventArgs
+	{
+		public GetNodeDisplayValueEventArgs(TreeListColumn column, TreeListNode node, object value) : base(node) { Column = column; Value = value; }
+		public TreeListColumn Column { get; }
+		public object Value { get; set; }
+	}
+	public delegate void GetNodeDisplayValueEventHandler(object sender, GetNodeDisplayValueEventArgs e);
+
+	public class GetSelectImageEventArgs : NodeEventArgs
+	{
+		public GetSelectImageEventArgs(TreeListNode node, bool focused) : base(node) { FocusedNode = focused; }
+		public bool FocusedNode { get; }
+		public int NodeImageIndex { get; set; } = -1;
+	}
+	public delegate void GetSelectImageEventHandler(object sender, GetSelectImageEventArgs e);
+
+	public class CompareNodeValuesEventArgs : EventArgs
+	{
+		public CompareNodeValuesEventArgs(TreeListNode node1, TreeListNode node2, object value1, object value2, TreeListColumn column, ColumnSortOrder sortOrder) { Node1 = node1; Node2 = node2; NodeValue1 = value1; NodeValue2 = value2; Column = column; SortOrder = sortOrder; }
+		public TreeListNode Node1 { get; }
+		public TreeListNode Node2 { get; }
+		public object NodeValue1 { get; }
+		public object NodeValue2 { get; }
+		public TreeListColumn Column { get; }
+		public ColumnSortOrder SortOrder { get; }
+		public int Result { get; set; }
+	}
+	public delegate void CompareNodeValuesEventHandler(object sender, CompareNodeValuesEventArgs e);
+
+	public class GetCustomNodeCellEditEventArgs : NodeEventArgs
+	{
+		public GetCustomNodeCellEditEventArgs(TreeListColumn column, TreeListNode node) : base(node) { Column = column; }
+		public TreeListColumn Column { get; }
+		public RepositoryItem RepositoryItem { get; set; }
+	}
+	public delegate void GetCustomNodeCellEditEventHandler(object sender, GetCustomNodeCellEditEventArgs e);
+
+	public class TreeListHitInfo
+	{
+		public TreeListNode Node { get; internal set; }
+		public TreeListColumn Column { get; internal set; }
+		public HitInfoType HitInfoType { get; internal set; }
+	}
+
+	public class TreeListMultiSelection : Collection<TreeListNode>
+	{
+		internal event EventHandler Changed;
+		public void Set(TreeListNode node) { Items.Clear(); if (node != null) Add(node); else Changed?.Invoke(this, EventArgs.Empty); }
+		protected override void InsertItem(int index, TreeListNode item) { if (Contains(item)) return; base.InsertItem(index, item); Changed?.Invoke(this, EventArgs.Empty); }
+		protected override void RemoveItem(int index) { base.RemoveItem(index); Changed?.Invoke(this, EventArgs.Empty); }
+		protected override void ClearItems() { base.ClearItems(); Changed?.Invoke(this, EventArgs.Empty); }
+	}
+
+	public class TreeListAppearanceCollection
+	{
+		public AppearanceObject Row { get; } = new AppearanceObject();
+		public AppearanceObject BandPanel { get; } = new AppearanceObject();
+		public AppearanceObject Caption { get; } = new AppearanceObject();
+		public AppearanceObject CustomizationFormHint { get; } = new AppearanceObject();
+		public AppearanceObject Empty { get; } = new AppearanceObject();
+		public AppearanceObject FilterPanel { get; } = new AppearanceObject();
+		public AppearanceObject FooterPanel { get; } = new AppearanceObject();
+		public AppearanceObject GroupFooter { get; } = new AppearanceObject();
+		public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
+		public AppearanceObject HeaderPanelBackground { get; } = new AppearanceObject();
+		public AppearanceObject Preview { get; } = new AppearanceObject();
+		public AppearanceObject FocusedRow { get; } = new AppearanceObject();
+		public AppearanceObject SelectedRow { get; } = new AppearanceObject();
+	}
+
+	public class TreeListOptionsView
+	{
+		readonly TreeList tree;
+		internal TreeListOptionsView(TreeList tree) { this.tree = tree; }
+		public bool ShowRoot { get => tree.ShowRootLines; set => tree.ShowRootLines = value; }
+		public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
+		public bool ShowIndicator { get; set; } = true;
+		public bool ShowVertLines { get; set; } = true;
+		public bool ShowHorzLines { get; set; } = true;
+		public bool ShowColumns { get; set; } = true;
+		public bool AutoWidth { get; set; } = true;
+		public bool ShowIndentAsRowStyle { get; set; }
+		public TreeListBestFitNodes BestFitNodes { get; set; }
+	}
+
+	public class TreeListOptionsBehavior
+	{
+		public bool Editable { get; set; } = true;
+		public bool ImmediateEditor { get; set; } = true;
+		public bool ResizeNodes { get; set; } = true;
+		public bool AutoScrollOnSorting { get; set; } = true;
+	}
+
+	public class TreeListOptionsSelection
+	{
+		public bool MultiSelect { get; set; }
+		public bool EnableAppearanceFocusedCell { get; set; } = true;
+		public bool KeepSelectedOnClick { get; set; }
+	}
+
+	public class TreeListOptionsMenu
+	{
+		public bool EnableColumnMenu { get; set; } = true;
+		public bool EnableFooterMenu { get; set; } = true;
+		public bool ShowAutoFilterRowItem { get; set; } = true;
+	}
+
+	public class TreeListOptionsCustomization { public bool AllowFilter { get; set; } = true; }
+	public class TreeListOptionsFilter { public FilterMode FilterMode { get; set; } }
+	public class TreeListOptionsNavigation { public bool AutoFocusNewNode { get; set; } public bool EnterMovesNextColumn { get; set; } }
+	public class TreeListOptionsFind { public bool AllowIncrementalSearch { get; set; } public bool ExpandNodesOnIncrementalSearch { get; set; } }
+	public class TreeListOptionsDragAndDrop { public bool ExpandNodeOnDrag { get; set; } }
+	public class TreeListOptionsLayout { public string LayoutVersion { get; set; } = ""; }
+
+	// A TreeView that holds the DevExpress tree: each node shows its visible column values joined.
+	public class TreeList : TreeView, ISupportInitialize
+	{
+		int nextId, loading;
+		string filterString = "";
+		CriteriaOperator filter;
+		bool syncing;
+		object selectImageList;
+		public TreeList()
+		{
+			Columns = new TreeListColumnCollection(this);
+			Nodes = new TreeListNodes(this, null);
+			NodesIterator = new TreeListNodesIterator(this);
+			ViewInfo = new TreeListViewInfo(this);
+			OptionsView = new TreeListOptionsView(this);
+			HideSelection = false;
+			FullRowSelect = true;
+			Appearance.Row.Bind(this);
+			Selection.Changed += (s, e) => ShowSelection();
+		}
+		protected TreeList(object ignore) : this() { }
+		internal TreeNodeCollection ViewNodes => base.Nodes;
+		public new TreeListNodes Nodes { get; }
+		public TreeListColumnCollection Columns { get; }
+		public TreeListNodesIterator NodesIterator { get; }
+		public TreeListViewInfo ViewInfo { get; }
+		public TreeListMultiSelection Selection { get; } = new TreeListMultiSelection();
+		public TreeListAppearanceCollection Appearance { get; } = new TreeListAppearanceCollection();
+		public TreeListOptionsView OptionsView { get; }
+		public TreeListOptionsBehavior OptionsBehavior { get; } = new TreeListOptionsBehavior();
+		public TreeListOptionsSelection OptionsSelection { get; } = new TreeListOptionsSelection();
+		public TreeListOptionsMenu OptionsMenu { get; } = new TreeListOptionsMenu();
+		public TreeListOptionsCustomization OptionsCustomization { get; } = new TreeListOptionsCustomization();
+		public TreeListOptionsFilter OptionsFilter { get; } = new TreeListOptionsFilter();
+		public TreeListOptionsNavigation OptionsNavigation { get; } = new TreeListOptionsNavigation();
+		public TreeListOptionsFind OptionsFind { get; } = new TreeListOptionsFind();
+		public TreeListOptionsDragAndDrop OptionsDragAndDrop { get; } = new TreeListOptionsDragAndDrop();
+		public TreeListOptionsLayout OptionsLayout { get; } = new TreeListOptionsLayout();
+		public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
+		public object SelectImageList { get => selectImageList; set { selectImageList = value; ImageList = ImageCollection.ListOf(value); } }
+		public new object StateImageList { get; set; }
+		public object MenuManager { get; set; }
+		public ShowButtonModeEnum ShowButtonMode { get; set; }
+		public TreeListColumn FocusedColumn { get; set; }
+		public object ActiveEditor => null;
+		public int SortedColumnCount => Columns.Count(c => c.SortOrder != SortOrder.None);
+
+		public TreeListNode FocusedNode
+		{
+			get => SelectedNode?.Tag as TreeListNode;
+			set { if (value != null) { ShowPath(value); SelectedNode = value.Node; } else SelectedNode = null; }
+		}
+
+		public event FocusedNodeChangedEventHandler FocusedNodeChanged;
+		public event EventHandler SelectionChanged;
+		public new event BeforeExpandEventHandler BeforeExpand;
+		public new event NodeEventHandler AfterExpand;
+		public new event NodeEventHandler AfterCollapse;
+		public event NodeEventHandler AfterCheckNode;
+		public event CellValueChangedEventHandler CellValueChanged;
+		public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
+		public event GetSelectImageEventHandler GetSelectImage;
+		public event CompareNodeValuesEventHandler CompareNodeValues;
+		public event GetCustomNodeCellEditEventHandler CustomNodeCellEdit;
+		public event CancelEventHandler ShowingEditor;
+		public event LayoutAllowEventHandler BeforeLoadLayout;
+		public event EventHandler ColumnFilterChanged;
+		public event EventHandler<SubstituteFilterEventArgs> SubstituteFilter;
+
+		public void BeginInit() { }
+		public void EndInit() { }
+		public void ForceInitialize() { }
+		public void BeginUnboundLoad() { if (loading++ == 0) BeginUpdate(); }
+		public void EndUnboundLoad() { if (loading > 0 && --loading == 0) { EndUpdate(); } }
+		public void LayoutChanged() => RefreshTexts();
+		public override void Refresh() { RefreshTexts(); base.Refresh(); }
+		public void RefreshNode(TreeListNode node) => UpdateText(node);
+		public void CloseEditor() { }
+		public void PostEditor() { }
+		public void ShowEditor() { }
+		public void BestFitColumns() { }
+		public void BestFitColumns(bool autoWidth) { }
+		public void ClearSorting() { foreach (var c in Columns) c.SortOrder = SortOrder.None; }
+		public void SaveLayoutToXml(string path) { }
+		public void RestoreLayoutFromXml(string path) { }
+
+		public TreeListNode AppendNode(object nodeData, TreeListNode parentNode) => AppendNode(nodeData, parentNode, null);
+		public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, FindNodeByID(parentNodeId), null);
+		public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag)
+		{
+			var node = new TreeListNode(this, parentNode, nextId++) { Tag = tag };
+			if (nodeData is object[] values)
+				for (int i = 0; i < values.Length && i < Columns.Count; i++) node.Values[Columns[i]] = values[i];
+			(parentNode?.Nodes ?? Nodes).Add(node);
+			if (OptionsNavigation.AutoFocusNewNode) FocusedNode = node;
+			return node;
+		}
+		public void DeleteNode(TreeListNode node) => node?.Remove();
+		public void ClearNodes() { Nodes.Clear(); Selection.Clear(); }
+		public TreeListNode FindNodeByID(int id) => All(Nodes).FirstOrDefault(n => n.Id == id);
+		public void MakeNodeVisible(TreeListNode node) { if (node?.Node.TreeView != null) node.Node.EnsureVisible(); }
+		public int GetNodeIndex(TreeListNode node) => node == null ? -1 : node.Index;
+		public int GetVisibleIndexByNode(TreeListNode node)
+		{
+			int i = 0;
+			for (var n = base.Nodes.Count > 0 ? base.Nodes[0] : null; n != null; n = n.NextVisibleNode, i++) if (n == node?.Node) return i;
+			return -1;
+		}
+		public int TopVisibleNodeIndex
+		{
+			get => TopNode?.Tag is TreeListNode n ? GetVisibleIndexByNode(n) : 0;
+			set { int i = 0; for (var n = base.Nodes.Count > 0 ? base.Nodes[0] : null; n != null; n = n.NextVisibleNode, i++) if (i == value) { TopNode = n; return; } }
+		}
+		public void Select(TreeListNode node) { Selection.Add(node); }
+		public TreeListHitInfo CalcHitInfo(Point pt)
+		{
+			var h = HitTest(pt);
+			var info = new TreeListHitInfo { Node = h.Node?.Tag as TreeListNode };
+			if (info.Node != null)
+			{
+				info.Column = FocusedColumn ?? Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault();
+				info.HitInfoType = h.Location == TreeViewHitTestLocations.Indent ? HitInfoType.RowIndent : h.Location == TreeViewHitTestLocations.PlusMinus ? HitInfoType.Button : HitInfoType.Cell;
+			}
+			else info.HitInfoType = HitInfoType.Empty;
+			return info;
+		}
+
+		internal static IEnumerable<TreeListNode> All(TreeListNodes nodes) { foreach (var n in nodes) { yield return n; foreach (var c in All(n.Nodes)) yield return c; } }
+
+		internal TreeListColumn ColumnOf(object id)
+		{
+			if (id is TreeListColumn c) return c;
+			if (id is string s) return Columns.ColumnByFieldName(s) ?? Columns.ColumnByName(s);
+			if (id is int i && i >= 0 && i < Columns.Count) return Columns[i];
+			return null;
+		}
+
+		internal string DisplayText(TreeListNode node, TreeListColumn column)
+		{
+			if (column == null) return "";
+			node.Values.TryGetValue(column, out var v);
+			if (GetNodeDisplayValue != null) { var e = new GetNodeDisplayValueEventArgs(column, node, v); GetNodeDisplayValue(this, e); v = e.Value; }
+			if (v == null) return "";
+			if (!string.IsNullOrEmpty(column.Format.FormatString) && v is IFormattable f) return f.ToString(column.Format.FormatString, null);
+			return v.ToString();
+		}
+
+		static bool Shown(TreeListNode n) => n.ParentNode == null || n.ParentNode.Node.IsExpanded;
+
+		// The text of a node is made when it can be seen, as display values are asked for visible rows only.
+		internal void UpdateText(TreeListNode node)
+		{
+			if (!Shown(node)) return;
+			node.Node.Text = string.Join(" | ", Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).Select(c => DisplayText(node, c)).Where(t => t.Length > 0));
+			if (GetSelectImage != null)
+			{
+				var e = new GetSelectImageEventArgs(node, node == FocusedNode);
+				GetSelectImage(this, e);
+				node.Node.ImageIndex = node.Node.SelectedImageIndex = e.NodeImageIndex;
+			}
+			else if (node.ImageIndex >= 0) { node.Node.ImageIndex = node.ImageIndex; node.Node.SelectedImageIndex = node.SelectImageIndex >= 0 ? node.SelectImageIndex : node.ImageIndex; }
+		}
+
+		internal void RefreshTexts()
+		{
+			if (Nodes == null) return;
+			BeginUpdate();
+			foreach (var n in All(Nodes)) UpdateText(n);
+			EndUpdate();
+		}
+
+		public string ActiveFilterString
+		{
+			get => filterString;
+			set
+			{
+				filterString = value ?? "";
+				filter = string.IsNullOrEmpty(filterString) ? null : CriteriaOperator.Parse(filterString);
+				if (filter != null && SubstituteFilter != null) { var e = new SubstituteFilterEventArgs(filter); SubstituteFilter(this, e); filter = e.Filter; }
+				ApplyFilter();
+				ColumnFilterChanged?.Invoke(this, EventArgs.Empty);
+			}
+		}
+
+		internal bool Fits(TreeListNode node)
+		{
+			if (filter == null) return true;
+			try { return CriteriaOperator.IsTrue(filter.Eval(new EvalContext { Property = name => node.GetValue(name), CaseSensitive = false })); }
+			catch (Exception) { return true; }
+		}
+
+		void ApplyFilter()
+		{
+			BeginUpdate();
+			foreach (var n in All(Nodes))
+			{
+				n.Fits = Fits(n);
+				if (!n.Fits) n.Node.Remove();
+				else (n.ParentNode?.Nodes ?? Nodes).Show(n);
+			}
+			EndUpdate();
+		}
+
+		void ShowPath(TreeListNode node)
+		{
+			for (var p = node.ParentNode; p != null; p = p.ParentNode) if (!p.Node.IsExpanded) p.Node.Expand();
+		}
+
+		internal void ApplySort()
+		{
+			var col = Columns.FirstOrDefault(c => c.SortOrder != SortOrder.None);
+			TreeViewNodeSorter = col == null ? null : new NodeComparer(this, col);
+		}
+
+		sealed class NodeComparer : IComparer
+		{
+			readonly TreeList tree; readonly TreeListColumn column;
+			public NodeComparer(TreeList tree, TreeListColumn column) { this.tree = tree; this.column = column; }
+			public int Compare(object x, object y)
+			{
+				var a = (x as TreeNode)?.Tag as TreeListNode; var b = (y as TreeNode)?.Tag as TreeListNode;
+				if (a == null || b == null) return 0;
+				object va = a.GetValue(column), vb = b.GetValue(column);
+				var order = column.SortOrder == SortOrder.Descending ? ColumnSortOrder.Descending : ColumnSortOrder.Ascending;
+				int r;
+				if (tree.CompareNodeValues != null) { var e = new CompareNodeValuesEventArgs(a, b, va, vb, column, order); tree.CompareNodeValues(tree, e); r = e.Result; }
+				else try { r = Comparer.Default.Compare(va, vb); } catch (ArgumentException) { r = string.Compare(va?.ToString(), vb?.ToString(), StringComparison.CurrentCulture); }
+				return order == ColumnSortOrder.Descending ? -r : r;
+			}
+		}
+
+		protected override void OnBeforeExpand(TreeViewCancelEventArgs e)
+		{
+			base.OnBeforeExpand(e);
+			if (!(e.Node.Tag is TreeListNode node)) return;
+			var args = new BeforeExpandEventArgs(node);
+			BeforeExpand?.Invoke(this, args);
+			if (!args.CanExpand) { e.Cancel = true; return; }
+			node.RemovePlaceholder();
+			foreach (var c in node.Nodes) UpdateText(c);
+		}
+
+		protected override void OnAfterExpand(TreeViewEventArgs e) { base.OnAfterExpand(e); if (e.Node.Tag is TreeListNode n) { foreach (var c in n.Nodes) UpdateText(c); AfterExpand?.Invoke(this, new NodeEventArgs(n)); } }
+		protected override void OnAfterCollapse(TreeViewEventArgs e) { base.OnAfterCollapse(e); if (e.Node.Tag is TreeListNode n) AfterCollapse?.Invoke(this, new NodeEventArgs(n)); }
+		protected override void OnAfterCheck(TreeViewEventArgs e) { base.OnAfterCheck(e); if (e.Node.Tag is TreeListNode n) AfterCheckNode?.Invoke(this, new NodeEventArgs(n)); }
+
+		TreeListNode lastFocused;
+		// A click sets the selection; with Ctrl held and multi-select on, it adds or removes the node.
+		protected override void OnAfterSelect(TreeViewEventArgs e)
+		{
+			base.OnAfterSelect(e);
+			var node = e.Node?.Tag as TreeListNode;
+			if (!syncing)
+			{
+				if (node != null && OptionsSelection.MultiSelect && (ModifierKeys & Keys.Control) != 0) { if (Selection.Contains(node)) Selection.Remove(node); else Selection.Add(node); }
+				else Selection.Set(node);
+			}
+			var old = lastFocused;
+			lastFocused = node;
+			if (old != node) FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+		}
+
+		void ShowSelection()
+		{
+			foreach (var n in All(Nodes))
+			{
+				bool sel = Selection.Contains(n) && n.Node != SelectedNode;
+				n.Node.BackColor = sel ? SystemColors.Highlight : Color.Empty;
+				n.Node.ForeColor = sel ? SystemColors.HighlightText : Color.Empty;
+			}
+			SelectionChanged?.Invoke(this, EventArgs.Empty);
+		}
+	}
+}
