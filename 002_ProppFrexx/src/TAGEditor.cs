@@ -59,7 +59,7 @@ namespace ProppFrexx
 				}
 				Wiw();
 				mJz();
-				AUY(qsc, extractChannels: true);
+				AUY(qsc, infoOnly: true);
 			}
 			else
 			{
