@@ -217,7 +217,7 @@ namespace ProppFrexx
 			foreach (string name in Enum.GetNames(typeof(MediaEntryType)))
 			{
 				int value = (int)Enum.Parse(typeof(MediaEntryType), name);
-				if (!Lr2.Properties.Items.Any(i => (int)i.Value == value)) Lr2.Properties.Items.Add(new ImageComboBoxItem(name, value));
+				if (!Lr2.Properties.Items.Any(i => (int)i.Value == value)) Lr2.Properties.Items.Add(new ImageComboBoxItem(name, (object)value));
 			}
 			cb_MarkF_Values = Q0n = cboAudioTrackOptions = new CheckedComboBoxEdit();
 			PrK = dEditDuration = new TimeEdit();
@@ -462,11 +462,12 @@ namespace ProppFrexx
 		}
 
 		// A page's plain layout: a grid whose columns follow the pattern (L: caption or button, sized to it; E: editor, sharing the width).
-		private static TableLayoutPanel Grid(Control page, string pattern)
+		private static TableLayoutPanel Grid(XtraTabPage page, string pattern)
 		{
-			TableLayoutPanel grid = new TableLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, ColumnCount = pattern.Length, Padding = new Padding(4) };
+			TableLayoutPanel grid = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = pattern.Length, Padding = new Padding(4) };
 			foreach (char c in pattern) grid.ColumnStyles.Add(c == 'E' ? new ColumnStyle(SizeType.Percent, 100f / pattern.Count(x => x == 'E')) : new ColumnStyle(SizeType.AutoSize));
 			page.Controls.Add(grid);
+			page.AutoScroll = true;
 			return grid;
 		}
 
