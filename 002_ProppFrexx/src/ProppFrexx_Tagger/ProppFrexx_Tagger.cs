@@ -1487,6 +1487,7 @@ namespace ProppFrexx
             mMm.ResumeLayout(false);
             aMu.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(Svr)).EndInit();
+            InitializecomponentsRest();
             ResumeLayout(false);
             PerformLayout();
         }
