@@ -1436,6 +1436,7 @@ namespace ProppFrexx
 			panelControl1.PerformLayout();
 			ResumeLayout(false);
 			PerformLayout();
+			InitializeMissingComponents();
 		}
 	}
 }
