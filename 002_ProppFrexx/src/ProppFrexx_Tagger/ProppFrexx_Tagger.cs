@@ -824,7 +824,7 @@ namespace ProppFrexx
             dvQ.Location = new System.Drawing.Point(50, 15);
             dvQ.Maximum = 32768;
             dvQ.Name = "dvQ";
-            dvQ.ShowMarkers = PeakMeter.ShowMarkerStyle.OnEveryTextField;
+            dvQ.ShowMarkers = PeakMeter.ShowMarkerStyle.BothSides;
             dvQ.Size = new System.Drawing.Size(10, 245);
             dvQ.TabIndex = 26;
             dvQ.ThresholdLevel = 32768;
@@ -890,7 +890,7 @@ namespace ProppFrexx
             Nvk.Location = new System.Drawing.Point(60, 15);
             Nvk.Maximum = 32768;
             Nvk.Name = "Nvk";
-            Nvk.ShowMarkers = PeakMeter.ShowMarkerStyle.OnEveryTextField;
+            Nvk.ShowMarkers = PeakMeter.ShowMarkerStyle.BothSides;
             Nvk.Size = new System.Drawing.Size(10, 245);
             Nvk.TabIndex = 27;
             Nvk.ThresholdLevel = 32768;
@@ -989,7 +989,7 @@ namespace ProppFrexx
             bv4.Maximum = 10000D;
             bv4.Name = "bv4";
             bv4.ScaleLogarithmic = true;
-            bv4.ShowToolTip = AVFader.ShowToolTipStyle.WhenDragging;
+            bv4.ShowToolTip = AVFader.ShowToolTipStyle.ShowValueDB;
             bv4.Size = new System.Drawing.Size(25, 268);
             bv4.SmallChange = 10D;
             bv4.TabIndex = 28;
@@ -1074,7 +1074,7 @@ namespace ProppFrexx
             PvL.Maximum = 32768;
             PvL.Name = "PvL";
             PvL.ShowLevelText = true;
-            PvL.ShowPeak = PeakMeter.PeakDisplayStyle.Styled;
+            PvL.ShowPeak = PeakMeter.PeakDisplayStyle.PeakHold;
             PvL.Size = new System.Drawing.Size(14, 245);
             PvL.SmoothMove = false;
             PvL.TabIndex = 25;
