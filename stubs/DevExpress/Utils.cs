@@ -120,6 +120,7 @@ namespace DevExpress.Utils
 	{
 		public DefaultToolTipController() { }
 		public DefaultToolTipController(IContainer container) { container?.Add(this); }
+		public void SetAllowHtmlText(Control control, DefaultBoolean value) { }
 		public ToolTipController DefaultController => ToolTipController.DefaultController;
 	}
 

@@ -48,6 +48,7 @@ namespace DevExpress.XtraBars
 		public Image LargeImage { get => largeImage; set { largeImage = value; Owner?.Sync(); } }
 		public int ImageIndex { get => imageIndex; set { imageIndex = value; Owner?.Sync(); } }
 		public int LargeImageIndex { get => largeImageIndex; set { largeImageIndex = value; Owner?.Sync(); } }
+		public int DisabledLargeImageIndex { get; set; } = -1;
 	}
 
 	// A command. Each link that shows it makes its own tool-strip item; changes to the item show on all of them.
@@ -104,13 +105,30 @@ namespace DevExpress.XtraBars
 	public class BarButtonItem : BarItem
 	{
 		bool down;
+		public BarButtonItem() { }
+		public BarButtonItem(BarManager manager, string caption) { Caption = caption; Manager = manager; manager?.Items.Add(this); }
 		public BarButtonStyle ButtonStyle { get; set; }
 		public object DropDownControl { get; set; }
 		public bool ActAsDropDown { get; set; }
 		public bool AllowAllUp { get; set; }
 		public int GroupIndex { get; set; }
 		public MenuDrawMode MenuDrawMode { get; set; }
-		public bool Down { get => down; set { if (down == value) return; down = value; Sync(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); } }
+		public int LargeWidth { get; set; }
+		public int SmallWithTextWidth { get; set; }
+		public int SmallWithoutTextWidth { get; set; }
+		public bool Down
+		{
+			get => down;
+			set
+			{
+				if (down == value) return;
+				down = value;
+				Sync();
+				if (value && GroupIndex != 0)
+					foreach (var o in (Manager?.Items ?? (IEnumerable<BarItem>)Links.SelectMany(l => l.Siblings)).OfType<BarButtonItem>().Where(o => o != this && o.GroupIndex == GroupIndex).ToList()) o.Down = false;
+				CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null));
+			}
+		}
 		public bool Checked { get => Down; set => Down = value; }
 		public bool BindableChecked { get => Down; set => Down = value; }
 		public event ItemClickEventHandler CheckedChanged;
@@ -142,28 +160,9 @@ namespace DevExpress.XtraBars
 		public bool ShowCaptionOnBar { get; set; } = true;
 	}
 
-	public class BarCheckItem : BarItem
+	public class BarCheckItem : BarButtonItem
 	{
-		bool isChecked;
-		public bool Checked { get => isChecked; set { if (isChecked == value) return; isChecked = value; Sync(); if (value && GroupIndex != 0) UncheckGroup(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); } }
-		public bool BindableChecked { get => Checked; set => Checked = value; }
-		public int GroupIndex { get; set; }
-		public event ItemClickEventHandler CheckedChanged;
-		void UncheckGroup()
-		{
-			var others = Manager?.Items.OfType<BarCheckItem>() ?? Links.SelectMany(l => l.Siblings).OfType<BarCheckItem>();
-			foreach (var o in others.Where(o => o != this && o.GroupIndex == GroupIndex).ToList()) o.Checked = false;
-		}
-		internal override void OnClick(BarItemLink link)
-		{
-			Checked = GroupIndex != 0 || !Checked;
-			base.OnClick(link);
-		}
-		internal override void Apply(ToolStripItem v)
-		{
-			base.Apply(v);
-			if (v is ToolStripMenuItem m) m.Checked = Checked; else if (v is ToolStripButton b) b.Checked = Checked;
-		}
+		public BarCheckItem() { ButtonStyle = BarButtonStyle.Check; }
 	}
 
 	public class BarStaticItem : BarItem
@@ -208,6 +207,8 @@ namespace DevExpress.XtraBars
 		public RepositoryItem Edit { get; set; }
 		public object EditValue { get => editValue; set { editValue = value; SyncEditors(); EditValueChanged?.Invoke(this, EventArgs.Empty); } }
 		public int EditWidth { get; set; }
+		public int EditHeight { get; set; }
+		public bool CanOpenEdit { get; set; } = true;
 		public bool AutoFillWidth { get; set; }
 		public event EventHandler EditValueChanged;
 		public event EventHandler ShownEditor;
@@ -256,6 +257,7 @@ namespace DevExpress.XtraBars
 		public BarItem Item { get; }
 		public bool BeginGroup { get; set; }
 		public Bar Bar => Owner?.Bar;
+		public BarManager Manager => Item.Manager;
 		public string Caption => Item.Caption;
 		public bool Visible => Views.Any(v => v.Visible);
 		internal IEnumerable<BarItem> Siblings => Owner?.Select(l => l.Item) ?? Enumerable.Empty<BarItem>();
@@ -411,7 +413,7 @@ namespace DevExpress.XtraBars
 		public BarManager() { }
 		public BarManager(IContainer container) { container?.Add(this); }
 		public Control Form { get => form; set { form = value; if (value != null) { if (value.IsHandleCreated) Build(); else value.HandleCreated += (s, e) => Build(); } } }
-		public Collection<Bar> Bars { get; } = new Collection<Bar>();
+		public BarsCollection Bars { get; } = new BarsCollection();
 		public BarItemsCollection Items { get; } = new BarItemsCollection();
 		public Collection<BarDockControl> DockControls { get; } = new Collection<BarDockControl>();
 		public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
@@ -459,6 +461,11 @@ namespace DevExpress.XtraBars
 				(host ?? form).Controls.Add(strip);
 			}
 		}
+	}
+
+	public class BarsCollection : Collection<Bar>
+	{
+		public void AddRange(Bar[] bars) { foreach (var b in bars) Add(b); }
 	}
 
 	public class BarItemsCollection : Collection<BarItem>
@@ -554,6 +561,7 @@ namespace DevExpress.XtraBars.Alerter
 	public class AlertInfo
 	{
 		public AlertInfo(string caption, string text) { Caption = caption; Text = text; }
+		public AlertInfo(string caption, string text, Image image) : this(caption, text) { Image = image; }
 		public string Caption { get; set; }
 		public string Text { get; set; }
 		public Image Image { get; set; }
@@ -610,6 +618,11 @@ namespace DevExpress.XtraBars.Docking
 		public bool ShowCloseButton { get; set; } = true;
 	}
 
+	public class DockPanelOptions
+	{
+		public bool ShowCloseButton { get; set; } = true;
+	}
+
 	// A plain panel docked to its form edge.
 	public class DockPanel : Panel
 	{
@@ -624,7 +637,9 @@ namespace DevExpress.XtraBars.Docking
 		public string TabText { get; set; }
 		public DockManager DockManager { get; internal set; }
 		public Form FloatForm => null;
-		public Guid XtraActiveChildID { get; set; }
+		public Form ParentForm => FloatForm;
+		public DockPanelOptions Options { get; } = new DockPanelOptions();
+		public int XtraActiveChildID { get; set; } = -1;
 		public int ActiveChildIndex { get; set; }
 		public DockVisibility Visibility { get => visibility; set { visibility = value; Visible = value != DockVisibility.Hidden; } }
 		public void DockTo(DockingStyle style) => Dock = style;

@@ -277,6 +277,7 @@ namespace DevExpress.XtraEditors.Repository
 		public RepositoryItemDateEdit CalendarTimeProperties => this;
 		public RepositoryItemDateEdit VistaTimeProperties => this;
 		public bool ShowWeekNumbers { get; set; }
+		public bool HighlightHolidays { get; set; } = true;
 		public DefaultBoolean VistaDisplayMode { get; set; }
 		public DefaultBoolean VistaEditTime { get; set; }
 		public DateTime MinValue { get; set; }
@@ -320,6 +321,8 @@ namespace DevExpress.XtraEditors.Repository
 		public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; Sync(); } }
 		public bool ShowMenu { get; set; } = true;
 		public bool ShowZoomSubMenu { get; set; }
+		public DefaultBoolean AllowZoom { get; set; }
+		public DefaultBoolean AllowScrollOnMouseWheel { get; set; }
 		public object NullText { get; set; }
 		public PictureAlignment PictureAlignment { get; set; }
 	}
@@ -347,6 +350,8 @@ namespace DevExpress.XtraEditors.Repository
 		public int Minimum { get; set; }
 		public int Maximum { get; set; } = 100;
 		public bool ShowTitle { get; set; }
+		public bool PercentView { get; set; } = true;
+		public int Step { get; set; } = 10;
 		public ProgressViewStyle ProgressViewStyle { get; set; }
 	}
 
