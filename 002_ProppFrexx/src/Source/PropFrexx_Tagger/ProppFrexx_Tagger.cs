@@ -49,7 +49,6 @@ namespace ProppFrexx
 		CancellationTokenSource TagAnalyzerCancellationTokenSource;
 		internal PFLPlayer nowPlaying;
 		private string _startDirectory;		
-		public DateTime FilterLessDate { get; set; }
 		public static readonly Version INTERNALVERSION;
 		public static string COPYRIGHTSTRING;
 		public bool _isHighDPI = false;
@@ -222,7 +221,7 @@ namespace ProppFrexx
 		private void UpdateUI(bool updateSetting)
 		{
 			if (this.nowPlaying != null)
-				this.nowPlaying.UpdatePreview();
+				this.nowPlaying.ApplySkinColors();
 			if (updateSetting)
 			{
 				ApplicationEngine.Current.UISettings.SkinName = defaultLookAndFeel.LookAndFeel.ActiveSkinName;
