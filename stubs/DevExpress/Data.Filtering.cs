@@ -41,7 +41,7 @@ namespace DevExpress.Data.Filtering
 		public static void RegisterCustomFunction(ICustomFunctionOperator function) { lock (custom) custom[function.Name] = function; }
 		public static bool UnregisterCustomFunction(ICustomFunctionOperator function) { lock (custom) return custom.Remove(function.Name); }
 		internal static ICustomFunctionOperator GetCustomFunction(string name) { lock (custom) return custom.TryGetValue(name, out var f) ? f : null; }
-		public static CriteriaOperator Parse(string criteria, params object[] parameters) => new CriteriaParser(criteria, parameters).ParseAll();
+		public static CriteriaOperator Parse(string criteria) => new CriteriaParser(criteria).ParseAll();
 		internal abstract object Eval(EvalContext c);
 
 		internal static string Text(object v, EvalContext c) => v == null ? null : c.CaseSensitive ? v.ToString() : v.ToString().ToLowerInvariant();
@@ -84,24 +84,19 @@ namespace DevExpress.Data.Filtering
 		public override string ToString() => "[" + PropertyName + "]";
 	}
 
-	public class OperandValue : CriteriaOperator
+	public class ConstantValue : CriteriaOperator
 	{
-		public OperandValue(object value) { Value = value; }
+		public ConstantValue(object value) { Value = value; }
 		public object Value { get; set; }
 		internal override object Eval(EvalContext c) => Value;
 		public override string ToString() => Quote(Value);
 	}
 
-	public class ConstantValue : OperandValue
-	{
-		public ConstantValue(object value) : base(value) { }
-	}
-
-	public enum BinaryOperatorType { Equal, NotEqual, Greater, Less, LessOrEqual, GreaterOrEqual, Like, Plus, Minus, Multiply, Divide, Modulo }
+	public enum BinaryOperatorType { Equal, NotEqual, Greater, Less, LessOrEqual, GreaterOrEqual, Like }
 
 	public class BinaryOperator : CriteriaOperator
 	{
-		static readonly string[] signs = { "=", "<>", ">", "<", "<=", ">=", "Like", "+", "-", "*", "/", "%" };
+		static readonly string[] signs = { "=", "<>", ">", "<", "<=", ">=", "Like" };
 		public BinaryOperator(CriteriaOperator left, CriteriaOperator right, BinaryOperatorType type) { LeftOperand = left; RightOperand = right; OperatorType = type; }
 		public CriteriaOperator LeftOperand { get; set; }
 		public CriteriaOperator RightOperand { get; set; }
@@ -115,41 +110,28 @@ namespace DevExpress.Data.Filtering
 				case BinaryOperatorType.NotEqual: return a == null || b == null ? a != b : Compare(a, b, c) != 0;
 				case BinaryOperatorType.Like: return a != null && b != null && FunctionOperator.Like(Text(a, c), Text(b, c));
 			}
-			if (a == null || b == null) return OperatorType <= BinaryOperatorType.GreaterOrEqual ? (object)false : null;
+			if (a == null || b == null) return false;
+			int r = Compare(a, b, c);
 			switch (OperatorType)
 			{
-				case BinaryOperatorType.Greater: return Compare(a, b, c) > 0;
-				case BinaryOperatorType.Less: return Compare(a, b, c) < 0;
-				case BinaryOperatorType.LessOrEqual: return Compare(a, b, c) <= 0;
-				case BinaryOperatorType.GreaterOrEqual: return Compare(a, b, c) >= 0;
-				case BinaryOperatorType.Plus: if (a is string || b is string) return a.ToString() + b; return Convert.ToDouble(a) + Convert.ToDouble(b);
-				case BinaryOperatorType.Minus: return Convert.ToDouble(a) - Convert.ToDouble(b);
-				case BinaryOperatorType.Multiply: return Convert.ToDouble(a) * Convert.ToDouble(b);
-				case BinaryOperatorType.Divide: return Convert.ToDouble(a) / Convert.ToDouble(b);
-				default: return Convert.ToDouble(a) % Convert.ToDouble(b);
+				case BinaryOperatorType.Greater: return r > 0;
+				case BinaryOperatorType.Less: return r < 0;
+				case BinaryOperatorType.LessOrEqual: return r <= 0;
+				default: return r >= 0;
 			}
 		}
 		public override string ToString() => LeftOperand + " " + signs[(int)OperatorType] + " " + RightOperand;
 	}
 
-	public enum UnaryOperatorType { Not, Minus, IsNull }
+	public enum UnaryOperatorType { Not }
 
 	public class UnaryOperator : CriteriaOperator
 	{
 		public UnaryOperator(UnaryOperatorType type, CriteriaOperator operand) { OperatorType = type; Operand = operand; }
 		public CriteriaOperator Operand { get; set; }
 		public UnaryOperatorType OperatorType { get; set; }
-		internal override object Eval(EvalContext c)
-		{
-			object v = Operand.Eval(c);
-			switch (OperatorType)
-			{
-				case UnaryOperatorType.Not: return v == null ? null : (object)!IsTrue(v);
-				case UnaryOperatorType.Minus: return v == null ? null : (object)(-Convert.ToDouble(v));
-				default: return v == null;
-			}
-		}
-		public override string ToString() => OperatorType == UnaryOperatorType.Not ? "Not " + Operand : OperatorType == UnaryOperatorType.Minus ? "-" + Operand : Operand + " Is Null";
+		internal override object Eval(EvalContext c) { object v = Operand.Eval(c); return v == null ? null : (object)!IsTrue(v); }
+		public override string ToString() => "Not " + Operand;
 	}
 
 	public enum GroupOperatorType { And, Or }
@@ -189,21 +171,7 @@ namespace DevExpress.Data.Filtering
 		public override string ToString() => LeftOperand + " In (" + string.Join(", ", Operands) + ")";
 	}
 
-	public class BetweenOperator : CriteriaOperator
-	{
-		public BetweenOperator(CriteriaOperator test, CriteriaOperator begin, CriteriaOperator end) { TestExpression = test; BeginExpression = begin; EndExpression = end; }
-		public CriteriaOperator TestExpression { get; set; }
-		public CriteriaOperator BeginExpression { get; set; }
-		public CriteriaOperator EndExpression { get; set; }
-		internal override object Eval(EvalContext c)
-		{
-			object v = TestExpression.Eval(c), a = BeginExpression.Eval(c), b = EndExpression.Eval(c);
-			return v != null && a != null && b != null && Compare(v, a, c) >= 0 && Compare(v, b, c) <= 0;
-		}
-		public override string ToString() => TestExpression + " Between(" + BeginExpression + ", " + EndExpression + ")";
-	}
-
-	public enum FunctionOperatorType { Custom, Contains, StartsWith, EndsWith, Len, Upper, Lower, Trim, IsNullOrEmpty, IsNull, Iif, Substring, Concat, ToStr, Abs, Round, Now, Today }
+	public enum FunctionOperatorType { Custom, Contains, StartsWith, EndsWith, IsNullOrEmpty, IsNull }
 
 	public class FunctionOperator : CriteriaOperator
 	{
@@ -223,7 +191,7 @@ namespace DevExpress.Data.Filtering
 		{
 			if (OperatorType == FunctionOperatorType.Custom)
 			{
-				string name = (Operands[0] as OperandValue)?.Value as string;
+				string name = (Operands[0] as ConstantValue)?.Value as string;
 				var f = GetCustomFunction(name) ?? throw new InvalidOperationException("Unknown function: " + name);
 				return f.Evaluate(Operands.Skip(1).Select(o => o.Eval(c)).ToArray());
 			}
@@ -234,33 +202,21 @@ namespace DevExpress.Data.Filtering
 				case FunctionOperatorType.Contains: return s0 != null && s1 != null && s0.Contains(s1);
 				case FunctionOperatorType.StartsWith: return s0 != null && s1 != null && s0.StartsWith(s1, StringComparison.Ordinal);
 				case FunctionOperatorType.EndsWith: return s0 != null && s1 != null && s0.EndsWith(s1, StringComparison.Ordinal);
-				case FunctionOperatorType.Len: return v[0]?.ToString().Length;
-				case FunctionOperatorType.Upper: return v[0]?.ToString().ToUpperInvariant();
-				case FunctionOperatorType.Lower: return v[0]?.ToString().ToLowerInvariant();
-				case FunctionOperatorType.Trim: return v[0]?.ToString().Trim();
 				case FunctionOperatorType.IsNullOrEmpty: return string.IsNullOrEmpty(v[0]?.ToString());
-				case FunctionOperatorType.IsNull: return v.Length > 1 ? v[0] ?? v[1] : (object)(v[0] == null);
-				case FunctionOperatorType.Iif: return IsTrue(v[0]) ? v[1] : v[2];
-				case FunctionOperatorType.Substring: { string s = v[0]?.ToString(); if (s == null) return null; int i = Convert.ToInt32(v[1]); return v.Length > 2 ? s.Substring(i, Convert.ToInt32(v[2])) : s.Substring(i); }
-				case FunctionOperatorType.Concat: return string.Concat(v);
-				case FunctionOperatorType.ToStr: return v[0]?.ToString();
-				case FunctionOperatorType.Abs: return Math.Abs(Convert.ToDouble(v[0]));
-				case FunctionOperatorType.Round: return Math.Round(Convert.ToDouble(v[0]), v.Length > 1 ? Convert.ToInt32(v[1]) : 0);
-				case FunctionOperatorType.Now: return DateTime.Now;
-				default: return DateTime.Today;
+				default: return v.Length > 1 ? v[0] ?? v[1] : (object)(v[0] == null);
 			}
 		}
 
 		public override string ToString() => OperatorType == FunctionOperatorType.Custom
-			? (Operands[0] as OperandValue)?.Value + "(" + string.Join(", ", Operands.Skip(1)) + ")"
+			? (Operands[0] as ConstantValue)?.Value + "(" + string.Join(", ", Operands.Skip(1)) + ")"
 			: OperatorType + "(" + string.Join(", ", Operands) + ")";
 	}
 
-	// Recursive descent over: Or, And, Not, comparisons (= <> < > <= >= Like In Between Is Null), + -, * / %, unary, primary.
+	// Recursive descent over: Or, And, Not, comparisons (= <> < > <= >= Like In), primary.
 	internal sealed class CriteriaParser
 	{
-		readonly string s; readonly object[] parameters; int pos, param;
-		public CriteriaParser(string text, object[] parameters) { s = text ?? ""; this.parameters = parameters ?? new object[0]; }
+		readonly string s; int pos;
+		public CriteriaParser(string text) { s = text ?? ""; }
 
 		public CriteriaOperator ParseAll()
 		{
@@ -309,39 +265,23 @@ namespace DevExpress.Data.Filtering
 
 		CriteriaOperator ParseComparison()
 		{
-			var l = ParseAdditive();
-			if (Sym("<>") || Sym("!=")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.NotEqual);
-			if (Sym("<=")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.LessOrEqual);
-			if (Sym(">=")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.GreaterOrEqual);
-			if (Sym("==") || Sym("=")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.Equal);
-			if (Sym("<")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.Less);
-			if (Sym(">")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.Greater);
-			if (Word("Like")) return new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.Like);
+			var l = ParsePrimary();
+			if (Sym("<>") || Sym("!=")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.NotEqual);
+			if (Sym("<=")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.LessOrEqual);
+			if (Sym(">=")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.GreaterOrEqual);
+			if (Sym("==") || Sym("=")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.Equal);
+			if (Sym("<")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.Less);
+			if (Sym(">")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.Greater);
+			if (Word("Like")) return new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.Like);
 			int back = pos;
 			if (Word("Not"))
 			{
-				if (Word("Like")) return new UnaryOperator(UnaryOperatorType.Not, new BinaryOperator(l, ParseAdditive(), BinaryOperatorType.Like));
+				if (Word("Like")) return new UnaryOperator(UnaryOperatorType.Not, new BinaryOperator(l, ParsePrimary(), BinaryOperatorType.Like));
 				if (Word("In")) return new UnaryOperator(UnaryOperatorType.Not, new InOperator(l, ParseList()));
-				if (Word("Between")) return new UnaryOperator(UnaryOperatorType.Not, ParseBetween(l));
 				pos = back;
 			}
 			if (Word("In")) return new InOperator(l, ParseList());
-			if (Word("Between")) return ParseBetween(l);
-			if (Word("Is"))
-			{
-				bool not = Word("Not");
-				if (!Word("Null")) throw Error("Null expected");
-				var isNull = new UnaryOperator(UnaryOperatorType.IsNull, l);
-				return not ? new UnaryOperator(UnaryOperatorType.Not, isNull) : (CriteriaOperator)isNull;
-			}
 			return l;
-		}
-
-		CriteriaOperator ParseBetween(CriteriaOperator test)
-		{
-			var a = ParseList();
-			if (a.Count != 2) throw Error("Between takes two values");
-			return new BetweenOperator(test, a[0], a[1]);
 		}
 
 		List<CriteriaOperator> ParseList()
@@ -353,31 +293,6 @@ namespace DevExpress.Data.Filtering
 			Expect(")");
 			return list;
 		}
-
-		CriteriaOperator ParseAdditive()
-		{
-			var l = ParseMultiplicative();
-			while (true)
-			{
-				if (Sym("+")) l = new BinaryOperator(l, ParseMultiplicative(), BinaryOperatorType.Plus);
-				else if (Sym("-")) l = new BinaryOperator(l, ParseMultiplicative(), BinaryOperatorType.Minus);
-				else return l;
-			}
-		}
-
-		CriteriaOperator ParseMultiplicative()
-		{
-			var l = ParseUnary();
-			while (true)
-			{
-				if (Sym("*")) l = new BinaryOperator(l, ParseUnary(), BinaryOperatorType.Multiply);
-				else if (Sym("/")) l = new BinaryOperator(l, ParseUnary(), BinaryOperatorType.Divide);
-				else if (Sym("%")) l = new BinaryOperator(l, ParseUnary(), BinaryOperatorType.Modulo);
-				else return l;
-			}
-		}
-
-		CriteriaOperator ParseUnary() => Sym("-") ? new UnaryOperator(UnaryOperatorType.Minus, ParseUnary()) : ParsePrimary();
 
 		CriteriaOperator ParsePrimary()
 		{
@@ -412,10 +327,9 @@ namespace DevExpress.Data.Filtering
 				pos = e + 1;
 				return new ConstantValue(d);
 			}
-			if (ch == '?') { pos++; return new OperandValue(param < parameters.Length ? parameters[param++] : null); }
-			if (char.IsDigit(ch) || ch == '.')
+			if (char.IsDigit(ch) || ch == '.' || ch == '-')
 			{
-				int st = pos;
+				int st = pos++;
 				while (pos < s.Length && (char.IsDigit(s[pos]) || s[pos] == '.')) pos++;
 				string num = s.Substring(st, pos - st);
 				if (pos < s.Length && "mMfFdD".IndexOf(s[pos]) >= 0) pos++;

@@ -11,12 +11,12 @@ using DevExpress.LookAndFeel;
 namespace DevExpress.Utils
 {
 	public enum DefaultBoolean { True, False, Default }
-	public enum HorzAlignment { Default, Near, Center, Far }
+	public enum HorzAlignment { Default, Center, Far }
 	public enum VertAlignment { Default, Top, Center, Bottom }
 	public enum WordWrap { Default, Wrap, NoWrap }
-	public enum Trimming { Default, None, Character, Word, EllipsisCharacter, EllipsisWord, EllipsisPath }
+	public enum Trimming { Default, EllipsisPath }
 	public enum FormatType { None, Numeric, DateTime, Custom }
-	public enum ToolTipType { Default, Standard, SuperTip, Flyout }
+	public enum ToolTipType { Default, SuperTip }
 	public enum ToolTipAnchor { Default, Cursor, Object }
 
 	public class TextOptions
@@ -33,7 +33,6 @@ namespace DevExpress.Utils
 		public bool UseBackColor { get; set; }
 		public bool UseFont { get; set; }
 		public bool UseTextOptions { get; set; }
-		public bool UseBorderColor { get; set; }
 		public bool UseImage { get; set; }
 	}
 
@@ -44,7 +43,6 @@ namespace DevExpress.Utils
 		public static Font DefaultFont { get; set; } = Control.DefaultFont;
 		public event EventHandler Changed;
 		public Color BackColor { get => backColor; set { backColor = value; Options.UseBackColor = true; Changed?.Invoke(this, EventArgs.Empty); } }
-		public Color BackColor2 { get; set; }
 		public Color ForeColor { get => foreColor; set { foreColor = value; Options.UseForeColor = true; Changed?.Invoke(this, EventArgs.Empty); } }
 		public Color BorderColor { get; set; }
 		public Font Font { get => font; set { font = value; Options.UseFont = true; Changed?.Invoke(this, EventArgs.Empty); } }
@@ -68,9 +66,7 @@ namespace DevExpress.Utils
 		public Keys Key { get; }
 	}
 
-	public class BaseToolTipItem { }
-
-	public class ToolTipItem : BaseToolTipItem
+	public class ToolTipItem
 	{
 		public string Text { get; set; }
 		public int LeftIndent { get; set; }
@@ -81,11 +77,10 @@ namespace DevExpress.Utils
 
 	public class ToolTipItemImageOptions { public Image Image { get; set; } }
 	public class ToolTipTitleItem : ToolTipItem { }
-	public class ToolTipSeparatorItem : BaseToolTipItem { }
 
 	public class SuperToolTip
 	{
-		public List<BaseToolTipItem> Items { get; } = new List<BaseToolTipItem>();
+		public List<ToolTipItem> Items { get; } = new List<ToolTipItem>();
 		public UserLookAndFeel LookAndFeel { get; set; }
 	}
 
@@ -96,11 +91,10 @@ namespace DevExpress.Utils
 		public string Title { get; set; }
 	}
 
-	// Holds tool tips per control; nothing is drawn.
+	// Tool tips are not shown; no control has one registered here.
 	public class ToolTipController : Component
 	{
 		static ToolTipController defaultController;
-		readonly Dictionary<Control, (string tip, string title, SuperToolTip super)> tips = new Dictionary<Control, (string, string, SuperToolTip)>();
 		public ToolTipController() { }
 		public ToolTipController(IContainer container) { container?.Add(this); }
 		public static ToolTipController DefaultController => defaultController ?? (defaultController = new ToolTipController());
@@ -108,12 +102,9 @@ namespace DevExpress.Utils
 		public SuperToolTip SuperTooltip { get; } = new SuperToolTip();
 		public ToolTipType ToolTipType { get; set; }
 		protected virtual void UpdateSuperTip(ToolTipControllerShowEventArgs eShow) { }
-		public string GetToolTip(Control c) => tips.TryGetValue(c, out var t) ? t.tip : null;
-		public string GetTitle(Control c) => tips.TryGetValue(c, out var t) ? t.title : null;
-		public SuperToolTip GetSuperTip(Control c) => tips.TryGetValue(c, out var t) ? t.super : null;
-		public void SetToolTip(Control c, string value) { tips.TryGetValue(c, out var t); tips[c] = (value, t.title, t.super); }
-		public void SetTitle(Control c, string value) { tips.TryGetValue(c, out var t); tips[c] = (t.tip, value, t.super); }
-		public void SetSuperTip(Control c, SuperToolTip value) { tips.TryGetValue(c, out var t); tips[c] = (t.tip, t.title, value); }
+		public string GetToolTip(Control c) => null;
+		public string GetTitle(Control c) => null;
+		public SuperToolTip GetSuperTip(Control c) => null;
 	}
 
 	public class DefaultToolTipController : Component
@@ -137,7 +128,6 @@ namespace DevExpress.Utils
 		public LayoutUpgradeEventArgs(string previousVersion) { PreviousVersion = previousVersion; }
 		public string PreviousVersion { get; }
 	}
-	public delegate void LayoutUpgradeEventHandler(object sender, LayoutUpgradeEventArgs e);
 
 	public class ImageCollectionImages : List<Image>
 	{
@@ -228,22 +218,16 @@ namespace DevExpress.Utils.Controls
 
 namespace DevExpress.Utils.Drawing
 {
-	public enum ObjectState { Normal = 0, Hot = 1, Pressed = 2, Disabled = 4, Selected = 8 }
+	public enum ObjectState { Normal }
 }
 
 namespace DevExpress.Utils.Menu
 {
-	public class DXMenuItem
-	{
-		public string Caption { get; set; }
-		public event EventHandler Click;
-	}
+	public class DXMenuItem { }
 }
 
 namespace DevExpress.LookAndFeel
 {
-	public enum LookAndFeelStyle { Flat, UltraFlat, Style3D, Office2003, WindowsXP, Skin }
-
 	// Skins and styles: the names are held, nothing changes on screen.
 	public class UserLookAndFeel
 	{
@@ -252,8 +236,6 @@ namespace DevExpress.LookAndFeel
 		public string SkinName { get; set; } = "DevExpress Style";
 		public string ActiveSkinName => SkinName;
 		public bool UseDefaultLookAndFeel { get; set; } = true;
-		public bool UseWindowsXPTheme { get; set; }
-		public LookAndFeelStyle Style { get; set; } = LookAndFeelStyle.Skin;
 		public event EventHandler StyleChanged;
 		public void SetSkinStyle(string skinName) { SkinName = skinName; StyleChanged?.Invoke(this, EventArgs.Empty); }
 	}
@@ -295,12 +277,12 @@ namespace DevExpress.UserSkins
 
 namespace DevExpress.Drawing
 {
-	public enum DXImageFormat { Bmp, Gif, Jpeg, Png, Tiff }
+	public enum DXImageFormat { Jpeg }
 }
 
 namespace DevExpress.Drawing.Printing
 {
-	public enum DXPaperKind { Custom = 0, Letter = 1, A4 = 9 }
+	public enum DXPaperKind { Custom = 0, A4 = 9 }
 }
 
 namespace DevExpress.Data

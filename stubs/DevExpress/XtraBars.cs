@@ -16,14 +16,14 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars
 {
-	public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
-	public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-	[Flags] public enum BarCanDockStyle { Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
-	public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-	public enum MenuDrawMode { Default, LargeImagesText, LargeImagesTextDescription, SmallImagesText }
+	public enum BarItemVisibility { Always, Never }
+	public enum BarButtonStyle { Default, Check, DropDown }
+	[Flags] public enum BarCanDockStyle { Left = 2, Top = 4, Right = 8, Bottom = 16, All = 63 }
+	public enum BarDockStyle { None, Left, Top, Right, Bottom }
+	public enum MenuDrawMode { Default, LargeImagesText, LargeImagesTextDescription }
 	public enum BarItemLinkAlignment { Default, Left, Right }
 	public enum BarItemCaptionAlignment { Bottom, Left, Right, Top }
-	public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
+	public enum BarItemPaintStyle { Standard, CaptionGlyph }
 	public enum BarStaticItemSize { None, Content, Spring }
 
 	public class BarShortcut
@@ -95,7 +95,7 @@ namespace DevExpress.XtraBars
 		{
 			v.Text = Caption;
 			v.Enabled = Enabled;
-			v.Visible = Visibility != BarItemVisibility.Never && Visibility != BarItemVisibility.OnlyInCustomizing;
+			v.Visible = Visibility != BarItemVisibility.Never;
 			v.ToolTipText = Hint ?? Description;
 			v.Image = ImageFrom(null);
 			if (v is ToolStripMenuItem mi && ItemShortcut != null && ToolStripManager.IsValidShortcut(ItemShortcut.Key)) mi.ShortcutKeys = ItemShortcut.Key;
@@ -110,7 +110,6 @@ namespace DevExpress.XtraBars
 		public BarButtonStyle ButtonStyle { get; set; }
 		public object DropDownControl { get; set; }
 		public bool ActAsDropDown { get; set; }
-		public bool AllowAllUp { get; set; }
 		public int GroupIndex { get; set; }
 		public MenuDrawMode MenuDrawMode { get; set; }
 		public int LargeWidth { get; set; }
@@ -144,7 +143,7 @@ namespace DevExpress.XtraBars
 		}
 		internal override void OnClick(BarItemLink link)
 		{
-			if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown) Down = !Down || (GroupIndex != 0 && !AllowAllUp);
+			if (ButtonStyle == BarButtonStyle.Check) Down = !Down || GroupIndex != 0;
 			base.OnClick(link);
 		}
 		internal override void Apply(ToolStripItem v)
@@ -171,9 +170,6 @@ namespace DevExpress.XtraBars
 		public BorderStyles Border { get; set; }
 		public Size Size { get; set; }
 		public int Width { get; set; }
-		public StringAlignment TextAlignment { get; set; }
-		public int LeftIndent { get; set; }
-		public int RightIndent { get; set; }
 		internal override ToolStripItem CreateView(bool inMenu) => new ToolStripStatusLabel { Spring = AutoSize == BarStaticItemSize.Spring, TextAlign = ContentAlignment.MiddleLeft };
 	}
 
@@ -211,8 +207,6 @@ namespace DevExpress.XtraBars
 		public bool CanOpenEdit { get; set; } = true;
 		public bool AutoFillWidth { get; set; }
 		public event EventHandler EditValueChanged;
-		public event EventHandler ShownEditor;
-		public event EventHandler HiddenEditor;
 		internal IEnumerable<Control> Editors => Links.SelectMany(l => l.Views).OfType<ToolStripControlHost>().Select(h => h.Control);
 		void SyncEditors()
 		{
@@ -242,8 +236,7 @@ namespace DevExpress.XtraBars
 				be.EditValue = editValue;
 				be.EditValueChanged += (s, e) => { if (syncing) return; syncing = true; EditValue = be.EditValue; syncing = false; };
 			}
-			c.GotFocus += (s, e) => { if (Manager != null) Manager.ActiveEditItemLink = Links.FirstOrDefault(l => l.Views.OfType<ToolStripControlHost>().Any(h => h.Control == c)) as BarEditItemLink; ShownEditor?.Invoke(this, EventArgs.Empty); };
-			c.LostFocus += (s, e) => HiddenEditor?.Invoke(this, EventArgs.Empty);
+			c.GotFocus += (s, e) => { if (Manager != null) Manager.ActiveEditItemLink = Links.FirstOrDefault(l => l.Views.OfType<ToolStripControlHost>().Any(h => h.Control == c)) as BarEditItemLink; };
 			return new ToolStripControlHost(c) { AutoSize = false, Width = c.Width, Height = Math.Max(22, c.Height) };
 		}
 		internal override void Apply(ToolStripItem v) { v.Enabled = Enabled; v.Visible = Visibility != BarItemVisibility.Never; v.ToolTipText = Hint ?? Caption; }
@@ -353,7 +346,6 @@ namespace DevExpress.XtraBars
 		public bool DrawDragBorder { get; set; } = true;
 		public bool RotateWhenVertical { get; set; } = true;
 		public bool UseWholeRow { get; set; }
-		public bool MultiLine { get; set; }
 	}
 
 	public class Bar
@@ -421,7 +413,6 @@ namespace DevExpress.XtraBars
 		public object LargeImages { get; set; }
 		public int MaxItemId { get; set; }
 		public Bar StatusBar { get; set; }
-		public Bar MainMenu { get; set; }
 		public bool AllowCustomization { get; set; } = true;
 		public bool AllowMoveBarOnToolbar { get; set; } = true;
 		public bool AllowQuickCustomization { get; set; } = true;
@@ -450,12 +441,12 @@ namespace DevExpress.XtraBars
 			{
 				if (bar.Strip != null || !bar.Visible) continue;
 				bar.Manager = bar.Manager ?? this;
-				ToolStrip strip = bar == StatusBar ? new StatusStrip() : bar == MainMenu ? new MenuStrip() : new ToolStrip();
+				ToolStrip strip = bar == StatusBar ? new StatusStrip() : new ToolStrip();
 				strip.Text = bar.Text;
 				strip.Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : bar.DockStyle == BarDockStyle.Left ? DockStyle.Left : bar.DockStyle == BarDockStyle.Right ? DockStyle.Right : DockStyle.Top;
 				foreach (var l in bar.ItemLinks) l.Item.Manager = l.Item.Manager ?? this;
-				BarViews.Fill(strip.Items, bar.ItemLinks, strip is MenuStrip, Images);
-				bar.ItemLinks.Changed += (s, e) => BarViews.Fill(strip.Items, bar.ItemLinks, strip is MenuStrip, Images);
+				BarViews.Fill(strip.Items, bar.ItemLinks, false, Images);
+				bar.ItemLinks.Changed += (s, e) => BarViews.Fill(strip.Items, bar.ItemLinks, false, Images);
 				bar.Strip = strip;
 				var host = DockControls.FirstOrDefault(d => d.Dock == strip.Dock);
 				(host ?? form).Controls.Add(strip);
@@ -494,7 +485,6 @@ namespace DevExpress.XtraBars
 		public event EventHandler Popup;
 		public event EventHandler CloseUp;
 		public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
-		public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
 		public void ClearLinks() => ItemLinks.Clear();
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -522,7 +512,6 @@ namespace DevExpress.XtraBars
 		}
 		public void ShowPopup(Point screenPoint) => Strip.Show(screenPoint);
 		public void ShowPopup(BarManager manager, Point screenPoint) { Manager = Manager ?? manager; ShowPopup(screenPoint); }
-		public void HidePopup() => strip?.Close();
 	}
 
 	// Holds controls shown in a drop-down; plain: a panel that shows itself where it stands.
@@ -538,7 +527,6 @@ namespace DevExpress.XtraBars
 		public void BeginInit() { }
 		public void EndInit() { }
 		public void ShowPopup(Point p) { Visible = true; BringToFront(); Popup?.Invoke(this, EventArgs.Empty); }
-		public void HidePopup() { Visible = false; CloseUp?.Invoke(this, EventArgs.Empty); }
 	}
 }
 
@@ -556,7 +544,7 @@ namespace DevExpress.XtraBars.ToolbarForm { public class ToolbarForm : Form { } 
 
 namespace DevExpress.XtraBars.Alerter
 {
-	public enum AlertFormDisplaySpeed { Slow, Moderate, Fast }
+	public enum AlertFormDisplaySpeed { Slow, Fast }
 
 	public class AlertInfo
 	{
@@ -603,13 +591,8 @@ namespace DevExpress.XtraBars.Docking
 	}
 	public class ActivePanelChangedEventArgs : DockPanelEventArgs
 	{
-		public ActivePanelChangedEventArgs(DockPanel panel, DockPanel oldPanel) : base(panel) { OldPanel = oldPanel; }
-		public DockPanel OldPanel { get; }
+		public ActivePanelChangedEventArgs(DockPanel panel) : base(panel) { }
 	}
-	public delegate void DockPanelEventHandler(object sender, DockPanelEventArgs e);
-	public delegate void DockPanelCancelEventHandler(object sender, DockPanelCancelEventArgs e);
-	public delegate void EndDockingEventHandler(object sender, EndDockingEventArgs e);
-	public delegate void ActivePanelChangedEventHandler(object sender, ActivePanelChangedEventArgs e);
 
 	public class ControlContainer : Panel { }
 
@@ -632,7 +615,6 @@ namespace DevExpress.XtraBars.Docking
 		public Guid ID { get; set; }
 		public int ImageIndex { get; set; } = -1;
 		public Size FloatSize { get; set; }
-		public Point FloatLocation { get; set; }
 		public Size OriginalSize { get; set; }
 		public string TabText { get; set; }
 		public DockManager DockManager { get; internal set; }
@@ -664,11 +646,6 @@ namespace DevExpress.XtraBars.Docking
 		public object Images { get; set; }
 		public string LayoutVersion { get; set; }
 		public DockPanel ActivePanel { get; set; }
-		public event DockPanelCancelEventHandler ClosingPanel;
-		public event DockPanelEventHandler ClosedPanel;
-		public event EndDockingEventHandler EndDocking;
-		public event ActivePanelChangedEventHandler ActivePanelChanged;
-		public event LayoutUpgradeEventHandler LayoutUpgrade;
 		public void BeginInit() { }
 		public void EndInit() { foreach (var p in RootPanels) p.Register(this); }
 		public void BeginUpdate() { }
@@ -683,8 +660,8 @@ namespace DevExpress.XtraBars.Ribbon.ViewInfo { public class RibbonViewInfo { } 
 
 namespace DevExpress.XtraBars.Ribbon
 {
-	public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, MacOffice, TabletOffice, OfficeUniversal, Office2019 }
-	[Flags] public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
+	public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, MacOffice, TabletOffice }
+	[Flags] public enum RibbonItemStyles { Default = 0, SmallWithText = 2, SmallWithoutText = 4 }
 
 	public class RibbonPageGroup : Component
 	{
@@ -693,7 +670,6 @@ namespace DevExpress.XtraBars.Ribbon
 		public string Text { get; set; }
 		public string Name { get; set; }
 		public bool ShowCaptionButton { get; set; } = true;
-		public bool AllowTextClipping { get; set; } = true;
 		public BarItemLinkCollection ItemLinks { get; }
 	}
 

@@ -12,7 +12,7 @@ using DevExpress.XtraEditors.Mask;
 
 namespace DevExpress.XtraEditors.Mask
 {
-	public enum MaskType { None, DateTime, DateTimeAdvancingCaret, Numeric, RegEx, Regular, Simple, Custom }
+	public enum MaskType { None, DateTime, DateTimeAdvancingCaret }
 
 	public class MaskProperties
 	{
@@ -24,12 +24,11 @@ namespace DevExpress.XtraEditors.Mask
 
 namespace DevExpress.XtraEditors.Controls
 {
-	public enum ButtonPredefines { Glyph = 0, Ellipsis = 1, Close = 2, Right = 3, Left = 4, Up = 5, Down = 6, OK = 7, Plus = 8, Minus = 9, Delete = 10, Search = 11, Clear = 12, Combo = -1, SpinUp = -2, SpinDown = -3, DropDown = -4 }
+	public enum ButtonPredefines { Glyph = 0, Ellipsis = 1, Close = 2, Right = 3, Left = 4, Delete = 5, Combo = -1, DropDown = -4 }
 	public enum TextEditStyles { Standard, HideTextEditor, DisableTextEditor }
-	public enum BorderStyles { Default, NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003 }
+	public enum BorderStyles { Default, NoBorder, Simple }
 	public enum CheckStyles { Standard, Radio }
-	public enum PictureSizeMode { Clip, Stretch, Zoom, StretchHorizontal, StretchVertical, Squeeze }
-	public enum PopupCloseMode { Normal, Cancel, Immediate, ButtonClick, CloseUpKey }
+	public enum PictureSizeMode { Clip, Stretch }
 
 	public class EditorButton
 	{
@@ -51,8 +50,8 @@ namespace DevExpress.XtraEditors.Controls
 		public object Tag { get; set; }
 		public SuperToolTip SuperTip { get; set; }
 		// The text a plain button shows for this kind.
-		internal string Face => !string.IsNullOrEmpty(Caption) ? Caption : Kind == ButtonPredefines.Ellipsis || Kind == ButtonPredefines.Glyph ? "..." : Kind == ButtonPredefines.Combo || Kind == ButtonPredefines.DropDown || Kind == ButtonPredefines.Down ? "v"
-			: Kind == ButtonPredefines.Right ? ">" : Kind == ButtonPredefines.Left ? "<" : Kind == ButtonPredefines.Delete || Kind == ButtonPredefines.Close || Kind == ButtonPredefines.Clear ? "x" : Kind == ButtonPredefines.Plus ? "+" : Kind == ButtonPredefines.Minus ? "-" : Kind.ToString();
+		internal string Face => !string.IsNullOrEmpty(Caption) ? Caption : Kind == ButtonPredefines.Combo || Kind == ButtonPredefines.DropDown ? "v"
+			: Kind == ButtonPredefines.Right ? ">" : Kind == ButtonPredefines.Left ? "<" : Kind == ButtonPredefines.Delete || Kind == ButtonPredefines.Close ? "x" : "...";
 	}
 
 	public class EditorButtonImageOptions
@@ -81,8 +80,6 @@ namespace DevExpress.XtraEditors.Controls
 	{
 		public CloseUpEventArgs(object value) { Value = value; }
 		public object Value { get; set; }
-		public bool AcceptValue { get; set; } = true;
-		public PopupCloseMode CloseMode { get; set; }
 	}
 	public delegate void CloseUpEventHandler(object sender, CloseUpEventArgs e);
 
@@ -91,7 +88,6 @@ namespace DevExpress.XtraEditors.Controls
 		public BaseContainerValidateEditorEventArgs(object value) { Value = value; }
 		public object Value { get; set; }
 		public bool Valid { get; set; } = true;
-		public string ErrorText { get; set; }
 	}
 	public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
 
@@ -168,14 +164,11 @@ namespace DevExpress.XtraEditors.Repository
 		public object Tag { get; set; }
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
 		public AppearanceObject AppearanceDisabled { get; } = new AppearanceObject();
-		public AppearanceObject AppearanceFocused { get; } = new AppearanceObject();
 		public AppearanceObject AppearanceReadOnly { get; } = new AppearanceObject();
 		public AppearanceObject AppearanceDropDown { get; } = new AppearanceObject();
 		public event EventHandler EditValueChanged;
-		public event CancelEventHandler Validating;
 		public event KeyEventHandler KeyDown;
 		public event EventHandler Enter;
-		public event EventHandler Leave;
 		public virtual void BeginInit() => (OwnerEdit as ISupportInitialize)?.BeginInit();
 		public virtual void EndInit() => (OwnerEdit as ISupportInitialize)?.EndInit();
 		public void BeginUpdate() { }
@@ -192,11 +185,6 @@ namespace DevExpress.XtraEditors.Repository
 		int maxLength;
 		public int MaxLength { get => maxLength; set { maxLength = value; Sync(); } }
 		public MaskProperties Mask { get; } = new MaskProperties();
-		public char PasswordChar { get; set; }
-		public CharacterCasing CharacterCasing { get; set; }
-		public string NullText { get; set; }
-		public FormatInfo DisplayFormat { get; } = new FormatInfo();
-		public FormatInfo EditFormat { get; } = new FormatInfo();
 	}
 
 	public class FormatInfo
@@ -220,7 +208,6 @@ namespace DevExpress.XtraEditors.Repository
 		public bool PopupSizeable { get; set; } = true;
 		public Size PopupFormMinSize { get; set; }
 		public Size PopupFormSize { get; set; }
-		public bool ShowPopupShadow { get; set; }
 		public event CloseUpEventHandler CloseUp;
 		internal void RaiseCloseUp(object sender, object value) => CloseUp?.Invoke(sender, new CloseUpEventArgs(value));
 	}
@@ -231,7 +218,6 @@ namespace DevExpress.XtraEditors.Repository
 		public int DropDownRows { get; set; } = 7;
 		public bool Sorted { get; set; }
 		public bool CycleOnDblClick { get; set; } = true;
-		public bool UseCtrlScroll { get; set; }
 		public event EventHandler SelectedIndexChanged;
 		internal void RaiseSelectedIndexChanged(object sender) => SelectedIndexChanged?.Invoke(sender, EventArgs.Empty);
 	}
@@ -251,7 +237,6 @@ namespace DevExpress.XtraEditors.Repository
 	{
 		public CheckedListBoxItemCollection Items { get; } = new CheckedListBoxItemCollection();
 		public int DropDownRows { get; set; } = 7;
-		public char SeparatorChar { get; set; } = ',';
 		internal Type FlagsType;
 		// Lists the named flags of the enum type, the value becomes that enum.
 		public void SetFlags(Type enumType)
@@ -278,10 +263,6 @@ namespace DevExpress.XtraEditors.Repository
 		public RepositoryItemDateEdit VistaTimeProperties => this;
 		public bool ShowWeekNumbers { get; set; }
 		public bool HighlightHolidays { get; set; } = true;
-		public DefaultBoolean VistaDisplayMode { get; set; }
-		public DefaultBoolean VistaEditTime { get; set; }
-		public DateTime MinValue { get; set; }
-		public DateTime MaxValue { get; set; }
 	}
 
 	public class RepositoryItemTimeEdit : RepositoryItemButtonEdit { }
@@ -292,7 +273,6 @@ namespace DevExpress.XtraEditors.Repository
 		public ScrollBars ScrollBars { get => scrollBars; set { scrollBars = value; Sync(); } }
 		public bool WordWrap { get => wordWrap; set { wordWrap = value; Sync(); } }
 		public bool AcceptsTab { get; set; }
-		public bool AcceptsReturn { get; set; } = true;
 	}
 
 	public class RepositoryItemMemoExEdit : RepositoryItemPopupBase
@@ -310,9 +290,6 @@ namespace DevExpress.XtraEditors.Repository
 		public bool AutoWidth { get; set; }
 		public CheckStyles CheckStyle { get; set; }
 		public int RadioGroupIndex { get; set; } = -1;
-		public object ValueChecked { get; set; } = true;
-		public object ValueUnchecked { get; set; } = false;
-		public bool AllowGrayed { get; set; }
 	}
 
 	public class RepositoryItemPictureEdit : RepositoryItem
@@ -320,14 +297,9 @@ namespace DevExpress.XtraEditors.Repository
 		PictureSizeMode sizeMode;
 		public PictureSizeMode SizeMode { get => sizeMode; set { sizeMode = value; Sync(); } }
 		public bool ShowMenu { get; set; } = true;
-		public bool ShowZoomSubMenu { get; set; }
 		public DefaultBoolean AllowZoom { get; set; }
 		public DefaultBoolean AllowScrollOnMouseWheel { get; set; }
-		public object NullText { get; set; }
-		public PictureAlignment PictureAlignment { get; set; }
 	}
-
-	public enum PictureAlignment { Center, TopLeft }
 
 	public class RepositoryItemTrackBar : RepositoryItem
 	{
@@ -337,10 +309,7 @@ namespace DevExpress.XtraEditors.Repository
 		public int LargeChange { get => largeChange; set { largeChange = value; Sync(); } }
 		public int SmallChange { get; set; } = 1;
 		public int TickFrequency { get => tickFrequency; set { tickFrequency = value; Sync(); } }
-		public TickStyle TickStyle { get; set; }
 		public bool AutoSize { get; set; }
-		public bool ShowValueToolTip { get; set; }
-		public Orientation Orientation { get; set; }
 	}
 
 	public class RepositoryItemRangeTrackBar : RepositoryItemTrackBar { }
@@ -349,7 +318,6 @@ namespace DevExpress.XtraEditors.Repository
 	{
 		public int Minimum { get; set; }
 		public int Maximum { get; set; } = 100;
-		public bool ShowTitle { get; set; }
 		public bool PercentView { get; set; } = true;
 		public int Step { get; set; } = 10;
 		public ProgressViewStyle ProgressViewStyle { get; set; }
@@ -359,7 +327,6 @@ namespace DevExpress.XtraEditors.Repository
 	{
 		bool stopped;
 		public bool Stopped { get => stopped; set { stopped = value; Sync(); } }
-		public bool ShowTitle { get; set; }
 		public ProgressViewStyle ProgressViewStyle { get; set; }
 	}
 
@@ -379,7 +346,6 @@ namespace DevExpress.XtraEditors.Repository
 		public bool ShowTokenGlyph { get; set; }
 		public TokenEditTokenPopupateMode TokenPopulateMode { get; set; }
 		public bool ShowRemoveTokenButtons { get; set; }
-		public int MaxExpandLines { get; set; }
 		public event TokenEditValidateTokenEventHandler ValidateToken;
 		internal bool Validate(object sender, TokenEditValidateTokenEventArgs e) { ValidateToken?.Invoke(sender, e); return e.IsValid; }
 	}
@@ -393,7 +359,6 @@ namespace DevExpress.XtraEditors.Repository
 	public class RepositoryItemPopupContainerEdit : RepositoryItemPopupBase
 	{
 		public PopupContainerControl PopupControl { get; set; }
-		public bool ShowPopupCloseButton { get; set; } = true;
 	}
 
 	public class RepositoryItemHyperLinkEdit : RepositoryItemButtonEdit { }

@@ -15,13 +15,13 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
 	public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-	public enum ImageLocation { Default = 0, MiddleLeft = 1, MiddleCenter = 2, MiddleRight = 3, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
-	public enum HotTrackSelectMode { SelectItemOnHotTrack, SelectItemOnHotTrackEx, SelectItemOnClick }
+	public enum ImageLocation { Default = 0, MiddleLeft = 1, MiddleCenter = 2 }
+	public enum HotTrackSelectMode { SelectItemOnHotTrack, SelectItemOnHotTrackEx }
 	public enum ProgressViewStyle { Solid, Broken }
-	public enum TokenEditMode { Default, Manual, TokenList }
+	public enum TokenEditMode { Default, Manual }
 	public enum TokenEditPopupFilterMode { Default, StartsWith, Contains }
 	public enum TokenEditTokenPopupateMode { Default, Automatic, Manual, AddToTokenCollection }
-	public enum NavigatorButtonType { First, PrevPage, Prev, Next, NextPage, Last, Append, Remove, Edit, EndEdit, CancelEdit, Custom }
+	public enum NavigatorButtonType { First, Prev, Next, Last, EndEdit, CancelEdit }
 
 	// DevExpress editors share these; here each editor derives from its nearest Windows Forms control instead.
 	public interface BaseControl
@@ -59,7 +59,6 @@ namespace DevExpress.XtraEditors
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
 		public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
 		public FormIconOptions IconOptions { get; }
-		public bool AllowFormSkin { get; set; }
 	}
 
 	public class XtraUserControl : UserControl
@@ -102,7 +101,6 @@ namespace DevExpress.XtraEditors
 		public LabelAutoSizeMode AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal; } }
 		public bool LineVisible { get; set; }
 		public new BorderStyles BorderStyle { get => base.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyles.NoBorder : BorderStyles.Simple; set => base.BorderStyle = value == BorderStyles.NoBorder || value == BorderStyles.Default ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
-		public bool AllowHtmlString { get; set; }
 	}
 
 	public class HyperlinkLabelControl : LinkLabel, BaseControl
@@ -167,7 +165,7 @@ namespace DevExpress.XtraEditors
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
 		public RepositoryItemCheckEdit Properties { get; } = new RepositoryItemCheckEdit();
-		public object EditValue { get => Checked; set => Checked = value is bool b ? b : value != null && Equals(value, Properties.ValueChecked); }
+		public object EditValue { get => Checked; set => Checked = value is bool b && b; }
 		public bool IsEditorActive => Focused;
 		void BaseEdit.SelectAll() { }
 		public event EventHandler EditValueChanged;
@@ -384,6 +382,7 @@ namespace DevExpress.XtraEditors
 	// The checked items are picked from a menu under the box; the box shows them joined.
 	public class CheckedComboBoxEdit : TextBox, BaseEdit
 	{
+		const char SeparatorChar = ',';
 		object value;
 		public CheckedComboBoxEdit() { ReadOnly = true; Properties.OwnerEdit = this; Properties.Items.Changed += (s, e) => Check(value); }
 		public RepositoryItemCheckedComboBoxEdit Properties { get; } = new RepositoryItemCheckedComboBoxEdit();
@@ -405,13 +404,13 @@ namespace DevExpress.XtraEditors
 		void Check(object v)
 		{
 			long flags = v != null && !(v is string) ? Convert.ToInt64(v) : 0;
-			var names = (v as string)?.Split(Properties.SeparatorChar).Select(x => x.Trim()).ToArray() ?? new string[0];
+			var names = (v as string)?.Split(SeparatorChar).Select(x => x.Trim()).ToArray() ?? new string[0];
 			foreach (var i in Properties.Items)
 			{
 				bool on = v is string ? names.Contains(i.Value?.ToString()) : v != null && i.Value != null && !(i.Value is string) && (flags & Convert.ToInt64(i.Value)) == Convert.ToInt64(i.Value);
 				i.CheckState = on ? CheckState.Checked : CheckState.Unchecked;
 			}
-			Text = string.Join(Properties.SeparatorChar + " ", Properties.Items.Where(i => i.CheckState == CheckState.Checked).Select(i => i.ToString()));
+			Text = string.Join(SeparatorChar + " ", Properties.Items.Where(i => i.CheckState == CheckState.Checked).Select(i => i.ToString()));
 		}
 		protected override void OnClick(EventArgs e)
 		{
@@ -424,7 +423,7 @@ namespace DevExpress.XtraEditors
 				var item = (CheckedListBoxItem)a.ClickedItem.Tag;
 				item.CheckState = item.CheckState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked;
 				var on = Properties.Items.Where(i => i.CheckState == CheckState.Checked).ToList();
-				SetEditValue(Properties.FlagsType != null ? Enum.ToObject(Properties.FlagsType, on.Sum(i => Convert.ToInt64(i.Value))) : on.Count == 0 ? null : string.Join(Properties.SeparatorChar + " ", on.Select(i => i.Value)));
+				SetEditValue(Properties.FlagsType != null ? Enum.ToObject(Properties.FlagsType, on.Sum(i => Convert.ToInt64(i.Value))) : on.Count == 0 ? null : string.Join(SeparatorChar + " ", on.Select(i => i.Value)));
 			};
 			menu.Show(this, new Point(0, Height));
 		}
@@ -521,7 +520,6 @@ namespace DevExpress.XtraEditors
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
-		public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
 		public bool ShowCaption { get; set; } = true;
 	}
 
@@ -668,7 +666,6 @@ namespace DevExpress.XtraEditors
 		public NavigatorButton Button { get; }
 		public bool Handled { get; set; }
 	}
-	public delegate void NavigatorButtonClickEventHandler(object sender, NavigatorButtonClickEventArgs e);
 
 	// Moves through the records of its data source with plain buttons.
 	public class DataNavigator : FlowLayoutPanel
@@ -689,7 +686,7 @@ namespace DevExpress.XtraEditors
 		public object DataSource { get => dataSource; set { dataSource = value; position = 0; PositionChanged?.Invoke(this, EventArgs.Empty); } }
 		public int Position { get => position; set { int p = Math.Max(0, Math.Min(Count - 1, value)); if (p != position) { position = p; PositionChanged?.Invoke(this, EventArgs.Empty); } } }
 		public event EventHandler PositionChanged;
-		public event NavigatorButtonClickEventHandler ButtonClick;
+		public event EventHandler<NavigatorButtonClickEventArgs> ButtonClick;
 		void Press(NavigatorButton b)
 		{
 			var e = new NavigatorButtonClickEventArgs(b);

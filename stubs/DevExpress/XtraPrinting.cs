@@ -15,12 +15,12 @@ namespace DevExpress.XtraPrinting
 {
 	public enum PrintingSystemCommand { None, ExportHtm, ExportRtf, ExportXls, ExportXlsx, ExportCsv, ExportTxt, ExportFile, SendFile, SendRtf, SendTxt, SendGraphic, SendXlsx, SendCsv, ClosePreview }
 	[Flags] public enum CommandVisibility { None = 0, Toolbar = 1, Menu = 2, All = 3 }
-	public enum HtmlExportMode { SingleFile, SingleFilePageByPage, DifferentFiles }
-	public enum XlsExportMode { SingleFile, SingleFilePageByPage, DifferentFiles }
-	public enum RtfExportMode { SingleFile, SingleFilePageByPage }
-	public enum PdfJpegImageQuality { Lowest, Low, Medium, High, Highest }
-	public enum ActionAfterExport { AskUser, Open, None }
-	public enum SaveMode { UsingDefaultPath, UsingSaveFileDialog }
+	public enum HtmlExportMode { SingleFile }
+	public enum XlsExportMode { SingleFile }
+	public enum RtfExportMode { SingleFile }
+	public enum PdfJpegImageQuality { Low, High }
+	public enum ActionAfterExport { None, Open }
+	public enum SaveMode { UsingSaveFileDialog }
 
 	public interface IPrintable { }
 
@@ -108,8 +108,7 @@ namespace DevExpress.XtraPrinting
 
 	public class PrintableComponentLink : Component
 	{
-		public PrintableComponentLink(PrintingSystem ps) { PrintingSystem = ps; }
-		public PrintingSystem PrintingSystem { get; }
+		public PrintableComponentLink(PrintingSystem ps) { }
 		public IPrintable Component { get; set; }
 		public bool Landscape { get; set; }
 		public object PageHeaderFooter { get; set; } = new PageHeaderFooter();

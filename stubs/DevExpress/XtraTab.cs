@@ -11,13 +11,12 @@ using DevExpress.XtraNavBar.ViewInfo;
 
 namespace DevExpress.XtraTab
 {
-	public enum ClosePageButtonShowMode { Default, InActiveTabPageHeader, InAllTabPageHeaders, InTabControlHeader }
+	public enum ClosePageButtonShowMode { Default, InTabControlHeader }
 
 	public class TabPageChangedEventArgs : EventArgs
 	{
-		public TabPageChangedEventArgs(XtraTabPage prevPage, XtraTabPage page) { PrevPage = prevPage; Page = page; }
+		public TabPageChangedEventArgs(XtraTabPage page) { Page = page; }
 		public XtraTabPage Page { get; }
-		public XtraTabPage PrevPage { get; }
 	}
 	public delegate void TabPageChangedEventHandler(object sender, TabPageChangedEventArgs e);
 
@@ -35,26 +34,17 @@ namespace DevExpress.XtraTab
 				else owner.TabPages.Insert(Math.Min(index, owner.TabPages.Count), this);
 			}
 		}
-		public string Tooltip { get; set; }
-		public AppearanceObject Appearance { get; } = new AppearanceObject();
 	}
 
 	public class XtraTabControl : TabControl, ISupportInitialize
 	{
-		XtraTabPage previous;
 		public XtraTabPage SelectedTabPage { get => SelectedTab as XtraTabPage; set => SelectedTab = value; }
 		public DefaultBoolean ShowTabHeader { get; set; }
 		public ClosePageButtonShowMode ClosePageButtonShowMode { get; set; }
 		public event TabPageChangedEventHandler SelectedPageChanged;
+		protected override void OnSelectedIndexChanged(EventArgs e) { base.OnSelectedIndexChanged(e); SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(SelectedTabPage)); }
 		public void BeginInit() { }
 		public void EndInit() { }
-		protected override void OnSelectedIndexChanged(EventArgs e)
-		{
-			base.OnSelectedIndexChanged(e);
-			var page = SelectedTabPage;
-			SelectedPageChanged?.Invoke(this, new TabPageChangedEventArgs(previous, page));
-			previous = page;
-		}
 	}
 }
 
@@ -75,9 +65,9 @@ namespace DevExpress.XtraTabbedMdi
 
 namespace DevExpress.XtraNavBar
 {
-	public enum LinkSelectionModeType { None, OneInGroup, OneInControl }
-	[Flags] public enum NavBarDragDrop { None = 0, AllowDrag = 1, AllowDrop = 2, AllowOuterDrop = 4, Default = 8 }
-	public enum NavBarViewKind { Default, ExplorerBar, SideBar, NavigationPane }
+	public enum LinkSelectionModeType { None, OneInGroup }
+	[Flags] public enum NavBarDragDrop { None = 0, Default = 8 }
+	public enum NavBarViewKind { Default, NavigationPane }
 
 	public class NavElementImageOptions
 	{
@@ -211,7 +201,7 @@ namespace DevExpress.XtraNavBar.ViewInfo
 
 namespace DevExpress.XtraRichEdit
 {
-	public enum RichEditViewType { Simple, Draft, PrintLayout }
+	public enum RichEditViewType { Simple }
 
 	public class MailMergeOptions { public bool KeepLastParagraph { get; set; } }
 	public class RichEditControlOptions { public MailMergeOptions MailMerge { get; } = new MailMergeOptions(); }

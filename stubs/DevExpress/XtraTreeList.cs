@@ -61,12 +61,10 @@ namespace DevExpress.XtraTreeList.Columns
 		public UnboundColumnType UnboundType { get; set; }
 		public XtraEditors.Repository.FormatInfo Format { get; } = new XtraEditors.Repository.FormatInfo();
 		public AppearanceObject AppearanceCell { get; } = new AppearanceObject();
-		public AppearanceObject AppearanceHeader { get; } = new AppearanceObject();
 		public bool AllowIncrementalSearch { get; set; } = true;
 		public FixedStyle Fixed { get; set; }
 		public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; Owner?.RefreshTexts(); } }
 		public bool Visible { get => visibleIndex >= 0; set { if (value != Visible) VisibleIndex = value ? (Owner?.Columns.Max(c => c.VisibleIndex) ?? -1) + 1 : -1; } }
-		public int AbsoluteIndex => Owner?.Columns.IndexOf(this) ?? -1;
 		public TreeList TreeList => Owner;
 		public void BestFit() { }
 		public override string ToString() => Caption ?? FieldName ?? Name;
@@ -77,10 +75,7 @@ namespace DevExpress.XtraTreeList.Columns
 		readonly TreeList owner;
 		internal TreeListColumnCollection(TreeList owner) { this.owner = owner; }
 		public void AddRange(TreeListColumn[] columns) { foreach (var c in columns) Add(c); }
-		public TreeListColumn Add() { var c = new TreeListColumn(); Add(c); return c; }
-		public TreeListColumn this[string fieldName] => ColumnByFieldName(fieldName);
-		public TreeListColumn ColumnByFieldName(string fieldName) => this.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase));
-		public TreeListColumn ColumnByName(string name) => this.FirstOrDefault(c => c.Name == name);
+		internal TreeListColumn ByFieldName(string fieldName) => this.FirstOrDefault(c => string.Equals(c.FieldName, fieldName, StringComparison.OrdinalIgnoreCase)) ?? this.FirstOrDefault(c => c.Name == fieldName);
 		protected override void InsertItem(int index, TreeListColumn item) { item.Owner = owner; base.InsertItem(index, item); owner.RefreshTexts(); }
 	}
 }
@@ -93,32 +88,20 @@ namespace DevExpress.XtraTreeList.Nodes
 		internal readonly Dictionary<TreeListColumn, object> Values = new Dictionary<TreeListColumn, object>();
 		internal bool Fits = true;
 		bool hasChildren;
-		internal TreeListNode(TreeList tree, TreeListNode parent, int id)
+		internal TreeListNode(TreeList tree, TreeListNode parent)
 		{
-			TreeList = tree; ParentNode = parent; Id = id;
+			TreeList = tree; ParentNode = parent;
 			Node = new TreeNode { Tag = this };
 			Nodes = new TreeListNodes(tree, this);
 		}
 		public TreeList TreeList { get; }
 		public TreeListNode ParentNode { get; internal set; }
 		public TreeListNodes Nodes { get; }
-		public int Id { get; }
 		public object Tag { get; set; }
-		public int Level => ParentNode == null ? 0 : ParentNode.Level + 1;
 		public bool Checked { get => Node.Checked; set => Node.Checked = value; }
 		public CheckState CheckState { get => Checked ? CheckState.Checked : CheckState.Unchecked; set => Checked = value != CheckState.Unchecked; }
 		public bool Expanded { get => Node.IsExpanded; set { if (value) Node.Expand(); else Node.Collapse(); } }
-		public bool Selected => TreeList.Selection.Contains(this);
-		public bool Visible { get; set; } = true;
-		public int ImageIndex { get; set; } = -1;
-		public int SelectImageIndex { get; set; } = -1;
-		public int StateImageIndex { get; set; } = -1;
-		public int Index => ParentNode?.Nodes.IndexOf(this) ?? TreeList.Nodes.IndexOf(this);
-		public TreeListNode FirstNode => Nodes.FirstNode;
-		public TreeListNode LastNode => Nodes.LastNode;
-		public TreeListNode NextNode => Sibling(1);
-		public TreeListNode PrevNode => Sibling(-1);
-		TreeListNode Sibling(int d) { var list = ParentNode?.Nodes ?? TreeList.Nodes; int i = list.IndexOf(this) + d; return i >= 0 && i < list.Count ? list[i] : null; }
+		internal int Index => ParentNode?.Nodes.IndexOf(this) ?? TreeList.Nodes.IndexOf(this);
 		// A node may show an expand button before its children are loaded: a placeholder child stands for them.
 		public bool HasChildren
 		{
@@ -135,10 +118,7 @@ namespace DevExpress.XtraTreeList.Nodes
 			Values[c] = value;
 			TreeList.UpdateText(this);
 		}
-		public string GetDisplayText(object columnID) => TreeList.DisplayText(this, TreeList.ColumnOf(columnID));
 		public void ExpandAll() { Node.ExpandAll(); }
-		public void Collapse() => Node.Collapse();
-		public void Expand() => Node.Expand();
 		public void Remove() => (ParentNode?.Nodes ?? TreeList.Nodes).Remove(this);
 	}
 
@@ -149,11 +129,8 @@ namespace DevExpress.XtraTreeList.Nodes
 		readonly List<TreeListNode> list = new List<TreeListNode>();
 		internal TreeListNodes(TreeList tree, TreeListNode parent) { this.tree = tree; ParentNode = parent; }
 		public TreeListNode ParentNode { get; }
-		public TreeList TreeList => tree;
 		public int Count => list.Count;
 		public TreeListNode this[int index] => list[index];
-		public TreeListNode FirstNode => list.FirstOrDefault();
-		public TreeListNode LastNode => list.LastOrDefault();
 		public int IndexOf(TreeListNode node) => list.IndexOf(node);
 		internal TreeNodeCollection View => ParentNode == null ? tree.ViewNodes : ParentNode.Node.Nodes;
 		internal void Add(TreeListNode node)
@@ -192,27 +169,13 @@ namespace DevExpress.XtraTreeList.Nodes.Operations
 	public abstract class TreeListOperation
 	{
 		public abstract void Execute(TreeListNode node);
-		public virtual bool NeedsVisitChildren(TreeListNode node) => true;
-		public virtual bool CanContinueIteration(TreeListNode node) => true;
 	}
 
 	public class TreeListNodesIterator
 	{
 		readonly TreeList tree;
 		internal TreeListNodesIterator(TreeList tree) { this.tree = tree; }
-		public void DoOperation(TreeListOperation operation) => Do(tree.Nodes, operation);
-		public void DoOperation(Action<TreeListNode> operation) { foreach (var n in All(tree.Nodes)) operation(n); }
-		static IEnumerable<TreeListNode> All(TreeListNodes nodes) { foreach (var n in nodes) { yield return n; foreach (var c in All(n.Nodes)) yield return c; } }
-		static bool Do(TreeListNodes nodes, TreeListOperation op)
-		{
-			foreach (var n in nodes)
-			{
-				if (!op.CanContinueIteration(n)) return false;
-				op.Execute(n);
-				if (op.NeedsVisitChildren(n) && !Do(n.Nodes, op)) return false;
-			}
-			return true;
-		}
+		public void DoOperation(TreeListOperation operation) { foreach (var n in TreeList.All(tree.Nodes)) operation.Execute(n); }
 	}
 }
 
@@ -261,10 +224,10 @@ namespace DevExpress.XtraTreeList.StyleFormatConditions { public class StyleForm
 
 namespace DevExpress.XtraTreeList
 {
-	public enum FilterMode { Default, Standard, Smart, Extended, Matches, ParentBranch, EntireBranch }
-	public enum HitInfoType { None, Cell, Column, ColumnEdge, RowIndent, Row, Button, StateImage, SelectImage, Empty, BehindColumn }
-	public enum ShowButtonModeEnum { Default, ShowAlways, ShowForFocusedRow, ShowForFocusedCell, ShowOnlyInEditor }
-	public enum TreeListBestFitNodes { All, Display, Visible }
+	public enum FilterMode { Default, Standard }
+	public enum HitInfoType { None, Cell, Column, RowIndent, Button, Empty, BehindColumn }
+	public enum ShowButtonModeEnum { Default, ShowOnlyInEditor }
+	public enum TreeListBestFitNodes { All, Display }
 
 	public class NodeEventArgs : EventArgs
 	{
@@ -276,14 +239,12 @@ namespace DevExpress.XtraTreeList
 	public class BeforeExpandEventArgs : NodeEventArgs
 	{
 		public BeforeExpandEventArgs(TreeListNode node) : base(node) { }
-		public bool CanExpand { get; set; } = true;
 	}
 	public delegate void BeforeExpandEventHandler(object sender, BeforeExpandEventArgs e);
 
 	public class FocusedNodeChangedEventArgs : NodeEventArgs
 	{
-		public FocusedNodeChangedEventArgs(TreeListNode oldNode, TreeListNode node) : base(node) { OldNode = oldNode; }
-		public TreeListNode OldNode { get; }
+		public FocusedNodeChangedEventArgs(TreeListNode node) : base(node) { }
 	}
 	public delegate void FocusedNodeChangedEventHandler(object sender, FocusedNodeChangedEventArgs e);
 
@@ -361,8 +322,6 @@ namespace DevExpress.XtraTreeList
 		public AppearanceObject HeaderPanel { get; } = new AppearanceObject();
 		public AppearanceObject HeaderPanelBackground { get; } = new AppearanceObject();
 		public AppearanceObject Preview { get; } = new AppearanceObject();
-		public AppearanceObject FocusedRow { get; } = new AppearanceObject();
-		public AppearanceObject SelectedRow { get; } = new AppearanceObject();
 	}
 
 	public class TreeListOptionsView
@@ -370,11 +329,9 @@ namespace DevExpress.XtraTreeList
 		readonly TreeList tree;
 		internal TreeListOptionsView(TreeList tree) { this.tree = tree; }
 		public bool ShowRoot { get => tree.ShowRootLines; set => tree.ShowRootLines = value; }
-		public bool ShowCheckBoxes { get => tree.CheckBoxes; set => tree.CheckBoxes = value; }
 		public bool ShowIndicator { get; set; } = true;
 		public bool ShowVertLines { get; set; } = true;
 		public bool ShowHorzLines { get; set; } = true;
-		public bool ShowColumns { get; set; } = true;
 		public bool AutoWidth { get; set; } = true;
 		public bool ShowIndentAsRowStyle { get; set; }
 		public TreeListBestFitNodes BestFitNodes { get; set; }
@@ -412,7 +369,7 @@ namespace DevExpress.XtraTreeList
 	// A TreeView that holds the DevExpress tree: each node shows its visible column values joined.
 	public class TreeList : TreeView, ISupportInitialize
 	{
-		int nextId, loading;
+		int loading;
 		string filterString = "";
 		CriteriaOperator filter;
 		bool syncing;
@@ -449,7 +406,6 @@ namespace DevExpress.XtraTreeList
 		public TreeListOptionsLayout OptionsLayout { get; } = new TreeListOptionsLayout();
 		public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
 		public object SelectImageList { get => selectImageList; set { selectImageList = value; ImageList = ImageCollection.ListOf(value); } }
-		public new object StateImageList { get; set; }
 		public object MenuManager { get; set; }
 		public ShowButtonModeEnum ShowButtonMode { get; set; }
 		public TreeListColumn FocusedColumn { get; set; }
@@ -465,9 +421,7 @@ namespace DevExpress.XtraTreeList
 		public event FocusedNodeChangedEventHandler FocusedNodeChanged;
 		public event EventHandler SelectionChanged;
 		public new event BeforeExpandEventHandler BeforeExpand;
-		public new event NodeEventHandler AfterExpand;
 		public new event NodeEventHandler AfterCollapse;
-		public event NodeEventHandler AfterCheckNode;
 		public event CellValueChangedEventHandler CellValueChanged;
 		public event GetNodeDisplayValueEventHandler GetNodeDisplayValue;
 		public event GetSelectImageEventHandler GetSelectImage;
@@ -496,10 +450,9 @@ namespace DevExpress.XtraTreeList
 		public void RestoreLayoutFromXml(string path) { }
 
 		public TreeListNode AppendNode(object nodeData, TreeListNode parentNode) => AppendNode(nodeData, parentNode, null);
-		public TreeListNode AppendNode(object nodeData, int parentNodeId) => AppendNode(nodeData, FindNodeByID(parentNodeId), null);
 		public TreeListNode AppendNode(object nodeData, TreeListNode parentNode, object tag)
 		{
-			var node = new TreeListNode(this, parentNode, nextId++) { Tag = tag };
+			var node = new TreeListNode(this, parentNode) { Tag = tag };
 			if (nodeData is object[] values)
 				for (int i = 0; i < values.Length && i < Columns.Count; i++) node.Values[Columns[i]] = values[i];
 			(parentNode?.Nodes ?? Nodes).Add(node);
@@ -508,7 +461,6 @@ namespace DevExpress.XtraTreeList
 		}
 		public void DeleteNode(TreeListNode node) => node?.Remove();
 		public void ClearNodes() { Nodes.Clear(); Selection.Clear(); }
-		public TreeListNode FindNodeByID(int id) => All(Nodes).FirstOrDefault(n => n.Id == id);
 		public void MakeNodeVisible(TreeListNode node) { if (node?.Node.TreeView != null) node.Node.EnsureVisible(); }
 		public int GetNodeIndex(TreeListNode node) => node == null ? -1 : node.Index;
 		public int GetVisibleIndexByNode(TreeListNode node)
@@ -541,7 +493,7 @@ namespace DevExpress.XtraTreeList
 		internal TreeListColumn ColumnOf(object id)
 		{
 			if (id is TreeListColumn c) return c;
-			if (id is string s) return Columns.ColumnByFieldName(s) ?? Columns.ColumnByName(s);
+			if (id is string s) return Columns.ByFieldName(s);
 			if (id is int i && i >= 0 && i < Columns.Count) return Columns[i];
 			return null;
 		}
@@ -569,7 +521,6 @@ namespace DevExpress.XtraTreeList
 				GetSelectImage(this, e);
 				node.Node.ImageIndex = node.Node.SelectedImageIndex = e.NodeImageIndex;
 			}
-			else if (node.ImageIndex >= 0) { node.Node.ImageIndex = node.ImageIndex; node.Node.SelectedImageIndex = node.SelectImageIndex >= 0 ? node.SelectImageIndex : node.ImageIndex; }
 		}
 
 		internal void RefreshTexts()
@@ -644,16 +595,13 @@ namespace DevExpress.XtraTreeList
 		{
 			base.OnBeforeExpand(e);
 			if (!(e.Node.Tag is TreeListNode node)) return;
-			var args = new BeforeExpandEventArgs(node);
-			BeforeExpand?.Invoke(this, args);
-			if (!args.CanExpand) { e.Cancel = true; return; }
+			BeforeExpand?.Invoke(this, new BeforeExpandEventArgs(node));
 			node.RemovePlaceholder();
 			foreach (var c in node.Nodes) UpdateText(c);
 		}
 
-		protected override void OnAfterExpand(TreeViewEventArgs e) { base.OnAfterExpand(e); if (e.Node.Tag is TreeListNode n) { foreach (var c in n.Nodes) UpdateText(c); AfterExpand?.Invoke(this, new NodeEventArgs(n)); } }
+		protected override void OnAfterExpand(TreeViewEventArgs e) { base.OnAfterExpand(e); if (e.Node.Tag is TreeListNode n) foreach (var c in n.Nodes) UpdateText(c); }
 		protected override void OnAfterCollapse(TreeViewEventArgs e) { base.OnAfterCollapse(e); if (e.Node.Tag is TreeListNode n) AfterCollapse?.Invoke(this, new NodeEventArgs(n)); }
-		protected override void OnAfterCheck(TreeViewEventArgs e) { base.OnAfterCheck(e); if (e.Node.Tag is TreeListNode n) AfterCheckNode?.Invoke(this, new NodeEventArgs(n)); }
 
 		TreeListNode lastFocused;
 		// A click sets the selection; with Ctrl held and multi-select on, it adds or removes the node.
@@ -668,7 +616,7 @@ namespace DevExpress.XtraTreeList
 			}
 			var old = lastFocused;
 			lastFocused = node;
-			if (old != node) FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(old, node));
+			if (old != node) FocusedNodeChanged?.Invoke(this, new FocusedNodeChangedEventArgs(node));
 		}
 
 		void ShowSelection()
