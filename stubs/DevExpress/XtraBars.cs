@@ -371,7 +371,6 @@ namespace DevExpress.XtraBars
 
 	public class BarDockControl : Panel
 	{
-		public BarDockControl() { AutoSize = true; AutoSizeMode = AutoSizeMode.GrowAndShrink; }
 		public BarManager Manager { get; set; }
 	}
 
@@ -450,6 +449,7 @@ namespace DevExpress.XtraBars
 				bar.Strip = strip;
 				var host = DockControls.FirstOrDefault(d => d.Dock == strip.Dock);
 				(host ?? form).Controls.Add(strip);
+				if (host != null && (host.Dock == DockStyle.Top || host.Dock == DockStyle.Bottom)) host.Height = host.Controls.Cast<Control>().Sum(c => c.Height);
 			}
 		}
 	}

@@ -246,7 +246,6 @@ namespace DevExpress.XtraEditors
 	public class PopupContainerControl : Panel
 	{
 		public PopupContainerControl() { Visible = false; }
-		public PopupContainerEdit OwnerEdit { get; set; }
 	}
 
 	// The popup control is shown in a drop-down under the editor.
@@ -320,11 +319,18 @@ namespace DevExpress.XtraEditors
 
 	public class ComboBoxEdit : ComboBox, BaseEdit, IEditSync
 	{
-		internal readonly RepositoryItemComboBox props;
+		readonly RepositoryItemComboBox props = new RepositoryItemComboBox();
 		object editValue;
-		public ComboBoxEdit() { props = CreateProperties(); props.OwnerEdit = this; props.Items.Attach(base.Items); }
-		internal virtual RepositoryItemComboBox CreateProperties() => new RepositoryItemComboBox();
+		// A value set before its item is listed is selected once the item comes.
+		public ComboBoxEdit() { props.OwnerEdit = this; props.Items.Attach(base.Items); props.Items.Changed += (s, e) => Reselect(); }
 		public RepositoryItemComboBox Properties => props;
+		int IndexOf(object value)
+		{
+			int i = value == null ? -1 : Items.IndexOf(value);
+			if (i < 0 && value != null) for (int k = 0; k < Items.Count; k++) if (Items[k]?.ToString() == value.ToString()) return k;
+			return i;
+		}
+		void Reselect() { if (SelectedIndex < 0 && editValue != null && IndexOf(editValue) >= 0) SelectedIndex = IndexOf(editValue); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -335,8 +341,7 @@ namespace DevExpress.XtraEditors
 			set
 			{
 				editValue = value;
-				int i = value == null ? -1 : Items.IndexOf(value);
-				if (i < 0 && value != null) for (int k = 0; k < Items.Count; k++) if (Items[k]?.ToString() == value.ToString()) { i = k; break; }
+				int i = IndexOf(value);
 				SelectedIndex = i;
 				if (i < 0 && DropDownStyle != ComboBoxStyle.DropDownList) Text = value?.ToString() ?? "";
 			}
@@ -350,7 +355,7 @@ namespace DevExpress.XtraEditors
 		void IEditSync.Sync()
 		{
 			DropDownStyle = props.TextEditStyle == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
-			Enabled = Enabled;
+			Reselect();
 		}
 		protected override void OnSelectedIndexChanged(EventArgs e) { base.OnSelectedIndexChanged(e); props.RaiseSelectedIndexChanged(this); RaiseChanged(); }
 		protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); if (SelectedIndex < 0) RaiseChanged(); }
@@ -362,7 +367,8 @@ namespace DevExpress.XtraEditors
 
 	public class ImageComboBoxEdit : ComboBox, BaseEdit
 	{
-		public ImageComboBoxEdit() { DropDownStyle = ComboBoxStyle.DropDownList; Properties.OwnerEdit = this; Properties.Items.Attach(Items); }
+		object editValue;
+		public ImageComboBoxEdit() { DropDownStyle = ComboBoxStyle.DropDownList; Properties.OwnerEdit = this; Properties.Items.Attach(Items); Properties.Items.Changed += (s, e) => { if (SelectedIndex < 0) EditValue = editValue; }; }
 		public RepositoryItemImageComboBox Properties { get; } = new RepositoryItemImageComboBox();
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -371,7 +377,7 @@ namespace DevExpress.XtraEditors
 		public object EditValue
 		{
 			get => (SelectedItem as ImageComboBoxItem)?.Value;
-			set { var item = Properties.Items.FirstOrDefault(i => Equals(i.Value, value) || (i.Value != null && value != null && i.Value.ToString() == value.ToString())); SelectedIndex = item == null ? -1 : Properties.Items.IndexOf(item); }
+			set { editValue = value; var item = Properties.Items.FirstOrDefault(i => Equals(i.Value, value) || (i.Value != null && value != null && i.Value.ToString() == value.ToString())); SelectedIndex = item == null ? -1 : Properties.Items.IndexOf(item); }
 		}
 		public bool IsEditorActive => Focused;
 		public event EventHandler EditValueChanged;

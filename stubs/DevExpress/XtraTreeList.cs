@@ -140,6 +140,7 @@ namespace DevExpress.XtraTreeList.Nodes
 			tree.UpdateText(node);
 			node.Fits = tree.Fits(node);
 			if (node.Fits) View.Add(node.Node);
+			tree.Added();
 		}
 		internal void Show(TreeListNode node)
 		{
@@ -415,7 +416,7 @@ namespace DevExpress.XtraTreeList
 		public TreeListNode FocusedNode
 		{
 			get => SelectedNode?.Tag as TreeListNode;
-			set { if (value != null) { ShowPath(value); SelectedNode = value.Node; } else SelectedNode = null; }
+			set { if (value == null) SelectedNode = null; else if (value.Node.TreeView == this) { ShowPath(value); SelectedNode = value.Node; } }
 		}
 
 		public event FocusedNodeChangedEventHandler FocusedNodeChanged;
@@ -436,10 +437,10 @@ namespace DevExpress.XtraTreeList
 		public void EndInit() { }
 		public void ForceInitialize() { }
 		public void BeginUnboundLoad() { if (loading++ == 0) BeginUpdate(); }
-		public void EndUnboundLoad() { if (loading > 0 && --loading == 0) { EndUpdate(); } }
+		public void EndUnboundLoad() { if (loading > 0 && --loading == 0) { EndUpdate(); Added(); } }
+		internal void Added() { if (loading == 0 && TreeViewNodeSorter != null) Sort(); }
 		public void LayoutChanged() => RefreshTexts();
 		public override void Refresh() { RefreshTexts(); base.Refresh(); }
-		public void RefreshNode(TreeListNode node) => UpdateText(node);
 		public void CloseEditor() { }
 		public void PostEditor() { }
 		public void ShowEditor() { }
