@@ -128,6 +128,7 @@ namespace DevExpress.Utils
 		public LayoutUpgradeEventArgs(string previousVersion) { PreviousVersion = previousVersion; }
 		public string PreviousVersion { get; }
 	}
+	public delegate void LayoutUpgradeEventHandler(object sender, LayoutUpgradeEventArgs e);
 
 	public class ImageCollectionImages : List<Image>
 	{

@@ -593,6 +593,10 @@ namespace DevExpress.XtraBars.Docking
 	{
 		public ActivePanelChangedEventArgs(DockPanel panel) : base(panel) { }
 	}
+	public delegate void DockPanelEventHandler(object sender, DockPanelEventArgs e);
+	public delegate void DockPanelCancelEventHandler(object sender, DockPanelCancelEventArgs e);
+	public delegate void EndDockingEventHandler(object sender, EndDockingEventArgs e);
+	public delegate void ActivePanelChangedEventHandler(object sender, ActivePanelChangedEventArgs e);
 
 	public class ControlContainer : Panel { }
 
@@ -625,7 +629,7 @@ namespace DevExpress.XtraBars.Docking
 		public int ActiveChildIndex { get; set; }
 		public DockVisibility Visibility { get => visibility; set { visibility = value; Visible = value != DockVisibility.Hidden; } }
 		public void DockTo(DockingStyle style) => Dock = style;
-		public void Register(DockManager manager) { DockManager = manager; if (!manager.Panels.Contains(this)) manager.Panels.Add(this); }
+		public void Register(DockManager manager) { DockManager = manager; if (manager.Panels.Contains(this)) return; manager.Panels.Add(this); manager.RaiseRegister(this); }
 	}
 
 	public class DockPanelCollection : Collection<DockPanel>
@@ -645,7 +649,16 @@ namespace DevExpress.XtraBars.Docking
 		public DockingOptions DockingOptions { get; } = new DockingOptions();
 		public object Images { get; set; }
 		public string LayoutVersion { get; set; }
-		public DockPanel ActivePanel { get; set; }
+		DockPanel activePanel;
+		public DockPanel ActivePanel { get => activePanel; set { activePanel = value; ActivePanelChanged?.Invoke(this, new ActivePanelChangedEventArgs(value)); } }
+		// Panels never float, close or move here, and no layout is restored: only these two are raised.
+		public event ActivePanelChangedEventHandler ActivePanelChanged;
+		public event DockPanelEventHandler RegisterDockPanel;
+		public event DockPanelCancelEventHandler ClosingPanel;
+		public event DockPanelCancelEventHandler StartDocking;
+		public event EndDockingEventHandler EndDocking;
+		public event LayoutUpgradeEventHandler LayoutUpgrade;
+		internal void RaiseRegister(DockPanel p) => RegisterDockPanel?.Invoke(this, new DockPanelEventArgs(p));
 		public void BeginInit() { }
 		public void EndInit() { foreach (var p in RootPanels) p.Register(this); }
 		public void BeginUpdate() { }

@@ -119,6 +119,7 @@ namespace DevExpress.XtraTreeList.Nodes
 			TreeList.UpdateText(this);
 		}
 		public void ExpandAll() { Node.ExpandAll(); }
+		public void CollapseAll() => Node.Collapse(false);
 		public void Remove() => (ParentNode?.Nodes ?? TreeList.Nodes).Remove(this);
 	}
 
@@ -304,6 +305,7 @@ namespace DevExpress.XtraTreeList
 	public class TreeListMultiSelection : Collection<TreeListNode>
 	{
 		internal event EventHandler Changed;
+		public void Add(IEnumerable<TreeListNode> nodes) { foreach (var n in nodes) Add(n); }
 		public void Set(TreeListNode node) { Items.Clear(); if (node != null) Add(node); else Changed?.Invoke(this, EventArgs.Empty); }
 		protected override void InsertItem(int index, TreeListNode item) { if (Contains(item)) return; base.InsertItem(index, item); Changed?.Invoke(this, EventArgs.Empty); }
 		protected override void RemoveItem(int index) { base.RemoveItem(index); Changed?.Invoke(this, EventArgs.Empty); }
@@ -445,6 +447,7 @@ namespace DevExpress.XtraTreeList
 		public void PostEditor() { }
 		public void ShowEditor() { }
 		public void BestFitColumns() { }
+		public void ColumnsCustomization() { }
 		public void BestFitColumns(bool autoWidth) { }
 		public void ClearSorting() { foreach (var c in Columns) c.SortOrder = SortOrder.None; }
 		public void SaveLayoutToXml(string path) { }
