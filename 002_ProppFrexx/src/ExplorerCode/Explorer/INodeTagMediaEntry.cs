@@ -1,0 +1,7 @@
+namespace ProppFrexx
+{
+	// A window whose tree nodes carry media entries (the Explorer).
+	public interface INodeTagMediaEntry
+	{
+	}
+}
