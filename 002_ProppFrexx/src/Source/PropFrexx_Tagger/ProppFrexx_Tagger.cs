@@ -43,9 +43,9 @@ namespace ProppFrexx
 	public partial class ProppFrexx_Tagger : RibbonForm
 	{
 		#region Declarations
-		public static TagReaderWorker TagReader;
-		public static EntryTagReaderWorker TagReader2;
-		public static TagWriterWorker TagWriter;
+		public static TagReaderWorker TagReader = new TagReaderWorker();
+		public static EntryTagReaderWorker TagReader2 = new EntryTagReaderWorker();
+		public static TagWriterWorker TagWriter = new TagWriterWorker();
 		CancellationTokenSource TagAnalyzerCancellationTokenSource;
 		internal PFLPlayer nowPlaying;
 		private string _startDirectory;		
