@@ -9,3 +9,4 @@ global using WeekDayFlags = ProppFrexx.PFRDayOfWeek;
 global using YearMonths = ProppFrexx.PFRMonthOfYear;
 global using MonthFlags = ProppFrexx.PFRMonthOfYear;
 global using PlayerWhat = ProppFrexx.SaveMetaDataType;
+global using NodesIteratorOperationHelper_GetCheckedNodes = ProppFrexx.CheckedNodesOperation;

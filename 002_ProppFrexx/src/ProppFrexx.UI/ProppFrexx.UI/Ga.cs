@@ -93,3 +93,12 @@ namespace ProppFrexx.xP
 		internal static void bDz() => ValidCatalogToggleNewOSLOCountryOfOrigin();
 	}
 }
+
+namespace ProppFrexx.xP
+{
+	internal static class Data
+	{
+		// The extension of a JMD metadata file kept beside an audio file's name (MediaEntry reads it as INI).
+		internal const string MetaDataFileExt = ".mdf";
+	}
+}
