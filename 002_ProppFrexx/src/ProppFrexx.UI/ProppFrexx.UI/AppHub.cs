@@ -18,7 +18,7 @@ namespace ProppFrexx
 		internal PFConfig Options => G.Config;
 		internal PFConfig UISettings => G.AppConfig;
 		internal PFConfigMixing Config => G.MixingConfig;
-		internal PFConfigMixing Player => G.MixingConfig;
+		internal PlayerHub Player { get; } = new PlayerHub();
 		internal ProppFrexx_Tagger MainWindow { get => G.MainForm; set => G.MainForm = value; }
 		internal ProppFrexx_Tagger MainForm => G.MainForm;
 		internal ProppFrexx_Tagger FrexxTagger => G.MainForm;
@@ -63,6 +63,13 @@ namespace ProppFrexx
 		// Nothing in this program holds a Genius API key or a file cache index: nothing to save.
 		internal void SaveGeniusApi() { }
 		internal void saveFileCacheInd() { }
+
+		// The player side: the mixing configurations and the main window's output mixer.
+		internal sealed class PlayerHub
+		{
+			internal Dictionary<MediaEntryType, MixingConfig> MixingConfigs => G.MixingConfig.MixingConfigs;
+			internal OutputMixer Output => G.MainForm.Output;
+		}
 	}
 
 	internal static class ApplicationEngine { internal static AppHub Current => AppHub.One; }
@@ -76,6 +83,7 @@ namespace ProppFrexx
 	internal static class NativeManager { internal static AppHub Instance => AppHub.One; }
 	internal static class MixerFunction { internal static AppHub MF => AppHub.One; }
 	internal static class LibraryManager { internal static AppHub Current => AppHub.One; }
+	internal static class App { internal static AppHub GetInstance() => AppHub.One; }
 
 	internal static class AppConfig { internal static PFConfig Settings => G.Config; }
 	internal static class Settings { internal static PFConfig Default => G.Config; }
@@ -105,6 +113,11 @@ namespace ProppFrexx
 		internal static PFConfig Instance => G.AppConfig;
 		internal static void Default_Load(Form form, string name) => G.LoadFormSettings(form, name);
 		internal static void Default_FormClosing(Form form, string name) => G.SaveFormSettings(form, name);
+	}
+	internal static class gRemotecore
+	{
+		internal static PFConfig Settings => G.Config;
+		internal static List<FileInfo> EnumerateFilesByDirectoryFlat(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) => G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts);
 	}
 	internal static class GlobalVars
 	{
