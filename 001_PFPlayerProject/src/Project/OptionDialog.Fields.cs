@@ -1,0 +1,7 @@
+namespace ProppFrexx
+{
+    public partial class OptionDialog
+    {
+        private DevExpress.XtraEditors.SimpleButton buttonTags;
+    }
+}
