@@ -163,7 +163,7 @@ namespace ProppFrexx
             glassCueButton = Glass(">>");
             glassEjectButton = Glass("Eject");
             glassMuteButton = Glass("Mute");
-            SimpleButton Btn(string text) => new SimpleButton { Text = text, Size = new Size(72, 26) };
+            SimpleButton Btn(string text) => new SimpleButton { Text = text, Size = new Size(72, 26), AutoSize = true };
             nextButton = Btn("Start");
             ejectButton2 = Btn("Loop end");
             cueInButton = Btn("Cue in");
@@ -188,11 +188,11 @@ namespace ProppFrexx
             PreviewPopup = new PopupContainerControl { Size = new Size(200, 130) };
             timePopupEdit = Popup(FilterPopup);
             folderPopupEdit = Popup(PreviewPopup);
-            ComboBoxEdit List(params string[] items) { var c = new ComboBoxEdit(); c.Properties.TextEditStyle = TextEditStyles.DisableTextEditor; c.Properties.Items.AddRange(items); return c; }
+            ComboBoxEdit List(params string[] items) { var c = new ComboBoxEdit { Width = 200 }; c.Properties.TextEditStyle = TextEditStyles.DisableTextEditor; c.Properties.Items.AddRange(items); return c; }
             deviceCombo = List("Stereo", "Mono", "Half mono", "Half mono flipped", "Off");
             modeCombo = List("WaveForm", "Spectrum peaks", "Spectrum", "Scope", "Voice print");
             genreCombo = List("0", "20", "40", "60", "80", "100");
-            autoCheck = new CheckEdit { Text = "Smart zoom" };
+            autoCheck = new CheckEdit { Text = "Smart zoom", AutoSize = true };
             ImageComboBoxEdit Types() { var c = new ImageComboBoxEdit(); c.Properties.Buttons.AddRange(new EditorButton[] { new EditorButton(ButtonPredefines.Combo) });
                 c.Properties.Items.AddRange(Enum.GetValues(typeof(MediaEntryType)).Cast<int>().Distinct().Where(v => v >= 0 && v < 100).Select(v => new ImageComboBoxItem(((MediaEntryType)v).ToString(), v, -1)).ToArray()); return c; }
             entryTypeCombo = Types();
@@ -215,14 +215,14 @@ namespace ProppFrexx
             cueTimeEdit = new TimeEdit(); effectiveDurationEdit = new TimeEdit(); playtimeEdit = new TimeEdit(); StartTime = new TimeEdit(); EndTime = new TimeEdit();
             DateStartEdit = new DateEdit();
             DateEndEdit = new DateEdit();
-            DateRepeatCheck = new CheckEdit { Text = "Date repeated" };
+            DateRepeatCheck = new CheckEdit { Text = "Date repeated", AutoSize = true };
             historyTree = new TreeList { Dock = DockStyle.Fill };
             historyTree.Columns.AddRange(new TreeListColumn[] { nameColumn = new TreeListColumn { Caption = "TAG", VisibleIndex = 0, Width = 200 }, sizeColumn = new TreeListColumn { Caption = "Value", VisibleIndex = 1, Width = 500 } });
             // placing
             FlowLayoutPanel Flow(params Control[] cs) { var p = new FlowLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true }; p.Controls.AddRange(cs); return p; }
             TableLayoutPanel Grid(params Control[] cs)
             {
-                var t = new TableLayoutPanel { Dock = DockStyle.Fill, AutoScroll = true, ColumnCount = 6 };
+                var t = new TableLayoutPanel { Dock = DockStyle.Top, AutoSize = true, ColumnCount = 6 };
                 for (int i = 0; i < 6; i++) t.ColumnStyles.Add(i % 2 == 0 ? new ColumnStyle(SizeType.AutoSize) : new ColumnStyle(SizeType.Percent, 33F));
                 foreach (var c in cs) { c.Anchor = c is LabelControl ? AnchorStyles.Left : AnchorStyles.Left | AnchorStyles.Right; t.Controls.Add(c); }
                 return t;
@@ -241,7 +241,7 @@ namespace ProppFrexx
             FilterPopup.Controls.Add(Flow(deviceCombo, modeCombo, autoCheck));
             PreviewPopup.Controls.Add(Flow(panFader, muteLabel, glassMuteButton));
             mainTabs = new XtraTabControl();
-            mainTabs.TabPages.AddRange(new XtraTabPage[] { generalTab = new XtraTabPage { Text = "TAGs" }, advancedTab = new XtraTabPage { Text = "Details" }, historyTab = new XtraTabPage { Text = "Native TAGs" }, extrasTab = new XtraTabPage { Text = "Restrictions" } });
+            mainTabs.TabPages.AddRange(new XtraTabPage[] { generalTab = new XtraTabPage { Text = "TAGs", AutoScroll = true }, advancedTab = new XtraTabPage { Text = "Details", AutoScroll = true }, historyTab = new XtraTabPage { Text = "Native TAGs" }, extrasTab = new XtraTabPage { Text = "Restrictions", AutoScroll = true } });
             generalTab.Controls.AddRange(new Control[] { Grid(L("File"), fileNameText, L("Title"), commentEdit, L("Artist"), artistText, L("Album"), albumText, L("Album artist"), albumArtistText, L("Genre"), GenreTokens,
                 L("Grouping"), GroupingTokens, L("Mood"), MoodTokens, L("Rating"), genreCombo, L("Year"), trackEdit, L("Track"), trackText, L("Disc"), discEdit, L("BPM"), bpmText, L("ISRC"), isrcText,
                 L("Type"), entryTypeCombo, L("Comment"), commentMemo, L("Moderator text"), logMemo), statusLabel, copyrightLabel });
