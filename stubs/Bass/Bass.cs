@@ -99,7 +99,7 @@ namespace Un4seen.Bass
 
 	public sealed class BASS_INFO
 	{
-		public int dsver = 9;
+		public int dsver = 9, minrate, maxrate;
 	}
 
 	public sealed class BASS_PLUGINFORM
