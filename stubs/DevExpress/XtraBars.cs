@@ -16,14 +16,14 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraBars
 {
-	public enum BarItemVisibility { Always, Never, OnlyInCustomizing, OnlyInRuntime }
-	public enum BarButtonStyle { Default, Check, DropDown, CheckDropDown }
-	[Flags] public enum BarCanDockStyle { Floating = 1, Left = 2, Top = 4, Right = 8, Bottom = 16, Standalone = 32, All = 63 }
-	public enum BarDockStyle { None, Left, Top, Right, Bottom, Standalone }
-	public enum MenuDrawMode { Default, LargeImagesText, LargeImagesTextDescription, SmallImagesText }
+	public enum BarItemVisibility { Always, Never }
+	public enum BarButtonStyle { Default, Check, DropDown }
+	[Flags] public enum BarCanDockStyle { Left = 2, Top = 4, Right = 8, Bottom = 16, All = 63 }
+	public enum BarDockStyle { None, Left, Top, Right, Bottom }
+	public enum MenuDrawMode { Default, LargeImagesText, LargeImagesTextDescription }
 	public enum BarItemLinkAlignment { Default, Left, Right }
 	public enum BarItemCaptionAlignment { Bottom, Left, Right, Top }
-	public enum BarItemPaintStyle { Standard, Caption, CaptionInMenu, CaptionGlyph }
+	public enum BarItemPaintStyle { Standard, CaptionGlyph }
 	public enum BarStaticItemSize { None, Content, Spring }
 
 	public class BarShortcut
@@ -48,6 +48,7 @@ namespace DevExpress.XtraBars
 		public Image LargeImage { get => largeImage; set { largeImage = value; Owner?.Sync(); } }
 		public int ImageIndex { get => imageIndex; set { imageIndex = value; Owner?.Sync(); } }
 		public int LargeImageIndex { get => largeImageIndex; set { largeImageIndex = value; Owner?.Sync(); } }
+		public int DisabledLargeImageIndex { get; set; } = -1;
 	}
 
 	// A command. Each link that shows it makes its own tool-strip item; changes to the item show on all of them.
@@ -94,7 +95,7 @@ namespace DevExpress.XtraBars
 		{
 			v.Text = Caption;
 			v.Enabled = Enabled;
-			v.Visible = Visibility != BarItemVisibility.Never && Visibility != BarItemVisibility.OnlyInCustomizing;
+			v.Visible = Visibility != BarItemVisibility.Never;
 			v.ToolTipText = Hint ?? Description;
 			v.Image = ImageFrom(null);
 			if (v is ToolStripMenuItem mi && ItemShortcut != null && ToolStripManager.IsValidShortcut(ItemShortcut.Key)) mi.ShortcutKeys = ItemShortcut.Key;
@@ -104,13 +105,29 @@ namespace DevExpress.XtraBars
 	public class BarButtonItem : BarItem
 	{
 		bool down;
+		public BarButtonItem() { }
+		public BarButtonItem(BarManager manager, string caption) { Caption = caption; Manager = manager; manager?.Items.Add(this); }
 		public BarButtonStyle ButtonStyle { get; set; }
 		public object DropDownControl { get; set; }
 		public bool ActAsDropDown { get; set; }
-		public bool AllowAllUp { get; set; }
 		public int GroupIndex { get; set; }
 		public MenuDrawMode MenuDrawMode { get; set; }
-		public bool Down { get => down; set { if (down == value) return; down = value; Sync(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); } }
+		public int LargeWidth { get; set; }
+		public int SmallWithTextWidth { get; set; }
+		public int SmallWithoutTextWidth { get; set; }
+		public bool Down
+		{
+			get => down;
+			set
+			{
+				if (down == value) return;
+				down = value;
+				Sync();
+				if (value && GroupIndex != 0)
+					foreach (var o in (Manager?.Items ?? (IEnumerable<BarItem>)Links.SelectMany(l => l.Siblings)).OfType<BarButtonItem>().Where(o => o != this && o.GroupIndex == GroupIndex).ToList()) o.Down = false;
+				CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null));
+			}
+		}
 		public bool Checked { get => Down; set => Down = value; }
 		public bool BindableChecked { get => Down; set => Down = value; }
 		public event ItemClickEventHandler CheckedChanged;
@@ -126,7 +143,7 @@ namespace DevExpress.XtraBars
 		}
 		internal override void OnClick(BarItemLink link)
 		{
-			if (ButtonStyle == BarButtonStyle.Check || ButtonStyle == BarButtonStyle.CheckDropDown) Down = !Down || (GroupIndex != 0 && !AllowAllUp);
+			if (ButtonStyle == BarButtonStyle.Check) Down = !Down || GroupIndex != 0;
 			base.OnClick(link);
 		}
 		internal override void Apply(ToolStripItem v)
@@ -142,28 +159,9 @@ namespace DevExpress.XtraBars
 		public bool ShowCaptionOnBar { get; set; } = true;
 	}
 
-	public class BarCheckItem : BarItem
+	public class BarCheckItem : BarButtonItem
 	{
-		bool isChecked;
-		public bool Checked { get => isChecked; set { if (isChecked == value) return; isChecked = value; Sync(); if (value && GroupIndex != 0) UncheckGroup(); CheckedChanged?.Invoke(this, new ItemClickEventArgs(this, null)); } }
-		public bool BindableChecked { get => Checked; set => Checked = value; }
-		public int GroupIndex { get; set; }
-		public event ItemClickEventHandler CheckedChanged;
-		void UncheckGroup()
-		{
-			var others = Manager?.Items.OfType<BarCheckItem>() ?? Links.SelectMany(l => l.Siblings).OfType<BarCheckItem>();
-			foreach (var o in others.Where(o => o != this && o.GroupIndex == GroupIndex).ToList()) o.Checked = false;
-		}
-		internal override void OnClick(BarItemLink link)
-		{
-			Checked = GroupIndex != 0 || !Checked;
-			base.OnClick(link);
-		}
-		internal override void Apply(ToolStripItem v)
-		{
-			base.Apply(v);
-			if (v is ToolStripMenuItem m) m.Checked = Checked; else if (v is ToolStripButton b) b.Checked = Checked;
-		}
+		public BarCheckItem() { ButtonStyle = BarButtonStyle.Check; }
 	}
 
 	public class BarStaticItem : BarItem
@@ -172,9 +170,6 @@ namespace DevExpress.XtraBars
 		public BorderStyles Border { get; set; }
 		public Size Size { get; set; }
 		public int Width { get; set; }
-		public StringAlignment TextAlignment { get; set; }
-		public int LeftIndent { get; set; }
-		public int RightIndent { get; set; }
 		internal override ToolStripItem CreateView(bool inMenu) => new ToolStripStatusLabel { Spring = AutoSize == BarStaticItemSize.Spring, TextAlign = ContentAlignment.MiddleLeft };
 	}
 
@@ -208,10 +203,10 @@ namespace DevExpress.XtraBars
 		public RepositoryItem Edit { get; set; }
 		public object EditValue { get => editValue; set { editValue = value; SyncEditors(); EditValueChanged?.Invoke(this, EventArgs.Empty); } }
 		public int EditWidth { get; set; }
+		public int EditHeight { get; set; }
+		public bool CanOpenEdit { get; set; } = true;
 		public bool AutoFillWidth { get; set; }
 		public event EventHandler EditValueChanged;
-		public event EventHandler ShownEditor;
-		public event EventHandler HiddenEditor;
 		internal IEnumerable<Control> Editors => Links.SelectMany(l => l.Views).OfType<ToolStripControlHost>().Select(h => h.Control);
 		void SyncEditors()
 		{
@@ -241,8 +236,7 @@ namespace DevExpress.XtraBars
 				be.EditValue = editValue;
 				be.EditValueChanged += (s, e) => { if (syncing) return; syncing = true; EditValue = be.EditValue; syncing = false; };
 			}
-			c.GotFocus += (s, e) => { if (Manager != null) Manager.ActiveEditItemLink = Links.FirstOrDefault(l => l.Views.OfType<ToolStripControlHost>().Any(h => h.Control == c)) as BarEditItemLink; ShownEditor?.Invoke(this, EventArgs.Empty); };
-			c.LostFocus += (s, e) => HiddenEditor?.Invoke(this, EventArgs.Empty);
+			c.GotFocus += (s, e) => { if (Manager != null) Manager.ActiveEditItemLink = Links.FirstOrDefault(l => l.Views.OfType<ToolStripControlHost>().Any(h => h.Control == c)) as BarEditItemLink; };
 			return new ToolStripControlHost(c) { AutoSize = false, Width = c.Width, Height = Math.Max(22, c.Height) };
 		}
 		internal override void Apply(ToolStripItem v) { v.Enabled = Enabled; v.Visible = Visibility != BarItemVisibility.Never; v.ToolTipText = Hint ?? Caption; }
@@ -256,6 +250,7 @@ namespace DevExpress.XtraBars
 		public BarItem Item { get; }
 		public bool BeginGroup { get; set; }
 		public Bar Bar => Owner?.Bar;
+		public BarManager Manager => Item.Manager;
 		public string Caption => Item.Caption;
 		public bool Visible => Views.Any(v => v.Visible);
 		internal IEnumerable<BarItem> Siblings => Owner?.Select(l => l.Item) ?? Enumerable.Empty<BarItem>();
@@ -351,7 +346,6 @@ namespace DevExpress.XtraBars
 		public bool DrawDragBorder { get; set; } = true;
 		public bool RotateWhenVertical { get; set; } = true;
 		public bool UseWholeRow { get; set; }
-		public bool MultiLine { get; set; }
 	}
 
 	public class Bar
@@ -377,7 +371,6 @@ namespace DevExpress.XtraBars
 
 	public class BarDockControl : Panel
 	{
-		public BarDockControl() { AutoSize = true; AutoSizeMode = AutoSizeMode.GrowAndShrink; }
 		public BarManager Manager { get; set; }
 	}
 
@@ -411,7 +404,7 @@ namespace DevExpress.XtraBars
 		public BarManager() { }
 		public BarManager(IContainer container) { container?.Add(this); }
 		public Control Form { get => form; set { form = value; if (value != null) { if (value.IsHandleCreated) Build(); else value.HandleCreated += (s, e) => Build(); } } }
-		public Collection<Bar> Bars { get; } = new Collection<Bar>();
+		public BarsCollection Bars { get; } = new BarsCollection();
 		public BarItemsCollection Items { get; } = new BarItemsCollection();
 		public Collection<BarDockControl> DockControls { get; } = new Collection<BarDockControl>();
 		public RepositoryItemCollection RepositoryItems { get; } = new RepositoryItemCollection();
@@ -419,7 +412,6 @@ namespace DevExpress.XtraBars
 		public object LargeImages { get; set; }
 		public int MaxItemId { get; set; }
 		public Bar StatusBar { get; set; }
-		public Bar MainMenu { get; set; }
 		public bool AllowCustomization { get; set; } = true;
 		public bool AllowMoveBarOnToolbar { get; set; } = true;
 		public bool AllowQuickCustomization { get; set; } = true;
@@ -448,17 +440,23 @@ namespace DevExpress.XtraBars
 			{
 				if (bar.Strip != null || !bar.Visible) continue;
 				bar.Manager = bar.Manager ?? this;
-				ToolStrip strip = bar == StatusBar ? new StatusStrip() : bar == MainMenu ? new MenuStrip() : new ToolStrip();
+				ToolStrip strip = bar == StatusBar ? new StatusStrip() : new ToolStrip();
 				strip.Text = bar.Text;
 				strip.Dock = bar.DockStyle == BarDockStyle.Bottom ? DockStyle.Bottom : bar.DockStyle == BarDockStyle.Left ? DockStyle.Left : bar.DockStyle == BarDockStyle.Right ? DockStyle.Right : DockStyle.Top;
 				foreach (var l in bar.ItemLinks) l.Item.Manager = l.Item.Manager ?? this;
-				BarViews.Fill(strip.Items, bar.ItemLinks, strip is MenuStrip, Images);
-				bar.ItemLinks.Changed += (s, e) => BarViews.Fill(strip.Items, bar.ItemLinks, strip is MenuStrip, Images);
+				BarViews.Fill(strip.Items, bar.ItemLinks, false, Images);
+				bar.ItemLinks.Changed += (s, e) => BarViews.Fill(strip.Items, bar.ItemLinks, false, Images);
 				bar.Strip = strip;
 				var host = DockControls.FirstOrDefault(d => d.Dock == strip.Dock);
 				(host ?? form).Controls.Add(strip);
+				if (host != null && (host.Dock == DockStyle.Top || host.Dock == DockStyle.Bottom)) host.Height = host.Controls.Cast<Control>().Sum(c => c.Height);
 			}
 		}
+	}
+
+	public class BarsCollection : Collection<Bar>
+	{
+		public void AddRange(Bar[] bars) { foreach (var b in bars) Add(b); }
 	}
 
 	public class BarItemsCollection : Collection<BarItem>
@@ -487,7 +485,6 @@ namespace DevExpress.XtraBars
 		public event EventHandler Popup;
 		public event EventHandler CloseUp;
 		public BarItemLink AddItem(BarItem item) => ItemLinks.Add(item);
-		public void AddItems(BarItem[] items) { foreach (var i in items) ItemLinks.Add(i); }
 		public void ClearLinks() => ItemLinks.Clear();
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -515,7 +512,6 @@ namespace DevExpress.XtraBars
 		}
 		public void ShowPopup(Point screenPoint) => Strip.Show(screenPoint);
 		public void ShowPopup(BarManager manager, Point screenPoint) { Manager = Manager ?? manager; ShowPopup(screenPoint); }
-		public void HidePopup() => strip?.Close();
 	}
 
 	// Holds controls shown in a drop-down; plain: a panel that shows itself where it stands.
@@ -531,7 +527,6 @@ namespace DevExpress.XtraBars
 		public void BeginInit() { }
 		public void EndInit() { }
 		public void ShowPopup(Point p) { Visible = true; BringToFront(); Popup?.Invoke(this, EventArgs.Empty); }
-		public void HidePopup() { Visible = false; CloseUp?.Invoke(this, EventArgs.Empty); }
 	}
 }
 
@@ -549,11 +544,12 @@ namespace DevExpress.XtraBars.ToolbarForm { public class ToolbarForm : Form { } 
 
 namespace DevExpress.XtraBars.Alerter
 {
-	public enum AlertFormDisplaySpeed { Slow, Moderate, Fast }
+	public enum AlertFormDisplaySpeed { Slow, Fast }
 
 	public class AlertInfo
 	{
 		public AlertInfo(string caption, string text) { Caption = caption; Text = text; }
+		public AlertInfo(string caption, string text, Image image) : this(caption, text) { Image = image; }
 		public string Caption { get; set; }
 		public string Text { get; set; }
 		public Image Image { get; set; }
@@ -595,8 +591,7 @@ namespace DevExpress.XtraBars.Docking
 	}
 	public class ActivePanelChangedEventArgs : DockPanelEventArgs
 	{
-		public ActivePanelChangedEventArgs(DockPanel panel, DockPanel oldPanel) : base(panel) { OldPanel = oldPanel; }
-		public DockPanel OldPanel { get; }
+		public ActivePanelChangedEventArgs(DockPanel panel) : base(panel) { }
 	}
 	public delegate void DockPanelEventHandler(object sender, DockPanelEventArgs e);
 	public delegate void DockPanelCancelEventHandler(object sender, DockPanelCancelEventArgs e);
@@ -610,6 +605,11 @@ namespace DevExpress.XtraBars.Docking
 		public bool ShowCloseButton { get; set; } = true;
 	}
 
+	public class DockPanelOptions
+	{
+		public bool ShowCloseButton { get; set; } = true;
+	}
+
 	// A plain panel docked to its form edge.
 	public class DockPanel : Panel
 	{
@@ -619,16 +619,17 @@ namespace DevExpress.XtraBars.Docking
 		public Guid ID { get; set; }
 		public int ImageIndex { get; set; } = -1;
 		public Size FloatSize { get; set; }
-		public Point FloatLocation { get; set; }
 		public Size OriginalSize { get; set; }
 		public string TabText { get; set; }
 		public DockManager DockManager { get; internal set; }
 		public Form FloatForm => null;
-		public Guid XtraActiveChildID { get; set; }
+		public Form ParentForm => FloatForm;
+		public DockPanelOptions Options { get; } = new DockPanelOptions();
+		public int XtraActiveChildID { get; set; } = -1;
 		public int ActiveChildIndex { get; set; }
 		public DockVisibility Visibility { get => visibility; set { visibility = value; Visible = value != DockVisibility.Hidden; } }
 		public void DockTo(DockingStyle style) => Dock = style;
-		public void Register(DockManager manager) { DockManager = manager; if (!manager.Panels.Contains(this)) manager.Panels.Add(this); }
+		public void Register(DockManager manager) { DockManager = manager; if (manager.Panels.Contains(this)) return; manager.Panels.Add(this); manager.RaiseRegister(this); }
 	}
 
 	public class DockPanelCollection : Collection<DockPanel>
@@ -648,12 +649,16 @@ namespace DevExpress.XtraBars.Docking
 		public DockingOptions DockingOptions { get; } = new DockingOptions();
 		public object Images { get; set; }
 		public string LayoutVersion { get; set; }
-		public DockPanel ActivePanel { get; set; }
-		public event DockPanelCancelEventHandler ClosingPanel;
-		public event DockPanelEventHandler ClosedPanel;
-		public event EndDockingEventHandler EndDocking;
+		DockPanel activePanel;
+		public DockPanel ActivePanel { get => activePanel; set { activePanel = value; ActivePanelChanged?.Invoke(this, new ActivePanelChangedEventArgs(value)); } }
+		// Panels never float, close or move here, and no layout is restored: only these two are raised.
 		public event ActivePanelChangedEventHandler ActivePanelChanged;
+		public event DockPanelEventHandler RegisterDockPanel;
+		public event DockPanelCancelEventHandler ClosingPanel;
+		public event DockPanelCancelEventHandler StartDocking;
+		public event EndDockingEventHandler EndDocking;
 		public event LayoutUpgradeEventHandler LayoutUpgrade;
+		internal void RaiseRegister(DockPanel p) => RegisterDockPanel?.Invoke(this, new DockPanelEventArgs(p));
 		public void BeginInit() { }
 		public void EndInit() { foreach (var p in RootPanels) p.Register(this); }
 		public void BeginUpdate() { }
@@ -668,8 +673,8 @@ namespace DevExpress.XtraBars.Ribbon.ViewInfo { public class RibbonViewInfo { } 
 
 namespace DevExpress.XtraBars.Ribbon
 {
-	public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, MacOffice, TabletOffice, OfficeUniversal, Office2019 }
-	[Flags] public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
+	public enum RibbonControlStyle { Default, Office2007, Office2010, Office2013, MacOffice, TabletOffice }
+	[Flags] public enum RibbonItemStyles { Default = 0, SmallWithText = 2, SmallWithoutText = 4 }
 
 	public class RibbonPageGroup : Component
 	{
@@ -678,7 +683,6 @@ namespace DevExpress.XtraBars.Ribbon
 		public string Text { get; set; }
 		public string Name { get; set; }
 		public bool ShowCaptionButton { get; set; } = true;
-		public bool AllowTextClipping { get; set; } = true;
 		public BarItemLinkCollection ItemLinks { get; }
 	}
 

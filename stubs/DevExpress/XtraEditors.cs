@@ -15,13 +15,13 @@ using DevExpress.XtraEditors.Repository;
 namespace DevExpress.XtraEditors
 {
 	public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-	public enum ImageLocation { Default = 0, MiddleLeft = 1, MiddleCenter = 2, MiddleRight = 3, TopLeft, TopCenter, TopRight, BottomLeft, BottomCenter, BottomRight }
-	public enum HotTrackSelectMode { SelectItemOnHotTrack, SelectItemOnHotTrackEx, SelectItemOnClick }
+	public enum ImageLocation { Default = 0, MiddleLeft = 1, MiddleCenter = 2 }
+	public enum HotTrackSelectMode { SelectItemOnHotTrack, SelectItemOnHotTrackEx }
 	public enum ProgressViewStyle { Solid, Broken }
-	public enum TokenEditMode { Default, Manual, TokenList }
+	public enum TokenEditMode { Default, Manual }
 	public enum TokenEditPopupFilterMode { Default, StartsWith, Contains }
 	public enum TokenEditTokenPopupateMode { Default, Automatic, Manual, AddToTokenCollection }
-	public enum NavigatorButtonType { First, PrevPage, Prev, Next, NextPage, Last, Append, Remove, Edit, EndEdit, CancelEdit, Custom }
+	public enum NavigatorButtonType { First, Prev, Next, Last, EndEdit, CancelEdit }
 
 	// DevExpress editors share these; here each editor derives from its nearest Windows Forms control instead.
 	public interface BaseControl
@@ -59,7 +59,6 @@ namespace DevExpress.XtraEditors
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
 		public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
 		public FormIconOptions IconOptions { get; }
-		public bool AllowFormSkin { get; set; }
 	}
 
 	public class XtraUserControl : UserControl
@@ -101,7 +100,7 @@ namespace DevExpress.XtraEditors
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
 		public LabelAutoSizeMode AutoSizeMode { get => autoSizeMode; set { autoSizeMode = value; AutoSize = value == LabelAutoSizeMode.Default || value == LabelAutoSizeMode.Horizontal; } }
 		public bool LineVisible { get; set; }
-		public bool AllowHtmlString { get; set; }
+		public new BorderStyles BorderStyle { get => base.BorderStyle == System.Windows.Forms.BorderStyle.None ? BorderStyles.NoBorder : BorderStyles.Simple; set => base.BorderStyle = value == BorderStyles.NoBorder || value == BorderStyles.Default ? System.Windows.Forms.BorderStyle.None : System.Windows.Forms.BorderStyle.FixedSingle; }
 	}
 
 	public class HyperlinkLabelControl : LinkLabel, BaseControl
@@ -166,7 +165,7 @@ namespace DevExpress.XtraEditors
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
 		public RepositoryItemCheckEdit Properties { get; } = new RepositoryItemCheckEdit();
-		public object EditValue { get => Checked; set => Checked = value is bool b ? b : value != null && Equals(value, Properties.ValueChecked); }
+		public object EditValue { get => Checked; set => Checked = value is bool b && b; }
 		public bool IsEditorActive => Focused;
 		void BaseEdit.SelectAll() { }
 		public event EventHandler EditValueChanged;
@@ -247,7 +246,6 @@ namespace DevExpress.XtraEditors
 	public class PopupContainerControl : Panel
 	{
 		public PopupContainerControl() { Visible = false; }
-		public PopupContainerEdit OwnerEdit { get; set; }
 	}
 
 	// The popup control is shown in a drop-down under the editor.
@@ -321,11 +319,18 @@ namespace DevExpress.XtraEditors
 
 	public class ComboBoxEdit : ComboBox, BaseEdit, IEditSync
 	{
-		internal readonly RepositoryItemComboBox props;
+		readonly RepositoryItemComboBox props = new RepositoryItemComboBox();
 		object editValue;
-		public ComboBoxEdit() { props = CreateProperties(); props.OwnerEdit = this; props.Items.Attach(base.Items); }
-		internal virtual RepositoryItemComboBox CreateProperties() => new RepositoryItemComboBox();
+		// A value set before its item is listed is selected once the item comes.
+		public ComboBoxEdit() { props.OwnerEdit = this; props.Items.Attach(base.Items); props.Items.Changed += (s, e) => Reselect(); }
 		public RepositoryItemComboBox Properties => props;
+		int IndexOf(object value)
+		{
+			int i = value == null ? -1 : Items.IndexOf(value);
+			if (i < 0 && value != null) for (int k = 0; k < Items.Count; k++) if (Items[k]?.ToString() == value.ToString()) return k;
+			return i;
+		}
+		void Reselect() { if (SelectedIndex < 0 && editValue != null && IndexOf(editValue) >= 0) SelectedIndex = IndexOf(editValue); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -336,8 +341,7 @@ namespace DevExpress.XtraEditors
 			set
 			{
 				editValue = value;
-				int i = value == null ? -1 : Items.IndexOf(value);
-				if (i < 0 && value != null) for (int k = 0; k < Items.Count; k++) if (Items[k]?.ToString() == value.ToString()) { i = k; break; }
+				int i = IndexOf(value);
 				SelectedIndex = i;
 				if (i < 0 && DropDownStyle != ComboBoxStyle.DropDownList) Text = value?.ToString() ?? "";
 			}
@@ -351,7 +355,7 @@ namespace DevExpress.XtraEditors
 		void IEditSync.Sync()
 		{
 			DropDownStyle = props.TextEditStyle == TextEditStyles.Standard ? ComboBoxStyle.DropDown : ComboBoxStyle.DropDownList;
-			Enabled = Enabled;
+			Reselect();
 		}
 		protected override void OnSelectedIndexChanged(EventArgs e) { base.OnSelectedIndexChanged(e); props.RaiseSelectedIndexChanged(this); RaiseChanged(); }
 		protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); if (SelectedIndex < 0) RaiseChanged(); }
@@ -363,7 +367,8 @@ namespace DevExpress.XtraEditors
 
 	public class ImageComboBoxEdit : ComboBox, BaseEdit
 	{
-		public ImageComboBoxEdit() { DropDownStyle = ComboBoxStyle.DropDownList; Properties.OwnerEdit = this; Properties.Items.Attach(Items); }
+		object editValue;
+		public ImageComboBoxEdit() { DropDownStyle = ComboBoxStyle.DropDownList; Properties.OwnerEdit = this; Properties.Items.Attach(Items); Properties.Items.Changed += (s, e) => { if (SelectedIndex < 0) EditValue = editValue; }; }
 		public RepositoryItemImageComboBox Properties { get; } = new RepositoryItemImageComboBox();
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -372,7 +377,7 @@ namespace DevExpress.XtraEditors
 		public object EditValue
 		{
 			get => (SelectedItem as ImageComboBoxItem)?.Value;
-			set { var item = Properties.Items.FirstOrDefault(i => Equals(i.Value, value) || (i.Value != null && value != null && i.Value.ToString() == value.ToString())); SelectedIndex = item == null ? -1 : Properties.Items.IndexOf(item); }
+			set { editValue = value; var item = Properties.Items.FirstOrDefault(i => Equals(i.Value, value) || (i.Value != null && value != null && i.Value.ToString() == value.ToString())); SelectedIndex = item == null ? -1 : Properties.Items.IndexOf(item); }
 		}
 		public bool IsEditorActive => Focused;
 		public event EventHandler EditValueChanged;
@@ -383,6 +388,7 @@ namespace DevExpress.XtraEditors
 	// The checked items are picked from a menu under the box; the box shows them joined.
 	public class CheckedComboBoxEdit : TextBox, BaseEdit
 	{
+		const char SeparatorChar = ',';
 		object value;
 		public CheckedComboBoxEdit() { ReadOnly = true; Properties.OwnerEdit = this; Properties.Items.Changed += (s, e) => Check(value); }
 		public RepositoryItemCheckedComboBoxEdit Properties { get; } = new RepositoryItemCheckedComboBoxEdit();
@@ -404,13 +410,13 @@ namespace DevExpress.XtraEditors
 		void Check(object v)
 		{
 			long flags = v != null && !(v is string) ? Convert.ToInt64(v) : 0;
-			var names = (v as string)?.Split(Properties.SeparatorChar).Select(x => x.Trim()).ToArray() ?? new string[0];
+			var names = (v as string)?.Split(SeparatorChar).Select(x => x.Trim()).ToArray() ?? new string[0];
 			foreach (var i in Properties.Items)
 			{
 				bool on = v is string ? names.Contains(i.Value?.ToString()) : v != null && i.Value != null && !(i.Value is string) && (flags & Convert.ToInt64(i.Value)) == Convert.ToInt64(i.Value);
 				i.CheckState = on ? CheckState.Checked : CheckState.Unchecked;
 			}
-			Text = string.Join(Properties.SeparatorChar + " ", Properties.Items.Where(i => i.CheckState == CheckState.Checked).Select(i => i.ToString()));
+			Text = string.Join(SeparatorChar + " ", Properties.Items.Where(i => i.CheckState == CheckState.Checked).Select(i => i.ToString()));
 		}
 		protected override void OnClick(EventArgs e)
 		{
@@ -423,7 +429,7 @@ namespace DevExpress.XtraEditors
 				var item = (CheckedListBoxItem)a.ClickedItem.Tag;
 				item.CheckState = item.CheckState == CheckState.Checked ? CheckState.Unchecked : CheckState.Checked;
 				var on = Properties.Items.Where(i => i.CheckState == CheckState.Checked).ToList();
-				SetEditValue(Properties.FlagsType != null ? Enum.ToObject(Properties.FlagsType, on.Sum(i => Convert.ToInt64(i.Value))) : on.Count == 0 ? null : string.Join(Properties.SeparatorChar + " ", on.Select(i => i.Value)));
+				SetEditValue(Properties.FlagsType != null ? Enum.ToObject(Properties.FlagsType, on.Sum(i => Convert.ToInt64(i.Value))) : on.Count == 0 ? null : string.Join(SeparatorChar + " ", on.Select(i => i.Value)));
 			};
 			menu.Show(this, new Point(0, Height));
 		}
@@ -520,7 +526,6 @@ namespace DevExpress.XtraEditors
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
-		public AppearanceObject AppearanceCaption { get; } = new AppearanceObject();
 		public bool ShowCaption { get; set; } = true;
 	}
 
@@ -667,7 +672,6 @@ namespace DevExpress.XtraEditors
 		public NavigatorButton Button { get; }
 		public bool Handled { get; set; }
 	}
-	public delegate void NavigatorButtonClickEventHandler(object sender, NavigatorButtonClickEventArgs e);
 
 	// Moves through the records of its data source with plain buttons.
 	public class DataNavigator : FlowLayoutPanel
@@ -688,7 +692,7 @@ namespace DevExpress.XtraEditors
 		public object DataSource { get => dataSource; set { dataSource = value; position = 0; PositionChanged?.Invoke(this, EventArgs.Empty); } }
 		public int Position { get => position; set { int p = Math.Max(0, Math.Min(Count - 1, value)); if (p != position) { position = p; PositionChanged?.Invoke(this, EventArgs.Empty); } } }
 		public event EventHandler PositionChanged;
-		public event NavigatorButtonClickEventHandler ButtonClick;
+		public event EventHandler<NavigatorButtonClickEventArgs> ButtonClick;
 		void Press(NavigatorButton b)
 		{
 			var e = new NavigatorButtonClickEventArgs(b);
