@@ -387,7 +387,7 @@ namespace ProppFrexx
 						if ((pictures == null) || (pictures.Length == 0))
 							pictures = new TagLib.Picture[1];
 
-						TagLib.Picture pic = new TagLib.Picture(this.AlbumArt.Image);
+						TagLib.Picture pic = TagLib.Picture.FromImage(this.AlbumArt.Image);
 						pic.Type = TagLib.PictureType.FrontCover;
 						pic.Description = "Album Art";
 						pictures[0] = pic;

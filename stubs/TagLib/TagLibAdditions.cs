@@ -169,6 +169,19 @@ public static class TagLibAdditions
 		public static TagTypes Cart => (TagTypes)0x80000;
 	}
 
+	extension(Picture)
+	{
+		// the modified TagLib# built a picture from an image: stored as PNG
+		public static Picture FromImage(System.Drawing.Image image)
+		{
+			using (var ms = new MemoryStream())
+			{
+				image.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+				return new Picture(new ByteVector(ms.ToArray()));
+			}
+		}
+	}
+
 	extension(IPicture p)
 	{
 		public System.Drawing.Image Image => System.Drawing.Image.FromStream(new MemoryStream(p.Data.Data));

@@ -5,7 +5,6 @@ using System.Xml;
 using System.Text;
 using System.Linq;
 using System.Windows.Forms;
-using TagLib;
 
 using AO;
 

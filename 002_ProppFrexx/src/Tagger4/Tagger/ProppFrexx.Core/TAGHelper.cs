@@ -87,9 +87,9 @@ namespace ProppFrexx
                         bChanged = true;
                         float val;
                         if (float.TryParse(tagInfo.bpm, NumberStyles.Float, CultureInfo.InvariantCulture, out val))
-                            tagLibFile.Tag.BeatsPerMinute = val;
+                            tagLibFile.Tag.BeatsPerMinute = (uint)Math.Round(val);
                         else if (float.TryParse(tagInfo.bpm, out val))
-                            tagLibFile.Tag.BeatsPerMinute = val;
+                            tagLibFile.Tag.BeatsPerMinute = (uint)Math.Round(val);
                     }
                     if ((tagLibFile.Tag != null) && (tagInfo.proppfrexx != null))
                     {
@@ -208,7 +208,7 @@ namespace ProppFrexx
                                     IPicture[] pictures = tagLibFile.Tag.Pictures;
                                     if (pictures == null || pictures.Length == 0)
                                         pictures = new IPicture[1];
-                                    pictures[0] = new Picture(picture.PictureImage);
+                                    pictures[0] = Picture.FromImage(picture.PictureImage);
                                     (pictures[0] as Picture).Type = picture.PictureType;
                                     (pictures[0] as Picture).Description = picture.Description;
                                     tagLibFile.Tag.Pictures = pictures;
