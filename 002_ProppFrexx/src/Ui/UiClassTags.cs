@@ -606,7 +606,7 @@ namespace ProppFrexx
                                     {
                                         OutFile_Close(outFile);
                                         outFile = null;
-                                        outFile = OutFile_Open(aCmd.Substring(5), lFilenames);
+                                        outFile = OutFile_Open(aCmd.Substring(11), lFilenames);
                                         if (outFile != null)
                                         {
                                             lFilenames.Add(outFile.Name);
@@ -616,7 +616,7 @@ namespace ProppFrexx
                                     {
                                         if (outFile != null)
                                         {
-                                            ReceiveSize += OutFile_WriteDataBase64(outFile, aCmd.Substring(5));
+                                            ReceiveSize += OutFile_WriteDataBase64(outFile, aCmd.Substring(12));
                                         }
                                         else
                                         {
@@ -958,7 +958,7 @@ namespace ProppFrexx
                     return string.Empty;
                 }
             }
-            return completeMessage.ToString().Trim();
+            return completeMessage.ToString().Replace(PatternTerminator, string.Empty).Trim();
         }
 
         #endregion private helpers
