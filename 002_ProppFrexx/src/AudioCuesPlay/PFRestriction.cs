@@ -8,6 +8,8 @@ namespace ProppFrexx
     public class PFRestriction
     {
         internal static SortedDictionary<string, PFRRuleSet> RuleSetList = new SortedDictionary<string, PFRRuleSet>();
+        internal static SortedDictionary<string, PFRRuleSet> G7c => RuleSetList;
+        internal static SortedDictionary<string, PFRRuleSet> tUX => RuleSetList;
 
         public TimeSpan TimeStart;
         public TimeSpan TimeEnd;

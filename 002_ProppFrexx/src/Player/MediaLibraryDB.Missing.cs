@@ -23,6 +23,9 @@ namespace ProppFrexx
 		private string _lastError { get => _lastSaveException; set => _lastSaveException = value; }
 		private string WTb { set => _lastSaveException = value; }
 		private WaitCallback tTL => SaveLibraryThread;
+		public bool IsSaving => _isSaving;
+		public string LastError => _lastSaveException;
+		public string DB_WriteTimeoutError => _lastSaveException;
 		private bool nT0 { get => _isSaving; set => _isSaving = value; }
 		private bool pT9 { get => _removeUnknownEntries; set => _removeUnknownEntries = value; }
 		private void aTJ(MediaEntry entry) => EnsureTagInfo(entry);

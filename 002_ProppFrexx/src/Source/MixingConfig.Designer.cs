@@ -9,6 +9,7 @@ using DevExpress.XtraEditors;
     public class MixingConfig
     {
         internal Profile _config;
+        internal Profile Storage => _config;
 
         private MediaEntryType _src;
 

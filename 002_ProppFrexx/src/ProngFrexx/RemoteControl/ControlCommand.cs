@@ -19,6 +19,8 @@ namespace ProppFrexx.RemoteControl
 		/// The standard Reply character for negative replies
 		/// </summary>
 		public const string ERROR = "ERROR:";
+		// Between the action and its parameter (the constructor splits a command at the first space).
+		public const string COMMAND_SEPERATOR = " ";
 
 		private CommandAction _action;
 		private string _actionString = null;

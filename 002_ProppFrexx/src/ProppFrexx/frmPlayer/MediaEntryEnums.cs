@@ -56,9 +56,10 @@ namespace ProppFrexx
 		Default = -1, None = 0, VO_EndWithFullLevelOfNextTrack = 1
 	}
 
+	// Stored as its number (the editor's combo lists them in this order); None, the default, is not written.
 	public enum MixInOption
 	{
-		CueIn = 0, Optional = 1, NoConvertMix = 2
+		None = 0, CueIn = 1, Optional = 2, NoConvertMix = 3
 	}
 
 	[Flags]

@@ -23,6 +23,8 @@ namespace ProppFrexx
 		private bool umU(FileInfo fi, bool utf8, bool onlyMusic) => saveas_cue(fi, utf8, onlyMusic);
 		private MediaEntry LoadPFPEntry(XmlReader reader, string directory, string root, ref DateTime timeslot, bool lite) => ReadTrack(reader, directory, root, ref timeslot, lite);
 		private void blockTAGRead(MediaEntry entry) => EnsureTagInfo(entry);
+		public bool SaveToFile(FileInfo fi) => Save(fi.FullName);
+		public bool SaveM3U8(FileInfo fi) => saveas_M3U(fi, true);
 
 		// A save is running (Save does not start a second one).
 		private volatile bool nT0;
@@ -30,6 +32,8 @@ namespace ProppFrexx
 		private volatile bool _rescanCancelled;
 		// Set while the library is written in the old format, whose entries get no GUID.
 		internal bool CollectingOldFormat;
+		// Set on a library that holds a library's song history (MediaLibrary.SaveSongHistory).
+		internal bool wmk;
 
 		// Before a filtered pick in a big library: reads the TAGs of up to 500 entries that have none yet.
 		private void checkAndRemove500DB()

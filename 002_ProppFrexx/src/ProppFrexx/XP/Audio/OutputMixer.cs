@@ -13,6 +13,10 @@ namespace ProppFrexx
     {
         internal OutputDeviceConfig _config = null;
         internal OutputDeviceConfig OutputConfig { get { return _config; } }
+        internal OutputDeviceConfig WasapiState { get { return _config; } }
+        internal OutputDeviceConfig AudioEngine { get { return _config; } }
+        internal OutputDeviceConfig yau { get { return _config; } }
+        internal OutputDeviceConfig pIi { get { return _config; } }
         private int _mixer;
         private BassWasapiHandler _wasapi;
         private List<int> _mixerSource;
