@@ -1,5 +1,6 @@
 using System;
 using System.Xml;
+using static ProppFrexx.xP.Ga;
 
 namespace ProppFrexx
 {
