@@ -85,6 +85,7 @@ namespace ProppFrexx
 	internal static class LibraryManager { internal static AppHub Current => AppHub.One; }
 	internal static class App { internal static AppHub GetInstance() => AppHub.One; }
 
+	internal static class PlayerConfig { internal static Dictionary<MediaEntryType, MixingConfig> MixingConfigs => G.MixingConfig.MixingConfigs; }
 	internal static class AppConfig { internal static PFConfig Settings => G.Config; }
 	internal static class Settings { internal static PFConfig Default => G.Config; }
 	internal static class TagHelper { internal static PFConfig Settings => G.Config; }
@@ -124,5 +125,27 @@ namespace ProppFrexx
 		internal static PFConfig GV_Settings => G.Config;
 		internal static Control GV_ProgressBar => G.MainForm;
 		internal static string GetMachineName() => Environment.MachineName;
+	}
+
+	// The songs played across all libraries (the global history the scheduler checks). The Tagger plays none out,
+	// so nothing adds to it.
+	internal static class Gn
+	{
+		internal static class hX
+		{
+			internal static readonly List<MediaEntry> eRx = new List<MediaEntry>();
+		}
+	}
+
+	// The name of the default DirectSound device (the output a first start uses).
+	internal static class DirectSound
+	{
+		internal const string DStdevicename = "Default";
+	}
+
+	// Skins a dialog the DevExpress way; the stand-in draws plain controls, so there is nothing to apply.
+	internal static class GatewayHelper
+	{
+		internal static void DoDxSkinning() { }
 	}
 }
