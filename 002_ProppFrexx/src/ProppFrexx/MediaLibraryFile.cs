@@ -6,6 +6,7 @@ using System.Text;
 using System.Linq;
 using System.Windows.Forms;
 using TagLib;
+using File = System.IO.File;
 
 using AO;
 

@@ -55,6 +55,9 @@ namespace ProppFrexx
         public bool NeverUseSyncedPFP = false;
 
         // Konstruktor
+        public static MediaLibrary Create(string filename) => Create(filename, 0, false, true, false, false);
+        public static MediaLibrary Create(string filename, int maxhistory, bool isAdditionalLibrary, bool dontReload, bool autoWatch) => Create(filename, maxhistory, isAdditionalLibrary, dontReload, autoWatch, false);
+
         public static MediaLibrary Create(string filename, int maxhistory, bool isAdditionalLibrary, bool dontReload, bool autoWatch, bool clearSongHistoryAtReload)
         {
             if (filename.StartsWith(AO.ON.bbQ(23368)))
@@ -457,6 +460,8 @@ namespace ProppFrexx
             }
         }
 
+        internal void KTi(MediaLibrary inputMediaLib) => MergeSongHistory(inputMediaLib);
+
         internal void MergeSongHistory(MediaLibrary inputMediaLib)
         {
             if (inputMediaLib.SongHistory == null)
@@ -579,6 +584,8 @@ namespace ProppFrexx
         {
         }
 
+        public MediaEntry GetTrack(int index) => GetTrack(index, false);
+
         public virtual MediaEntry GetTrack(int index, bool addToSongHistory)
         {
             return null;
@@ -624,6 +631,8 @@ namespace ProppFrexx
         public virtual void FreeTAGs()
         {
         }
+
+        public bool Load() => Load(string.Empty);
 
         public virtual bool Load(string innerPlaylistName, DateTime? nominalStartDate = default(DateTime?))
         {

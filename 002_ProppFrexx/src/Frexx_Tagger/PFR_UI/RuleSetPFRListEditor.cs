@@ -25,6 +25,8 @@ namespace ProppFrexx
 
         internal PFRRuleSet RuleSet;
         internal string RuleSetName;
+        internal PFRRuleSet PIO => RuleSet;
+        internal string mIN => RuleSetName;
 
         private IContainer components;
         private TreeList treeListRules;

@@ -24,6 +24,7 @@ namespace ProppFrexx
 		private LabelControl labelLink;
 
 		internal GlassButton buttonOk;
+		internal GlassButton wGo => buttonOk;
 
 		private LabelControl labelMemory;
 

@@ -15,6 +15,9 @@ namespace ProppFrexx
 			public const MediaEntryOptions None = MediaEntryOptions.None;
 		}
 
+		public Un4seen.Bass.AddOn.Tags.TAG_INFO ReadTagInfo(bool force) => ReadTagInfo(force, 0);
+		public void GetTagInfo(bool force) => GetTagInfo(force, 0);
+
 		// The length in seconds.
 		public double Length => Duration.TotalSeconds;
 

@@ -85,7 +85,7 @@ namespace ProppFrexx
 			me.GetTagInfo(true, 0);
 			TreeList tl = node.TreeList;
 			if (tl != null && tl.IsHandleCreated)
-				tl.BeginInvoke(new Action(() => tl.RefreshNode(node)));
+				tl.BeginInvoke(new Action(tl.Refresh));
 		}
 
 		// Forgets the queued nodes of a tree list (it is being cleared or closed).

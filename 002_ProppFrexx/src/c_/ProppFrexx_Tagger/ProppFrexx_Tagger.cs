@@ -357,7 +357,7 @@ namespace ProppFrexx
 		{
 			if (WP1.Track != null)
 			{
-				WP1.MONStop(smoothfade: true);
+				WP1.MONStop(eject: true);
 			}
 			VvH.Caption = string.Empty;
 			Fv6.Caption = string.Empty;
@@ -409,7 +409,7 @@ namespace ProppFrexx
 			WP1.MONStart(startDirect);
 			if (startDirect && WP1.IsPlayingPaused)
 			{
-				WP1.MONStop(smoothfade: true);
+				WP1.MONStop(eject: true);
 				Ovf.EditValue = 0;
 				VvH.Caption = string.Empty;
 				Fv6.Caption = string.Empty;
@@ -418,7 +418,7 @@ namespace ProppFrexx
 			}
 			if (!startDirect)
 			{
-				WP1.MONStop(smoothfade: false);
+				WP1.MONStop(eject: false);
 			}
 			Ovf.EditValue = 1;
 			VvH.Caption = entry.Trackname.Replace(AO.ON.bbQ(114), AO.ON.bbQ(232160));
@@ -458,7 +458,7 @@ namespace ProppFrexx
 		{
 			if (!WP1.IsPlayingPaused && WP1.Track != null)
 			{
-				WP1.MONPause(smoothfade: true);
+				WP1.MONPause(rewind: false);
 				Ovf.EditValue = 0;
 			}
 		}
@@ -843,7 +843,7 @@ namespace ProppFrexx
 			}
 			else if (CurrentExplorer != null)
 			{
-				gvN.Down = CurrentExplorer.DoPFL(fromstart: true);
+				gvN.Down = CurrentExplorer.DoPFL(fromStart: true);
 				return;
 			}
 			gvN.Down = IsPFLPlayerShown;

@@ -24,7 +24,7 @@ namespace ProppFrexx
         {
             if (xP.Ga.Cu6 != null)
             {
-                xP.Ga.Cu6.SetBusy(isBusy: true);
+                xP.Ga.Cu6.SetBusy(busy: true);
             }
             try
             {
@@ -34,7 +34,7 @@ namespace ProppFrexx
             {
                 if (xP.Ga.Cu6 != null)
                 {
-                    xP.Ga.Cu6.SetBusy(isBusy: false);
+                    xP.Ga.Cu6.SetBusy(busy: false);
                 }
             }
         }
