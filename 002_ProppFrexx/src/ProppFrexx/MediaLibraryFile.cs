@@ -5,8 +5,6 @@ using System.Xml;
 using System.Text;
 using System.Linq;
 using System.Windows.Forms;
-using TagLib;
-using File = System.IO.File;
 
 using AO;
 
