@@ -67,7 +67,9 @@ namespace ProppFrexx.UI
             Vertical_BottomToTop,
             Vertical_TopToBottom,
             Horizontal_LeftToRight,
-            Horizontal_RightToLeft
+            Horizontal_RightToLeft,
+            // the names the PFL player uses
+            Vertical = Vertical_BottomToTop, Horizontal = Horizontal_LeftToRight
         }
         /// <summary>
         /// Enumeration of AVFader levels to be drawn

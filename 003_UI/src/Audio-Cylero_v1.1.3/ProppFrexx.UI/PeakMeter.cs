@@ -199,7 +199,9 @@ public class PeakMeter : UserControl
       /// <summary>
       /// Show manually set RMS value.
       /// </summary>
-      Manual
+      Manual,
+      // the names the PFL player uses
+      None = No, PeakCombinedWithRMS = AutoShort, RMS = AutoShort
    }
 
    /// <summary>
@@ -218,7 +220,9 @@ public class PeakMeter : UserControl
       /// <summary>
       /// Show value ToolTip as RMS
       /// </summary>
-      ShowValueRMS
+      ShowValueRMS,
+      // the names the PFL player uses
+      Off = None, On = ShowValueDB, ShowPeakValue = ShowValueDB
    }
 
    /// <summary>
@@ -270,7 +274,9 @@ public class PeakMeter : UserControl
       /// <summary>
       /// Display only the rms level indicator and none of the level meters.
       /// </summary>
-      RMSOnly
+      RMSOnly,
+      // the names the PFL player uses
+      On = PeakHold, StillOface = PeakFall
    }
    #endregion
 

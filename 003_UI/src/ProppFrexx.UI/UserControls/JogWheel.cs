@@ -2139,7 +2139,9 @@ namespace ProppFrexx.UI
         /// ProppFrexx.UI.JogWheelValueType
         /// </summary>
         public enum JogWheelValueType
-        { Jog = 0, Scrub = 1, Vinyl = 2, VinylHold = 3, VinylRelease = 4 };
+        { Jog = 0, Scrub = 1, Vinyl = 2, VinylHold = 3, VinylRelease = 4,
+          // the names the PFL player uses
+          Pitch = Jog, Rotate = Scrub, Speed = Vinyl, Touch = VinylHold, TouchCancel = VinylRelease };
         //
 
         //
