@@ -6,11 +6,12 @@ namespace ProppFrexx
 	// A window showing a text (memoEditMessage) with an OK button.
 	public class Info : Form
 	{
-		public TextBox memoEditMessage;
+		public DevExpress.XtraEditors.MemoEdit memoEditMessage;
 
 		public Info()
 		{
-			memoEditMessage = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Both, WordWrap = false, Dock = DockStyle.Fill };
+			memoEditMessage = new DevExpress.XtraEditors.MemoEdit { Dock = DockStyle.Fill };
+			memoEditMessage.Properties.ReadOnly = true;
 			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
 			Controls.Add(memoEditMessage);
 			Controls.Add(ok);

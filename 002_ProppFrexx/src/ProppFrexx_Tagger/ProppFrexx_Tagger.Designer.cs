@@ -54,6 +54,8 @@ namespace ProppFrexx
 		private BarCheckItem yvv { get => barCheckItem1; set => barCheckItem1 = value; }
 		private BarEditItem cvM { get => pFilterDate; set => pFilterDate = value; }
 		private BarButtonItem SvZ { get => barButtonItem15; set => barButtonItem15 = value; }
+		internal BarButtonItem aboutItem => barButtonItem15;
+		internal BarButtonItem MenuLibSave => barButtonItem13;
 		private AlertControl wvw { get => alertControl1; set => alertControl1 = value; }
 		private BarSubItem tv1 { get => barSubItem2; set => barSubItem2 = value; }
 		private BarCheckItem av9 { get => barCheckItem2; set => barCheckItem2 = value; }
