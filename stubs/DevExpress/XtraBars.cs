@@ -787,5 +787,6 @@ namespace DevExpress.XtraBars.Ribbon
 	{
 		public RibbonControl Ribbon { get; set; }
 		public RibbonStatusBar StatusBar { get; set; }
+		public DefaultBoolean AllowFormGlass { get; set; }
 	}
 }

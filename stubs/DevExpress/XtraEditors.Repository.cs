@@ -97,7 +97,7 @@ namespace DevExpress.XtraEditors.Controls
 		internal System.Collections.IList View;
 		internal event EventHandler Changed;
 		public void AddRange(T[] items) { foreach (var i in items) Add(i); }
-		public void AddRange(ICollection<T> items) { foreach (var i in items.ToArray()) Add(i); }
+		public void AddRange(System.Collections.ICollection items) { foreach (var i in items.Cast<T>().ToArray()) Add(i); }
 		public void BeginUpdate() { }
 		public void EndUpdate() { }
 		internal void Attach(System.Collections.IList view) { View = view; view.Clear(); foreach (var i in this) view.Add(i); }
@@ -209,7 +209,9 @@ namespace DevExpress.XtraEditors.Repository
 		public Size PopupFormMinSize { get; set; }
 		public Size PopupFormSize { get; set; }
 		public event CloseUpEventHandler CloseUp;
+		public event EventHandler Popup;
 		internal void RaiseCloseUp(object sender, object value) => CloseUp?.Invoke(sender, new CloseUpEventArgs(value));
+		internal void RaisePopup(object sender) => Popup?.Invoke(sender, EventArgs.Empty);
 	}
 
 	public class RepositoryItemComboBox : RepositoryItemPopupBase

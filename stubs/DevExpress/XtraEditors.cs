@@ -266,6 +266,7 @@ namespace DevExpress.XtraEditors
 				dropDown.Closed += (s, e) => Properties.RaiseCloseUp(this, EditValue);
 			}
 			pc.Visible = true;
+			Properties.RaisePopup(this);
 			dropDown.Show(this, new Point(0, Height));
 		}
 		public void ClosePopup() => dropDown?.Close();
@@ -360,6 +361,7 @@ namespace DevExpress.XtraEditors
 		protected override void OnSelectedIndexChanged(EventArgs e) { base.OnSelectedIndexChanged(e); props.RaiseSelectedIndexChanged(this); RaiseChanged(); }
 		protected override void OnTextChanged(EventArgs e) { base.OnTextChanged(e); if (SelectedIndex < 0) RaiseChanged(); }
 		void RaiseChanged() { EditValueChanged?.Invoke(this, EventArgs.Empty); props.RaiseEditValueChanged(this); }
+		protected override void OnDropDown(EventArgs e) { base.OnDropDown(e); props.RaisePopup(this); }
 		protected override void OnDropDownClosed(EventArgs e) { base.OnDropDownClosed(e); props.RaiseCloseUp(this, EditValue); }
 		protected override void OnKeyDown(KeyEventArgs e) { base.OnKeyDown(e); props.RaiseKeyDown(this, e); }
 		protected override void OnEnter(EventArgs e) { base.OnEnter(e); props.RaiseEnter(this); }
@@ -542,7 +544,10 @@ namespace DevExpress.XtraEditors
 
 	public class XtraPanel : Panel { }
 
-	public class ListBoxItemCollection : ListItemCollection<object> { }
+	public class ListBoxItemCollection : ListItemCollection<object>
+	{
+		public new int Add(object item) { base.Add(item); return Count - 1; }
+	}
 
 	public class ListBoxControl : ListBox, BaseControl
 	{

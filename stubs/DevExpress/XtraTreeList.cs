@@ -448,6 +448,7 @@ namespace DevExpress.XtraTreeList
 		public void ShowEditor() { }
 		public void BestFitColumns() { }
 		public void ColumnsCustomization() { }
+		public void RefreshNode(TreeListNode node) => UpdateText(node);
 		public void BestFitColumns(bool autoWidth) { }
 		public void ClearSorting() { foreach (var c in Columns) c.SortOrder = SortOrder.None; }
 		public void SaveLayoutToXml(string path) { }
