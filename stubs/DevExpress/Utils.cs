@@ -169,21 +169,25 @@ namespace DevExpress.Utils
 		public ImageCollection() { }
 		public ImageCollection(IContainer container) { container?.Add(this); }
 		public ImageCollectionImages Images { get; } = new ImageCollectionImages();
-		public Size ImageSize { get; set; } = new Size(16, 16);
+		ImageCollectionStreamer stream;
+		Size imageSize = new Size(16, 16);
+		// A stored strip is cut into images of ImageSize, whichever of the two is set first.
+		public Size ImageSize { get => imageSize; set { imageSize = value; Cut(); } }
 		public ImageCollectionStreamer ImageStream
 		{
 			get { var s = new ImageCollectionStreamer(); s.Images.AddRange(Images); return s; }
-			set
+			set { stream = value; Cut(); }
+		}
+		void Cut()
+		{
+			if (stream == null) return;
+			Images.Clear();
+			int w = imageSize.Width;
+			foreach (var img in stream.Images)
 			{
-				Images.Clear();
-				if (value == null) return;
-				foreach (var img in value.Images)
-				{
-					int w = ImageSize.Width;
-					if (w > 0 && img.Width > w && img.Width % w == 0)
-						for (int x = 0; x < img.Width; x += w) Images.Add(((Bitmap)img).Clone(new Rectangle(x, 0, w, Math.Min(ImageSize.Height, img.Height)), img.PixelFormat));
-					else Images.Add(img);
-				}
+				if (w > 0 && img.Width > w && img.Width % w == 0)
+					for (int x = 0; x < img.Width; x += w) Images.Add(((Bitmap)img).Clone(new Rectangle(x, 0, w, Math.Min(imageSize.Height, img.Height)), img.PixelFormat));
+				else Images.Add(img);
 			}
 		}
 		public void BeginInit() { }
