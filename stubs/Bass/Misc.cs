@@ -220,6 +220,7 @@ namespace Un4seen.Bass.Misc
 			Wave.marker[name] = Position2Rendering(position);
 			return true;
 		}
+		public bool AddMarker(string name, double seconds) { return AddMarker(name, (long)(seconds * (_playBps > 0 ? _playBps : Bps))); }
 		public bool RemoveMarker(string name) { return Wave != null && Wave.marker.Remove(name); }
 		public void ClearAllMarker() { if (Wave != null) Wave.marker.Clear(); }
 		public string[] GetMarkers() { return Wave == null ? new string[0] : Wave.marker.Keys.ToArray(); }
