@@ -45,7 +45,7 @@ namespace ProppFrexx
     {
         private const int NfxResamplerFxType = 0x20420;
 
-        public static readonly Version INTERNALVERSION;
+        public static readonly Version INTERNALVERSION = typeof(PFLPlayer).Assembly.GetName().Version;
         public static string COPYRIGHTSTRING;
         string filePath;
         bool autoStart;

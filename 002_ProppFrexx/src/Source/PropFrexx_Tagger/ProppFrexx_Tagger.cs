@@ -49,7 +49,7 @@ namespace ProppFrexx
 		CancellationTokenSource TagAnalyzerCancellationTokenSource;
 		internal PFLPlayer nowPlaying;
 		private string _startDirectory;		
-		public static readonly Version INTERNALVERSION;
+		public static readonly Version INTERNALVERSION = typeof(ProppFrexx_Tagger).Assembly.GetName().Version;
 		public static string COPYRIGHTSTRING;
 		public bool _isHighDPI = false;
 		public bool _applicationShuttingDown = false;
