@@ -542,7 +542,7 @@ namespace ProppFrexx
 			if (enabled)
 			{
 				this.treeListFolders.OptionsCustomization.AllowFilter = enabled;
-				this.treeListFolders.ActiveFilterString = String.Format("IsNull([LastWriteTime],0)>#{0}#", lessDate);
+				this.treeListFolders.ActiveFilterString = String.Format("IsNull([Modified],0)>#{0}#", lessDate);
 			}
 			else
 			{

@@ -531,9 +531,11 @@ namespace DevExpress.XtraEditors
 		public bool ShowCaption { get; set; } = true;
 	}
 
-	public class PanelControl : Utils.Controls.PanelBase, BaseControl
+	public class PanelControl : Utils.Controls.PanelBase, BaseControl, ISupportInitialize
 	{
 		public PanelControl() { Appearance.Bind(this); }
+		public void BeginInit() { }
+		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }

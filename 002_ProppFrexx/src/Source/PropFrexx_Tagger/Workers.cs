@@ -84,6 +84,8 @@ namespace ProppFrexx
 				return;
 			me.GetTagInfo(true, 0);
 			TreeList tl = node.TreeList;
+			// the tag columns are node values: the Explorer sets them from the entry read (as ReadNodeTAGs does)
+			(tl?.FindForm() as Explorer)?.UpdatePlaylistTAGs(node);
 			if (tl != null && tl.IsHandleCreated)
 				tl.BeginInvoke(new Action(tl.Refresh));
 		}
