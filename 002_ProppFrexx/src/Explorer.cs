@@ -607,7 +607,7 @@ namespace ProppFrexx
 						searchNode = node;
 						break;
 					}
-					else if (subfolder.FullName.ToLower().StartsWith(path.ToLower()))
+					else if (path.ToLower().StartsWith(subfolder.FullName.ToLower()))
 					{
 						searchNode = node;
 						if ((searchNode[this.treeListColumnFolders] is DirectoryInfo) && (searchNode.HasChildren))
