@@ -135,6 +135,18 @@ namespace DevExpress.XtraEditors
 		public new object ImageList { get => ImageOptions.ImageList; set => ImageOptions.ImageList = value; }
 		public ImageLocation ImageLocation { get; set; }
 		public bool AllowFocus { get; set; } = true;
+		// Windows Forms closes a modal form after the Click handlers ran; Mono raises its closing events as soon as the
+		// form's DialogResult is set: the handlers run first, as the dialogs expect
+		protected override void OnClick(EventArgs e)
+		{
+			DialogResult r = DialogResult;
+			Form f = FindForm();
+			if (r == DialogResult.None || f == null || !f.Modal) { base.OnClick(e); return; }
+			DialogResult = DialogResult.None;
+			base.OnClick(e);
+			DialogResult = r;
+			f.DialogResult = r;
+		}
 	}
 
 	public class DropDownButton : SimpleButton
@@ -551,9 +563,11 @@ namespace DevExpress.XtraEditors
 		public new int Add(object item) { base.Add(item); return Count - 1; }
 	}
 
-	public class ListBoxControl : ListBox, BaseControl
+	public class ListBoxControl : ListBox, BaseControl, ISupportInitialize
 	{
 		public ListBoxControl() { Items.Attach(base.Items); }
+		public void BeginInit() { }
+		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }

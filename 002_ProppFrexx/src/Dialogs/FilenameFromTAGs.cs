@@ -52,6 +52,8 @@ namespace ProppFrexx
 					{
 					}
 				}
+				// the folder of the renamed files is read again (as the Explorer's Refresh does)
+				explorer.RefreshFolder();
 			};
 		}
 	}

@@ -135,7 +135,7 @@ namespace ProppFrexx
             //fix issue when filename is full path
             filename = filename.Replace(@"\\", @"/");
             //fix issue when parameter is full path
-            parameter = parameter.Replace(@"\\", @"/").Replace(@"\", @"~283~").Replace(@"/", @"~293~").Replace(@"+", @"~502~").Replace(@"$", @"~128~");
+            parameter = parameter.Replace(@"\\", @"/").Replace(@"\", @"~283~").Replace(@"/", @"~293~").Replace(@"+", @"~502~");
             //default: no changes in parameter
             string parameter_extended = parameter;
 
@@ -153,11 +153,11 @@ namespace ProppFrexx
                     if (m.Success)
                     {
                         parameter_extended_sb.Remove(m.Index, m.Length);
-                        macroStrings.Insert(0, parameter.Substring(m.Index, m.Length));
+                        macroStrings.Insert(0, m.Groups[1].Value);
                         parameter_extended_sb.Insert(m.Index, @"([\p{L}0-9\-\'!\(\)\., _]+)");
                     }
                 }
-                parameter_extended = "" + parameter_extended_sb.ToString() + "";
+                parameter_extended = @"^(.*[\\/])?" + parameter_extended_sb.ToString() + @"(\.[^.\\/]*)$";
             }
 
             Dictionary<string, string> macrosFoundByParser = new Dictionary<string, string>();
