@@ -1,0 +1,358 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Windows.Forms;
+using DevExpress.XtraBars;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Nodes;
+using Xunit;
+
+namespace ProppFrexx.Tests
+{
+	// The Explorer jobs behind the licence check: the main window is built as the program builds it (its designer stops at
+	// the refused PeakMeter, the error dialog is answered), the parts its designer makes after that point and the audio start
+	// of its Load are made here; each Explorer is an MDI child of a plain form on one UI thread, as CreateNewExplorer does.
+	public class ExplorerJobsTests : IDisposable
+	{
+		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+		static Form host;
+		static readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
+		static readonly HashSet<Form> answered = new HashSet<Form>();
+		readonly string dir = Path.Combine(Path.GetTempPath(), "pfx-explorer-" + Guid.NewGuid().ToString("N"));
+		Explorer ex;
+
+		public ExplorerJobsTests() { Directory.CreateDirectory(dir); }
+		public void Dispose() { try { Directory.Delete(dir, true); } catch { } }
+
+		// Runs a job on the UI thread with an Explorer open on the test folder.
+		void Run(Action job)
+		{
+			lock (answers)
+			{
+				if (host == null)
+				{
+					var ready = new ManualResetEvent(false);
+					var t = new Thread(() =>
+					{
+						host = new Form { IsMdiContainer = true, Size = new Size(1000, 700) };
+						host.Shown += (s, e) => ready.Set();
+						var timer = new System.Windows.Forms.Timer { Interval = 200 };
+						timer.Tick += (s, e) => Answer();
+						timer.Start();
+						Application.Run(host);
+					}) { IsBackground = true };
+					t.Start();
+					ready.WaitOne();
+				}
+				ExceptionDispatchInfo error = null;
+				host.Invoke(new Action(() =>
+				{
+					try
+					{
+						StartMain();
+						ex = new Explorer(dir);
+						// Mono raises an MDI child's Load while it makes its handle, before InvokeRequired can be true: the folder
+						// listing, finished on a pool thread in that moment, would fill the tree off the UI thread; the handle first
+						IntPtr handle = ex.Handle;
+						ex.MdiParent = host;
+						ex.Show();
+						Until(() => Tree.Nodes.Count > 0);
+						job();
+					}
+					catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+					finally { answers.Clear(); ex?.Dispose(); }
+				}));
+				error?.Throw();
+			}
+		}
+
+		static void StartMain()
+		{
+			if (global::xP.Glob.MainForm == null)
+			{
+				answers.Enqueue(f => f.DialogResult = DialogResult.OK);
+				new ProppFrexx_Tagger(new Arguments(new string[0]));
+				global::xP.Glob.MainForm.UpdateRibbon();
+			}
+			if (MediaEntry._audioExts.Count == 0)
+				ApplicationEngine.Current.Init();
+			ProppFrexx_Tagger m = global::xP.Glob.MainForm;
+			if (m.folderBrowserDialog == null)
+				m.folderBrowserDialog = new FolderBrowserDialog();
+			m.barButtonItem13 = m.barButtonItem13 ?? new BarButtonItem();
+			FieldInfo player = typeof(ProppFrexx_Tagger).GetField("dPlayer", All);
+			if (player.GetValue(m) == null)
+			{
+				var mixer = new OutputMixer();
+				mixer.MixerInit(new OutputDeviceConfig(DirectSound.DStdevicename, DriverModelType.WDM, 44100, true, false, false, 1, 0));
+				mixer.MixerStart();
+				typeof(ProppFrexx_Tagger).GetField("mixer", All).SetValue(m, mixer);
+				player.SetValue(m, new DirectPlayer(mixer));
+			}
+		}
+
+		// Each modal dialog that opens gets the next answer (none left: Cancel).
+		static void Answer()
+		{
+			answered.RemoveWhere(f => !f.Visible);
+			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !f.InvokeRequired && !answered.Contains(f)).ToList())
+			{
+				answered.Add(f);
+				if (answers.Count > 0) answers.Dequeue()(f); else f.DialogResult = DialogResult.Cancel;
+			}
+		}
+
+		static void Reply(DialogResult r) => answers.Enqueue(f => f.DialogResult = r);
+		static void Pump(int ms) { for (DateTime end = DateTime.Now.AddMilliseconds(ms); DateTime.Now < end; Thread.Sleep(10)) Application.DoEvents(); }
+		static void Until(Func<bool> done) { for (DateTime end = DateTime.Now.AddSeconds(10); !done() && DateTime.Now < end; Thread.Sleep(10)) Application.DoEvents(); }
+		static IEnumerable<Control> Controls(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(Controls(x)));
+		T Get<T>(string field) => (T)typeof(Explorer).GetField(field, All).GetValue(ex);
+		void Click(string handler) => typeof(Explorer).GetMethod(handler, All).Invoke(ex, new object[] { null, null });
+		TreeList Tree => Get<TreeList>("treeListFolders");
+		string P(string name) => Path.Combine(dir, name);
+		TreeListNode Node(string name) => Walk(Tree.Nodes).FirstOrDefault(n => ((FileSystemInfo)n[0]).FullName == P(name));
+		static IEnumerable<TreeListNode> Walk(TreeListNodes nodes) => nodes.SelectMany(n => new[] { n }.Concat(Walk(n.Nodes)));
+		static bool Shown(TreeListNode n) => n.TreeList.GetVisibleIndexByNode(n) >= 0;
+		void Expand(string name) { Node(name).Expanded = true; Until(() => Node(name).Nodes.Count > 0); }
+		void Focus(params string[] names) { Tree.FocusedNode = Node(names[0]); Tree.Selection.Clear(); foreach (var n in names) Tree.Selection.Add(Node(n)); Pump(400); }
+
+		// A one-second PCM WAV (what the BASS stand-in decodes) with TAGs written by TagLib#.
+		string Wav(string name, string artist = null, string title = null, string album = null)
+		{
+			string path = P(name);
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			using (var w = new BinaryWriter(File.Create(path)))
+			{
+				int n = 44100;
+				w.Write("RIFF".ToCharArray()); w.Write(36 + n * 4); w.Write("WAVEfmt ".ToCharArray()); w.Write(16); w.Write((short)1); w.Write((short)2);
+				w.Write(44100); w.Write(44100 * 4); w.Write((short)4); w.Write((short)16); w.Write("data".ToCharArray()); w.Write(n * 4);
+				for (int i = 0; i < n; i++) { short v = (short)(8000 * Math.Sin(i * 0.06)); w.Write(v); w.Write(v); }
+			}
+			if (artist != null)
+				using (var f = TagLib.File.Create(path)) { f.Tag.Performers = new[] { artist }; f.Tag.Title = title; f.Tag.Album = album; f.Save(); }
+			return path;
+		}
+
+		static string Artist(string path) { using (var f = TagLib.File.Create(path)) return f.Tag.FirstPerformer; }
+		static int Pictures(string path) { using (var f = TagLib.File.Create(path)) return f.Tag.Pictures.Length; }
+
+		[Fact]
+		public void ExplorerListsTagColumnsShowsInfoAndFiltersByDate()
+		{
+			Wav("A/Alpha - One.wav", "Alpha", "One", "Al");
+			File.SetLastWriteTime(Wav("A/old.wav"), new DateTime(2001, 1, 1));
+			File.WriteAllText(P("A/notes.txt"), "x");
+			Run(() =>
+			{
+				Expand("A");
+				Until(() => (string)Node("A/Alpha - One.wav")[Get<object>("treeListColumn15")] == "One");
+				Assert.Equal("Alpha", Node("A/Alpha - One.wav")[Get<object>("treeListColumn16")]);
+				Assert.Null(Node("A/notes.txt"));
+				Focus("A/Alpha - One.wav");
+				Until(() => Get<Label>("label38").Text == "Al");
+				Assert.Equal(P("A/Alpha - One.wav"), Get<Label>("label77").Text);
+				ex.UpdateFilter(true, new DateTime(2010, 1, 1));
+				Assert.False(Shown(Node("A/old.wav")));
+				Assert.True(Shown(Node("A/Alpha - One.wav")));
+				ex.UpdateFilter(false, DateTime.Now);
+				Assert.True(Shown(Node("A/old.wav")));
+				ex.ShowAllFiles = true;
+				Until(() => Node("A/notes.txt") != null);
+				Assert.NotNull(Node("A/notes.txt"));
+			});
+		}
+
+		[Fact]
+		public void CopyCutAndDeleteCarryTheSidecarFilesAndAskFirst()
+		{
+			string wav = Wav("A/x.wav");
+			File.WriteAllText(wav + ".wf", "peaks");
+			File.WriteAllText(wav + ".mad", "<meta/>");
+			Directory.CreateDirectory(P("B/Sub"));
+			Run(() =>
+			{
+				ex.AutoCollaps = false;
+				Expand("A");
+				Focus("A/x.wav");
+				Click("OnItemCopy");
+				Assert.Equal(new[] { wav }, (string[])Clipboard.GetDataObject().GetData(DataFormats.FileDrop));
+				xP.Ga.Cu6.folderBrowserDialog.SelectedPath = P("C");
+				Directory.CreateDirectory(P("C"));
+				Reply(DialogResult.OK);
+				Click("CopyAll");
+				Until(() => File.Exists(P("C/x.wav.wf")));
+				Assert.True(File.Exists(P("C/x.wav")) && File.Exists(P("C/x.wav.mad")));
+				Expand("B");
+				Expand("B/Sub");
+				Focus("A/x.wav");
+				xP.Ga.Cu6.folderBrowserDialog.SelectedPath = P("B/Sub");
+				Reply(DialogResult.OK);
+				Click("OnItemCut");
+				Until(() => Node("B/Sub/x.wav") != null);
+				Assert.NotNull(Node("B/Sub/x.wav"));
+				Assert.False(File.Exists(wav));
+				Assert.True(File.Exists(P("B/Sub/x.wav.wf")) && File.Exists(P("B/Sub/x.wav.mad")));
+				Focus("B/Sub/x.wav");
+				Reply(DialogResult.Cancel);
+				Click("OnItemDelete");
+				Assert.True(File.Exists(P("B/Sub/x.wav")));
+				Reply(DialogResult.OK);
+				Click("OnItemDelete");
+				Assert.False(File.Exists(P("B/Sub/x.wav")));
+				Assert.Null(Node("B/Sub/x.wav"));
+			});
+		}
+
+		[Fact]
+		public void SelectionIsAddedToTheLibraryChosenInTheMenu()
+		{
+			Wav("A/x.wav", "Alpha", "One", "Al");
+			Wav("A/y.wav", "Beta", "Two", "Al");
+			string m3u = P("lib.m3u");
+			File.WriteAllText(m3u, "#EXTM3U\n");
+			Assert.True(global::xP.Glob.AddLibrary(m3u, "", 0, false, "", false, false, false, (MediaEntryType)(-1), false, false));
+			try
+			{
+				Run(() =>
+				{
+					Expand("A");
+					Focus("A/x.wav", "A/y.wav");
+					typeof(Explorer).GetMethod("popupMenu_Popup", All).Invoke(ex, new object[] { null, new CancelEventArgs() });
+					BarItem item = Get<BarSubItem>("barSubItemReports").ItemLinks.Select(l => l.Item).Single(i => i.Caption == "lib (0)");
+					item.PerformClick();
+					MediaLibrary lib = global::xP.Glob.Libraries[m3u];
+					Assert.Equal(new[] { P("A/x.wav"), P("A/y.wav") }, lib.Tracks.Select(t => t.Filename));
+					Assert.True(lib.IsModified && xP.Ga.Cu6.MenuLibSave.Enabled);
+				});
+			}
+			finally { global::xP.Glob.RemoveLibrary(m3u); }
+		}
+
+		[Fact]
+		public void AlbumArtGoesIntoTheTagOrCoverFilesAndIsCleared()
+		{
+			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
+			using (var bmp = new Bitmap(40, 40)) bmp.Save(P("cover.png"));
+			Run(() =>
+			{
+				Expand("A");
+				Focus("A/x.wav");
+				Until(() => Get<Label>("label77").Text == wav);
+				PopupMenu menu = Get<PopupMenu>("popupMenu_Cover");
+				Func<string, BarItem> item = caption => menu.ItemLinks.Select(l => l.Item).Single(i => i.Caption == caption);
+				Get<BarCheckItem>("barCheckItem4").Checked = true;
+				Clipboard.SetText(P("cover.png"));
+				item("Paste Image from Clipboard").PerformClick();
+				Assert.Equal(1, Pictures(wav));
+				Reply(DialogResult.OK);
+				item("FrontAlbumJpeg.jpg").PerformClick();
+				Assert.True(File.Exists(P("A/FrontAlbumJpeg.jpg")) && File.Exists(P("A/folder.jpg")));
+				Reply(DialogResult.OK);
+				item("<Album>.jpg").PerformClick();
+				Assert.True(File.Exists(P("A/Al.jpg")));
+				Reply(DialogResult.OK);
+				item("Clear Image").PerformClick();
+				Assert.False(File.Exists(P("A/Al.jpg")) || File.Exists(P("A/folder.jpg")));
+				Get<BarCheckItem>("barCheckItem4").Checked = true;
+				item("Clear Image").PerformClick();
+				Assert.Equal(0, Pictures(wav));
+			});
+		}
+
+		[Fact]
+		public void TagsFromFilenamePreviewsStepsAndSetsTheTags()
+		{
+			Wav("A/Zeta Group - Night Drive.wav");
+			Wav("A/Omega - Day Ride.wav");
+			var previews = new List<string>();
+			Run(() =>
+			{
+				Expand("A");
+				Focus("A/Zeta Group - Night Drive.wav", "A/Omega - Day Ride.wav");
+				answers.Enqueue(f =>
+				{
+					var pattern = Controls(f).OfType<DevExpress.XtraEditors.ComboBoxEdit>().Single();
+					var file = Controls(f).OfType<DevExpress.XtraEditors.ButtonEdit>().Single();
+					var preview = Controls(f).OfType<DevExpress.XtraEditors.ListBoxControl>().Single();
+					pattern.Text = "$artist - $title";
+					previews.Add(string.Join("; ", preview.Items.Cast<object>()));
+					Controls(file).OfType<Button>().Single(b => (string)((DevExpress.XtraEditors.Controls.EditorButton)b.Tag).Tag == "Down").PerformClick();
+					previews.Add(string.Join("; ", preview.Items.Cast<object>()));
+					Controls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+				});
+				Click("OnItemTagsFromFilename");
+				Assert.Equal(new[] { "Artist = 'Zeta Group'; Title = 'Night Drive'", "Artist = 'Omega'; Title = 'Day Ride'" }, previews);
+				TreeListNode n = Node("A/Omega - Day Ride.wav");
+				Assert.True(n.Checked);
+				Assert.Equal("Day Ride", n[Get<object>("treeListColumn15")]);
+				Assert.Equal("Omega", n[Get<object>("treeListColumn16")]);
+				Click("barSaveTagsTags_ItemClick");
+				Until(() => Artist(P("A/Omega - Day Ride.wav")) == "Omega");
+				Assert.Equal("Zeta Group", Artist(P("A/Zeta Group - Night Drive.wav")));
+			});
+		}
+
+		[Fact]
+		public void FilenameFromTagsRenamesTheFilesItCanAndTheTreeFollows()
+		{
+			Wav("A/a.wav", "Alpha", "One", "Al");
+			Wav("A/b.wav", "Beta", "Two", "Al");
+			Run(() =>
+			{
+				Expand("A");
+				Focus("A/a.wav", "A/b.wav");
+				answers.Enqueue(f =>
+				{
+					Controls(f).OfType<TextBox>().Single().Text = "%AB2035 (%AB2036)";
+					File.Delete(P("A/b.wav"));
+					Controls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
+				});
+				Click("OnItemFilenameFromTags");
+				Until(() => Node("A/One (Alpha).wav") != null);
+				Assert.Equal(new[] { P("A/One (Alpha).wav") }, Directory.GetFiles(P("A")));
+				Assert.Null(Node("A/a.wav"));
+			});
+		}
+
+		[Theory]
+		[InlineData("/m/Alpha Band - First Song.wav", "$artist - $title", "artist=Alpha Band|title=First Song")]
+		[InlineData(@"C:\m\07 - Mr. X - It's (Live).mp3", "$track - $artist - $title", "track=07|artist=Mr. X|title=It's (Live)")]
+		[InlineData("/m/Alpha - Beta.wav", "$artist - $foo", "artist=Alpha")]
+		[InlineData("/m/NoDash.wav", "$artist - $title", "")]
+		[InlineData("/m/a - b.wav", "artist - title", "")]
+		public void FilenameMacrosTakeTheNamePartBetweenFolderAndExtension(string file, string pattern, string expected)
+		{
+			var found = FileComparer.ParseFilenameByMacros(file, pattern);
+			Assert.Equal(expected, string.Join("|", found.Select(kv => kv.Key + "=" + kv.Value)));
+		}
+
+		[Fact]
+		public void FilenameMacrosSetTheEntryAndAnEmptyPatternLeavesIt()
+		{
+			var entry = new MediaEntry("/m/Zeta - Night.wav", "x", TimeSpan.Zero);
+			FileComparer.ResolveFilenameToTAGs(entry, "");
+			Assert.NotEqual("Zeta", entry.Artist);
+			FileComparer.ResolveFilenameToTAGs(entry, "$artist - $title");
+			Assert.Equal("Zeta", entry.Artist);
+			Assert.Equal("Night", entry.Title);
+		}
+
+		[Theory]
+		[InlineData("%AB2035 (%AB2036)", "/m/A/One (Alpha).wav")]
+		[InlineData("%AB2036/%AB2035", "/m/Alpha/One.wav")]
+		[InlineData("/x/%AB2036", "/x/Alpha.wav")]
+		[InlineData("%AB2035: %AB2036?", "/m/A/One- Alpha_.wav")]
+		[InlineData("", null)]
+		public void TagMacrosMakeTheNewFilename(string pattern, string expected)
+		{
+			var entry = new MediaEntry("/m/A/old.wav", "x", TimeSpan.Zero) { Title = "One", Artist = "Alpha" };
+			Assert.Equal(expected, FileComparer.ResolveTAGsToFilename(entry, pattern));
+		}
+	}
+}
