@@ -71,7 +71,8 @@ namespace ProppFrexx
 		protected abstract void Save();
 	}
 
-	// A profile kept in an XML file: <profile><section name=".."><entry name="..">value</entry></section></profile>.
+	// A profile kept in an XML file: <profile><section name=".."><entry name="..">value</entry></section></profile>;
+	// one without a file name (no rule-set file chosen yet) is kept in memory only.
 	public class ProfileConfig : Profile
 	{
 		public ProfileConfig(string fileName)
@@ -97,6 +98,8 @@ namespace ProppFrexx
 
 		protected override void Save()
 		{
+			if (string.IsNullOrEmpty(Name))
+				return;
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Name)));
 			using (XmlWriter w = XmlWriter.Create(Name, new XmlWriterSettings { Indent = true }))
 			{

@@ -207,7 +207,7 @@ namespace ProppFrexx
 
 		private void SelectRuleSetFile()
 		{
-			string path = Path.GetFullPath(Path.Combine(System.Windows.Forms.Application.UserAppDataPath, AO.ON.bbQ(192348) + ProppFrexx_Tagger.INTERNALVERSION.ToString(2)));
+			string path = Path.GetFullPath(Path.Combine(System.Windows.Forms.Application.UserAppDataPath, AO.ON.bbQ(192348).Replace('\\', Path.DirectorySeparatorChar) + ProppFrexx_Tagger.INTERNALVERSION.ToString(2)));
 			path = Path.Combine(path, AO.ON.bbQ(192398));
 			XtraMessageBox.Show(this, AO.ON.bbQ(192452), AO.ON.bbQ(192744), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 			using (OpenFileDialog openFileDialog = new OpenFileDialog())

@@ -243,9 +243,11 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemMemoExEdit Properties => (RepositoryItemMemoExEdit)props;
 	}
 
-	public class PopupContainerControl : Panel
+	public class PopupContainerControl : Panel, ISupportInitialize
 	{
 		public PopupContainerControl() { Visible = false; }
+		public void BeginInit() { }
+		public void EndInit() { }
 	}
 
 	// The popup control is shown in a drop-down under the editor.
@@ -467,13 +469,24 @@ namespace DevExpress.XtraEditors
 	public class DateEdit : DateTimePicker, BaseEdit
 	{
 		bool isNull;
-		public DateEdit() { Properties.OwnerEdit = this; }
+		public DateEdit() { Properties.OwnerEdit = this; Properties.Buttons.Changed += (s, e) => BuildButtons(); }
+		// Buttons other than the drop-down show left of the calendar arrow and raise ButtonClick.
+		void BuildButtons()
+		{
+			foreach (var old in Controls.OfType<Button>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var b in Properties.Buttons.Where(x => x.Visible && x.Kind != ButtonPredefines.Combo))
+			{
+				var btn = new Button { Text = b.Face, Tag = b, Size = new Size(44, Height), Location = new Point(Width - 62, 0), Anchor = AnchorStyles.Top | AnchorStyles.Right, TabStop = false };
+				btn.Click += (s, e) => Properties.RaiseButtonClick(this, (EditorButton)((Button)s).Tag);
+				Controls.Add(btn);
+			}
+		}
 		public RepositoryItemDateEdit Properties { get; } = new RepositoryItemDateEdit();
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
-		public DateTime DateTime { get => Value; set => EditValue = value; }
+		public DateTime DateTime { get => isNull ? DateTime.MinValue : Value; set => EditValue = value; }
 		public object EditValue
 		{
 			get => isNull ? null : (object)Value;
@@ -520,9 +533,11 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox, BaseControl
+	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
 		public GroupControl() { Appearance.Bind(this); }
+		public void BeginInit() { }
+		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -549,9 +564,12 @@ namespace DevExpress.XtraEditors
 		public new int Add(object item) { base.Add(item); return Count - 1; }
 	}
 
-	public class ListBoxControl : ListBox, BaseControl
+	public class ListBoxControl : ListBox, BaseControl, ISupportInitialize
 	{
 		public ListBoxControl() { Items.Attach(base.Items); }
+		public void BeginInit() { }
+		public void EndInit() { }
+		public new object SelectedValue => SelectedItem;
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }

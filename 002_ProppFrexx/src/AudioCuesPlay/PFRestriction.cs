@@ -464,11 +464,11 @@ namespace ProppFrexx
             {
                 if (this.RuleSets != null && this.RuleSets.Count > 0)
                 {
-                    return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4}|{5}|{6}|{7}|z{8}", this.TimeStart, this.TimeEnd, (int)this.Days, (int)this.Months, this.DateStart, this.DateEnd, this.DateRepeated, string.Join(";", this.RuleSets), this.NoRepeatDays);
+                    return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4:yyyy-MM-dd}|{5:yyyy-MM-dd}|{6}|{7}|z{8}", this.TimeStart, this.TimeEnd, (int)this.Days, (int)this.Months, this.DateStart, this.DateEnd, this.DateRepeated, string.Join("|", this.RuleSets), this.NoRepeatDays);
                 }
                 else
                 {
-                    return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4}|{5}|{6}|z{7}", this.TimeStart, this.TimeEnd, (int)this.Days, (int)this.Months, this.DateStart, this.DateEnd, this.DateRepeated, this.NoRepeatDays);
+                    return string.Format(CultureInfo.InvariantCulture, "{0}|{1}|{2}|{3}|{4:yyyy-MM-dd}|{5:yyyy-MM-dd}|{6}|z{7}", this.TimeStart, this.TimeEnd, (int)this.Days, (int)this.Months, this.DateStart, this.DateEnd, this.DateRepeated, this.NoRepeatDays);
                 }
             }
         }

@@ -68,7 +68,7 @@ namespace ProppFrexx
 		internal sealed class PlayerHub
 		{
 			internal Dictionary<MediaEntryType, MixingConfig> MixingConfigs => G.MixingConfig.MixingConfigs;
-			internal OutputMixer Output => G.MainForm.Output;
+			internal OutputMixer Output => G.MainForm?.Output;
 		}
 	}
 
