@@ -212,7 +212,7 @@ namespace DevExpress.XtraRichEdit
 		public RichEditViewType ActiveViewType { get; set; }
 		public RichEditControlOptions Options { get; } = new RichEditControlOptions();
 		public string HtmlText { get => Text; set { try { Rtf = value; } catch (ArgumentException) { Text = value; } } }
-		public void ShowPrintPreview() { }
+		public void ShowPrintPreview() { using (var f = new Form { Text = FindForm()?.Text, StartPosition = FormStartPosition.CenterParent }) XtraPrinting.Pages.Show(f, Lines, false, FindForm()); }
 	}
 }
 

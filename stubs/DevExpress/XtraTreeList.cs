@@ -370,7 +370,7 @@ namespace DevExpress.XtraTreeList
 	public class TreeListOptionsLayout { public string LayoutVersion { get; set; } = ""; }
 
 	// A TreeView that holds the DevExpress tree: each node shows its visible column values joined.
-	public class TreeList : TreeView, ISupportInitialize
+	public class TreeList : TreeView, ISupportInitialize, XtraPrinting.IPrintable
 	{
 		int loading;
 		string filterString = "";

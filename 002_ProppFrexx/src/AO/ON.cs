@@ -2248,6 +2248,8 @@ namespace AO
 			{ 292464, "Right3" },
 			{ 292480, "TAGEdit1" },
 			{ 292500, "Total_Mix_Time" },
+			{ 292532, "A control command message must not be empty." },
+			{ 292712, "message" },
 			{ 293026, "Could not read the header!" },
 			{ 293084, "Formats" },
 			{ 293102, "Format" },
