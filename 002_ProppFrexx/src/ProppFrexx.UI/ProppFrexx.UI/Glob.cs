@@ -1190,7 +1190,7 @@ namespace xP {
                     ma = mc[i];
                     if (ma.Success) {
                         sb.Remove(ma.Index, ma.Length);
-                        sb.Insert(ma.Index, ResolvePlaceholder(format.Substring(ma.Index, ma.Length), System.DateTime.Now, a, b));
+                        sb.Insert(ma.Index, ResolvePlaceholder(format.Substring(ma.Index, 7), System.DateTime.Now, a, b));
                     }
                 }
                 format = sb.ToString();
