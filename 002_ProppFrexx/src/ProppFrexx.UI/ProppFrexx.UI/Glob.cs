@@ -341,7 +341,7 @@ namespace xP {
                 }
             }
 
-            ProppFrexx.MixerSettings.Load(new ProfileConfig(Path.Combine(ProppFrexx.ProppFrexx_Tagger.AppUserRootDirectory, "mix.cfg")));
+            ProppFrexx.MixerSettings.Load(new ProfileConfig(Path.Combine(ProppFrexx.ProppFrexx_Tagger.AppUserRootDirectory, "_mixerprofile.xml")));
 
             return b;
         }
@@ -473,7 +473,7 @@ namespace xP {
             string str3 = path.TrimEnd('\\', '/');
             if (ProppFrexx.ShareCollection.IsValidFilePath(str3)) {
                 str3 = Path.GetFullPath(str3);
-            } else if (str3.IndexOf(Path.VolumeSeparatorChar) > 1) {
+            } else if (str3.IndexOf(':') > 1) {
                 if (Uri.IsWellFormedUriString(str3, UriKind.RelativeOrAbsolute)) {
                     try {
                         Uri uri = new Uri(str3);
@@ -540,7 +540,7 @@ namespace xP {
             if (str.IndexOf(Path.VolumeSeparatorChar) <= 1 && !str.StartsWith("PFP:")) {
                 if (str.StartsWith(aPPATH)) {
                     str = str.Substring(aPPATH.Length);
-                } else if (str.StartsWith(aPPATH.Substring(0, 2))) {
+                } else if (aPPATH[1] == Path.VolumeSeparatorChar && str.StartsWith(aPPATH.Substring(0, 2))) {
                     str = str.Substring(2);
                 }
             }

@@ -303,6 +303,7 @@ namespace ProppFrexx
 					g.Dispose();
 			}
 			this.UpdateConfig(true);
+			LoadLibrariesAndCloseSplash();
 
 			Task.Run(LoadIcons);
 			for (int i = 0; i < 20; i++)

@@ -24,7 +24,7 @@ namespace ProppFrexx
             foreach (string Txt in Args)
             {
                     // Look for new parameters (-,/ or --)
-                    Parts = Spliter.Split(Txt, 3);
+                    Parts = System.IO.File.Exists(Txt) || System.IO.Directory.Exists(Txt) ? new[] { Txt } : Spliter.Split(Txt, 3);
                     switch (Parts.Length)
                     {
                        
