@@ -7,7 +7,7 @@ namespace PFPlayer
 {
 	static class Program
 	{
-		/// <summary>The PFL player's start: settings and audio through AppRuntime, the output mixer, the player window.</summary>
+		// The PFL player's start: settings and audio through AppRuntime, the output mixer, the player window.
 		[STAThread]
 		private static void Main(string[] cmdParms)
 		{
@@ -17,7 +17,6 @@ namespace PFPlayer
 			Application.ThreadException += PFLPlayer.OnThreadException;
 			AppDomain.CurrentDomain.UnhandledException += PFLPlayer.OnUnhandledException;
 
-			AppRuntime.LoadSettings();
 			if (!AppRuntime.InitializeAudio())
 				return;
 			OutputMixer mixer = new OutputMixer();
