@@ -16,7 +16,7 @@ namespace ProppFrexx
 {
     public partial class PFLPlayer
     {
-        SaveMetaDataType dlb;
+        SaveMetaDataType dlb { get => MetaSaveType; set => MetaSaveType = value; }
 
         private void InitializeComponent()
         {

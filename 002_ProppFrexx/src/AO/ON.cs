@@ -571,7 +571,7 @@ namespace AO
 			{ 24836, "Object is not a MediaLibrary." },
 			{ 24838, "plugin" },
 			{ 24854, "bass_fx" },
-			{ 24872, "All supported Audio Files" },
+			{ 24872, "All supported Audio Files (" },
 			{ 24926, "BASS_NFX version mismatch" },
 			{ 24956, " + " },
 			{ 24968, " / " },
