@@ -815,8 +815,8 @@ namespace Un4seen.Bass
 			switch (tagType) { case BASSTag.BASS_TAG_ID3: return "ID3v1"; case BASSTag.BASS_TAG_ID3V2: return "ID3v2"; case BASSTag.BASS_TAG_OGG: return "OGG"; case BASSTag.BASS_TAG_APE: return "APE"; case BASSTag.BASS_TAG_MP4: return "MP4"; case BASSTag.BASS_TAG_WMA: return "WMA"; case BASSTag.BASS_TAG_RIFF_INFO: return "RIFF"; case BASSTag.BASS_TAG_META: return "META"; default: return "Unknown"; }
 		}
 
-		// Only WAV is read here (no plug-ins).
-		public static string BASSAddOnGetSupportedFileExtensions(string file) { return file == null ? "*.wav" : string.Empty; }
+		// BASS's built-in formats (no plug-ins here); of them only WAV decodes in this stand-in.
+		public static string BASSAddOnGetSupportedFileExtensions(string file) { return file == null ? "*.mp3;*.mp2;*.mp1;*.ogg;*.wav;*.aif" : string.Empty; }
 		public static string BASSAddOnGetSupportedFileFilter(Dictionary<int, string> plugins, string allFormatName, bool includeBASS) { return BASSAddOnGetSupportedFileFilter(plugins, allFormatName, includeBASS, null); }
 		public static string BASSAddOnGetSupportedFileFilter(Dictionary<int, string> plugins, string allFormatName, bool includeBASS, Dictionary<string, string> extra)
 		{

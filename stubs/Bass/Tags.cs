@@ -216,7 +216,7 @@ namespace Un4seen.Bass.AddOn.Tags
 			t.lyricist = Custom(f, "LYRICIST", "TEXT");
 			t.mood = Custom(f, "MOOD", "TMOO");
 			t.producer = Custom(f, "PRODUCER", null);
-			t.rating = Custom(f, "RATING", null);
+			t.rating = (f.GetTag(TagLib.TagTypes.Id3v2, false) as TagLib.Id3v2.Tag)?.GetFrames<TagLib.Id3v2.PopularimeterFrame>().FirstOrDefault()?.Rating.ToString() ?? Custom(f, "RATING", null);
 			t.style = Custom(f, "STYLE", null);
 			t.energy = Custom(f, "ENERGY", null);
 			t.gender = Custom(f, "GENDER", null);

@@ -301,7 +301,9 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemTokenEdit Properties => (RepositoryItemTokenEdit)props;
 		string[] Parts() => Text.Split(new[] { Properties.EditValueSeparatorChar.ToString() }.Concat(Properties.Separators).ToArray(), StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
 		public List<TokenEditToken> GetTokenList() => Parts().Select(p => Properties.Tokens.FirstOrDefault(t => string.Equals(t.Value?.ToString(), p, StringComparison.OrdinalIgnoreCase)) ?? new TokenEditToken(p, p)).ToList();
-		public override object EditValue { get => Text; set => Text = value?.ToString() ?? ""; }
+		bool valueSet;
+		// No value set and no text typed: null, as a fresh editor's EditValue.
+		public override object EditValue { get => valueSet || Text.Length > 0 ? Text : null; set { valueSet = value != null; Text = value?.ToString() ?? ""; } }
 		protected override void OnValidating(CancelEventArgs e)
 		{
 			var kept = new List<string>();

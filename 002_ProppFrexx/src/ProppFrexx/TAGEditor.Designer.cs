@@ -439,6 +439,7 @@ namespace ProppFrexx
 			// below: the entries to step through, OK and Cancel
 			dataNavigator1 = navigatorTracks = new DataNavigator { Dock = DockStyle.Bottom, Height = 34 };
 			navigatorTracks.ButtonClick += NavigatorButtonClick_Event;
+			navigatorTracks.PositionChanged += BtnUndo_Click;
 			SimpleButton ok = new SimpleButton { Text = "OK", DialogResult = DialogResult.OK }, cancel = new SimpleButton { Text = "Cancel", DialogResult = DialogResult.Cancel };
 			ok.Click += BtnSave_Click;
 			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, AutoSize = true, FlowDirection = FlowDirection.RightToLeft };

@@ -369,6 +369,7 @@ namespace ProppFrexx
             checkedComboBoxEdit2.Properties.SetFlags(typeof(MonthFlags));
 
             dataNavigator1.Visible = false;
+            dataNavigator1.DataSource = new List<MediaEntry> { Track };
 
             InitData();
             InitPlaylist();

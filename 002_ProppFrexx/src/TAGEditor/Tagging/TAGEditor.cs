@@ -611,9 +611,10 @@ namespace ProppFrexx
 				e.TAGs.proppfrexx = e.SaveMetaDataToString(Encoding.UTF8, true, false);
 			}
 
-			if (asyncAutoSave && e.IsAudioFile && !e.IsURL)
+			if (e.IsAudioFile && !e.IsURL)
 			{
-				PlayerHelper.SaveTrackData(e, _what);
+				if (asyncAutoSave) PlayerHelper.SaveTrackData(e, _what);
+				else PlayerHelper.SaveTrackDataAsync(e, _what);
 
 				if (!chkSaveAsCurrentTAG.Checked && !chkOverwriteTags.Checked)
 				{
@@ -646,10 +647,12 @@ namespace ProppFrexx
 
 				if (res == DialogResult.Yes)
 				{
+					// the shown entry last: its values are what the others are compared with
 					foreach (MediaEntry entry in navigatorTracks.DataSource as List<MediaEntry>)
 					{
-						SaveTrackData(entry, async);
+						if (entry != _e) SaveTrackData(entry, async);
 					}
+					SaveTrackData(_e, async);
 
 					chkSaveAsCurrentTAG.Checked = true;
 					_MetadataChanged = false;
