@@ -13,73 +13,73 @@ namespace ProppFrexx
 		private void WriteMediaEntry(XmlWriter writer, bool addPlaytime, MediaEntry entry, string mediaDirectory, bool writeTagLastRead = false)
 		{
 			if(entry == null) { return; }
-			writer.WriteStartElement("Entry");
+			writer.WriteStartElement("track");
 			try {
 				string location = PlayerHelper.FilePathToLocation(mediaDirectory, entry.Filename, false, false);
-				writer.WriteElementString("FilePath", location);
-				writer.WriteElementString("DurationMS", XmlConvert.ToString((Int64)entry.Duration.TotalMilliseconds));
+				writer.WriteElementString("location", location);
+				writer.WriteElementString("duration", XmlConvert.ToString((Int64)entry.Duration.TotalMilliseconds));
 				if(entry.GUID == Guid.Empty && !CollectingOldFormat) { entry.GUID = Guid.NewGuid(); }
-				writer.WriteElementString("GUID", entry.GUID.ToString("B"));
-				if(!string.IsNullOrEmpty(entry.Title)) { writer.WriteElementString("Title", entry.Title); }
-				else { writer.WriteElementString("Title", entry.Trackname); }
-				if(!String.IsNullOrEmpty(entry.Artist)) {writer.WriteElementString("Artist", entry.Artist);}
-				if(!String.IsNullOrEmpty(entry.Album)) {writer.WriteElementString("Album", entry.Album);}
+				writer.WriteElementString("guid", entry.GUID.ToString("B"));
+				if(!string.IsNullOrEmpty(entry.Title)) { writer.WriteElementString("title", entry.Title); }
+				else { writer.WriteElementString("title", entry.Trackname); }
+				if(!String.IsNullOrEmpty(entry.Artist)) {writer.WriteElementString("artist", entry.Artist);}
+				if(!String.IsNullOrEmpty(entry.Album)) {writer.WriteElementString("album", entry.Album);}
 				if(addPlaytime) {
 					writer.WriteStartElement("Playtimes");
 					try {
-						writer.WriteAttributeString("xmlns:ns", "http://www.VelriFen.de/MediaLibrary/v4.3/elements");
+						writer.WriteAttributeString("xmlns", "ns", null, "http://www.VelriFen.de/MediaLibrary/v4.3/elements");
 						writer.WriteStartElement("ns", "PlayTimes", null);
 						try {
 							writer.WriteStartElement("ns", "PlaytimeData", null);
 							try {
 								if(writeTagLastRead) {
-									writer.WriteElementString("ns", "TAGsLastRead", null, XmlConvert.ToString(entry.TAGsLastRead, XmlDateTimeSerializationMode.RoundtripKind));
+									writer.WriteElementString("tagslastread", XmlConvert.ToString(entry.TAGsLastRead, XmlDateTimeSerializationMode.RoundtripKind));
 								}
-								writer.WriteElementString("ns", "EntryType", null, XmlConvert.ToString((int)entry.EntryType));
+								writer.WriteElementString("entrytype", XmlConvert.ToString((int)entry.EntryType));
 								if(entry.Options != MediaEntryFlags.None) {
-									writer.WriteElementString("ns", "MediaOptions", null, XmlConvert.ToString((int)entry.Options));
+									writer.WriteElementString("options", XmlConvert.ToString((int)entry.Options));
 								}
 								if(entry.TrackStartIndicator != ' ') {
-									writer.WriteElementString("ns", "TrackStartIndicator", null, XmlConvert.ToString(entry.TrackStartIndicator));
+									writer.WriteElementString("startindicator", XmlConvert.ToString(entry.TrackStartIndicator));
 								}
 								if(entry.TrackEndIndicator != ' ') {
-									writer.WriteElementString("ns", "TrackEndIndicator", null, XmlConvert.ToString(entry.TrackEndIndicator));
+									writer.WriteElementString("endindicator", XmlConvert.ToString(entry.TrackEndIndicator));
 								}
 								if(entry.TempoStart > 0) {
-									writer.WriteElementString("ns", "TempoStart", null, XmlConvert.ToString(entry.TempoStart));
+									writer.WriteElementString("startcontrol", XmlConvert.ToString(entry.TempoStart));
 								}
 								if(entry.TempoEnd > 0) {
-									writer.WriteElementString("ns", "TempoEnd", null, XmlConvert.ToString(entry.TempoEnd));
+									writer.WriteElementString("endcontrol", XmlConvert.ToString(entry.TempoEnd));
 								}
 								if(entry.BPM >= 1) {
-									writer.WriteElementString("ns", "BPM", null, XmlConvert.ToString(entry.BPM));
+									writer.WriteElementString("bpm", XmlConvert.ToString(entry.BPM));
 								}								
 								if(entry.Tempo != 0) {
-									writer.WriteElementString("ns", "Tempo", null, XmlConvert.ToString(entry.Tempo));
+									writer.WriteElementString("tempo", XmlConvert.ToString(entry.Tempo));
 								}								
 								if(entry.Gain != 1f) {
-									writer.WriteElementString("ns", "Gain", null, XmlConvert.ToString(entry.Gain));
+									writer.WriteElementString("gain", XmlConvert.ToString(entry.Gain));
 								}
-								if(!string.IsNullOrEmpty(entry.Genre)) {writer.WriteElementString("ns", "Genre", null, entry.Genre);}
-								if(!string.IsNullOrEmpty(entry.Year)) {writer.WriteElementString("ns", "Year", null, entry.Year);}
-								if(!string.IsNullOrEmpty(entry.Grouping)) {writer.WriteElementString("ns", "Grouping", null, entry.Grouping);}
-								if(!string.IsNullOrEmpty(entry.Mood)) {writer.WriteElementString("ns", "Mood", null, entry.Mood);}
+								if(!string.IsNullOrEmpty(entry.Genre)) {writer.WriteElementString("genre", entry.Genre);}
+								if(!string.IsNullOrEmpty(entry.Year)) {writer.WriteElementString("year", entry.Year);}
+								if(!string.IsNullOrEmpty(entry.Grouping)) {writer.WriteElementString("grouping", entry.Grouping);}
+								if(!string.IsNullOrEmpty(entry.Mood)) {writer.WriteElementString("mood", entry.Mood);}
 								if(!string.IsNullOrEmpty(entry.Rating)) {
 									uint ratingVal;
 									if(uint.TryParse(entry.Rating, out ratingVal)) {
-										writer.WriteElementString("ns", "Rating", null, XmlConvert.ToString(ratingVal));
+										writer.WriteElementString("rating", XmlConvert.ToString(ratingVal));
 									}
 									else if(entry.Rating[0] > ' ') {
-										writer.WriteElementString("ns", "Rating", null, entry.Rating);
+										writer.WriteElementString("rating", entry.Rating);
 									}
 									else {
-										writer.WriteElementString("ns", "Rating", null, XmlConvert.ToString((byte)entry.Rating[0]));
+										writer.WriteElementString("rating", XmlConvert.ToString((byte)entry.Rating[0]));
 									}
 								}
-								if(!string.IsNullOrEmpty(entry.ISRC)) {writer.WriteElementString("ns", "ISRC", null, entry.ISRC);}
-								if(entry.TAGs != null && !string.IsNullOrEmpty(entry.TAGs.pfrestrictions)) { writer.WriteElementString("ns", "Restrictions", null, entry.TAGs.pfrestrictions); }
+								if(!string.IsNullOrEmpty(entry.ISRC)) {writer.WriteElementString("isrc", entry.ISRC);}
+								if(entry.TAGs != null && !string.IsNullOrEmpty(entry.TAGs.pfrestrictions)) { writer.WriteElementString("pfpermissions", entry.TAGs.pfrestrictions); }
 								if(!string.IsNullOrEmpty(entry.ModeratorText)) { 
-									writer.WriteElementString("ns", "ModeratorText", null, entry.ModeratorText.Replace("\r\n", "\n"));
+									writer.WriteElementString("parentalstatementtext", entry.ModeratorText.Replace("\r\n", "\n"));
 								}
 								if((entry != null) && (entry.TAGs != null)) {
 									if(TagHelper.Settings.PLS_PFPSaveTAGData)
@@ -88,31 +88,31 @@ namespace ProppFrexx
 										{
 											if(entry.IsURL != true)
 											{
-												writer.WriteElementString("ns", "TAGsLastRead", null, XmlConvert.ToString(entry.TAGsLastRead, XmlDateTimeSerializationMode.RoundtripKind));
-												writer.WriteElementString("ns", "TAGType", null, XmlConvert.ToString((int)entry.TAGs.tagType));
-												writer.WriteElementString("ns", "TAGBitrate", null, XmlConvert.ToString(entry.TAGs.bitrate));
-												if(!string.IsNullOrEmpty(entry.TAGs.albumartist)) {writer.WriteElementString("ns", "TAGAlbumartist", null, entry.TAGs.albumartist);}
-												if(!string.IsNullOrEmpty(entry.TAGs.comment)) {writer.WriteElementString("ns", "TAGComment", null, entry.TAGs.comment.Replace("\r\n", "\n"));}
-												if(!string.IsNullOrEmpty(entry.TAGs.track)) {writer.WriteElementString("ns", "TAGTrack", null, entry.TAGs.track);}
-												if(!string.IsNullOrEmpty(entry.TAGs.disc)) {writer.WriteElementString("ns", "TAGDisc", null, entry.TAGs.disc);}
-												if(!string.IsNullOrEmpty(entry.TAGs.copyright)) {writer.WriteElementString("ns", "TAGCopyright", null, entry.TAGs.copyright);}
-												if(!string.IsNullOrEmpty(entry.TAGs.encodedby)) {writer.WriteElementString("ns", "TAGEncodedby", null, entry.TAGs.encodedby);}
-												if(!string.IsNullOrEmpty(entry.TAGs.composer)) {writer.WriteElementString("ns", "TAGComposer", null, entry.TAGs.composer);}
-												if(!string.IsNullOrEmpty(entry.TAGs.publisher)) {writer.WriteElementString("ns", "TAGPublisher", null, entry.TAGs.publisher);}
-												if(!string.IsNullOrEmpty(entry.TAGs.conductor)) {writer.WriteElementString("ns", "TAGConductor", null, entry.TAGs.conductor);}
-												if(!string.IsNullOrEmpty(entry.TAGs.lyricist)) {writer.WriteElementString("ns", "TAGLyricist", null, entry.TAGs.lyricist);}
-												if(!string.IsNullOrEmpty(entry.TAGs.remixer)) {writer.WriteElementString("ns", "TAGRemixer", null, entry.TAGs.remixer);}
-												if(!string.IsNullOrEmpty(entry.TAGs.producer)) {writer.WriteElementString("ns", "TAGProducer", null, entry.TAGs.producer);}
-												if(!string.IsNullOrEmpty(entry.TAGs.style)) {writer.WriteElementString("ns", "TAGStyle", null, entry.TAGs.style);}
-												if(!string.IsNullOrEmpty(entry.TAGs.energy)) {writer.WriteElementString("ns", "TAGEnergy", null, entry.TAGs.energy);}
-												if(!string.IsNullOrEmpty(entry.TAGs.gender)) {writer.WriteElementString("ns", "TAGGender", null, entry.TAGs.gender);}
-												if(!string.IsNullOrEmpty(entry.TAGs.country)) {writer.WriteElementString("ns", "TAGCountry", null, entry.TAGs.country);}
+												writer.WriteElementString("tagslastread", XmlConvert.ToString(entry.TAGsLastRead, XmlDateTimeSerializationMode.RoundtripKind));
+												writer.WriteElementString("tagtype", XmlConvert.ToString((int)entry.TAGs.tagType));
+												writer.WriteElementString("contentrating", XmlConvert.ToString(entry.TAGs.bitrate));
+												if(!string.IsNullOrEmpty(entry.TAGs.albumartist)) {writer.WriteElementString("albumartist", entry.TAGs.albumartist);}
+												if(!string.IsNullOrEmpty(entry.TAGs.comment)) {writer.WriteElementString("comment", entry.TAGs.comment.Replace("\r\n", "\n"));}
+												if(!string.IsNullOrEmpty(entry.TAGs.track)) {writer.WriteElementString("tracknumber", entry.TAGs.track);}
+												if(!string.IsNullOrEmpty(entry.TAGs.disc)) {writer.WriteElementString("disc", entry.TAGs.disc);}
+												if(!string.IsNullOrEmpty(entry.TAGs.copyright)) {writer.WriteElementString("copyright", entry.TAGs.copyright);}
+												if(!string.IsNullOrEmpty(entry.TAGs.encodedby)) {writer.WriteElementString("encodedby", entry.TAGs.encodedby);}
+												if(!string.IsNullOrEmpty(entry.TAGs.composer)) {writer.WriteElementString("composer", entry.TAGs.composer);}
+												if(!string.IsNullOrEmpty(entry.TAGs.publisher)) {writer.WriteElementString("publisher", entry.TAGs.publisher);}
+												if(!string.IsNullOrEmpty(entry.TAGs.conductor)) {writer.WriteElementString("conductor", entry.TAGs.conductor);}
+												if(!string.IsNullOrEmpty(entry.TAGs.lyricist)) {writer.WriteElementString("lyricist", entry.TAGs.lyricist);}
+												if(!string.IsNullOrEmpty(entry.TAGs.remixer)) {writer.WriteElementString("remixer", entry.TAGs.remixer);}
+												if(!string.IsNullOrEmpty(entry.TAGs.producer)) {writer.WriteElementString("producer", entry.TAGs.producer);}
+												if(!string.IsNullOrEmpty(entry.TAGs.style)) {writer.WriteElementString("style", entry.TAGs.style);}
+												if(!string.IsNullOrEmpty(entry.TAGs.energy)) {writer.WriteElementString("energy", entry.TAGs.energy);}
+												if(!string.IsNullOrEmpty(entry.TAGs.gender)) {writer.WriteElementString("gender", entry.TAGs.gender);}
+												if(!string.IsNullOrEmpty(entry.TAGs.country)) {writer.WriteElementString("country", entry.TAGs.country);}
 												if((entry.TAGs.channelinfo != null)) {
-													writer.WriteElementString("ns", "TAGChannelinfoFreq", null, XmlConvert.ToString(entry.TAGs.channelinfo.freq));
-													writer.WriteElementString("ns", "TAGChannelinfoChans", null, XmlConvert.ToString(entry.TAGs.channelinfo.chans));
-													writer.WriteElementString("ns", "TAGChannelinfoFlags", null, XmlConvert.ToString((int)entry.TAGs.channelinfo.flags));
-													writer.WriteElementString("ns", "TAGChannelinfoCtype", null, XmlConvert.ToString((int)entry.TAGs.channelinfo.ctype));
-													writer.WriteElementString("ns", "TAGChannelinfoOrigres", null, XmlConvert.ToString(entry.TAGs.channelinfo.origres));
+													writer.WriteElementString("freq", XmlConvert.ToString(entry.TAGs.channelinfo.freq));
+													writer.WriteElementString("chans", XmlConvert.ToString(entry.TAGs.channelinfo.chans));
+													writer.WriteElementString("flags", XmlConvert.ToString((int)entry.TAGs.channelinfo.flags));
+													writer.WriteElementString("ctype", XmlConvert.ToString((int)entry.TAGs.channelinfo.ctype));
+													writer.WriteElementString("origres", XmlConvert.ToString(entry.TAGs.channelinfo.origres));
 												}											
 											}
 										}
@@ -123,16 +123,16 @@ namespace ProppFrexx
 							writer.WriteEndElement();
 							writer.WriteStartElement("ns", "HotStart", null);
 							try {
-								if(entry.CueIn != -1) {writer.WriteElementString("ns", "CueIn", null, XmlConvert.ToString(entry.CueIn));}
-								if(entry.FullLevel != -1) {writer.WriteElementString("ns", "FullLevel", null, XmlConvert.ToString(entry.FullLevel));}
-								if(entry.Ramp != -1) {writer.WriteElementString("ns", "Ramp", null, XmlConvert.ToString(entry.Ramp));}
-								if(entry.Ramp2 != -1) {writer.WriteElementString("ns", "Ramp2", null, XmlConvert.ToString(entry.Ramp2));}
-								if(entry.Outro != double.MaxValue) {writer.WriteElementString("ns", "Outro", null, XmlConvert.ToString(entry.Outro));}
-								if(entry.FadeOut != double.MaxValue) {writer.WriteElementString("ns", "FadeOut", null, XmlConvert.ToString(entry.FadeOut));}
-								if(entry.Next != double.MaxValue) {writer.WriteElementString("ns", "Next", null, XmlConvert.ToString(entry.Next));}
-								if(entry.CueOut != double.MaxValue) {writer.WriteElementString("ns", "CueOut", null, XmlConvert.ToString(entry.CueOut));}
-								if(entry.CueInOffset < 0) {writer.WriteElementString("ns", "CueInOffset", null, XmlConvert.ToString(entry.CueInOffset));}
-								if(entry.MixIn != MediaEntryMixInSpec.None) { writer.WriteElementString("ns", "MixIn", null, XmlConvert.ToString((int)entry.MixIn)); }
+								if(entry.CueIn != -1) {writer.WriteElementString("cuein", XmlConvert.ToString(entry.CueIn));}
+								if(entry.FullLevel != -1) {writer.WriteElementString("fulllevel", XmlConvert.ToString(entry.FullLevel));}
+								if(entry.Ramp != -1) {writer.WriteElementString("ramp", XmlConvert.ToString(entry.Ramp));}
+								if(entry.Ramp2 != -1) {writer.WriteElementString("ramp2", XmlConvert.ToString(entry.Ramp2));}
+								if(entry.Outro != double.MaxValue) {writer.WriteElementString("outro", XmlConvert.ToString(entry.Outro));}
+								if(entry.FadeOut != double.MaxValue) {writer.WriteElementString("fade", XmlConvert.ToString(entry.FadeOut));}
+								if(entry.Next != double.MaxValue) {writer.WriteElementString("next", XmlConvert.ToString(entry.Next));}
+								if(entry.CueOut != double.MaxValue) {writer.WriteElementString("cueout", XmlConvert.ToString(entry.CueOut));}
+								if(entry.CueInOffset < 0) {writer.WriteElementString("cueinoffset", XmlConvert.ToString(entry.CueInOffset));}
+								if(entry.MixIn != MediaEntryMixInSpec.None) { writer.WriteElementString("mixin", XmlConvert.ToString((int)entry.MixIn)); }
 							}
 							catch {}
 							writer.WriteEndElement();
@@ -142,17 +142,17 @@ namespace ProppFrexx
 										if(item.Value != null) {
 											if(item.Key != null) {
 												if(item.Key.Equals("M") != true) {
-													writer.WriteStartElement("ns", "CuePoint", null);
+													writer.WriteStartElement("fx");
 													try {
-														writer.WriteElementString("ns", "Key", null, item.Key);
-														if(item.Value.CueIn != -1) {writer.WriteElementString("ns", "CueIn", null, XmlConvert.ToString(item.Value.CueIn));}
-														if(item.Value.FullLevel != -1) {writer.WriteElementString("ns", "FullLevel", null, XmlConvert.ToString(item.Value.FullLevel));}
-														if(item.Value.Ramp != -1) {writer.WriteElementString("ns", "Ramp", null, XmlConvert.ToString(item.Value.Ramp));}
-														if(item.Value.Ramp2 != -1) {writer.WriteElementString("ns", "Ramp2", null, XmlConvert.ToString(item.Value.Ramp2));}
-														if(item.Value.Outro != double.MaxValue) {writer.WriteElementString("ns", "Outro", null, XmlConvert.ToString(item.Value.Outro));}
-														if(item.Value.FadeOut != double.MaxValue) {writer.WriteElementString("ns", "FadeOut", null, XmlConvert.ToString(item.Value.FadeOut));}
-														if(item.Value.Next != double.MaxValue) {writer.WriteElementString("ns", "Next", null, XmlConvert.ToString(item.Value.Next));}
-														if(item.Value.CueOut != double.MaxValue) {writer.WriteElementString("ns", "CueOut", null, XmlConvert.ToString(item.Value.CueOut));}
+														writer.WriteElementString("cname", item.Key);
+														if(item.Value.CueIn != -1) {writer.WriteElementString("cuein", XmlConvert.ToString(item.Value.CueIn));}
+														if(item.Value.FullLevel != -1) {writer.WriteElementString("fulllevel", XmlConvert.ToString(item.Value.FullLevel));}
+														if(item.Value.Ramp != -1) {writer.WriteElementString("ramp", XmlConvert.ToString(item.Value.Ramp));}
+														if(item.Value.Ramp2 != -1) {writer.WriteElementString("ramp2", XmlConvert.ToString(item.Value.Ramp2));}
+														if(item.Value.Outro != double.MaxValue) {writer.WriteElementString("outro", XmlConvert.ToString(item.Value.Outro));}
+														if(item.Value.FadeOut != double.MaxValue) {writer.WriteElementString("fade", XmlConvert.ToString(item.Value.FadeOut));}
+														if(item.Value.Next != double.MaxValue) {writer.WriteElementString("next", XmlConvert.ToString(item.Value.Next));}
+														if(item.Value.CueOut != double.MaxValue) {writer.WriteElementString("cueout", XmlConvert.ToString(item.Value.CueOut));}
 													}
 													catch {}
 													writer.WriteEndElement();
@@ -164,10 +164,10 @@ namespace ProppFrexx
 							}
 							int HotStartPointCount = entry.HotStartPositionCount;
 							if(HotStartPointCount > 0) {
-								writer.WriteStartElement("ns", "HotStartPositions", null);
+								writer.WriteStartElement("hotstart");
 								for(int i = 0; i < HotStartPointCount; i++) {
 									try {
-										writer.WriteElementString("ns", "Position" + i.ToString(), null, XmlConvert.ToString(entry.GetHotStartPosition(i)));
+										writer.WriteElementString("point" + i.ToString(), XmlConvert.ToString(entry.GetHotStartPosition(i)));
 									}
 									catch {}
 								}
@@ -175,7 +175,7 @@ namespace ProppFrexx
 							}
 							int LoopPointCount = entry.LoopPointCount;
 							if(LoopPointCount > 0) {
-								writer.WriteStartElement("ns", "LoopPoints", null);
+								writer.WriteStartElement("loop");
 								int countValid = 0;
 								for(int i = 0; i < LoopPointCount; i++)
 								{
@@ -183,10 +183,10 @@ namespace ProppFrexx
 										LoopPoint pt = entry.GetLoopPoint(i);
 										if(pt != null)
 										{
-											writer.WriteStartElement("ns", "LoopPoint" + countValid.ToString(), null);
-											writer.WriteElementString("ns", "LoopType", null, XmlConvert.ToString(pt.LoopType));
-											writer.WriteElementString("ns", "LoopStart", null, XmlConvert.ToString(pt.LoopStart));
-											writer.WriteElementString("ns", "LoopEnd", null, XmlConvert.ToString(pt.LoopEnd));
+											writer.WriteStartElement("point" + countValid.ToString());
+											writer.WriteElementString("type", XmlConvert.ToString(pt.LoopType));
+											writer.WriteElementString("begin", XmlConvert.ToString(pt.LoopStart));
+											writer.WriteElementString("end", XmlConvert.ToString(pt.LoopEnd));
 											writer.WriteEndElement();
 											countValid++;
 										}
@@ -199,15 +199,15 @@ namespace ProppFrexx
 							int VolumePointCount = entry.GetVolumePointCount(false);
 							if(VolumePointCount > 0) {
 								int countValid = 0;
-								writer.WriteStartElement("ns", "VolumeFadeOutPoints", null);
+								writer.WriteStartElement("mixpointstream");
 								for(int i = 0; i < VolumePointCount; i++) {
 									try {
 										VolumePoint pt = entry.GetVolumePoint(i, false);
 										if((pt != null) && (pt.Position >= 0.0) && (pt.Position < double.MaxValue))
 										{
-											writer.WriteStartElement("ns", "VolumePoint" + countValid.ToString(), null);
-											writer.WriteElementString("ns", "VolumePointPos", null, XmlConvert.ToString(pt.Position));
-											writer.WriteElementString("ns", "VolumePointLevel", null, XmlConvert.ToString(pt.Level));
+											writer.WriteStartElement("point" + countValid.ToString());
+											writer.WriteElementString("position", XmlConvert.ToString(pt.Position));
+											writer.WriteElementString("volume", XmlConvert.ToString(pt.Level));
 											writer.WriteEndElement();
 											countValid++;
 										}
@@ -219,15 +219,15 @@ namespace ProppFrexx
 							VolumePointCount = entry.GetVolumePointCount(true);
 							if(VolumePointCount > 0) {
 								int countValid = 0;
-								writer.WriteStartElement("ns", "VolumeFadeInPoints", null);
+								writer.WriteStartElement("mixpointairplay");
 								for(int i = 0; i < VolumePointCount; i++) {
 									try {
 										VolumePoint pt = entry.GetVolumePoint(i, true);
 										if((pt != null) && (pt.Position >= 0.0) && (pt.Position < double.MaxValue))
 										{
-											writer.WriteStartElement("ns", "VolumePoint" + countValid.ToString(), null);
-											writer.WriteElementString("ns", "VolumePointPos", null, XmlConvert.ToString(pt.Position));
-											writer.WriteElementString("ns", "VolumePointLevel", null, XmlConvert.ToString(pt.Level));
+											writer.WriteStartElement("point" + countValid.ToString());
+											writer.WriteElementString("position", XmlConvert.ToString(pt.Position));
+											writer.WriteElementString("volume", XmlConvert.ToString(pt.Level));
 											writer.WriteEndElement();
 											countValid++;
 										}
@@ -239,7 +239,7 @@ namespace ProppFrexx
 							int EventCount = entry.GetEventEntryCount();
 							if(EventCount > 0) {
 								int countValid = 0;
-								writer.WriteStartElement("ns", "TrackEvents", null);
+								writer.WriteStartElement("events");
 								for(int i = 0; i < EventCount; i++) {
 									try {
 										EventEntry evtEntry = entry.GetEventEntry(i);
@@ -247,36 +247,36 @@ namespace ProppFrexx
 											if(evtEntry.Data != null) {
 												if(evtEntry.Position != -1 && evtEntry.Position != double.MaxValue)
 												{
-													writer.WriteStartElement("ns", "TrackEvent" + countValid.ToString(), null);
+													writer.WriteStartElement("point" + countValid.ToString());
 													try {
-														writer.WriteElementString("ns", "Position", null, XmlConvert.ToString(evtEntry.Position));
-														writer.WriteElementString("ns", "EventType", null, XmlConvert.ToString((byte)evtEntry.EventType));
+														writer.WriteElementString("position", XmlConvert.ToString(evtEntry.Position));
+														writer.WriteElementString("type", XmlConvert.ToString((byte)evtEntry.EventType));
 														switch(evtEntry.EventType) {
 															case TrackEventType.TempoChange: {
-																writer.WriteElementString("ns", "EventData", null, XmlConvert.ToString((float)evtEntry.Data));
+																writer.WriteElementString("eventdata", XmlConvert.ToString((float)evtEntry.Data));
 																break;
 															}
 															case TrackEventType.FXChange: {
-																writer.WriteElementString("ns", "EventData", null, XmlConvert.ToString((Int32)evtEntry.Data));
+																writer.WriteElementString("eventdata", XmlConvert.ToString((Int32)evtEntry.Data));
 																break;
 															}
 															case TrackEventType.ExecuteCommand: {
 																if(evtEntry.Data is string) {
 																	string strCmds = (string)evtEntry.Data;
 																	strCmds = strCmds.Replace(Environment.NewLine, "\n");
-																	writer.WriteElementString("ns", "EventData", null, strCmds);
+																	writer.WriteElementString("eventdata", strCmds);
 																}
 																else {
-																	writer.WriteElementString("ns", "EventData", null, string.Empty);
+																	writer.WriteElementString("eventdata", string.Empty);
 																}
 																break;
 															}
 															case TrackEventType.SoundBed: {
 																if(evtEntry.Data is EventEntrySoundbed) {
 																	EventEntrySoundbed soundbedData = (EventEntrySoundbed)evtEntry.Data;
-																	writer.WriteStartElement("ns", "EventData", null);
+																	writer.WriteStartElement("eventdata");
 																	try {
-																		writer.WriteAttributeString("ns", "Volume", null, XmlConvert.ToString(soundbedData.Gain));
+																		writer.WriteAttributeString("Level", XmlConvert.ToString(soundbedData.Gain));
 																		writer.WriteString(PlayerHelper.FilePathToLocation(mediaDirectory, soundbedData.Filename, false, false));
 																	}
 																	catch {}
@@ -287,30 +287,30 @@ namespace ProppFrexx
 															case TrackEventType.TrackInsert: {
 																if(evtEntry.Data is MediaEntry) {
 																	MediaEntry insertedTrack = (MediaEntry)evtEntry.Data;
-																	writer.WriteStartElement("ns", "EventData", null);
+																	writer.WriteStartElement("eventdata");
 																	try {
-																		if(insertedTrack.CueIn != -1) { writer.WriteAttributeString("ns", "Start", null, XmlConvert.ToString(insertedTrack.CueIn)); }
-																		if(insertedTrack.FullLevel != -1) { writer.WriteAttributeString("ns", "FullLevel", null, XmlConvert.ToString(insertedTrack.FullLevel)); }
-																		if(insertedTrack.Ramp != -1) { writer.WriteAttributeString("ns", "Ramp", null, XmlConvert.ToString(insertedTrack.Ramp)); }
-																		if(insertedTrack.Ramp2 != -1) { writer.WriteAttributeString("ns", "Ramp2", null, XmlConvert.ToString(insertedTrack.Ramp2)); }
-																		if(insertedTrack.Outro != double.MaxValue) { writer.WriteAttributeString("ns", "Outro", null, XmlConvert.ToString(insertedTrack.Outro)); }
-																		if(insertedTrack.Next != double.MaxValue) { writer.WriteAttributeString("ns", "Next", null, XmlConvert.ToString(insertedTrack.Next)); }
-																		if(insertedTrack.FadeOut != double.MaxValue) { writer.WriteAttributeString("ns", "Fade", null, XmlConvert.ToString(insertedTrack.FadeOut)); }
-																		if(insertedTrack.CueOut != double.MaxValue) { writer.WriteAttributeString("ns", "Stop", null, XmlConvert.ToString(insertedTrack.CueOut)); }
-																		if(insertedTrack.Gain != 1f) { writer.WriteAttributeString("ns", "Volume", null, XmlConvert.ToString(insertedTrack.Gain)); }
-																		if(insertedTrack.Tempo != 0) { writer.WriteAttributeString("ns", "Tempo", null, XmlConvert.ToString(insertedTrack.Tempo)); }
+																		if(insertedTrack.CueIn != -1) { writer.WriteAttributeString("CueIn", XmlConvert.ToString(insertedTrack.CueIn)); }
+																		if(insertedTrack.FullLevel != -1) { writer.WriteAttributeString("Cue", XmlConvert.ToString(insertedTrack.FullLevel)); }
+																		if(insertedTrack.Ramp != -1) { writer.WriteAttributeString("ramp", XmlConvert.ToString(insertedTrack.Ramp)); }
+																		if(insertedTrack.Ramp2 != -1) { writer.WriteAttributeString("ramp2", XmlConvert.ToString(insertedTrack.Ramp2)); }
+																		if(insertedTrack.Outro != double.MaxValue) { writer.WriteAttributeString("outro", XmlConvert.ToString(insertedTrack.Outro)); }
+																		if(insertedTrack.Next != double.MaxValue) { writer.WriteAttributeString("next", XmlConvert.ToString(insertedTrack.Next)); }
+																		if(insertedTrack.FadeOut != double.MaxValue) { writer.WriteAttributeString("Discover", XmlConvert.ToString(insertedTrack.FadeOut)); }
+																		if(insertedTrack.CueOut != double.MaxValue) { writer.WriteAttributeString("FrexxNext", XmlConvert.ToString(insertedTrack.CueOut)); }
+																		if(insertedTrack.Gain != 1f) { writer.WriteAttributeString("gain", XmlConvert.ToString(insertedTrack.Gain)); }
+																		if(insertedTrack.Tempo != 0) { writer.WriteAttributeString("tempo", XmlConvert.ToString(insertedTrack.Tempo)); }
 																		writer.WriteString(PlayerHelper.FilePathToLocation(mediaDirectory, insertedTrack.Filename, false, false));
 																	}
 																	catch {}
 																	writer.WriteEndElement();
 																}
 																else {
-																	writer.WriteElementString("ns", "EventData", null, PlayerHelper.FilePathToLocation(mediaDirectory, evtEntry.Data as string, false, false));
+																	writer.WriteElementString("eventdata", PlayerHelper.FilePathToLocation(mediaDirectory, evtEntry.Data as string, false, false));
 																}
 																break;
 															}
 															default: {
-																writer.WriteElementString("ns", "EventData", null, PlayerHelper.FilePathToLocation(mediaDirectory, evtEntry.Data as string, false, false));
+																writer.WriteElementString("eventdata", PlayerHelper.FilePathToLocation(mediaDirectory, evtEntry.Data as string, false, false));
 																break;
 															}
 														}
@@ -333,10 +333,10 @@ namespace ProppFrexx
 										if(item.Value != null) {
 											if(item.Key != null) {
 												try {
-													writer.WriteStartElement("ns", "OtherField", null);
+													writer.WriteStartElement("parameters");
 													try {
-														writer.WriteAttributeString("ns", "Key", null, item.Key);
-														writer.WriteAttributeString("ns", "Contents", null, item.Value);
+														writer.WriteElementString("key", item.Key);
+														writer.WriteElementString("value", item.Value);
 													}
 													catch {}
 													writer.WriteEndElement();

@@ -10,7 +10,7 @@ namespace ProppFrexx
 {
     public sealed partial class MediaLibraryFile : MediaLibrary
     {
-        private bool LoadPLS(bool utf8)
+        private bool LoadM3U(bool utf8)
         {
             bool result = true;
             FileInfo fi = new FileInfo(Filename);
@@ -49,7 +49,7 @@ namespace ProppFrexx
                             {
                                 name = line.Remove(0, 8);
                             }
-                            else if (line.StartsWith("#EXTCHP:"))
+                            else if (line.StartsWith("#"))
                             {
                                 continue;
                             }
@@ -154,7 +154,7 @@ namespace ProppFrexx
             return result;
         }
 
-        private bool LoadM3U(bool utf8)
+        private bool LoadPLS(bool utf8)
         {
             bool result = true;
             FileInfo fi = new FileInfo(Filename);
@@ -187,7 +187,7 @@ namespace ProppFrexx
                         sr = new StreamReader(this.Filename, Encoding.GetEncoding(1252), true);
                     line = sr.ReadLine().Trim();
                     endidstring = "<<<NA>>>";
-                    if (line.Equals("#EXTM3U"))  // Check for Header!
+                    if (line.Equals("[playlist]"))  // Check for Header!
                     {
                         while ((line = sr.ReadLine()) != null)
                         {

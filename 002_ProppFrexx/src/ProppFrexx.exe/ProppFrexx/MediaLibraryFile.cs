@@ -203,6 +203,10 @@ namespace ProppFrexx
                     bResult = LoadFPenv();
                     _isAutoSaveSupported = false;
                 }
+                else if (ext == Stringtable.Default.Get(13344))
+                {
+                    bResult = LoadCUE();
+                }
                 else
                 {
                     bResult = LoadPFP(nominalStartDate, false);

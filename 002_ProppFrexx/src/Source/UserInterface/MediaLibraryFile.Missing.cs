@@ -44,7 +44,7 @@ namespace ProppFrexx
 
 		#region XML playlists (ASX, SMIL, WPL)
 		// The entries of an XML playlist: every element with a "href" (ASX), "src" (SMIL, WPL) or "location" attribute
-		// is a track, its "dur" or "duration" attribute (seconds or h:m:s) the length, "title"/"author" its names.
+		// is a track, its "dur" or "duration" attribute (seconds or h:m:s) the length, the title and artist attributes (as write_asx writes them) its names.
 		private bool LoadXmlPlaylist()
 		{
 			FileInfo fi = new FileInfo(Filename);
@@ -71,7 +71,7 @@ namespace ProppFrexx
 					if (location.Length == 0)
 						continue;
 					string filename = PlayerHelper.LocationToFilePath(rootdir, localdir, location);
-					string title = element.GetAttribute("title");
+					string title = element.GetAttribute(AO.ON.bbQ(17000));
 					TimeSpan duration = TimeSpan.FromSeconds(-1);
 					string dur = element.GetAttribute("dur");
 					if (dur.Length == 0)
@@ -82,8 +82,8 @@ namespace ProppFrexx
 					else if (double.TryParse(dur.TrimEnd('s'), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds))
 						duration = TimeSpan.FromSeconds(seconds);
 					MediaEntry me = new MediaEntry(filename, title.Length > 0 ? title : PlayerHelper.GetFileNameWithoutExtension(filename), duration);
-					if (element.GetAttribute("author").Length > 0)
-						me.Artist = element.GetAttribute("author");
+					if (element.GetAttribute(AO.ON.bbQ(41044)).Length > 0)
+						me.Artist = element.GetAttribute(AO.ON.bbQ(41044));
 					AddEntry(me);
 					_sumduration += me.EffectiveDuration;
 					_effduration += me.EffectivePlaytime;
@@ -105,11 +105,8 @@ namespace ProppFrexx
 		private bool LoadSMIL() => LoadXmlPlaylist();
 		private bool LoadFPenv() => LoadXmlPlaylist();
 
-		private bool LoadWPPL(string innerPlaylistName)
-		{
-			xmO = innerPlaylistName;
-			return LoadXmlPlaylist();
-		}
+		// The WPL writer (saveas_WPL) writes the key/value XML that Wmx reads, with its inner playlists.
+		private bool LoadWPPL(string innerPlaylistName) => Wmx(innerPlaylistName);
 		#endregion
 
 		#region Rescan
