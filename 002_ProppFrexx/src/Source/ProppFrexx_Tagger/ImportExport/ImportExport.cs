@@ -346,8 +346,8 @@ namespace ProppFrexx.ImportExport {
 										}
 										if (!string.IsNullOrEmpty(name) && fields.Count > 0) {
 											ImportExportFormat loadedFormat = new ImportExportFormat(name, defEncoding, extension,
-												delimiter, quoteChar, escapeQuoteChar, commentChar,
-												escapeChar, customEncoding, trimming, useHeader, quoteHeader);
+												delimiter, useHeader, quoteChar, escapeQuoteChar,
+												quoteHeader, trimming, commentChar, customEncoding, escapeChar);
 											loadedFormat.Fields = fields;
 											loadedFormat.Mappings = mappings;
 											if (!string.IsNullOrEmpty(internalName)) {
