@@ -21,7 +21,7 @@ namespace ProppFrexx
         /// <summary>
         /// string tag separator
         /// </summary>
-        private string STagSeparator = "[SLTvierhundertsechs]";
+        internal string STagSeparator = "[SLTvierhundertsechs]";
         /// <summary>
         /// TCP client object on network level
         /// </summary>
