@@ -89,9 +89,11 @@ namespace ProppFrexx.Tests
 			string one = Wav("music/" + Guid.NewGuid().ToString("N") + ".wav", 2, "First", "Ann");
 			Wav("music/sub/two.wav", 1);
 			using (Server server = new Server(Path.Combine(dir, "music"), "pw"))
-			using (MediaLibraryRemote lib = Library(server.Port, "pw"))
 			{
-				Assert.True(lib.Load());
+				// as a configured library: the settings' name reaches MediaLibrary.Create unchanged
+				string name = $"REMOTE:127.0.0.1;{server.Port};pw;music";
+				Assert.True(global::xP.Glob.AddLibrary(name, "", 0, true, "", false, false, false, (MediaEntryType)(-1), false, false));
+				MediaLibraryRemote lib = (MediaLibraryRemote)global::xP.Glob.GetLibrary(name);
 				Assert.Equal(new[] { "First", "two" }, lib.Tracks.ConvertAll(t => t.Title));
 				MediaEntryRemote first = (MediaEntryRemote)lib.GetTrack(0);
 				Assert.Equal(new object[] { one, one, TimeSpan.FromSeconds(2), "Ann", "1999" }, new object[] { first.Filename, first._origRemoteFilename, first.Duration, first.Artist, first.Year });
@@ -111,6 +113,11 @@ namespace ProppFrexx.Tests
 				{
 					File.Delete(fetched.Filename);
 				}
+				// the server's path is reachable here: the entry is copied into the storage folder, not transferred
+				first.GetTrack();
+				Assert.Equal(fetched.Filename, first.EffectiveFilename);
+				File.Delete(first.EffectiveFilename);
+				global::xP.Glob.RemoveLibrary(name);
 			}
 		}
 

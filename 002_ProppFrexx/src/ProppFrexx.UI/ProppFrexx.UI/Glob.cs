@@ -754,7 +754,7 @@ namespace xP {
             bool flag = false;
 
 
-            if (!filename.StartsWith("PFP:%") && !filename.StartsWith("PFP:*")) {
+            if (!filename.StartsWith("PFP:%") && !filename.StartsWith("PFP:*") && !filename.StartsWith(AO.ON.bbQ(23530))) {
                 filename = Glob.ExpandPath(filename);
             }
             ProppFrexx.MediaLibrary p6b = Glob.GetLibrary(filename);
