@@ -341,7 +341,7 @@ namespace xP {
                 }
             }
 
-            ProppFrexx.MixerSettings.Load(new ProfileConfig(Path.Combine(ProppFrexx.ProppFrexx_Tagger.AppUserRootDirectory, "mix.cfg")));
+            ProppFrexx.MixerSettings.Load(new ProfileConfig(Path.Combine(ProppFrexx.ProppFrexx_Tagger.AppUserRootDirectory, "_mixerprofile.xml")));
 
             return b;
         }

@@ -45,7 +45,7 @@ namespace ProppFrexx
             if (_config.DriverModel == DriverModelType.DirectSound)
             {
                 // init BASS (only once for DirectSound)
-                Bass.BASS_Init(_config.Device, _config.OutputFrequency, MixerFunction.MF.Settings.AUDIO_ForceSpeakerAssignment ? BASSInit.BASS_DEVICE_SPEAKERS : BASSInit.BASS_DEFAULT, MixerFunction.MF.MainForm.Handle);
+                Bass.BASS_Init(_config.Device, _config.OutputFrequency, MixerFunction.MF.Settings.AUDIO_ForceSpeakerAssignment ? BASSInit.BASS_DEVICE_SPEAKERS : BASSInit.BASS_DEFAULT, MixerFunction.MF.MainForm?.Handle ?? IntPtr.Zero);
             }
             _initMixer();
             MixerSettingSet(MixerSettings.MyMixerSetting);
@@ -71,7 +71,7 @@ namespace ProppFrexx
                         if (Bass.BASS_ErrorGetCode() == BASSError.BASS_ERROR_INIT)
                         {
                             // init BASS (only once for DirectSound)
-                            Bass.BASS_Init(_config.Device, _config.OutputFrequency, MixerFunction.MF.Settings.AUDIO_ForceSpeakerAssignment ? BASSInit.BASS_DEVICE_SPEAKERS : BASSInit.BASS_DEFAULT, MixerFunction.MF.MainForm.Handle);
+                            Bass.BASS_Init(_config.Device, _config.OutputFrequency, MixerFunction.MF.Settings.AUDIO_ForceSpeakerAssignment ? BASSInit.BASS_DEVICE_SPEAKERS : BASSInit.BASS_DEFAULT, MixerFunction.MF.MainForm?.Handle ?? IntPtr.Zero);
 
                         }
                         else
