@@ -520,9 +520,11 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox, BaseControl
+	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
 		public GroupControl() { Appearance.Bind(this); }
+		public void BeginInit() { }
+		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -531,9 +533,11 @@ namespace DevExpress.XtraEditors
 		public bool ShowCaption { get; set; } = true;
 	}
 
-	public class PanelControl : Utils.Controls.PanelBase, BaseControl
+	public class PanelControl : Utils.Controls.PanelBase, BaseControl, ISupportInitialize
 	{
 		public PanelControl() { Appearance.Bind(this); }
+		public void BeginInit() { }
+		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
