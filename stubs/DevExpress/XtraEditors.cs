@@ -522,9 +522,11 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox, BaseControl
+	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
 		public GroupControl() { Appearance.Bind(this); }
+		public void BeginInit() { }
+		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
