@@ -601,8 +601,10 @@ namespace DevExpress.XtraEditors
 	}
 
 	// Two plain track bars side by side: the lower and the upper end of the range.
-	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync
+	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		readonly TrackBar low = new TrackBar { Dock = DockStyle.Left }, high = new TrackBar { Dock = DockStyle.Fill };
 		public RangeTrackBarControl()
 		{
