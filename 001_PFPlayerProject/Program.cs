@@ -17,6 +17,8 @@ namespace PFPlayer
 			Application.ThreadException += PFLPlayer.OnThreadException;
 			AppDomain.CurrentDomain.UnhandledException += PFLPlayer.OnUnhandledException;
 
+			global::xP.Glob.Config = AppRuntime.Config; // the shared audio and tag code reads the player's own settings
+			global::xP.Glob.MixingConfig = AppRuntime.MixingConfig;
 			if (!AppRuntime.InitializeAudio())
 				return;
 			OutputMixer mixer = new OutputMixer();

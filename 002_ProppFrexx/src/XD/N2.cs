@@ -47,6 +47,8 @@ namespace XD
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(ProppFrexx_Tagger.CurrentDomain_UnhandledException);
 
 			Arguments CommandLine = new Arguments(cmdParms);
+			Audio.Runtime.AppRuntime.Config = global::xP.Glob.Config; // the player's dialogs edit the Tagger's settings
+			Audio.Runtime.AppRuntime.MixingConfig = global::xP.Glob.MixingConfig;
 
 			if((CommandLine[AO.ON.bbQ(275906)] != null))
 			{
