@@ -515,7 +515,7 @@ namespace DevExpress.XtraBars
 	}
 
 	// Holds controls shown in a drop-down; plain: a panel that shows itself where it stands.
-	public class PopupControlContainer : PanelControl, ISupportInitialize
+	public class PopupControlContainer : PanelControl
 	{
 		public PopupControlContainer() { Visible = false; }
 		public RibbonControl Ribbon { get; set; }
@@ -524,8 +524,6 @@ namespace DevExpress.XtraBars
 		public UserLookAndFeel LookAndFeel { get; } = new UserLookAndFeel(null);
 		public event EventHandler Popup;
 		public event EventHandler CloseUp;
-		public void BeginInit() { }
-		public void EndInit() { }
 		public void ShowPopup(Point p) { Visible = true; BringToFront(); Popup?.Invoke(this, EventArgs.Empty); }
 	}
 }

@@ -219,11 +219,12 @@ namespace DevExpress.XtraEditors
 		internal virtual void OnEditorButton(EditorButton b) => Properties.RaiseButtonClick(this, b);
 		void BuildButtons()
 		{
-			foreach (var old in Controls.OfType<Button>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
 			foreach (var b in Properties.Buttons.Where(x => x.Visible).Reverse())
 			{
-				var btn = new Button { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 22, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, Cursor = Cursors.Default, TabStop = false };
-				btn.Click += (s, e) => OnEditorButton((EditorButton)((Button)s).Tag);
+				// A label, as a button's padding hides its text at a text box's height.
+				var btn = new Label { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : TextRenderer.MeasureText(b.Face, Font).Width + 8, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control, Cursor = Cursors.Default };
+				btn.Click += (s, e) => OnEditorButton((EditorButton)((Label)s).Tag);
 				Controls.Add(btn);
 			}
 		}
@@ -243,8 +244,10 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemMemoExEdit Properties => (RepositoryItemMemoExEdit)props;
 	}
 
-	public class PopupContainerControl : Panel
+	public class PopupContainerControl : Panel, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PopupContainerControl() { Visible = false; }
 	}
 
@@ -520,8 +523,10 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox, BaseControl
+	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -531,8 +536,10 @@ namespace DevExpress.XtraEditors
 		public bool ShowCaption { get; set; } = true;
 	}
 
-	public class PanelControl : Utils.Controls.PanelBase, BaseControl
+	public class PanelControl : Utils.Controls.PanelBase, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PanelControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -549,8 +556,10 @@ namespace DevExpress.XtraEditors
 		public new int Add(object item) { base.Add(item); return Count - 1; }
 	}
 
-	public class ListBoxControl : ListBox, BaseControl
+	public class ListBoxControl : ListBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public ListBoxControl() { Items.Attach(base.Items); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -597,8 +606,10 @@ namespace DevExpress.XtraEditors
 	}
 
 	// Two plain track bars side by side: the lower and the upper end of the range.
-	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync
+	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		readonly TrackBar low = new TrackBar { Dock = DockStyle.Left }, high = new TrackBar { Dock = DockStyle.Fill };
 		public RangeTrackBarControl()
 		{
