@@ -219,11 +219,12 @@ namespace DevExpress.XtraEditors
 		internal virtual void OnEditorButton(EditorButton b) => Properties.RaiseButtonClick(this, b);
 		void BuildButtons()
 		{
-			foreach (var old in Controls.OfType<Button>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
 			foreach (var b in Properties.Buttons.Where(x => x.Visible).Reverse())
 			{
-				var btn = new Button { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 22, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, Cursor = Cursors.Default, TabStop = false };
-				btn.Click += (s, e) => OnEditorButton((EditorButton)((Button)s).Tag);
+				// A label, as a button's padding hides its text at a text box's height.
+				var btn = new Label { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : TextRenderer.MeasureText(b.Face, Font).Width + 8, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control, Cursor = Cursors.Default };
+				btn.Click += (s, e) => OnEditorButton((EditorButton)((Label)s).Tag);
 				Controls.Add(btn);
 			}
 		}
@@ -243,8 +244,10 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemMemoExEdit Properties => (RepositoryItemMemoExEdit)props;
 	}
 
-	public class PopupContainerControl : Panel
+	public class PopupContainerControl : Panel, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PopupContainerControl() { Visible = false; }
 	}
 
@@ -524,6 +527,8 @@ namespace DevExpress.XtraEditors
 
 	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -537,6 +542,8 @@ namespace DevExpress.XtraEditors
 
 	public class PanelControl : Utils.Controls.PanelBase, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PanelControl() { Appearance.Bind(this); }
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -555,8 +562,10 @@ namespace DevExpress.XtraEditors
 		public new int Add(object item) { base.Add(item); return Count - 1; }
 	}
 
-	public class ListBoxControl : ListBox, BaseControl
+	public class ListBoxControl : ListBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public ListBoxControl() { Items.Attach(base.Items); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
