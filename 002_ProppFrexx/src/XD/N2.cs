@@ -41,6 +41,8 @@ namespace XD
 			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
 
 			SystemExceptionHandler.Setup();
+			MyContainsAnyOf.Register(); // the filters' custom functions
+			MyMatchesAnyOf.Register();
 
 
 			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(ProppFrexx_Tagger.App_UI_ThreadException);
