@@ -530,8 +530,6 @@ namespace DevExpress.XtraEditors
 		public void BeginInit() { }
 		public void EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
-		public void BeginInit() { }
-		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -545,8 +543,6 @@ namespace DevExpress.XtraEditors
 		public void BeginInit() { }
 		public void EndInit() { }
 		public PanelControl() { Appearance.Bind(this); }
-		public void BeginInit() { }
-		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
