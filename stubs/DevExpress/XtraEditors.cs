@@ -219,11 +219,12 @@ namespace DevExpress.XtraEditors
 		internal virtual void OnEditorButton(EditorButton b) => Properties.RaiseButtonClick(this, b);
 		void BuildButtons()
 		{
-			foreach (var old in Controls.OfType<Button>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
 			foreach (var b in Properties.Buttons.Where(x => x.Visible).Reverse())
 			{
-				var btn = new Button { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 22, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, Cursor = Cursors.Default, TabStop = false };
-				btn.Click += (s, e) => OnEditorButton((EditorButton)((Button)s).Tag);
+				// A label, as a button's padding hides its text at a text box's height.
+				var btn = new Label { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : TextRenderer.MeasureText(b.Face, Font).Width + 8, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control, Cursor = Cursors.Default };
+				btn.Click += (s, e) => OnEditorButton((EditorButton)((Label)s).Tag);
 				Controls.Add(btn);
 			}
 		}
@@ -245,6 +246,8 @@ namespace DevExpress.XtraEditors
 
 	public class PopupContainerControl : Panel, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PopupContainerControl() { Visible = false; }
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -303,7 +306,9 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemTokenEdit Properties => (RepositoryItemTokenEdit)props;
 		string[] Parts() => Text.Split(new[] { Properties.EditValueSeparatorChar.ToString() }.Concat(Properties.Separators).ToArray(), StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
 		public List<TokenEditToken> GetTokenList() => Parts().Select(p => Properties.Tokens.FirstOrDefault(t => string.Equals(t.Value?.ToString(), p, StringComparison.OrdinalIgnoreCase)) ?? new TokenEditToken(p, p)).ToList();
-		public override object EditValue { get => Text; set => Text = value?.ToString() ?? ""; }
+		bool valueSet;
+		// No value set and no text typed: null, as a fresh editor's EditValue.
+		public override object EditValue { get => valueSet || Text.Length > 0 ? Text : null; set { valueSet = value != null; Text = value?.ToString() ?? ""; } }
 		protected override void OnValidating(CancelEventArgs e)
 		{
 			var kept = new List<string>();
@@ -535,6 +540,8 @@ namespace DevExpress.XtraEditors
 
 	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -546,8 +553,10 @@ namespace DevExpress.XtraEditors
 		public bool ShowCaption { get; set; } = true;
 	}
 
-	public class PanelControl : Utils.Controls.PanelBase, BaseControl
+	public class PanelControl : Utils.Controls.PanelBase, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PanelControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -566,6 +575,8 @@ namespace DevExpress.XtraEditors
 
 	public class ListBoxControl : ListBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public ListBoxControl() { Items.Attach(base.Items); }
 		public void BeginInit() { }
 		public void EndInit() { }
@@ -615,8 +626,10 @@ namespace DevExpress.XtraEditors
 	}
 
 	// Two plain track bars side by side: the lower and the upper end of the range.
-	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync
+	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		readonly TrackBar low = new TrackBar { Dock = DockStyle.Left }, high = new TrackBar { Dock = DockStyle.Fill };
 		public RangeTrackBarControl()
 		{
