@@ -249,8 +249,6 @@ namespace DevExpress.XtraEditors
 		public void BeginInit() { }
 		public void EndInit() { }
 		public PopupContainerControl() { Visible = false; }
-		public void BeginInit() { }
-		public void EndInit() { }
 	}
 
 	// The popup control is shown in a drop-down under the editor.
@@ -478,11 +476,11 @@ namespace DevExpress.XtraEditors
 		// Buttons other than the drop-down show left of the calendar arrow and raise ButtonClick.
 		void BuildButtons()
 		{
-			foreach (var old in Controls.OfType<Button>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
 			foreach (var b in Properties.Buttons.Where(x => x.Visible && x.Kind != ButtonPredefines.Combo))
 			{
-				var btn = new Button { Text = b.Face, Tag = b, Size = new Size(44, Height), Location = new Point(Width - 62, 0), Anchor = AnchorStyles.Top | AnchorStyles.Right, TabStop = false };
-				btn.Click += (s, e) => Properties.RaiseButtonClick(this, (EditorButton)((Button)s).Tag);
+				var btn = new Label { Text = b.Face, Tag = b, Size = new Size(44, Height), Location = new Point(Width - 62, 0), Anchor = AnchorStyles.Top | AnchorStyles.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control };
+				btn.Click += (s, e) => Properties.RaiseButtonClick(this, (EditorButton)((Label)s).Tag);
 				Controls.Add(btn);
 			}
 		}
@@ -543,8 +541,6 @@ namespace DevExpress.XtraEditors
 		public void BeginInit() { }
 		public void EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
-		public void BeginInit() { }
-		public void EndInit() { }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -578,8 +574,6 @@ namespace DevExpress.XtraEditors
 		public void BeginInit() { }
 		public void EndInit() { }
 		public ListBoxControl() { Items.Attach(base.Items); }
-		public void BeginInit() { }
-		public void EndInit() { }
 		public new object SelectedValue => SelectedItem;
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }

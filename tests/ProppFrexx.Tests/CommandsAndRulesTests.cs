@@ -25,9 +25,11 @@ namespace ProppFrexx.Tests
 		public void Dispose() { Directory.Delete(dir, true); }
 
 		static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
-		static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(o, args);
+		static object Call(object o, string name, params object[] args) => o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic, null, args.Select(a => a?.GetType() ?? typeof(object)).ToArray(), null).Invoke(o, args);
 		static IEnumerable<Control> All(Control c) => c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
 		static void Click(Control root, string text) => All(root).OfType<Button>().First(b => b.Text == text && b.Visible).PerformClick();
+		// An editor's own button (drawn as a label), found by its tag.
+		static void Press(Control edit, string tag) => Call(edit.Controls.OfType<Label>().First(l => (l.Tag as DevExpress.XtraEditors.Controls.EditorButton)?.Tag as string == tag), "OnClick", EventArgs.Empty);
 
 		// Runs each action on the next form this thread shows (dialogs, message boxes), from that form's message loop.
 		static void OnNextForms(params Action<Form>[] acts)
@@ -84,7 +86,7 @@ namespace ProppFrexx.Tests
 				loading.Text = "PLAYER_VOLUME -6";
 				OnNextForms(b => { Field<Control>(b, "actionBox").Text = "NEXT_TRACK"; Click(b, "Add"); Click(b, "&OK"); },
 					box => Click(box, "No"));
-				loading.Controls.OfType<Button>().First(b => (b.Tag as DevExpress.XtraEditors.Controls.EditorButton)?.Tag as string == "cmd").PerformClick();
+				Press(loading, "cmd");
 				Assert.Equal("PLAYER_VOLUME -6" + Environment.NewLine + "NEXT_TRACK", loading.Text);
 				Field<Control>(tec, "buttonFilename").Text = string.Empty;
 				Call(tec, "okay_Click", null, EventArgs.Empty);
@@ -124,7 +126,7 @@ namespace ProppFrexx.Tests
 							rows.Nodes[0][Field<TreeListColumn>(e, "columnTimeStart")] = DateTime.Today.AddHours(6);
 							rows.Nodes[0][Field<TreeListColumn>(e, "columnTimeEnd")] = DateTime.Today.AddHours(10);
 							Field<DateTimePicker>(e, "dateEditPreview").Value = new DateTime(2024, 3, 4, 8, 30, 0);
-							Field<Control>(e, "dateEditPreview").Controls.OfType<Button>().Single().PerformClick();
+							Press(Field<Control>(e, "dateEditPreview"), "Preview");
 						},
 						box => { answer = box.Text; Click(box, "OK"); Click(list, "OK"); });
 					Click(editor, "&New...");
