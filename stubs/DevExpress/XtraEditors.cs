@@ -231,11 +231,12 @@ namespace DevExpress.XtraEditors
 		internal virtual void OnEditorButton(EditorButton b) => Properties.RaiseButtonClick(this, b);
 		void BuildButtons()
 		{
-			foreach (var old in Controls.OfType<Button>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
 			foreach (var b in Properties.Buttons.Where(x => x.Visible).Reverse())
 			{
-				var btn = new Button { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : 22, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, Cursor = Cursors.Default, TabStop = false };
-				btn.Click += (s, e) => OnEditorButton((EditorButton)((Button)s).Tag);
+				// A label, as a button's padding hides its text at a text box's height.
+				var btn = new Label { Text = b.Face, Image = b.Image, Tag = b, Enabled = b.Enabled, Width = b.Width > 0 ? b.Width : TextRenderer.MeasureText(b.Face, Font).Width + 8, Dock = b.IsLeft ? DockStyle.Left : DockStyle.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control, Cursor = Cursors.Default };
+				btn.Click += (s, e) => OnEditorButton((EditorButton)((Label)s).Tag);
 				Controls.Add(btn);
 			}
 		}
@@ -255,8 +256,10 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemMemoExEdit Properties => (RepositoryItemMemoExEdit)props;
 	}
 
-	public class PopupContainerControl : Panel
+	public class PopupContainerControl : Panel, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public PopupContainerControl() { Visible = false; }
 	}
 
@@ -313,7 +316,9 @@ namespace DevExpress.XtraEditors
 		public new RepositoryItemTokenEdit Properties => (RepositoryItemTokenEdit)props;
 		string[] Parts() => Text.Split(new[] { Properties.EditValueSeparatorChar.ToString() }.Concat(Properties.Separators).ToArray(), StringSplitOptions.RemoveEmptyEntries).Select(p => p.Trim()).Where(p => p.Length > 0).ToArray();
 		public List<TokenEditToken> GetTokenList() => Parts().Select(p => Properties.Tokens.FirstOrDefault(t => string.Equals(t.Value?.ToString(), p, StringComparison.OrdinalIgnoreCase)) ?? new TokenEditToken(p, p)).ToList();
-		public override object EditValue { get => Text; set => Text = value?.ToString() ?? ""; }
+		bool valueSet;
+		// No value set and no text typed: null, as a fresh editor's EditValue.
+		public override object EditValue { get => valueSet || Text.Length > 0 ? Text : null; set { valueSet = value != null; Text = value?.ToString() ?? ""; } }
 		protected override void OnValidating(CancelEventArgs e)
 		{
 			var kept = new List<string>();
@@ -479,13 +484,24 @@ namespace DevExpress.XtraEditors
 	public class DateEdit : DateTimePicker, BaseEdit
 	{
 		bool isNull;
-		public DateEdit() { Properties.OwnerEdit = this; }
+		public DateEdit() { Properties.OwnerEdit = this; Properties.Buttons.Changed += (s, e) => BuildButtons(); }
+		// Buttons other than the drop-down show left of the calendar arrow and raise ButtonClick.
+		void BuildButtons()
+		{
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var b in Properties.Buttons.Where(x => x.Visible && x.Kind != ButtonPredefines.Combo))
+			{
+				var btn = new Label { Text = b.Face, Tag = b, Size = new Size(44, Height), Location = new Point(Width - 62, 0), Anchor = AnchorStyles.Top | AnchorStyles.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control };
+				btn.Click += (s, e) => Properties.RaiseButtonClick(this, (EditorButton)((Label)s).Tag);
+				Controls.Add(btn);
+			}
+		}
 		public RepositoryItemDateEdit Properties { get; } = new RepositoryItemDateEdit();
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
-		public DateTime DateTime { get => Value; set => EditValue = value; }
+		public DateTime DateTime { get => isNull ? DateTime.MinValue : Value; set => EditValue = value; }
 		public object EditValue
 		{
 			get => isNull ? null : (object)Value;
@@ -532,8 +548,10 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox, BaseControl
+	public class GroupControl : GroupBox, BaseControl, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -545,9 +563,9 @@ namespace DevExpress.XtraEditors
 
 	public class PanelControl : Utils.Controls.PanelBase, BaseControl, ISupportInitialize
 	{
-		public PanelControl() { Appearance.Bind(this); }
 		public void BeginInit() { }
 		public void EndInit() { }
+		public PanelControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -565,9 +583,10 @@ namespace DevExpress.XtraEditors
 
 	public class ListBoxControl : ListBox, BaseControl, ISupportInitialize
 	{
-		public ListBoxControl() { Items.Attach(base.Items); }
 		public void BeginInit() { }
 		public void EndInit() { }
+		public ListBoxControl() { Items.Attach(base.Items); }
+		public new object SelectedValue => SelectedItem;
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
@@ -613,8 +632,10 @@ namespace DevExpress.XtraEditors
 	}
 
 	// Two plain track bars side by side: the lower and the upper end of the range.
-	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync
+	public class RangeTrackBarControl : Panel, BaseEdit, IEditSync, ISupportInitialize
 	{
+		public void BeginInit() { }
+		public void EndInit() { }
 		readonly TrackBar low = new TrackBar { Dock = DockStyle.Left }, high = new TrackBar { Dock = DockStyle.Fill };
 		public RangeTrackBarControl()
 		{
