@@ -17,13 +17,16 @@ namespace ProppFrexx.Tests
 {
 	// The Explorer jobs behind the licence check: the main window is built as the program builds it (its designer stops at
 	// the refused PeakMeter, the error dialog is answered), the parts its designer makes after that point and the audio start
-	// of its Load are made here; each Explorer is an MDI child of a plain form on one UI thread, as CreateNewExplorer does.
+	// of its Load are made here (and BASS freed after each job, as the program's closing does); each Explorer is an MDI child of a plain form on one UI
+	// thread, as CreateNewExplorer does.
 	public class ExplorerJobsTests : IDisposable
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 		static Form host;
 		static readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
 		static readonly HashSet<Form> answered = new HashSet<Form>();
+		static ExceptionDispatchInfo dialogError;
+		static volatile bool running;
 		readonly string dir = Path.Combine(Path.GetTempPath(), "pfx-explorer-" + Guid.NewGuid().ToString("N"));
 		Explorer ex;
 
@@ -50,7 +53,8 @@ namespace ProppFrexx.Tests
 					t.Start();
 					ready.WaitOne();
 				}
-				ExceptionDispatchInfo error = null;
+				ExceptionDispatchInfo error = dialogError = null;
+				running = true;
 				host.Invoke(new Action(() =>
 				{
 					try
@@ -66,9 +70,10 @@ namespace ProppFrexx.Tests
 						job();
 					}
 					catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
-					finally { answers.Clear(); ex?.Dispose(); }
+					finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); }
 				}));
-				error?.Throw();
+				running = false;
+				(dialogError ?? error)?.Throw();
 			}
 		}
 
@@ -80,8 +85,7 @@ namespace ProppFrexx.Tests
 				new ProppFrexx_Tagger(new Arguments(new string[0]));
 				global::xP.Glob.MainForm.UpdateRibbon();
 			}
-			if (MediaEntry._audioExts.Count == 0)
-				ApplicationEngine.Current.Init();
+			ApplicationEngine.Current.Init();
 			ProppFrexx_Tagger m = global::xP.Glob.MainForm;
 			if (m.folderBrowserDialog == null)
 				m.folderBrowserDialog = new FolderBrowserDialog();
@@ -97,14 +101,16 @@ namespace ProppFrexx.Tests
 			}
 		}
 
-		// Each modal dialog that opens gets the next answer (none left: Cancel).
+		// Each modal dialog that opens during a job gets the next answer (none left: Cancel).
 		static void Answer()
 		{
+			if (!running) return;
 			answered.RemoveWhere(f => !f.Visible);
 			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !f.InvokeRequired && !answered.Contains(f)).ToList())
 			{
 				answered.Add(f);
-				if (answers.Count > 0) answers.Dequeue()(f); else f.DialogResult = DialogResult.Cancel;
+				try { if (answers.Count > 0) answers.Dequeue()(f); else f.DialogResult = DialogResult.Cancel; }
+				catch (Exception e) { dialogError = ExceptionDispatchInfo.Capture(e); f.DialogResult = DialogResult.Cancel; }
 			}
 		}
 
@@ -282,7 +288,8 @@ namespace ProppFrexx.Tests
 					var preview = Controls(f).OfType<DevExpress.XtraEditors.ListBoxControl>().Single();
 					pattern.Text = "$artist - $title";
 					previews.Add(string.Join("; ", preview.Items.Cast<object>()));
-					Controls(file).OfType<Button>().Single(b => (string)((DevExpress.XtraEditors.Controls.EditorButton)b.Tag).Tag == "Down").PerformClick();
+					Label next = Controls(file).OfType<Label>().Single(b => (string)((DevExpress.XtraEditors.Controls.EditorButton)b.Tag).Tag == "Down");
+					typeof(Control).GetMethod("OnClick", All).Invoke(next, new object[] { EventArgs.Empty });
 					previews.Add(string.Join("; ", preview.Items.Cast<object>()));
 					Controls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
 				});
@@ -335,9 +342,9 @@ namespace ProppFrexx.Tests
 		[Fact]
 		public void FilenameMacrosSetTheEntryAndAnEmptyPatternLeavesIt()
 		{
-			var entry = new MediaEntry("/m/Zeta - Night.wav", "x", TimeSpan.Zero);
+			var entry = new MediaEntry("/m/Zeta - Night.wav", "x", TimeSpan.Zero) { Artist = "Before" };
 			FileComparer.ResolveFilenameToTAGs(entry, "");
-			Assert.NotEqual("Zeta", entry.Artist);
+			Assert.Equal("Before", entry.Artist);
 			FileComparer.ResolveFilenameToTAGs(entry, "$artist - $title");
 			Assert.Equal("Zeta", entry.Artist);
 			Assert.Equal("Night", entry.Title);
