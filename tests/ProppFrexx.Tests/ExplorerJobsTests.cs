@@ -145,7 +145,7 @@ namespace ProppFrexx.Tests
 			return path;
 		}
 
-		static string Artist(string path) { using (var f = TagLib.File.Create(path)) return f.Tag.FirstPerformer; }
+		static string Artist(string path) { try { using (var f = TagLib.File.Create(path)) return f.Tag.FirstPerformer; } catch (IOException) { return null; } }
 		static int Pictures(string path) { using (var f = TagLib.File.Create(path)) return f.Tag.Pictures.Length; }
 
 		[Fact]
@@ -280,6 +280,9 @@ namespace ProppFrexx.Tests
 			Run(() =>
 			{
 				Expand("A");
+				// the background TAG reading of the shown rows is over before the dialog sets the TAGs
+				Until(() => Node("A/Omega - Day Ride.wav")[Get<object>("treeListColumn15")] as string == "Omega - Day Ride"
+					&& Node("A/Zeta Group - Night Drive.wav")[Get<object>("treeListColumn15")] as string == "Zeta Group - Night Drive");
 				Focus("A/Zeta Group - Night Drive.wav", "A/Omega - Day Ride.wav");
 				answers.Enqueue(f =>
 				{
@@ -300,7 +303,8 @@ namespace ProppFrexx.Tests
 				Assert.Equal("Day Ride", n[Get<object>("treeListColumn15")]);
 				Assert.Equal("Omega", n[Get<object>("treeListColumn16")]);
 				Click("barSaveTagsTags_ItemClick");
-				Until(() => Artist(P("A/Omega - Day Ride.wav")) == "Omega");
+				Until(() => Artist(P("A/Omega - Day Ride.wav")) == "Omega" && Artist(P("A/Zeta Group - Night Drive.wav")) == "Zeta Group");
+				Assert.Equal("Omega", Artist(P("A/Omega - Day Ride.wav")));
 				Assert.Equal("Zeta Group", Artist(P("A/Zeta Group - Night Drive.wav")));
 			});
 		}
@@ -313,6 +317,7 @@ namespace ProppFrexx.Tests
 			Run(() =>
 			{
 				Expand("A");
+				Until(() => Node("A/a.wav")[Get<object>("treeListColumn15")] as string == "One" && Node("A/b.wav")[Get<object>("treeListColumn15")] as string == "Two");
 				Focus("A/a.wav", "A/b.wav");
 				answers.Enqueue(f =>
 				{
