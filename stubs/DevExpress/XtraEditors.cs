@@ -520,8 +520,10 @@ namespace DevExpress.XtraEditors
 		}
 	}
 
-	public class GroupControl : GroupBox, BaseControl
+	public class GroupControl : GroupBox, BaseControl, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		public GroupControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -531,8 +533,10 @@ namespace DevExpress.XtraEditors
 		public bool ShowCaption { get; set; } = true;
 	}
 
-	public class PanelControl : Utils.Controls.PanelBase, BaseControl
+	public class PanelControl : Utils.Controls.PanelBase, BaseControl, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		public PanelControl() { Appearance.Bind(this); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
@@ -549,8 +553,10 @@ namespace DevExpress.XtraEditors
 		public new int Add(object item) { base.Add(item); return Count - 1; }
 	}
 
-	public class ListBoxControl : ListBox, BaseControl
+	public class ListBoxControl : ListBox, BaseControl, System.ComponentModel.ISupportInitialize
 	{
+		void System.ComponentModel.ISupportInitialize.BeginInit() { }
+		void System.ComponentModel.ISupportInitialize.EndInit() { }
 		public ListBoxControl() { Items.Attach(base.Items); }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
