@@ -1,0 +1,455 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using ProppFrexx;
+using ProppFrexx.ImportExport;
+using ProppFrexx.ImportExport.Helper;
+using Xunit;
+using G = xP.Glob;
+
+namespace ProppFrexx.Tests
+{
+	// The program as it stands after its start: the main form stopped at the licence check (its error dialog closed),
+	// audio initialised (so the audio extensions are known), and a folder with three tagged WAV files.
+	public sealed class LibraryFolder : IDisposable
+	{
+		static readonly object once = new object();
+		public readonly string Dir = Path.Combine(Path.GetTempPath(), "pf-lib-" + Guid.NewGuid().ToString("N"));
+		public string Media => Path.Combine(Dir, "media");
+
+		public LibraryFolder()
+		{
+			lock (once)
+				if (G.MainForm == null)
+				{
+					var t = new Timer { Interval = 200 };
+					t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f is ErrorDialog) f.Close(); };
+					t.Start();
+					new ProppFrexx_Tagger(new Arguments(new string[0]));
+					t.Stop();
+					G.InitBass();
+				}
+			Directory.CreateDirectory(Media);
+			Wav("t1.wav", 2, "Alpha", "One", "Rock", 1999);
+			Wav("t2.wav", 3, "Beta", "Two", "Pop", 2005);
+			Wav("t3.wav", 4, "Alpha", "Three", "Jazz", 2020);
+		}
+
+		public string Wav(string name, int seconds, string artist, string title, string genre, uint year)
+		{
+			string f = Path.Combine(Media, name);
+			int n = 16000 * seconds;
+			using (var w = new BinaryWriter(File.Create(f)))
+			{
+				w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(36 + n); w.Write(Encoding.ASCII.GetBytes("WAVEfmt ")); w.Write(16);
+				w.Write((short)1); w.Write((short)1); w.Write(8000); w.Write(16000); w.Write((short)2); w.Write((short)16);
+				w.Write(Encoding.ASCII.GetBytes("data")); w.Write(n); w.Write(new byte[n]);
+			}
+			using (var t = TagLib.File.Create(f))
+			{
+				var tag = t.GetTag(TagLib.TagTypes.Id3v2, true);
+				tag.Performers = new[] { artist }; tag.Title = title; tag.Genres = new[] { genre }; tag.Year = year;
+				t.Save();
+			}
+			return f;
+		}
+
+		public void Dispose() { try { Directory.Delete(Dir, true); } catch { } }
+	}
+
+	public class LibraryJobsTests : IClassFixture<LibraryFolder>
+	{
+		readonly LibraryFolder lf;
+		readonly string dir;
+		public LibraryJobsTests(LibraryFolder lf) { this.lf = lf; dir = lf.Dir; }
+
+		// Playlists are kept beside the files: a relative location into a subfolder is read as a URI under Mono
+		// (the volume separator is '/'), see PlayerHelper.LocationToFilePath.
+		string P(string name) => Path.Combine(lf.Media, name);
+		string M(string name) => Path.Combine(lf.Media, name);
+
+		static object F(object o, string name) => o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+		// Runs a dialog's background work (its DoWork handler) as its worker would, on this thread.
+		static DoWorkEventArgs Work(object form, string handler, object argument = null)
+		{
+			var e = new DoWorkEventArgs(argument);
+			form.GetType().GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(form, new object[] { new BackgroundWorker { WorkerReportsProgress = true }, e });
+			return e;
+		}
+
+		MediaLibrary Folder()
+		{
+			var lib = MediaLibrary.Create(lf.Media);
+			Assert.True(lib.Load());
+			foreach (var e in lib.Tracks) e.GetTagInfo(true, 0);
+			return lib;
+		}
+
+		MediaLibrary Saved(string file, IEnumerable<MediaEntry> entries)
+		{
+			var lib = MediaLibrary.Create(file, 0, true, true, false, false);
+			foreach (var e in entries) lib.AddEntry(e);
+			Assert.True(lib.Save(), lib.LastSaveException);
+			return lib;
+		}
+
+		static MediaLibrary Loaded(string file, string inner = "")
+		{
+			var lib = MediaLibrary.Create(file);
+			Assert.True(lib.Load(inner));
+			return lib;
+		}
+
+		[Fact]
+		public void FolderLibraryLoadsAndRescans()
+		{
+			var lib = Folder();
+			Assert.Equal(new[] { "One", "Three", "Two" }, lib.Tracks.Select(e => e.Title).OrderBy(t => t));
+			Assert.True(lib.IsFolderLib);
+			string extra = lf.Wav("t9.wav", 1, "Gamma", "Nine", "Pop", 2000);
+			lib.Rescan(new RescanHelper(lib, false));
+			Assert.Equal(4, lib.TrackCount);
+			File.Delete(extra);
+			lib.Rescan(new RescanHelper(lib, false));
+			Assert.Equal(3, lib.TrackCount);
+		}
+
+		// Each writer of MediaLibraryFile.Save, read back by Load: files, lengths and the names the format carries.
+		[Theory]
+		[InlineData(".pfp", "One")]
+		[InlineData(".xml", "One")]
+		[InlineData(".xspf", "One")]
+		[InlineData(".m3u", "Alpha - One")]
+		[InlineData(".m3u8", "Alpha - One")]
+		[InlineData(".pls", "Alpha - One")]
+		[InlineData(".asx", "t1")]
+		[InlineData(".wax", "One")]
+		[InlineData(".wpl", "One")]
+		public void PlaylistWriterAndReaderRoundTrip(string ext, string firstTitle)
+		{
+			var tracks = Folder().Tracks.OrderBy(e => e.Filename).ToList();
+			var back = Loaded(Saved(P("rt" + ext), tracks).Filename);
+			Assert.Equal(tracks.Select(e => e.Filename), back.Tracks.Select(e => e.Filename));
+			Assert.Equal(new[] { 2.0, 3.0, 4.0 }, back.Tracks.Select(e => e.Duration.TotalSeconds));
+			Assert.Equal(firstTitle, back.Tracks[0].Title);
+		}
+
+		[Fact]
+		public void PfpKeepsTheTrackData()
+		{
+			var e = Folder().Tracks.First(x => x.Title == "One");
+			e.EntryType = MediaEntryType.Jingle; e.BPM = 123f; e.CueIn = 0.25; e.Outro = 1.5; e.Mood = "Calm";
+			e.SetCuePoint("A", new CuePoint(0.5, -1, -1, -1, 1.25, double.MaxValue, double.MaxValue, double.MaxValue));
+			e.SetHotStartPosition(0, 0.75);
+			var back = Loaded(Saved(P("data.pfp"), new[] { e }).Filename).Tracks.Single();
+			Assert.Equal(new object[] { "Alpha", "Rock", "1999", "Calm", MediaEntryType.Jingle, 123f, 0.25, 1.5, 0.75, e.GUID },
+				new object[] { back.Artist, back.Genre, back.Year, back.Mood, back.EntryType, back.BPM, back.CueIn, back.Outro, back.GetHotStartPosition(0), back.GUID });
+			Assert.Equal(1.25, back.GetCuePoint("A").Outro);
+		}
+
+		// Playlists written by others: a plain XSPF, a CUE with its files per track, an M3U that holds a PLS.
+		[Fact]
+		public void ForeignPlaylistsAndEmbeddedOnes()
+		{
+			File.WriteAllText(P("a.xspf"), "<playlist version=\"1\" xmlns=\"http://xspf.org/ns/0/\"><trackList><track><location>file://" + M("t3.wav") + "</location><title>Third</title><duration>4000</duration></track><track><location>t1.wav</location></track></trackList></playlist>");
+			Assert.Equal(new[] { "Third", "t1" }, Loaded(P("a.xspf")).Tracks.Select(e => e.Title));
+			File.WriteAllText(P("a.cue"), "REM x\nTITLE <Hand CUE> x\nTRACK 01 AUDIO\nFILE \"t2.wav\" WAVE\nINDEX 01 00:00:00\nTRACK 02 AUDIO\nFILE \"t3.wav\" WAVE\nINDEX 01 00:03:00\n");
+			var cue = Loaded(P("a.cue"));
+			Assert.Equal("Hand CUE", cue.Name);
+			Assert.Equal(new[] { M("t2.wav"), M("t3.wav") }, cue.Tracks.Select(e => e.Filename));
+			File.WriteAllText(P("in.pls"), "[playlist]\nFile1=t3.wav\nTitle1=Inner\nLength1=4\nNumberOfEntries=1\nVersion=2\n");
+			File.WriteAllText(P("out.m3u"), "#EXTM3U\n# a comment\n#EXTINF:2,Outer\nt1.wav\nin.pls\n");
+			bool recursive = G.Config.PLS_M3ULoadRecursive;
+			try
+			{
+				G.Config.PLS_M3ULoadRecursive = false;
+				Assert.Equal(new[] { false, true }, Loaded(P("out.m3u")).Tracks.Select(e => e.IsEmbeddedPlaylist));
+				G.Config.PLS_M3ULoadRecursive = true;
+				Assert.Equal(new[] { "Outer", "Inner" }, Loaded(P("out.m3u")).Tracks.Select(e => e.Title));
+			}
+			finally { G.Config.PLS_M3ULoadRecursive = recursive; }
+		}
+
+		static string Plist(string dir) =>
+			"<plist version=\"1.0\"><dict><key>Tracks</key><dict>" + string.Concat(Enumerable.Range(1, 3).Select(i => "<key>" + i + "</key><dict><key>Track ID</key><integer>" + i + "</integer><key>Name</key><string>N" + i + "</string><key>Location</key><string>" + Path.Combine(dir, "t" + i + ".wav") + "</string></dict>")) +
+			"</dict><key>Playlists</key><array><dict><key>Name</key><string>Morning</string><key>Playlist Items</key><array><dict><key>Track ID</key><integer>1</integer></dict></array></dict>" +
+			"<dict><key>Name</key><string>Evening</string><key>Playlist Items</key><array><dict><key>Track ID</key><integer>3</integer></dict><dict><key>Track ID</key><integer>2</integer></dict></array></dict></array></dict></plist>";
+
+		[Fact]
+		public void InnerPlaylistByNameAndByDialog()
+		{
+			File.WriteAllText(P("two.wpl"), Plist(lf.Media));
+			var lib = Loaded(P("two.wpl"), "Evening");
+			Assert.Equal("Evening", lib.Name);
+			Assert.Equal(new[] { "N3", "N2" }, lib.Tracks.Select(e => e.Title));
+			var lists = new Dictionary<string, List<string>> { { "Morning", new List<string> { "1" } }, { "Evening", new List<string> { "3", "2" } } };
+			using (var dlg = new SelectPlaylist(lists, lib.Tracks.ToDictionary(e => e.Title)))
+			{
+				dlg.Show();
+				((ListBox)F(dlg, "lstPlaylist")).SelectedIndex = 1;
+				((Button)F(dlg, "btnOK")).PerformClick();
+				Assert.Equal("Evening", dlg.SelectedPlaylistName);
+				Assert.Equal("entries : 2", ((Control)F(dlg, "lblCount")).Text);
+			}
+		}
+
+		[Fact]
+		public void DbLibraryFailsWithoutDriver()
+		{
+			var db = MediaLibrary.Create("DB:Driver={None};Database=x#tracks#" + lf.Media);
+			Assert.IsType<MediaLibraryDB>(db);
+			Assert.False(db.Load());
+			Assert.Equal(0, db.TrackCount);
+		}
+
+		[Theory]
+		[InlineData("a:alpha", new[] { "One", "Three" })]
+		[InlineData("genre:pop", new[] { "Two" })]
+		[InlineData("a:alpha && title:thr", new[] { "Three" })]
+		[InlineData("?[Year] > 2004", new[] { "Three", "Two" })]
+		[InlineData("?[Year] > 2030", new string[0])]
+		public void FilteredPicks(string filter, string[] titles)
+		{
+			var lib = Saved(P("picks.pfp"), Folder().Tracks.OrderBy(e => e.Filename));
+			var seq = Enumerable.Range(0, 4).Select(i => lib.GetTrackSequential(false, new FilterHelper(filter, false))?.Title).Where(t => t != null);
+			Assert.Equal(titles, seq.Distinct().OrderBy(t => t));
+			var rnd = Enumerable.Range(0, 6).Select(i => lib.GetTrackRandom(false, new FilterHelper(filter, false))?.Title).ToList();
+			Assert.All(rnd, t => Assert.True(titles.Length == 0 ? t == null : titles.Contains(t)));
+		}
+
+		// CheckSongHistory: a track in the history is refused, and so is its artist while it is among the newest quarter.
+		[Fact]
+		public void SongHistoryRules()
+		{
+			var lib = Saved(P("hist.pfp"), Folder().Tracks.OrderBy(e => e.Filename));
+			MediaEntry one = lib.Tracks[0], two = lib.Tracks[1], three = lib.Tracks[2], other = new MediaEntry(M("t2.wav"), "Other", TimeSpan.Zero) { Artist = "Gamma" };
+			lib.MaxHistory = 10;
+			foreach (var e in new[] { two, two, two, one })
+				lib.AddSongHistory(e);
+			Assert.Equal(new[] { false, false, false, true }, new[] { one, two, three, other }.Select(e => lib.CheckSongHistory(e)));
+			Assert.Equal(3, lib.HistoryHits);
+			lib.MaxHistory = 1;
+			Assert.Equal(new[] { one }, lib.SongHistory);
+			Assert.True(lib.CheckSongHistory(three));
+			var byLength = lib.Tracks.ToList();
+			byLength.Sort(new MediaEntryComparer(MediaEntryComparer.CompareBy.Duration));
+			Assert.Equal(new[] { "One", "Two", "Three" }, byLength.Select(e => e.Title));
+		}
+
+		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start.
+		[Fact]
+		public void ConfiguredLibrariesDialogAndProfile()
+		{
+			var profile = G.MediaLibProfile;
+			G.MediaLibProfile = new ProfileConfig(P("libs.mlb"));
+			Saved(P("cfg.pfp"), Folder().Tracks);
+			try
+			{
+				using (var dlg = new MediaLibsDialog())
+				{
+					dlg.Show();
+					var list = (ListBox)F(dlg, "MediaLibsListbox");
+					dlg.GetType().GetMethod("MediaLibsListbox_DragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dlg, new object[] { list,
+						new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { lf.Media, P("cfg.pfp") }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+					Assert.Equal(new[] { lf.Media, P("cfg.pfp") }, G.MediaLibProfile.GetEntryNames("entries").Select(G.ExpandPath));
+					list.SelectedIndices.Clear();
+					list.SelectedIndex = list.Items.Cast<MediaLibraryLink>().ToList().FindIndex(l => l.Filename == P("cfg.pfp"));
+					Assert.Equal("3", ((Control)F(dlg, "historyTldLabel")).Text);
+					((Button)F(dlg, "AddMediaLibFilesButton")).PerformClick();
+					Assert.Null(G.GetLibrary(P("cfg.pfp")));
+					dlg.Close();
+				}
+				G.FreeLibraries();
+				G.MediaLibProfile = new ProfileConfig(P("libs.mlb"));
+				G.LoadLibraries(true);
+				Assert.Equal(3, G.GetLibrary(lf.Media).TrackCount);
+				Assert.Null(G.GetLibrary(P("cfg.pfp")));
+				Assert.True(G.ReloadLibrary(G.GetLibrary(lf.Media), true, false, false));
+				G.RemoveLibrary(lf.Media);
+				Assert.Empty(new ProfileConfig(P("libs.mlb")).GetEntryNames("entries"));
+			}
+			finally { G.FreeLibraries(); G.MediaLibProfile = profile; }
+		}
+
+		// ExportMediaLibs' export job: the path mode it sets for the writer, its type and modified-after filters, the backup.
+		[Theory]
+		[InlineData(0, "t1.wav")]
+		[InlineData(1, "/t1.wav")]
+		[InlineData(2, "/t1.wav")]
+		public void ExportPathModes(int pathMode, string firstLocationEnd)
+		{
+			string file = Saved(P("show" + pathMode + ".pfp"), Folder().Tracks.OrderBy(e => e.Filename)).Filename;
+			Assert.True(G.AddLibrary(file, "", 0, false, "", true, false, false, (MediaEntryType)(-1), false, false));
+			var show = G.GetLibrary(file);
+			show.Tracks[1].EntryType = MediaEntryType.Jingle;
+			File.SetLastWriteTime(M("t3.wav"), new DateTime(2020, 1, 1));
+			string target = P("out" + pathMode + ".m3u");
+			var backup = G.Config.PLS_CreateBackup;
+			G.Config.PLS_CreateBackup = true;
+			G.Config.Export_TracktypeFilter = new[] { "Jingle" };
+			try
+			{
+				for (int run = 0; run < 2; run++)
+					using (var dlg = new ExportMediaLibs())
+					{
+						var job = typeof(ExportMediaLibs).GetNestedType("ExportJob", BindingFlags.NonPublic);
+						object arg = Activator.CreateInstance(job, new List<MediaLibraryLink> { new MediaLibraryLink(show) }, target,
+							Enum.ToObject(job.GetNestedType("ExportToType", BindingFlags.NonPublic), 1), Enum.ToObject(job.GetNestedType("ExportLocationType", BindingFlags.NonPublic), pathMode), false, new DateTime(2021, 1, 1));
+						Work(dlg, "backgroundWorkerExport_DoWork", arg);
+					}
+			}
+			finally { G.Config.PLS_CreateBackup = backup; G.Config.Export_TracktypeFilter = null; G.RemoveLibrary(file); }
+			var lines = File.ReadAllLines(target);
+			Assert.Equal(new[] { "#EXTM3U", "#EXTINF:2,Alpha - One" }, lines.Take(2));
+			Assert.EndsWith(firstLocationEnd, lines[2]);
+			Assert.Equal(pathMode == 0, !lines[2].StartsWith("/"));
+			Assert.Equal(3, lines.Length);
+			Assert.True(File.Exists(target + ".bak"));
+		}
+
+		static string FormatsFile => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ExportFormats.xml");
+
+		[Fact]
+		public void ExportFormatsFieldMapping()
+		{
+			var ie = new ImportExport.ImportExport(FormatsFile);
+			Assert.Equal(new[] { "CSV", "Text" }, ie.Formats.Select(f => f.Name));
+			var tracks = Folder().Tracks.OrderBy(e => e.Filename).ToList();
+			tracks[0].Filename = "a\tb";
+			foreach (var name in new[] { "CSV", "Text" })
+			{
+				string file = P("ie_" + name);
+				ImportExportFormat fmt;
+				using (var w = ie.CreateWriter(name, ref file, out fmt))
+					foreach (var e in tracks)
+					{
+						w.WriteRecordStart();
+						foreach (var fld in fmt.Fields)
+						{
+							string c = ProppFrexx.RemoteControl.CommandDispatcher.ReplaceParameter(fld.Content, e, false);
+							var map = fmt.GetMapping(fld.Mapping);
+							w.WriteField(map != null ? map.DoMap(c) : c);
+						}
+						w.WriteRecordEnd();
+					}
+				Assert.EndsWith(fmt.Extension, file);
+				var lines = File.ReadAllLines(file);
+				if (name == "CSV")
+					Assert.Equal(new[] { "Artist;Title;Album;Year;Genre;Seconds;File", "\"Alpha\";\"One\";\"\";\"1999\";\"Rock\";\"2.000\";\"a b\"" }, lines.Take(2));
+				else
+					Assert.Equal("Alpha               One                                2.000", lines[0]);
+				using (var r = (TextRecordReader)ie.CreateReader(name, ref file, out fmt))
+					Assert.Equal(3, Enumerable.Range(0, 5).Count(i => r.Read()));
+			}
+			string missing = P("none.csv");
+			ImportExportFormat f2;
+			Assert.Null(ie.CreateReader("CSV", ref missing, out f2));
+			Assert.Null(ie.CreateWriter("Nope", ref missing, out f2));
+			File.WriteAllText(P("empty.csv"), "");
+			string empty = P("empty.csv");
+			Assert.Null(ie.CreateReader("CSV", ref empty, out f2));
+			Assert.Equal("a b&c", new ImportExportFieldMapping("{TAB}", "{SPACE}").DoMap("a\tb&c"));
+			Assert.Equal("a&amp;b", new ImportExportFieldMapping("{AMP}", "&amp;").DoMap("a&b"));
+		}
+
+		// SyncFolders' decisions: the newer file wins, two-way brings the target's back, "deleted" leaves out what is no
+		// audio, "modified after" leaves out what is older; an audio file takes its sidecar files along.
+		[Theory]
+		[InlineData(false, false, false, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav x.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
+		[InlineData(true, false, false, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav x.wav", "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav x.wav")]
+		[InlineData(false, true, false, "a.wav=new b.wav=new c.wav e.wav e.wav.jpg old.wav x.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
+		[InlineData(false, false, true, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg x.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
+		public void SyncDecisions(bool twoWay, bool deleted, bool modifiedAfter, string expectedTarget, string expectedSource)
+		{
+			string src = Path.Combine(dir, "sync" + twoWay + deleted + modifiedAfter), dst = src + "_t";
+			var now = DateTime.Now;
+			Action<string, string, DateTime> put = (f, text, t) => { Directory.CreateDirectory(Path.GetDirectoryName(f)); File.Copy(M("t1.wav"), f, true); File.AppendAllText(f, text); File.SetLastWriteTime(f, t); };
+			put(src + "/a.wav", "new", now.AddHours(-1)); put(dst + "/a.wav", "old", now.AddDays(-3));
+			put(src + "/b.wav", "old", now.AddDays(-3)); put(dst + "/b.wav", "new", now.AddHours(-2));
+			put(src + "/c.wav", "", now); put(src + "/e.wav", "", now); put(src + "/old.wav", "", new DateTime(2020, 1, 1)); put(dst + "/x.wav", "", now);
+			File.WriteAllText(src + "/d.txt", ""); File.WriteAllText(src + "/e.wav.jpg", "");
+			using (var sf = new SyncFolders(src, dst))
+			{
+				((CheckBox)F(sf, "chkUpdateSource")).Checked = twoWay;
+				((CheckBox)F(sf, "chkSyncDeleted")).Checked = deleted;
+				((CheckBox)F(sf, "chkModifiedSync")).Checked = modifiedAfter;
+				((DateTimePicker)F(sf, "dateModifiedSync")).Value = new DateTime(2021, 1, 1);
+				Work(sf, "backgroundWorker1_DoWork");
+			}
+			Func<string, string> state = d => string.Join(" ", Directory.GetFiles(d).OrderBy(f => f, StringComparer.Ordinal).Select(f => Path.GetFileName(f) +
+				(File.ReadAllText(f).EndsWith("new") ? "=new" : File.ReadAllText(f).EndsWith("old") ? "=old" : "")));
+			Assert.Equal(expectedTarget, state(dst));
+			Assert.Equal(expectedSource, state(src));
+		}
+
+		[Fact]
+		public void SyncFolderMruAndLastSyncSaved()
+		{
+			string file = Path.Combine(dir, "sync.xml");
+			var cfg = new PFConfig(file);
+			var when = new DateTime(2024, 5, 6, 7, 8, 9);
+			cfg.AddMRUSyncFolders("/a", DateTime.MinValue); cfg.AddMRUSyncFolders("/b", when); cfg.AddMRUSyncFolders("/a", when);
+			var back = new PFConfig(file);
+			back.LoadConfig();
+			Assert.Equal(new[] { "/a", "/b" }, back.MRUSyncFolders);
+			Assert.Equal(when, back.GetSyncFolderLastSyncDate("/b"));
+			Assert.Equal(DateTime.MinValue, back.GetSyncFolderLastSyncDate("/c"));
+		}
+
+		// BatchConversion on a playlist library: the playlist's data goes into the file's tags, with the XML frame.
+		[Fact]
+		public void BatchConversionWritesPlaylistDataIntoFiles()
+		{
+			string bc = Path.Combine(dir, "bc"), f = Path.Combine(bc, "b1.wav");
+			Directory.CreateDirectory(bc);
+			File.Copy(M("t1.wav"), f);
+			var e = new MediaEntry(f, "b1", TimeSpan.Zero) { Title = "List Title", Artist = "List Artist", BPM = 99f, EntryType = MediaEntryType.Jingle };
+			Saved(Path.Combine(bc, "list.pfp"), new[] { e });
+			var ml = MediaLibrary.Create(Path.Combine(bc, "list.pfp"), 0, false, true, false, false);
+			ml.NeverUseSyncedPFP = true;
+			Assert.True(ml.Load(string.Empty));
+			using (var dlg = new BatchConversion(ml))
+			{
+				((CheckBox)F(dlg, "checkSaveMetaData")).Checked = true;
+				Assert.Equal(1, Work(dlg, "backgroundWorker_DoWork").Result);
+			}
+			for (int i = 0; i < 50 && TagLib.File.Create(f).Tag.Title != "List Title"; i++)
+				System.Threading.Thread.Sleep(100);
+			using (var t = TagLib.File.Create(f))
+			{
+				Assert.Equal(new object[] { "List Title", "List Artist", 99u }, new object[] { t.Tag.Title, t.Tag.FirstPerformer, t.Tag.BeatsPerMinute });
+				var xml = TagLib.Id3v2.UserTextInformationFrame.Get((TagLib.Id3v2.Tag)t.GetTag(TagLib.TagTypes.Id3v2), "PROPPFREXX", false);
+				Assert.Contains("<", xml.Text[0]);
+			}
+		}
+
+		// The other branches of the batch menu: sort the audio files into artist folders, clean the tags of a folder.
+		[Fact]
+		public void SortIntoArtistFoldersAndCleanTags()
+		{
+			string src = Path.Combine(dir, "sort"), dst = src + "_t";
+			Directory.CreateDirectory(src); Directory.CreateDirectory(dst);
+			File.Copy(M("t1.wav"), Path.Combine(src, "a.wav")); File.Copy(M("t2.wav"), Path.Combine(src, "b.wav")); File.Copy(M("t3.wav"), Path.Combine(src, "c.wav"));
+			Action<string, string, string> tag = (n, artist, title) => { using (var t = TagLib.File.Create(Path.Combine(src, n))) { t.Tag.Performers = new[] { artist }; t.Tag.Title = title; t.Save(); } };
+			tag("a.wav", "the band", "Song (Radio Mix)"); tag("c.wav", "Müller ", "12 Intro");
+			var timer = new Timer { Interval = 200 };
+			timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.GetType().Name == "MessageBoxForm") f.Close(); };
+			timer.Start();
+			typeof(ProppFrexx_Tagger).GetMethod("SortIntoDirectories", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(G.MainForm, new object[] { src, dst, true, false });
+			timer.Stop();
+			// the test files are 8 kHz: below 31 kHz they go into the compat player folders
+			Assert.Equal(new[] { "Band (The)/Song #Radio Mix$.wav", "Beta/Two.wav", "Mueller/Intro.wav" }.Select(f => "!_old Compat Player +_" + f),
+				Directory.GetFiles(dst, "*.wav", SearchOption.AllDirectories).Select(f => f.Substring(dst.Length + 1)).OrderBy(f => f, StringComparer.Ordinal));
+			Assert.Equal(3, Directory.GetFiles(src).Length);
+			tag("b.wav", "Beta", "07 Seven");
+			typeof(ProppFrexx_Tagger).GetMethod("CleaningDirectories", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(G.MainForm, new object[] { src });
+			Assert.Equal("Seven", TagLib.File.Create(Path.Combine(src, "b.wav")).Tag.Title);
+		}
+	}
+}
