@@ -419,8 +419,10 @@ namespace ProppFrexx.Tests
 				((CheckBox)F(dlg, "checkSaveMetaData")).Checked = true;
 				Assert.Equal(1, Work(dlg, "backgroundWorker_DoWork").Result);
 			}
-			for (int i = 0; i < 50 && TagLib.File.Create(f).Tag.Title != "List Title"; i++)
+			Func<string> title = () => { try { using (var t = TagLib.File.Create(f)) return t.Tag.Title; } catch { return null; } };
+			for (int i = 0; i < 100 && (title() != "List Title" || ProppFrexx_Tagger.TagWriter.Count > 0); i++)
 				System.Threading.Thread.Sleep(100);
+			System.Threading.Thread.Sleep(200);
 			using (var t = TagLib.File.Create(f))
 			{
 				Assert.Equal(new object[] { "List Title", "List Artist", 99u }, new object[] { t.Tag.Title, t.Tag.FirstPerformer, t.Tag.BeatsPerMinute });
