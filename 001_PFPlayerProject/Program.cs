@@ -7,7 +7,7 @@ namespace PFPlayer
 {
 	static class Program
 	{
-		/// <summary>The PFL player's start: settings and audio through AppRuntime, the output mixer, the player window.</summary>
+		// The PFL player's start: settings and audio through AppRuntime, the output mixer, the player window.
 		[STAThread]
 		private static void Main(string[] cmdParms)
 		{
@@ -17,7 +17,8 @@ namespace PFPlayer
 			Application.ThreadException += PFLPlayer.OnThreadException;
 			AppDomain.CurrentDomain.UnhandledException += PFLPlayer.OnUnhandledException;
 
-			AppRuntime.LoadSettings();
+			global::xP.Glob.Config = AppRuntime.Config; // the shared audio and tag code reads the player's own settings
+			global::xP.Glob.MixingConfig = AppRuntime.MixingConfig;
 			if (!AppRuntime.InitializeAudio())
 				return;
 			OutputMixer mixer = new OutputMixer();

@@ -18,22 +18,18 @@ namespace ProppFrexx.Tests
 	// audio initialised (so the audio extensions are known), and a folder with three tagged WAV files.
 	public sealed class LibraryFolder : IDisposable
 	{
-		static readonly object once = new object();
+		readonly ProppFrexx_Tagger before = G.MainForm;
 		public readonly string Dir = Path.Combine(Path.GetTempPath(), "pf-lib-" + Guid.NewGuid().ToString("N"));
 		public string Media => Path.Combine(Dir, "media");
 
 		public LibraryFolder()
 		{
-			lock (once)
-				if (G.MainForm == null)
-				{
-					var t = new Timer { Interval = 200 };
-					t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f is ErrorDialog) f.Close(); };
-					t.Start();
-					new ProppFrexx_Tagger(new Arguments(new string[0]));
-					t.Stop();
-					G.InitBass();
-				}
+			var t = new Timer { Interval = 200 };
+			t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f is ErrorDialog) f.Close(); };
+			t.Start();
+			new ProppFrexx_Tagger(new Arguments(new string[0]));
+			t.Stop();
+			G.InitBass();
 			Directory.CreateDirectory(Media);
 			Wav("t1.wav", 2, "Alpha", "One", "Rock", 1999);
 			Wav("t2.wav", 3, "Beta", "Two", "Pop", 2005);
@@ -59,9 +55,17 @@ namespace ProppFrexx.Tests
 			return f;
 		}
 
-		public void Dispose() { try { Directory.Delete(Dir, true); } catch { } }
+		// As the program closes: audio freed; the main form reference as it was.
+		public void Dispose()
+		{
+			G.FreeBass();
+			G.MainForm = before;
+			try { Directory.Delete(Dir, true); } catch { }
+		}
 	}
 
+	// In the start tests' collection: they build the main form too and set Glob.MainForm back afterwards.
+	[Collection("Start")]
 	public class LibraryJobsTests : IClassFixture<LibraryFolder>
 	{
 		readonly LibraryFolder lf;
