@@ -124,7 +124,10 @@ namespace ProppFrexx
 			if (!saveLibsOnEmpty)
 				return;
 			saveLibsOnEmpty = false;
-			foreach (MediaLibrary lib in new List<MediaLibrary>(xP.Ga.uuW.Values))
+			List<MediaLibrary> libs;
+			lock (xP.Ga.uuW)
+				libs = new List<MediaLibrary>(xP.Ga.uuW.Values);
+			foreach (MediaLibrary lib in libs)
 			{
 				if (lib.IsModified)
 					lib.Save();
