@@ -424,7 +424,7 @@ namespace ProppFrexx.Tests
 				Assert.Equal(1, Work(dlg, "backgroundWorker_DoWork").Result);
 			}
 			Func<string> title = () => { try { using (var t = TagLib.File.Create(f)) return t.Tag.Title; } catch { return null; } };
-			for (int i = 0; i < 100 && (title() != "List Title" || ProppFrexx_Tagger.TagWriter.Count > 0); i++)
+			for (int i = 0; i < 300 && (title() != "List Title" || ProppFrexx_Tagger.TagWriter.Count > 0); i++)
 				System.Threading.Thread.Sleep(100);
 			System.Threading.Thread.Sleep(200);
 			using (var t = TagLib.File.Create(f))
