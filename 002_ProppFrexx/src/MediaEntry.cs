@@ -646,7 +646,7 @@ namespace ProppFrexx
                 return false;
             }
             bool result = false;
-            String metaDataFilename = this.Filename + ".ppfx";
+            String metaDataFilename = this.Filename + ".mad";
             try
             {
                 if (File.Exists(metaDataFilename))
