@@ -311,7 +311,7 @@ namespace DevExpress.XtraEditors
 			{
 				if (Properties.Tokens.Any(t => string.Equals(t.Value?.ToString(), p, StringComparison.OrdinalIgnoreCase))) { kept.Add(p); continue; }
 				if (!Properties.Validate(this, new TokenEditValidateTokenEventArgs(p))) continue;
-				if (Properties.TokenPopulateMode == TokenEditTokenPopupateMode.AddToTokenCollection) Properties.Tokens.Add(new TokenEditToken(p, p));
+				if (Properties.TokenPopulateMode != TokenEditTokenPopupateMode.Manual) Properties.Tokens.Add(new TokenEditToken(p, p));
 				kept.Add(p);
 			}
 			string text = string.Join(Properties.EditValueSeparatorChar + " ", kept);

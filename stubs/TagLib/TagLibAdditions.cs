@@ -127,8 +127,9 @@ public static class TagLibAdditions
 					x.RemixedBy = value;
 			}
 		}
-		public float ReplayGain_TrackGain { get => (float)t.ReplayGainTrackGain; set => t.ReplayGainTrackGain = value; }
-		public float ReplayGain_TrackPeak { get => (float)t.ReplayGainTrackPeak; set => t.ReplayGainTrackPeak = value; }
+		// TAG_INFO's "none" (gain -100 dB, peak -1) removes the field
+		public float ReplayGain_TrackGain { get => (float)t.ReplayGainTrackGain; set => t.ReplayGainTrackGain = value < -60 ? double.NaN : value; }
+		public float ReplayGain_TrackPeak { get => (float)t.ReplayGainTrackPeak; set => t.ReplayGainTrackPeak = value < 0 ? double.NaN : value; }
 		public float ReplayGain_AlbumGain { get => (float)t.ReplayGainAlbumGain; set => t.ReplayGainAlbumGain = value; }
 		public float ReplayGain_AlbumPeak { get => (float)t.ReplayGainAlbumPeak; set => t.ReplayGainAlbumPeak = value; }
 

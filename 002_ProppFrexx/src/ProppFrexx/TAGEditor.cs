@@ -369,7 +369,6 @@ namespace ProppFrexx
             checkedComboBoxEdit2.Properties.SetFlags(typeof(MonthFlags));
 
             dataNavigator1.Visible = false;
-            dataNavigator1.DataSource = new List<MediaEntry> { Track };
 
             InitData();
             InitPlaylist();
@@ -382,6 +381,7 @@ namespace ProppFrexx
             barCheckItemSaveRIFF.Checked = App.GetInstance().Settings.SaveRiffBext;
             barCheckItemSaveCART.Checked = App.GetInstance().Settings.SaveRiffCart;
 
+            dataNavigator1.DataSource = new List<MediaEntry> { Track };
             AssignData(Track, false);
         }
         public TAGEditor(List<MediaEntry> Tracks)
