@@ -41,12 +41,16 @@ namespace XD
 			Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
 
 			SystemExceptionHandler.Setup();
+			MyContainsAnyOf.Register(); // the filters' custom functions
+			MyMatchesAnyOf.Register();
 
 
 			Application.ThreadException += new System.Threading.ThreadExceptionEventHandler(ProppFrexx_Tagger.App_UI_ThreadException);
 			AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(ProppFrexx_Tagger.CurrentDomain_UnhandledException);
 
 			Arguments CommandLine = new Arguments(cmdParms);
+			Audio.Runtime.AppRuntime.Config = global::xP.Glob.Config; // the player's dialogs edit the Tagger's settings
+			Audio.Runtime.AppRuntime.MixingConfig = global::xP.Glob.MixingConfig;
 
 			if((CommandLine[AO.ON.bbQ(275906)] != null))
 			{
