@@ -8,32 +8,15 @@ using System.Windows.Forms;
 using DevExpress.XtraEditors;
 using Un4seen.Bass.AddOn.Tags;
 using Xunit;
-using G = xP.Glob;
 
 namespace ProppFrexx.Tests
 {
-	// The tag jobs as the Tagger runs them after its start (main form stopped at the licence check, audio initialised):
-	// the TAG editor, the track data in the tags and in <file>.mad, the analysis; on WAV files made in a temp folder.
+	// The tag jobs on WAV files made in a temp folder: the TAG editor, the track data in the tags and in <file>.mad, the
+	// analysis. WAV is known as audio as after the start's BASS init (which registers BASS's formats; a second init fails).
 	public class TagJobsTests : IDisposable
 	{
-		static readonly object once = new object();
-		static bool bassReady;
+		static TagJobsTests() { MediaEntry._audioExts[".wav"] = "*.wav"; }
 		readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pf-tags-" + Guid.NewGuid().ToString("N"))).FullName;
-
-		public TagJobsTests()
-		{
-			lock (once)
-			{
-				if (G.MainForm == null)
-					using (var t = new Timer { Interval = 200 })
-					{
-						t.Tick += (s, e) => { foreach (Form f in Application.OpenForms.OfType<ErrorDialog>().ToArray()) f.Close(); };
-						t.Start();
-						new ProppFrexx_Tagger(new Arguments(new string[0]));
-					}
-				if (!bassReady) bassReady = G.InitBass();
-			}
-		}
 
 		public void Dispose() => Directory.Delete(dir, true);
 
