@@ -135,6 +135,18 @@ namespace DevExpress.XtraEditors
 		public new object ImageList { get => ImageOptions.ImageList; set => ImageOptions.ImageList = value; }
 		public ImageLocation ImageLocation { get; set; }
 		public bool AllowFocus { get; set; } = true;
+		// Windows Forms closes a modal form after the Click handlers ran; Mono raises its closing events as soon as the
+		// form's DialogResult is set: the handlers run first, as the dialogs expect
+		protected override void OnClick(EventArgs e)
+		{
+			DialogResult r = DialogResult;
+			Form f = FindForm();
+			if (r == DialogResult.None || f == null || !f.Modal) { base.OnClick(e); return; }
+			DialogResult = DialogResult.None;
+			base.OnClick(e);
+			DialogResult = r;
+			f.DialogResult = r;
+		}
 	}
 
 	public class DropDownButton : SimpleButton
@@ -314,7 +326,7 @@ namespace DevExpress.XtraEditors
 			{
 				if (Properties.Tokens.Any(t => string.Equals(t.Value?.ToString(), p, StringComparison.OrdinalIgnoreCase))) { kept.Add(p); continue; }
 				if (!Properties.Validate(this, new TokenEditValidateTokenEventArgs(p))) continue;
-				if (Properties.TokenPopulateMode == TokenEditTokenPopupateMode.AddToTokenCollection) Properties.Tokens.Add(new TokenEditToken(p, p));
+				if (Properties.TokenPopulateMode != TokenEditTokenPopupateMode.Manual) Properties.Tokens.Add(new TokenEditToken(p, p));
 				kept.Add(p);
 			}
 			string text = string.Join(Properties.EditValueSeparatorChar + " ", kept);
@@ -472,13 +484,24 @@ namespace DevExpress.XtraEditors
 	public class DateEdit : DateTimePicker, BaseEdit
 	{
 		bool isNull;
-		public DateEdit() { Properties.OwnerEdit = this; }
+		public DateEdit() { Properties.OwnerEdit = this; Properties.Buttons.Changed += (s, e) => BuildButtons(); }
+		// Buttons other than the drop-down show left of the calendar arrow and raise ButtonClick.
+		void BuildButtons()
+		{
+			foreach (var old in Controls.OfType<Label>().ToList()) { Controls.Remove(old); old.Dispose(); }
+			foreach (var b in Properties.Buttons.Where(x => x.Visible && x.Kind != ButtonPredefines.Combo))
+			{
+				var btn = new Label { Text = b.Face, Tag = b, Size = new Size(44, Height), Location = new Point(Width - 62, 0), Anchor = AnchorStyles.Top | AnchorStyles.Right, TextAlign = ContentAlignment.MiddleCenter, BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle, BackColor = SystemColors.Control };
+				btn.Click += (s, e) => Properties.RaiseButtonClick(this, (EditorButton)((Label)s).Tag);
+				Controls.Add(btn);
+			}
+		}
 		public RepositoryItemDateEdit Properties { get; } = new RepositoryItemDateEdit();
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
-		public DateTime DateTime { get => Value; set => EditValue = value; }
+		public DateTime DateTime { get => isNull ? DateTime.MinValue : Value; set => EditValue = value; }
 		public object EditValue
 		{
 			get => isNull ? null : (object)Value;
@@ -563,6 +586,7 @@ namespace DevExpress.XtraEditors
 		public void BeginInit() { }
 		public void EndInit() { }
 		public ListBoxControl() { Items.Attach(base.Items); }
+		public new object SelectedValue => SelectedItem;
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
