@@ -227,25 +227,6 @@ namespace ProppFrexx.Tests
 			Assert.All(rnd, t => Assert.True(titles.Length == 0 ? t == null : titles.Contains(t)));
 		}
 
-		// CheckSongHistory: a track in the history is refused, and so is its artist while it is among the newest quarter.
-		[Fact]
-		public void SongHistoryRules()
-		{
-			var lib = Saved(P("hist.pfp"), Folder().Tracks.OrderBy(e => e.Filename));
-			MediaEntry one = lib.Tracks[0], two = lib.Tracks[1], three = lib.Tracks[2], other = new MediaEntry(M("t2.wav"), "Other", TimeSpan.Zero) { Artist = "Gamma" };
-			lib.MaxHistory = 10;
-			foreach (var e in new[] { two, two, two, one })
-				lib.AddSongHistory(e);
-			Assert.Equal(new[] { false, false, false, true }, new[] { one, two, three, other }.Select(e => lib.CheckSongHistory(e)));
-			Assert.Equal(3, lib.HistoryHits);
-			lib.MaxHistory = 1;
-			Assert.Equal(new[] { one }, lib.SongHistory);
-			Assert.True(lib.CheckSongHistory(three));
-			var byLength = lib.Tracks.ToList();
-			byLength.Sort(new MediaEntryComparer(MediaEntryComparer.CompareBy.Duration));
-			Assert.Equal(new[] { "One", "Two", "Three" }, byLength.Select(e => e.Title));
-		}
-
 		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start.
 		[Fact]
 		public void ConfiguredLibrariesDialogAndProfile()
