@@ -227,7 +227,7 @@ namespace ProppFrexx.Tests
 			Assert.All(rnd, t => Assert.True(titles.Length == 0 ? t == null : titles.Contains(t)));
 		}
 
-		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start.
+		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start; Remove removes.
 		[Fact]
 		public void ConfiguredLibrariesDialogAndProfile()
 		{
@@ -246,7 +246,7 @@ namespace ProppFrexx.Tests
 					list.SelectedIndices.Clear();
 					list.SelectedIndex = list.Items.Cast<MediaLibraryLink>().ToList().FindIndex(l => l.Filename == P("cfg.pfp"));
 					Assert.Equal("3", ((Control)F(dlg, "historyTldLabel")).Text);
-					((Button)F(dlg, "AddMediaLibFilesButton")).PerformClick();
+					((Button)F(dlg, "DeleteMediaLibsButton")).PerformClick();
 					Assert.Null(G.GetLibrary(P("cfg.pfp")));
 					dlg.Close();
 				}

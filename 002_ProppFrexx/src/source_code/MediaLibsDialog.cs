@@ -164,6 +164,15 @@ namespace ProppFrexx
          }
       }
 
+      private void AddFolderButton_Click(object sender, EventArgs e)
+      {
+         FolderBrowserDlg.ShowNewFolderButton = sender == AddMediaLibEmptyFolderButton;
+         if (DialogResult.OK == FolderBrowserDlg.ShowDialog(this))
+         {
+            AddMediaLibs(new string[] { FolderBrowserDlg.SelectedPath }, 0, true);
+         }
+      }
+
       private void AddMediaLibFolderButton_Click(object sender, EventArgs e)
       {
          if (DialogResult.OK == MediaLibsOpenDialog.ShowDialog(this))
@@ -430,7 +439,7 @@ namespace ProppFrexx
             this.AddMediaLibFolderButton.SuperTip = superToolTip1;
             this.AddMediaLibFolderButton.TabIndex = 1;
             this.AddMediaLibFolderButton.Text = "Add Folder";
-            this.AddMediaLibFolderButton.Click += new System.EventHandler(this.AddMediaLibFolderButton_Click);
+            this.AddMediaLibFolderButton.Click += new System.EventHandler(this.AddFolderButton_Click);
             // 
             // AddMediaLibFilesButton
             // 
@@ -446,7 +455,7 @@ namespace ProppFrexx
             this.AddMediaLibFilesButton.SuperTip = superToolTip2;
             this.AddMediaLibFilesButton.TabIndex = 5;
             this.AddMediaLibFilesButton.Text = "Add Lib File";
-            this.AddMediaLibFilesButton.Click += new System.EventHandler(this.AddMediaLibFilesButton_Click);
+            this.AddMediaLibFilesButton.Click += new System.EventHandler(this.AddMediaLibFolderButton_Click);
             // 
             // DeleteMediaLibsButton
             // 
@@ -463,7 +472,7 @@ namespace ProppFrexx
             this.DeleteMediaLibsButton.SuperTip = superToolTip3;
             this.DeleteMediaLibsButton.TabIndex = 6;
             this.DeleteMediaLibsButton.Text = "Remove";
-            this.DeleteMediaLibsButton.Click += new System.EventHandler(this.DeleteMediaLibsButton_Click);
+            this.DeleteMediaLibsButton.Click += new System.EventHandler(this.AddMediaLibFilesButton_Click);
             // 
             // pictureBox1
             // 
@@ -644,7 +653,7 @@ namespace ProppFrexx
             this.AddMediaLibEmptyFolderButton.SuperTip = superToolTip4;
             this.AddMediaLibEmptyFolderButton.TabIndex = 5;
             this.AddMediaLibEmptyFolderButton.Text = "Empty Folder";
-            this.AddMediaLibEmptyFolderButton.Click += new System.EventHandler(this.AddMediaLibEmptyFolderButton_Click);
+            this.AddMediaLibEmptyFolderButton.Click += new System.EventHandler(this.AddFolderButton_Click);
             // 
             // MediaLibsDialog
             // 
