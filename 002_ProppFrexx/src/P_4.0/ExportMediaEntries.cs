@@ -407,7 +407,7 @@ namespace ProppFrexx
                                 catch { }
                             }
 
-                            ((MediaLibraryFile)woTags).SaveM3U8(fi);
+                            ((MediaLibraryFile)woTags).SaveToFile(fi);
 
                         }
                         else

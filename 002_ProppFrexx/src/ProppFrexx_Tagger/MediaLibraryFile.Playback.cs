@@ -589,9 +589,9 @@ namespace ProppFrexx
                 writer.WriteRecordStart();
                 foreach (ProppFrexx.ImportExport.ImportExportField ief in format.Fields)
                 {
-                    string content = ProppFrexx.RemoteControl.CommandDispatcher.ReplaceParameter(ief.Content, me, false);
                     // Kategorie
-                    content = content.Replace(AO.ON.bbQ(43586), _category);
+                    string content = ief.Content.Replace(AO.ON.bbQ(43586), _category);
+                    content = ProppFrexx.RemoteControl.CommandDispatcher.ReplaceParameter(content, me, false);
                     ProppFrexx.ImportExport.ImportExportMapping map = format.GetMapping(ief.Mapping);
                     if (map != null)
                         content = map.DoMap(content);

@@ -24,7 +24,6 @@ namespace ProppFrexx
 		private MediaEntry LoadPFPEntry(XmlReader reader, string directory, string root, ref DateTime timeslot, bool lite) => ReadTrack(reader, directory, root, ref timeslot, lite);
 		private void blockTAGRead(MediaEntry entry) => EnsureTagInfo(entry);
 		public bool SaveToFile(FileInfo fi) => Save(fi.FullName);
-		public bool SaveM3U8(FileInfo fi) => saveas_M3U(fi, true);
 
 		// A save is running (Save does not start a second one).
 		private volatile bool nT0;
