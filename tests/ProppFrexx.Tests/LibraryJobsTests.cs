@@ -87,11 +87,15 @@ namespace ProppFrexx.Tests
 			return e;
 		}
 
+		// The TAGs read while loading, as the program does with background TAG reading off: the background reader is
+		// shared by all test classes and may still be reading these entries while a test checks them.
 		MediaLibrary Folder()
 		{
 			var lib = MediaLibrary.Create(lf.Media);
-			Assert.True(lib.Load());
-			foreach (var e in lib.Tracks) e.GetTagInfo(true, 0);
+			bool background = G.Config.TAGReadingInBackground;
+			G.Config.TAGReadingInBackground = false;
+			try { Assert.True(lib.Load()); }
+			finally { G.Config.TAGReadingInBackground = background; }
 			return lib;
 		}
 
@@ -227,6 +231,23 @@ namespace ProppFrexx.Tests
 			Assert.All(rnd, t => Assert.True(titles.Length == 0 ? t == null : titles.Contains(t)));
 		}
 
+		// CheckSongHistory: a track in the history is refused, and so is its artist while it is among the newest quarter.
+		[Fact]
+		public void SongHistoryRules()
+		{
+			var t = Folder().Tracks.OrderBy(e => e.Filename).ToList();
+			var lib = Saved(P("hist.pfp"), t);
+			var other = new MediaEntry(M("none.wav"), "Other", TimeSpan.Zero) { Artist = "Gamma" };
+			lib.MaxHistory = 10;
+			foreach (var e in new[] { t[1], t[1], t[1], t[0] })
+				lib.AddSongHistory(e);
+			Assert.Equal(new[] { false, false, false, true }, new[] { t[0], t[1], t[2], other }.Select(e => lib.CheckSongHistory(e)));
+			Assert.Equal(3, lib.HistoryHits);
+			lib.MaxHistory = 1;
+			Assert.Equal(new[] { t[0] }, lib.SongHistory);
+			Assert.True(lib.CheckSongHistory(t[2]));
+		}
+
 		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start; Remove removes.
 		[Fact]
 		public void ConfiguredLibrariesDialogAndProfile()
@@ -343,6 +364,34 @@ namespace ProppFrexx.Tests
 			Assert.Equal("a&amp;b", new ImportExportFieldMapping("{AMP}", "&amp;").DoMap("a&b"));
 		}
 
+		// ExportMediaEntries' CSV/XML option saves by the target's extension (it wrote M3U8): an .xml target is the PFP exchange file.
+		[Fact]
+		public void ExportEntriesCsvOptionSavesByTheTargetsFormat()
+		{
+			var lib = Saved(P("entries.pfp"), Folder().Tracks.OrderBy(e => e.Filename));
+			using (var dlg = new ExportMediaEntries(lib))
+			{
+				var misc = typeof(ExportMediaEntries).GetNestedType("ExportMediaEntriesMisc", BindingFlags.NonPublic);
+				Work(dlg, "backgroundWorker1_DoWork", Activator.CreateInstance(misc, lib, P("entries.xml"), Enum.ToObject(misc.GetNestedType("ExportToType", BindingFlags.NonPublic), 0),
+					Enum.ToObject(misc.GetNestedType("ExportLocationType", BindingFlags.NonPublic), 1), false));
+			}
+			Assert.Equal(new[] { "One", "Two", "Three" }, Loaded(P("entries.xml")).Tracks.Select(e => e.Title));
+		}
+
+		// A format's %Category is the library's category (the track macros' expansion took it as an unknown macro first).
+		[Fact]
+		public void ExportFormatCategoryIsTheLibrarysCategory()
+		{
+			string formats = P("cat.xml"), file = P("cat.csv");
+			File.WriteAllText(formats, "<Formats><Format Label=\"Cat\" Type=\"Delimited\" extension=\".csv\" delimiter=\";\" header=\"false\" codepage=\"utf8\"><Fields><Field Label=\"T\">%AB2035</Field><Field Label=\"C\">%Category</Field></Fields></Format></Formats>");
+			var lib = Folder();
+			lib.Category = "Morning";
+			ImportExportFormat fmt;
+			using (var w = new ImportExport.ImportExport(formats).CreateWriter("Cat", ref file, out fmt))
+				typeof(MediaLibraryFile).GetMethod("write_extern", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(lib, new object[] { w, fmt, lib.Tracks.First(e => e.Title == "One"), lf.Media + "/", 1 });
+			Assert.Equal("One;Morning", File.ReadAllLines(file)[0]);
+		}
+
 		// SyncFolders' decisions: the newer file wins, two-way brings the target's back, "deleted" leaves out what is no
 		// audio, "modified after" leaves out what is older; an audio file takes its sidecar files along.
 		[Theory]
@@ -387,7 +436,8 @@ namespace ProppFrexx.Tests
 			Assert.Equal(DateTime.MinValue, back.GetSyncFolderLastSyncDate("/c"));
 		}
 
-		// BatchConversion on a playlist library: the playlist's data goes into the file's tags, with the XML frame.
+		// BatchConversion on a playlist library: the playlist's data goes into the file's tags, with the XML frame; the file
+		// renamed by the chosen format's TAGs (it was named after the format's caption).
 		[Fact]
 		public void BatchConversionWritesPlaylistDataIntoFiles()
 		{
@@ -402,8 +452,10 @@ namespace ProppFrexx.Tests
 			using (var dlg = new BatchConversion(ml))
 			{
 				((CheckBox)F(dlg, "checkSaveMetaData")).Checked = true;
+				((ComboBox)F(dlg, "comboRename")).Text = "Artist - Title (year)";
 				Assert.Equal(1, Work(dlg, "backgroundWorker_DoWork").Result);
 			}
+			f = Path.Combine(bc, "List Artist - List Title (1999).wav");
 			Func<string> title = () => { try { using (var t = TagLib.File.Create(f)) return t.Tag.Title; } catch { return null; } };
 			for (int i = 0; i < 300 && (title() != "List Title" || ProppFrexx_Tagger.TagWriter.Count > 0); i++)
 				System.Threading.Thread.Sleep(100);
