@@ -158,6 +158,18 @@ namespace ProppFrexx.Tests
 				Assert.Equal(new object[] { title, bpm, gain }, new object[] { t.Tag.Title, t.Tag.BeatsPerMinute, Math.Round(t.Tag.ReplayGainTrackGain, 2) });
 		}
 
+		// the entry keeps a token field's values joined by '|' (duplicates removed); the writer gives them back as separate genres
+		[Fact]
+		public void GenresReadAndAddedAreWrittenAsSeparateGenres()
+		{
+			string f = Wav("a.wav", 1, Tone, "T", "A");
+			using (var t = TagLib.File.Create(f)) { t.Tag.Genres = new[] { "Rock", "Pop" }; t.Save(); }
+			MediaEntry e = Entry(f);
+			e.Genre += ";rock;Jazz";
+			Assert.True(TAGHelper.SaveTagInfo(e.TAGs, f, SaveMetaDataType.SAVE_TAGs));
+			using (var t = TagLib.File.Create(f)) Assert.Equal(new[] { "Rock", "Pop", "Jazz" }, t.Tag.Genres);
+		}
+
 		[Fact]
 		public void ReplayGainOutOfRangeOrResetIsNoneAndLeavesTheFile()
 		{

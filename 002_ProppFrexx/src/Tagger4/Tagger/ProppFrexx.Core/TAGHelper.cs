@@ -43,7 +43,7 @@ namespace ProppFrexx
                             items[i] = items[i].Trim();
                         tagLibFile.Tag.Composers = items;
                         tagLibFile.Tag.Comment = tagInfo.comment;
-                        items = tagInfo.genre.Split(';');
+                        items = tagInfo.genre.Split(';', '|');
                         for (int i = 0; i < items.Length; i++)
                             items[i] = items[i].Trim();
                         tagLibFile.Tag.Genres = items;
