@@ -156,6 +156,8 @@ namespace Un4seen.Bass.AddOn.Tags
 	public static class BassTags
 	{
 		public static bool EvalNativeTAGs = true, ReadPictureTAGs = true;
+		// WAV files open with their bext and cart chunks (TagLib's own RIFF reader skips them), for the reading here and the saves after it
+		static BassTags() { TagLib.Riff.WaveFile.Register(); }
 
 		public static TAG_INFO BASS_TAG_GetFromFile(string file) { return BASS_TAG_GetFromFile(file, true, true); }
 		public static TAG_INFO BASS_TAG_GetFromFile(string file, bool setDefaultTitle, bool prescan)
@@ -267,6 +269,17 @@ namespace Un4seen.Bass.AddOn.Tags
 				foreach (string k in ape) t.AddNative(k, ape.GetItem(k).ToString());
 			if (f.GetTag(TagLib.TagTypes.Asf, false) is TagLib.Asf.Tag asf)
 				foreach (TagLib.Asf.ContentDescriptor d in asf) t.AddNative(d.Name, d.ToString());
+			// broadcast wave chunks, under the names the tag editor's RIFF page reads
+			if (f is TagLib.Riff.WaveFile && f.GetTag(TagLib.TagTypes.BroadcastExtension, false) is TagLib.Riff.BextTag b)
+				foreach (var (k, v) in new[] { ("Description", string.Join(";", b.BextDescription)), ("Originator", b.BextOriginator), ("OriginatorReference", b.BextOriginatorReference),
+					("OriginationDate", b.BextOriginationDate), ("OriginationTime", b.BextOriginationTime), ("TimeReference", b.BextTimeReference.ToString()), ("UMID", b.BextUMID), ("CodingHistory", b.BextCodingHistory) })
+					t.AddNative("BWF" + k, v);
+			if (f is TagLib.Riff.WaveFile && f.GetTag(TagLib.TagTypes.Cart, false) is TagLib.Riff.CartTag c)
+				foreach (var (k, v) in new[] { ("Version", c.CartVersion), ("Title", c.CartTitle), ("Artist", c.CartArtist), ("CutID", c.CartCutID), ("ClientID", c.CartClientID),
+					("Category", c.CartCategory), ("Classification", c.CartClassification), ("OutCue", c.CartOutCue), ("StartDate", c.CartStartDate), ("StartTime", c.CartStartTime),
+					("EndDate", c.CartEndDate), ("EndTime", c.CartEndTime), ("ProducerAppID", c.CartProducerAppID), ("ProducerAppVersion", c.CartProducerAppVersion),
+					("UserDef", c.CartUserDef), ("LevelReference", c.LevelReference.ToString()), ("URL", c.CartURL), ("TagText", c.CartTagText) })
+					t.AddNative("CART" + k, v);
 		}
 
 		private static BASSTag TagType(TagLib.TagTypes types)
