@@ -128,7 +128,7 @@ namespace DevExpress.XtraPrinting
 		{
 			foreach (TreeNode n in nodes)
 			{
-				yield return indent + n.Text;
+				yield return indent + ((n.Tag as XtraTreeList.Nodes.TreeListNode)?.RowText ?? n.Text);
 				foreach (var r in Rows(n.Nodes, indent + "    ")) yield return r;
 			}
 		}

@@ -1,4 +1,4 @@
-// Stand-in for DevExpress WinForms TreeList (not served here): nodes and their column values are held for real and shown plainly in a TreeView, see README.
+// Stand-in for DevExpress WinForms TreeList (not served here): nodes and their column values are held for real and shown in a TreeView as cells under column headers, edited in place, see README.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,6 +87,8 @@ namespace DevExpress.XtraTreeList.Nodes
 		internal readonly TreeNode Node;
 		internal readonly Dictionary<TreeListColumn, object> Values = new Dictionary<TreeListColumn, object>();
 		internal bool Fits = true;
+		internal string[] Cells = new string[0];
+		internal string RowText => string.Join(" | ", Cells.Where(t => t.Length > 0));
 		bool hasChildren;
 		internal TreeListNode(TreeList tree, TreeListNode parent)
 		{
@@ -369,9 +371,31 @@ namespace DevExpress.XtraTreeList
 	public class TreeListOptionsDragAndDrop { public bool ExpandNodeOnDrag { get; set; } }
 	public class TreeListOptionsLayout { public string LayoutVersion { get; set; } = ""; }
 
-	// A TreeView that holds the DevExpress tree: each node shows its visible column values joined.
+	// The column captions, in a strip the tree keeps just above itself in its parent.
+	sealed class ColumnHeaders : Control
+	{
+		readonly TreeList tree;
+		internal ColumnHeaders(TreeList tree) { this.tree = tree; Height = tree.Font.Height + 6; DoubleBuffered = true; }
+		protected override void OnPaint(PaintEventArgs e)
+		{
+			foreach (var c in tree.ColumnBounds())
+			{
+				var r = new Rectangle(c.Left, 0, c.Right - c.Left, Height);
+				ControlPaint.DrawBorder3D(e.Graphics, r, Border3DStyle.RaisedInner);
+				TextRenderer.DrawText(e.Graphics, c.Column.ToString(), tree.Font, r, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
+			}
+		}
+	}
+
+	// A TreeView that holds the DevExpress tree: each node's row shows its visible column values as cells at the columns' widths;
+	// a click on the focused cell (or F2, or ShowEditor) shows an editor over it, Enter or leaving posts, Escape cancels.
 	public class TreeList : TreeView, ISupportInitialize, XtraPrinting.IPrintable
 	{
+		readonly ColumnHeaders header;
+		readonly System.Windows.Forms.Timer clickEdit = new System.Windows.Forms.Timer { Interval = SystemInformation.DoubleClickTime };
+		XtraEditors.BaseEdit editor;
+		TreeListNode editNode;
+		TreeListColumn editColumn;
 		int loading;
 		string filterString = "";
 		CriteriaOperator filter;
@@ -386,6 +410,9 @@ namespace DevExpress.XtraTreeList
 			OptionsView = new TreeListOptionsView(this);
 			HideSelection = false;
 			FullRowSelect = true;
+			DrawMode = TreeViewDrawMode.OwnerDrawText;
+			header = new ColumnHeaders(this);
+			clickEdit.Tick += (s, e) => { clickEdit.Stop(); ShowEditor(); };
 			Appearance.Row.Bind(this);
 			Selection.Changed += (s, e) => ShowSelection();
 		}
@@ -412,7 +439,7 @@ namespace DevExpress.XtraTreeList
 		public object MenuManager { get; set; }
 		public ShowButtonModeEnum ShowButtonMode { get; set; }
 		public TreeListColumn FocusedColumn { get; set; }
-		public object ActiveEditor => null;
+		public XtraEditors.BaseEdit ActiveEditor => editor;
 		public int SortedColumnCount => Columns.Count(c => c.SortOrder != SortOrder.None);
 
 		public TreeListNode FocusedNode
@@ -443,9 +470,52 @@ namespace DevExpress.XtraTreeList
 		internal void Added() { if (loading == 0 && TreeViewNodeSorter != null) Sort(); }
 		public void LayoutChanged() => RefreshTexts();
 		public override void Refresh() { RefreshTexts(); base.Refresh(); }
-		public void CloseEditor() { }
-		public void PostEditor() { }
-		public void ShowEditor() { }
+		public void CloseEditor() { PostEditor(); HideEditor(); }
+
+		// The focused cell's editor: ShowingEditor may cancel it; the repository item is the column's or CustomNodeCellEdit's.
+		public void ShowEditor()
+		{
+			TreeListNode node = FocusedNode;
+			TreeListColumn col = FocusedColumn;
+			if (editor != null || node == null || col == null || !col.Visible || !OptionsBehavior.Editable || !col.OptionsColumn.AllowEdit || col.OptionsColumn.ReadOnly) return;
+			var a = new CancelEventArgs();
+			ShowingEditor?.Invoke(this, a);
+			var e = new GetCustomNodeCellEditEventArgs(col, node) { RepositoryItem = col.ColumnEdit };
+			if (!a.Cancel) CustomNodeCellEdit?.Invoke(this, e);
+			if (a.Cancel || e.RepositoryItem?.ReadOnly == true) return;
+			XtraEditors.BaseEdit ed = new XtraEditors.TextEdit();
+			if (e.RepositoryItem is RepositoryItemImageComboBox ic) { var b = new XtraEditors.ImageComboBoxEdit(); b.Properties.Items.AddRange(ic.Items); ed = b; }
+			else if (e.RepositoryItem is RepositoryItemComboBox cb) { var b = new XtraEditors.ComboBoxEdit(); b.Properties.Items.AddRange(cb.Items); b.Properties.TextEditStyle = cb.TextEditStyle; ed = b; }
+			MakeNodeVisible(node);
+			var c = (Control)ed;
+			c.Bounds = Cell(node.Node.Bounds, ColumnBounds().First(x => x.Column == col));
+			ed.EditValue = node.GetValue(col);
+			c.PreviewKeyDown += (s, k) => k.IsInputKey |= k.KeyCode == Keys.Enter || k.KeyCode == Keys.Escape;
+			c.KeyDown += (s, k) => { if (k.KeyCode == Keys.Enter) CloseEditor(); else if (k.KeyCode == Keys.Escape) HideEditor(); };
+			c.Leave += (s, k) => CloseEditor();
+			editor = ed; editNode = node; editColumn = col;
+			Controls.Add(c);
+			c.Focus();
+		}
+
+		// The editor's value goes into the node, and CellValueChanged is raised, when it differs.
+		public void PostEditor()
+		{
+			if (editor == null) return;
+			object v = editor.EditValue;
+			if (Convert.ToString(v) == Convert.ToString(editNode.GetValue(editColumn))) return;
+			editNode.SetValue(editColumn, v);
+			CellValueChanged?.Invoke(this, new CellValueChangedEventArgs(editColumn, editNode, v));
+		}
+
+		void HideEditor()
+		{
+			var c = editor as Control;
+			editor = null;
+			if (c == null) return;
+			if (c.ContainsFocus) Focus();
+			if (IsHandleCreated) BeginInvoke(new Action(c.Dispose)); else c.Dispose();
+		}
 		public void BestFitColumns() { }
 		public void ColumnsCustomization() { }
 		public void RefreshNode(TreeListNode node) => UpdateText(node);
@@ -486,7 +556,7 @@ namespace DevExpress.XtraTreeList
 			var info = new TreeListHitInfo { Node = h.Node?.Tag as TreeListNode };
 			if (info.Node != null)
 			{
-				info.Column = FocusedColumn ?? Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).FirstOrDefault();
+				info.Column = ColumnBounds().FirstOrDefault(c => pt.X >= c.Left && pt.X < c.Right).Column;
 				info.HitInfoType = h.Location == TreeViewHitTestLocations.Indent ? HitInfoType.RowIndent : h.Location == TreeViewHitTestLocations.PlusMinus ? HitInfoType.Button : HitInfoType.Cell;
 			}
 			else info.HitInfoType = HitInfoType.Empty;
@@ -515,11 +585,13 @@ namespace DevExpress.XtraTreeList
 
 		static bool Shown(TreeListNode n) => n.ParentNode == null || n.ParentNode.Node.IsExpanded;
 
-		// The text of a node is made when it can be seen, as display values are asked for visible rows only.
+		// The cells of a node are made when it can be seen, as display values are asked for visible rows only.
 		internal void UpdateText(TreeListNode node)
 		{
 			if (!Shown(node)) return;
-			node.Node.Text = string.Join(" | ", Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).Select(c => DisplayText(node, c)).Where(t => t.Length > 0));
+			node.Cells = ColumnBounds().Select(c => DisplayText(node, c.Column)).ToArray();
+			node.Node.Text = node.Cells.FirstOrDefault() ?? "";
+			if (node.Node.TreeView == this) Invalidate(new Rectangle(0, node.Node.Bounds.Y, Width, node.Node.Bounds.Height));
 			if (GetSelectImage != null)
 			{
 				var e = new GetSelectImageEventArgs(node, node == FocusedNode);
@@ -528,9 +600,67 @@ namespace DevExpress.XtraTreeList
 			}
 		}
 
+		// The left and right edge of each visible column; with AutoWidth the columns share the rows' width.
+		internal List<(TreeListColumn Column, int Left, int Right)> ColumnBounds()
+		{
+			var cols = Columns.Where(c => c.Visible).OrderBy(c => c.VisibleIndex).ToList();
+			double sum = cols.Sum(c => Math.Max(c.Width, c.MinWidth)), k = OptionsView.AutoWidth && sum > 0 ? (ClientSize.Width - SystemInformation.VerticalScrollBarWidth) / sum : 1;
+			var r = new List<(TreeListColumn, int, int)>();
+			int x = 0;
+			foreach (var c in cols) { int w = (int)(Math.Max(c.Width, c.MinWidth) * k); r.Add((c, x, x + w)); x += w; }
+			return r;
+		}
+
+		static Rectangle Cell(Rectangle row, (TreeListColumn Column, int Left, int Right) c) => Rectangle.FromLTRB(c.Left == 0 ? row.X : c.Left, row.Y, c.Right, row.Bottom);
+
+		protected override void OnDrawNode(DrawTreeNodeEventArgs e)
+		{
+			base.OnDrawNode(e);
+			var node = e.Node.Tag as TreeListNode;
+			if (node == null) { e.DrawDefault = true; return; }
+			bool sel = (e.State & TreeNodeStates.Selected) != 0;
+			Color back = sel ? SystemColors.Highlight : e.Node.BackColor.IsEmpty ? BackColor : e.Node.BackColor, fore = sel ? SystemColors.HighlightText : e.Node.ForeColor.IsEmpty ? ForeColor : e.Node.ForeColor;
+			var cols = ColumnBounds();
+			for (int i = 0; i < cols.Count && i < node.Cells.Length; i++)
+			{
+				Rectangle r = Cell(e.Node.Bounds, cols[i]);
+				using (var b = new SolidBrush(back)) e.Graphics.FillRectangle(b, r);
+				TextRenderer.DrawText(e.Graphics, node.Cells[i], Font, r, fore, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix
+					| (cols[i].Column.AppearanceCell.TextOptions.HAlignment == HorzAlignment.Far ? TextFormatFlags.Right : 0));
+			}
+		}
+
+		// The header strip sits above the tree: docked next to it in the same place, or put above it and the tree moved down.
+		protected override void OnParentChanged(EventArgs e)
+		{
+			base.OnParentChanged(e);
+			header.Parent = Parent;
+			if (Parent == null) return;
+			if (Dock == DockStyle.None) { header.SetBounds(Left, Top, Width, header.Height); header.Anchor = Anchor & ~AnchorStyles.Bottom; SetBounds(Left, Top + header.Height, Width, Height - header.Height); }
+			else { header.Dock = Dock == DockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top; int i = Parent.Controls.GetChildIndex(this); Parent.Controls.SetChildIndex(header, Dock == DockStyle.Bottom ? i : i + 1); }
+		}
+
+		protected override void SetVisibleCore(bool value) { base.SetVisibleCore(value); if (header != null) header.Visible = value; }
+		protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); Invalidate(); header.Invalidate(); }
+		protected override void OnBeforeSelect(TreeViewCancelEventArgs e) { CloseEditor(); base.OnBeforeSelect(e); }
+		protected override void OnKeyDown(KeyEventArgs e) { base.OnKeyDown(e); if (e.KeyCode == Keys.F2 && !e.Handled) { ShowEditor(); e.Handled = true; } }
+
+		// A click sets the focused column; a second click on the focused cell, not part of a double click, shows its editor.
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			CloseEditor();
+			clickEdit.Stop();
+			TreeListHitInfo hit = CalcHitInfo(e.Location);
+			bool again = e.Button == MouseButtons.Left && e.Clicks == 1 && hit.HitInfoType == HitInfoType.Cell && hit.Node == FocusedNode && hit.Column == FocusedColumn;
+			if (hit.HitInfoType == HitInfoType.Cell && hit.Column != null && hit.Column.OptionsColumn.AllowFocus) FocusedColumn = hit.Column;
+			base.OnMouseDown(e);
+			if (again) clickEdit.Start();
+		}
+
 		internal void RefreshTexts()
 		{
 			if (Nodes == null) return;
+			header?.Invalidate();
 			BeginUpdate();
 			foreach (var n in All(Nodes)) UpdateText(n);
 			EndUpdate();
