@@ -310,6 +310,28 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void ArtistEditedInItsTreeCellIsSavedIntoTheFile()
+		{
+			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
+			Run(() =>
+			{
+				Expand("A");
+				Until(() => Node("A/x.wav")[Get<object>("treeListColumn15")] as string == "One");
+				Focus("A/x.wav");
+				Tree.FocusedColumn = Get<DevExpress.XtraTreeList.Columns.TreeListColumn>("treeListColumn16");
+				Tree.ShowEditor();
+				Assert.Equal("Alpha", Tree.ActiveEditor.EditValue);
+				Tree.ActiveEditor.EditValue = "Omega";
+				Tree.CloseEditor();
+				Assert.Null(Tree.ActiveEditor);
+				Assert.True(Node("A/x.wav").Checked);
+				Click("barSaveTagsTags_ItemClick");
+				Until(() => Artist(wav) == "Omega");
+				Assert.Equal("Omega", Artist(wav));
+			});
+		}
+
+		[Fact]
 		public void FilenameFromTagsRenamesTheFilesItCanAndTheTreeFollows()
 		{
 			Wav("A/a.wav", "Alpha", "One", "Al");
