@@ -630,12 +630,13 @@ namespace DevExpress.XtraTreeList
 			}
 		}
 
-		// The header strip sits above the tree: docked next to it in the same place, or put above it and the tree moved down.
+		// The header strip sits above the tree: docked next to it in the same place, or put above it and the tree moved down
+		// (none for a tree docked at a side).
 		protected override void OnParentChanged(EventArgs e)
 		{
 			base.OnParentChanged(e);
-			header.Parent = Parent;
-			if (Parent == null) return;
+			header.Parent = Dock == DockStyle.Left || Dock == DockStyle.Right ? null : Parent;
+			if (header.Parent == null) return;
 			if (Dock == DockStyle.None) { header.SetBounds(Left, Top, Width, header.Height); header.Anchor = Anchor & ~AnchorStyles.Bottom; SetBounds(Left, Top + header.Height, Width, Height - header.Height); }
 			else { header.Dock = Dock == DockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top; int i = Parent.Controls.GetChildIndex(this); Parent.Controls.SetChildIndex(header, Dock == DockStyle.Bottom ? i : i + 1); }
 		}
