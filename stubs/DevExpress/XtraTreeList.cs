@@ -641,6 +641,7 @@ namespace DevExpress.XtraTreeList
 			else { header.Dock = Dock == DockStyle.Bottom ? DockStyle.Bottom : DockStyle.Top; int i = Parent.Controls.GetChildIndex(this); Parent.Controls.SetChildIndex(header, Dock == DockStyle.Bottom ? i : i + 1); }
 		}
 
+		protected override void Dispose(bool disposing) { if (disposing) clickEdit.Dispose(); base.Dispose(disposing); }
 		protected override void SetVisibleCore(bool value) { base.SetVisibleCore(value); if (header != null) header.Visible = value; }
 		protected override void OnSizeChanged(EventArgs e) { base.OnSizeChanged(e); Invalidate(); header.Invalidate(); }
 		protected override void OnBeforeSelect(TreeViewCancelEventArgs e) { CloseEditor(); base.OnBeforeSelect(e); }
