@@ -59,6 +59,9 @@ namespace ProppFrexx.Tests
 				{
 					try
 					{
+						// the host shows only during a job: Mono draws its one caret unlocked, so a paint here while another
+						// thread's text box has the caret can crash Xlib
+						host.Show();
 						StartMain();
 						ex = new Explorer(dir);
 						// Mono raises an MDI child's Load while it makes its handle, before InvokeRequired can be true: the folder
@@ -70,7 +73,7 @@ namespace ProppFrexx.Tests
 						job();
 					}
 					catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
-					finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); }
+					finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); host.Hide(); }
 				}));
 				running = false;
 				(dialogError ?? error)?.Throw();
