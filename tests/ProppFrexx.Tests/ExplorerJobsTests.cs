@@ -59,6 +59,9 @@ namespace ProppFrexx.Tests
 				{
 					try
 					{
+						// the host shows only during a job: Mono draws its one caret unlocked, so a paint here while another
+						// thread's text box has the caret can crash Xlib
+						host.Show();
 						StartMain();
 						ex = new Explorer(dir);
 						// Mono raises an MDI child's Load while it makes its handle, before InvokeRequired can be true: the folder
@@ -70,7 +73,7 @@ namespace ProppFrexx.Tests
 						job();
 					}
 					catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
-					finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); }
+					finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); host.Hide(); }
 				}));
 				running = false;
 				(dialogError ?? error)?.Throw();
@@ -306,6 +309,28 @@ namespace ProppFrexx.Tests
 				Until(() => Artist(P("A/Omega - Day Ride.wav")) == "Omega" && Artist(P("A/Zeta Group - Night Drive.wav")) == "Zeta Group");
 				Assert.Equal("Omega", Artist(P("A/Omega - Day Ride.wav")));
 				Assert.Equal("Zeta Group", Artist(P("A/Zeta Group - Night Drive.wav")));
+			});
+		}
+
+		[Fact]
+		public void ArtistEditedInItsTreeCellIsSavedIntoTheFile()
+		{
+			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
+			Run(() =>
+			{
+				Expand("A");
+				Until(() => Node("A/x.wav")[Get<object>("treeListColumn15")] as string == "One");
+				Focus("A/x.wav");
+				Tree.FocusedColumn = Get<DevExpress.XtraTreeList.Columns.TreeListColumn>("treeListColumn16");
+				Tree.ShowEditor();
+				Assert.Equal("Alpha", Tree.ActiveEditor.EditValue);
+				Tree.ActiveEditor.EditValue = "Omega";
+				Tree.CloseEditor();
+				Assert.Null(Tree.ActiveEditor);
+				Assert.True(Node("A/x.wav").Checked);
+				Click("barSaveTagsTags_ItemClick");
+				Until(() => Artist(wav) == "Omega");
+				Assert.Equal("Omega", Artist(wav));
 			});
 		}
 
