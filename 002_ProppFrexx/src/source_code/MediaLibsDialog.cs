@@ -40,6 +40,8 @@ namespace ProppFrexx
       private DevExpress.XtraEditors.LabelControl label30;
       private System.Windows.Forms.FolderBrowserDialog FolderBrowserDlg;
       private DevExpress.XtraEditors.SimpleButton AddMediaLibEmptyFolderButton;
+      private DevExpress.XtraEditors.SimpleButton RefreshMediaLibsButton;
+      private DevExpress.XtraEditors.SimpleButton ExportMediaLibsButton;
 		#endregion
 
 		#region Destructor
@@ -374,6 +376,8 @@ namespace ProppFrexx
             this.historyTldLabel = new DevExpress.XtraEditors.LabelControl();
             this.FolderBrowserDlg = new System.Windows.Forms.FolderBrowserDialog();
             this.AddMediaLibEmptyFolderButton = new DevExpress.XtraEditors.SimpleButton();
+            this.RefreshMediaLibsButton = new DevExpress.XtraEditors.SimpleButton();
+            this.ExportMediaLibsButton = new DevExpress.XtraEditors.SimpleButton();
             ((System.ComponentModel.ISupportInitialize)(this.MediaLibsListbox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.StatisticsPanel)).BeginInit();
@@ -384,7 +388,7 @@ namespace ProppFrexx
             // 
             this.CloseButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.CloseButton.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.CloseButton.Location = new System.Drawing.Point(413, 240);
+            this.CloseButton.Location = new System.Drawing.Point(413, 298);
             this.CloseButton.Name = "CloseButton";
             this.CloseButton.Size = new System.Drawing.Size(75, 23);
             this.CloseButton.TabIndex = 17;
@@ -394,7 +398,7 @@ namespace ProppFrexx
             // 
             this.OkButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.OkButton.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.OkButton.Location = new System.Drawing.Point(413, 209);
+            this.OkButton.Location = new System.Drawing.Point(413, 267);
             this.OkButton.Name = "OkButton";
             this.OkButton.Size = new System.Drawing.Size(75, 23);
             this.OkButton.TabIndex = 16;
@@ -410,7 +414,7 @@ namespace ProppFrexx
             this.MediaLibsListbox.Location = new System.Drawing.Point(12, 12);
             this.MediaLibsListbox.Name = "MediaLibsListbox";
             this.MediaLibsListbox.SelectionMode = System.Windows.Forms.SelectionMode.MultiExtended;
-            this.MediaLibsListbox.Size = new System.Drawing.Size(387, 172);
+            this.MediaLibsListbox.Size = new System.Drawing.Size(387, 230);
             this.MediaLibsListbox.SortOrder = System.Windows.Forms.SortOrder.Ascending;
             this.MediaLibsListbox.TabIndex = 0;
             this.MediaLibsListbox.SelectedIndexChanged += new System.EventHandler(this.MediaLibsListbox_SelectedIndexChanged);
@@ -505,7 +509,7 @@ namespace ProppFrexx
             this.StatisticsPanel.Controls.Add(this.label26);
             this.StatisticsPanel.Controls.Add(this.label27);
             this.StatisticsPanel.Controls.Add(this.totalDurationLabel);
-            this.StatisticsPanel.Location = new System.Drawing.Point(12, 209);
+            this.StatisticsPanel.Location = new System.Drawing.Point(12, 267);
             this.StatisticsPanel.Name = "StatisticsPanel";
             this.StatisticsPanel.Size = new System.Drawing.Size(387, 52);
             this.StatisticsPanel.TabIndex = 15;
@@ -622,7 +626,7 @@ namespace ProppFrexx
             this.label30.Appearance.ForeColor = System.Drawing.Color.DimGray;
             this.label30.Appearance.TextOptions.Trimming = DevExpress.Utils.Trimming.EllipsisPath;
             this.label30.AutoSizeMode = DevExpress.XtraEditors.LabelAutoSizeMode.None;
-            this.label30.Location = new System.Drawing.Point(12, 190);
+            this.label30.Location = new System.Drawing.Point(12, 248);
             this.label30.Name = "label30";
             this.label30.Size = new System.Drawing.Size(387, 13);
             this.label30.TabIndex = 14;
@@ -655,13 +659,33 @@ namespace ProppFrexx
             this.AddMediaLibEmptyFolderButton.Text = "Empty Folder";
             this.AddMediaLibEmptyFolderButton.Click += new System.EventHandler(this.AddFolderButton_Click);
             // 
+            // RefreshMediaLibsButton
+            // 
+            this.RefreshMediaLibsButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.RefreshMediaLibsButton.Location = new System.Drawing.Point(413, 190);
+            this.RefreshMediaLibsButton.Name = "RefreshMediaLibsButton";
+            this.RefreshMediaLibsButton.Size = new System.Drawing.Size(75, 23);
+            this.RefreshMediaLibsButton.TabIndex = 7;
+            this.RefreshMediaLibsButton.Text = "Refresh";
+            this.RefreshMediaLibsButton.Click += new System.EventHandler(this.DeleteMediaLibsButton_Click);
+            // 
+            // ExportMediaLibsButton
+            // 
+            this.ExportMediaLibsButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
+            this.ExportMediaLibsButton.Location = new System.Drawing.Point(413, 219);
+            this.ExportMediaLibsButton.Name = "ExportMediaLibsButton";
+            this.ExportMediaLibsButton.Size = new System.Drawing.Size(75, 23);
+            this.ExportMediaLibsButton.TabIndex = 8;
+            this.ExportMediaLibsButton.Text = "Export...";
+            this.ExportMediaLibsButton.Click += new System.EventHandler(this.AddMediaLibEmptyFolderButton_Click);
+            // 
             // MediaLibsDialog
             // 
             this.AcceptButton = this.OkButton;
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.CloseButton;
-            this.ClientSize = new System.Drawing.Size(500, 275);
+            this.ClientSize = new System.Drawing.Size(500, 333);
             this.Controls.Add(this.label30);
             this.Controls.Add(this.StatisticsPanel);
             this.Controls.Add(this.pictureBox1);
@@ -672,6 +696,8 @@ namespace ProppFrexx
             this.Controls.Add(this.AddMediaLibFilesButton);
             this.Controls.Add(this.AddMediaLibFolderButton);
             this.Controls.Add(this.CloseButton);
+            this.Controls.Add(this.RefreshMediaLibsButton);
+            this.Controls.Add(this.ExportMediaLibsButton);
             this.HelpButton = true;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             this.MaximizeBox = false;
