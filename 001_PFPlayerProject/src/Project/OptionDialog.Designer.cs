@@ -187,6 +187,7 @@ namespace ProppFrexx
             this.labelConfigFormat = new DevExpress.XtraEditors.LabelControl();
             this.labelWaveLimit = new DevExpress.XtraEditors.LabelControl();
             this.buttonOk = new DevExpress.XtraEditors.SimpleButton();
+            this.btnEditorConfig = new DevExpress.XtraEditors.SimpleButton();
             this.buttonDefaults = new DevExpress.XtraEditors.SimpleButton();
             this.groupMixingFades = new DevExpress.XtraEditors.GroupControl();
             this.checkAutoNextPriority = new DevExpress.XtraEditors.CheckEdit();
@@ -579,6 +580,15 @@ namespace ProppFrexx
             this.labelWaveLimit.SuperTip = superToolTip10;
             this.labelWaveLimit.TabIndex = 0;
             this.labelWaveLimit.Text = "Stream Chunk:";
+            // 
+            // btnEditorConfig
+            // 
+            this.btnEditorConfig.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.btnEditorConfig.Location = new System.Drawing.Point(155, 390);
+            this.btnEditorConfig.Name = "btnEditorConfig";
+            this.btnEditorConfig.Size = new System.Drawing.Size(110, 23);
+            this.btnEditorConfig.Text = "Library Manager...";
+            this.btnEditorConfig.Click += new System.EventHandler(this.btnEditorConfig_Click);
             // 
             // buttonOk
             // 
@@ -2557,6 +2567,7 @@ namespace ProppFrexx
             this.Controls.Add(this.navBar);
             this.Controls.Add(this.buttonDefaults);
             this.Controls.Add(this.buttonOk);
+            this.Controls.Add(this.btnEditorConfig);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedDialog;
             this.HelpButton = true;
             this.IconOptions.Icon = ((System.Drawing.Icon)(resources.GetObject("IconOptions.Icon")));

@@ -542,6 +542,14 @@ namespace ProppFrexx
 			}
 		}
 
+		private void btnEditorConfig_Click(object sender, System.EventArgs e)
+		{
+			using (MediaLibsDialog libsConfig = new MediaLibsDialog())
+			{
+				libsConfig.ShowDialog(this);
+			}
+		}
+
 		private void OpenTagsDialog(object sender, System.EventArgs e)
 		{
 			using (OptionsTAGsDialog optionsTAGsDialog = new OptionsTAGsDialog())
