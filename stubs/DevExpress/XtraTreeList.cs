@@ -66,7 +66,7 @@ namespace DevExpress.XtraTreeList.Columns
 		public int VisibleIndex { get => visibleIndex; set { visibleIndex = value; Owner?.RefreshTexts(); } }
 		public bool Visible { get => visibleIndex >= 0; set { if (value != Visible) VisibleIndex = value ? (Owner?.Columns.Max(c => c.VisibleIndex) ?? -1) + 1 : -1; } }
 		public TreeList TreeList => Owner;
-		public void BestFit() { }
+		public void BestFit() => Owner?.BestFit(this);
 		public override string ToString() => Caption ?? FieldName ?? Name;
 	}
 
@@ -516,10 +516,24 @@ namespace DevExpress.XtraTreeList
 			if (c.ContainsFocus) Focus();
 			if (IsHandleCreated) BeginInvoke(new Action(c.Dispose)); else c.Dispose();
 		}
-		public void BestFitColumns() { }
-		public void ColumnsCustomization() { }
+		public void BestFitColumns() { foreach (var c in Columns.Where(c => c.Visible)) BestFit(c); }
+		// The column chooser: a small window listing the columns, a check shows or hides each.
+		public void ColumnsCustomization()
+		{
+			var list = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true };
+			foreach (var c in Columns.Where(c => c.OptionsColumn.ShowInCustomizationForm)) list.Items.Add(c, c.Visible);
+			list.ItemCheck += (s, e) => ((TreeListColumn)list.Items[e.Index]).Visible = e.NewValue == CheckState.Checked;
+			var form = new Form { Text = "Customization", FormBorderStyle = FormBorderStyle.SizableToolWindow, ShowInTaskbar = false, StartPosition = FormStartPosition.CenterParent, Size = new Size(200, 300) };
+			form.Controls.Add(list);
+			form.Show(FindForm());
+		}
+		internal void BestFit(TreeListColumn column)
+		{
+			column.Width = Math.Max(column.MinWidth, All(Nodes).Select(n => DisplayText(n, column)).Append(column.ToString()).Max(t => TextRenderer.MeasureText(t, Font).Width) + 8);
+			RefreshTexts();
+		}
 		public void RefreshNode(TreeListNode node) => UpdateText(node);
-		public void BestFitColumns(bool autoWidth) { }
+		public void BestFitColumns(bool autoWidth) => BestFitColumns();
 		public void ClearSorting() { foreach (var c in Columns) c.SortOrder = SortOrder.None; }
 		public void SaveLayoutToXml(string path) { }
 		public void RestoreLayoutFromXml(string path) { }
