@@ -256,6 +256,7 @@ namespace ProppFrexx
         private void OnItemClearSorting(object sender, ItemClickEventArgs e)
         {
             qVO.FocusedNode = null;
+            qVO.ClearSorting();
         }
         private void OnItemBestFit(object sender, ItemClickEventArgs e)
         {
