@@ -262,7 +262,7 @@ namespace ProppFrexx
                     connectionDialog.Title = "Export to Database";
                     if (connectionDialog.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
                     {
-                        txtTargetFile.Text = string.Format("DB:{0}#{1}#{2}", connectionDialog.ConnectString, connectionDialog.TableName, connectionDialog.BaseDirectory);
+                        txtTargetFile.Text = string.Format("DB:{0}/{1}/{2}", connectionDialog.ConnectString, connectionDialog.TableName, connectionDialog.BaseDirectory);
                     }
                 }
             }
