@@ -388,7 +388,7 @@ namespace DevExpress.XtraTreeList
 	}
 
 	// A TreeView that holds the DevExpress tree: each node's row shows its visible column values as cells at the columns' widths;
-	// a click on the focused cell (or F2, or ShowEditor) shows an editor over it, Enter or leaving posts, Escape cancels.
+	// a click on the focused cell (or F2) shows an editor over it, Enter or leaving posts, Escape cancels.
 	public class TreeList : TreeView, ISupportInitialize, XtraPrinting.IPrintable
 	{
 		readonly ColumnHeaders header;
@@ -439,7 +439,6 @@ namespace DevExpress.XtraTreeList
 		public object MenuManager { get; set; }
 		public ShowButtonModeEnum ShowButtonMode { get; set; }
 		public TreeListColumn FocusedColumn { get; set; }
-		public XtraEditors.BaseEdit ActiveEditor => editor;
 		public int SortedColumnCount => Columns.Count(c => c.SortOrder != SortOrder.None);
 
 		public TreeListNode FocusedNode
@@ -473,7 +472,7 @@ namespace DevExpress.XtraTreeList
 		public void CloseEditor() { PostEditor(); HideEditor(); }
 
 		// The focused cell's editor: ShowingEditor may cancel it; the repository item is the column's or CustomNodeCellEdit's.
-		public void ShowEditor()
+		void ShowEditor()
 		{
 			TreeListNode node = FocusedNode;
 			TreeListColumn col = FocusedColumn;
@@ -499,7 +498,7 @@ namespace DevExpress.XtraTreeList
 		}
 
 		// The editor's value goes into the node, and CellValueChanged is raised, when it differs.
-		public void PostEditor()
+		void PostEditor()
 		{
 			if (editor == null) return;
 			object v = editor.EditValue;

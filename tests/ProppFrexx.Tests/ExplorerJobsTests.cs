@@ -322,11 +322,11 @@ namespace ProppFrexx.Tests
 				Until(() => Node("A/x.wav")[Get<object>("treeListColumn15")] as string == "One");
 				Focus("A/x.wav");
 				Tree.FocusedColumn = Get<DevExpress.XtraTreeList.Columns.TreeListColumn>("treeListColumn16");
-				Tree.ShowEditor();
-				Assert.Equal("Alpha", Tree.ActiveEditor.EditValue);
-				Tree.ActiveEditor.EditValue = "Omega";
+				typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Tree, new object[] { new KeyEventArgs(Keys.F2) });
+				var editor = Tree.Controls.OfType<DevExpress.XtraEditors.BaseEdit>().Single();
+				Assert.Equal("Alpha", editor.EditValue);
+				editor.EditValue = "Omega";
 				Tree.CloseEditor();
-				Assert.Null(Tree.ActiveEditor);
 				Assert.True(Node("A/x.wav").Checked);
 				Click("barSaveTagsTags_ItemClick");
 				Until(() => Artist(wav) == "Omega");
