@@ -23,9 +23,6 @@ namespace Un4seen.Bass.AddOn.Fx
 	}
 
 	[Serializable]
-	public sealed class BASS_BFX_PEAKEQ { }
-
-	[Serializable]
 	public struct BASS_BFX_ENV_NODE
 	{
 		public double pos;

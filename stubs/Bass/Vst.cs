@@ -7,11 +7,7 @@ namespace Un4seen.Bass.AddOn.Vst
 	public enum BASSVSTDsp { BASS_VST_DEFAULT = 0 }
 
 	[Serializable]
-	public sealed class BASS_VST_INFO
-	{
-		public string effectName = string.Empty;
-		public bool hasEditor;
-	}
+	public sealed class BASS_VST_INFO { }
 
 	public static class BassVst
 	{

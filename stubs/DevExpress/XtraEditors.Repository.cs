@@ -89,7 +89,6 @@ namespace DevExpress.XtraEditors.Controls
 		public object Value { get; set; }
 		public bool Valid { get; set; } = true;
 	}
-	public delegate void BaseContainerValidateEditorEventHandler(object sender, BaseContainerValidateEditorEventArgs e);
 
 	// Items of a list editor; when owned by a Windows Forms list, the list shows the same items.
 	public class ListItemCollection<T> : Collection<T>

@@ -531,7 +531,6 @@ namespace DevExpress.XtraTreeList
 			column.Width = Math.Max(column.MinWidth, All(Nodes).Select(n => DisplayText(n, column)).Append(column.ToString()).Max(t => TextRenderer.MeasureText(t, Font).Width) + 8);
 			RefreshTexts();
 		}
-		public void RefreshNode(TreeListNode node) => UpdateText(node);
 		public void BestFitColumns(bool autoWidth) => BestFitColumns();
 		public void ClearSorting() { foreach (var c in Columns) c.SortOrder = SortOrder.None; }
 		public void SaveLayoutToXml(string path) { }
