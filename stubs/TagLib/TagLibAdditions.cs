@@ -166,8 +166,8 @@ public static class TagLibAdditions
 
 	extension(TagTypes)
 	{
-		public static TagTypes BroadcastExtension => (TagTypes)0x40000;
-		public static TagTypes Cart => (TagTypes)0x80000;
+		public static TagTypes BroadcastExtension => (TagTypes)0x400;
+		public static TagTypes Cart => (TagTypes)0x800;
 	}
 
 	extension(Picture)
