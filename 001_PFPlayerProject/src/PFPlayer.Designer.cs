@@ -41,12 +41,12 @@ namespace ProppFrexx
                 filterRepository = Txt(), tempoRepository = Txt(), pitchRepository = Txt(), dualRepository = Txt() });
             Item(openFileItem = new BarButtonItem(), "Open...", OnOpenFileItemClick);
             Item(refreshItem = new BarButtonItem(), "Save TAGs", OnRefreshItemClick);
-            Item(ApplyItem = new BarButtonItem(), "Save event data to TAG", OnApplyItemClick);
+            Item(ApplyItem = new BarButtonItem(), "Clear event data TAG", OnApplyItemClick);
             Item(ClearItem = new BarButtonItem(), "Save meta data file", OnClearItemClick);
             Item(SaveAllItem = new BarButtonItem(), "Remove meta data file", OnSaveAllClick);
             Item(ShowInfoItem = new BarButtonItem(), "File info...", OnShowInfoClick);
             Item(EditTagsButton = new BarButtonItem(), "Reload TAGs", OnReloadClick);
-            Item(RemoveAllItem = new BarButtonItem(), "All");
+            Item(RemoveAllItem = new BarButtonItem(), "All", OnRemoveAllClick);
             Item(RemoveId3v2Item = new BarButtonItem(), "ID3v1", OnRemoveId3v2Click);
             Item(RemoveAppleItem = new BarButtonItem(), "ID3v2", OnRemoveAppleClick);
             Item(RemoveFlacItem = new BarButtonItem(), "ASF", OnRemoveFlacClick);
@@ -339,6 +339,7 @@ namespace ProppFrexx
             foreach (var t in new[] { GenreTokens, GroupingTokens, MoodTokens, StyleTokens, EnergyTokens, energyTagToken, energyTag2Token }) t.Properties.ValidateToken += OnValidateToken;
             addFolderButton.Click += OnOpenMenuItemClick;
             openFileButton.Click += OnSaveAndCloseClick;
+            SaveButton.Click += (s, e) => ApplyChanges(true);
             ClearButton.MouseUp += OnSaveRemoveMouseUp;
             ResetButton.MouseClick += OnResetMouseClick;
             exportLogButton.Click += OnRemoveAllButtonClick;

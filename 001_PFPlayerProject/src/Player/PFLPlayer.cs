@@ -102,6 +102,18 @@ namespace ProppFrexx
 			RemoveAllItem.PerformClick();
 		}
 
+		private void OnRemoveAllClick(object sender, ItemClickEventArgs e)
+		{
+			UpdateItemStates(sender, e);
+			foreach (BarItemLink link in TagsMenu.ItemLinks)
+			{
+				if (link.Item != RemoveAllItem && link.Item.Enabled)
+				{
+					link.Item.PerformClick();
+				}
+			}
+		}
+
 		private void OnShowInfoClick(object sender, ItemClickEventArgs e)
 		{
 			if (currentMedia != null)
