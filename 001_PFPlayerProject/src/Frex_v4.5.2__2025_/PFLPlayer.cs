@@ -716,7 +716,7 @@ namespace ProppFrexx
 			{
 				return;
 			}
-			if (!TrackHasReplayGainPeak || !TrackHasReplayGainPeak)
+			if (!TrackHasReplayGain || !TrackHasReplayGainPeak)
 			{
 				ThreadPool.QueueUserWorkItem(new WaitCallback(this.AnalyzeReplayGain), currentMedia);
 			}

@@ -186,7 +186,7 @@ namespace ProppFrexx
                 e.Cancel = true;
                 return;
             }
-            ctrlAltBItem.Caption = string.Format("テ发家 {0:00.00}]]B", (float)TranslateOriginalTempo(BpmDisplay.Number));
+            ctrlAltBItem.Caption = string.Format("Apply BPM {0:00.00}", (float)TranslateOriginalTempo(BpmDisplay.Number));
             ctrlAltBItem.Enabled = BpmDisplay.ForeColor != System.Drawing.Color.DarkGray;
             volumeEditItem.EditValue = currentMedia.BPM;
         }
