@@ -2,9 +2,6 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
-using System.Reflection;
-using System.Runtime.Serialization;
-using System.Text;
 using Audio.Runtime;
 using ProppFrexx.UI;
 using Xunit;
@@ -87,30 +84,6 @@ namespace ProppFrexx.Tests
 		public void FileNamesAreSanitised(string name, bool allChars, string extension, string expected)
 		{
 			Assert.Equal(expected, AppRuntime.SanitizeFileName(name, allChars, extension));
-		}
-
-		[Fact]
-		public void RemoveBwfAndRemoveCartTakeTheirChunksOutOfAWav()
-		{
-			string wav = Path.Combine(dir, "bc.wav");
-			using (var w = new BinaryWriter(File.Create(wav)))
-			{
-				w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(4 + 24 + 610 + 2056 + 12); w.Write(Encoding.ASCII.GetBytes("WAVEfmt ")); w.Write(16);
-				w.Write((short)1); w.Write((short)1); w.Write(22050); w.Write(44100); w.Write((short)2); w.Write((short)16);
-				w.Write(Encoding.ASCII.GetBytes("bext")); w.Write(602); w.Write(new byte[602]);
-				w.Write(Encoding.ASCII.GetBytes("cart")); w.Write(2048); w.Write(new byte[2048]);
-				w.Write(Encoding.ASCII.GetBytes("data")); w.Write(4); w.Write(0);
-			}
-			var media = new MediaEntry(wav, "bc", TimeSpan.Zero);
-			media.GetTagInfo(true, 0);
-			// the tag removals need no window (which stops at its licence check): run on the player object alone
-			var player = FormatterServices.GetUninitializedObject(typeof(PFLPlayer));
-			typeof(PFLPlayer).GetField("currentMedia", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(player, media);
-			foreach (string handler in new[] { "OnRemoveListTagsClick", "OnRemoveNativeTagsClick" })
-				typeof(PFLPlayer).GetMethod(handler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(player, new object[] { null, null });
-			string chunks = Encoding.ASCII.GetString(File.ReadAllBytes(wav));
-			Assert.DoesNotContain("bext", chunks);
-			Assert.DoesNotContain("cart", chunks);
 		}
 
 		[Fact]

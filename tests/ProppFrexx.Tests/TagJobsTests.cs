@@ -226,5 +226,27 @@ namespace ProppFrexx.Tests
 			Assert.False(e.ReadMetaDataFromFile(e.TAGs));
 			Assert.True(e.RemoveMetaDataFile());
 		}
+
+		[Fact]
+		public void EditorRemovesTheBwfAndCartChunksOfAWav()
+		{
+			string f = Path.Combine(dir, "bc.wav");
+			using (var w = new BinaryWriter(File.Create(f)))
+			{
+				w.Write(Encoding.ASCII.GetBytes("RIFF")); w.Write(4 + 24 + 610 + 2056 + 12); w.Write(Encoding.ASCII.GetBytes("WAVEfmt ")); w.Write(16);
+				w.Write((short)1); w.Write((short)1); w.Write(22050); w.Write(44100); w.Write((short)2); w.Write((short)16);
+				w.Write(Encoding.ASCII.GetBytes("bext")); w.Write(602); w.Write(new byte[602]);
+				w.Write(Encoding.ASCII.GetBytes("cart")); w.Write(2048); w.Write(new byte[2048]);
+				w.Write(Encoding.ASCII.GetBytes("data")); w.Write(4); w.Write(0);
+			}
+			using (var ed = new TAGEditor(Entry(f)))
+			{
+				Call(ed, "barButtonItemRemoveId3v1_ItemClick", null, null);
+				Call(ed, "barButtonItemRemoveId3v2_ItemClick", null, null);
+			}
+			string chunks = Encoding.ASCII.GetString(File.ReadAllBytes(f));
+			Assert.DoesNotContain("bext", chunks);
+			Assert.DoesNotContain("cart", chunks);
+		}
 	}
 }
