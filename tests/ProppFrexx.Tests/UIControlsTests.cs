@@ -66,6 +66,16 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void RefusedControlsAreFinalizedWithoutEndingTheProcess()
+		{
+			// An exception in a finalizer would end this process here.
+			foreach (Func<Control> create in new Func<Control>[] { () => new RotaryKnob(), () => new DigitalClock(), () => new DigitalNumber() })
+				Assert.Throws<LicenseException>(() => create());
+			GC.Collect();
+			GC.WaitForPendingFinalizers();
+		}
+
+		[Fact]
 		public void GorgyClockDrawsTheTimeItIsGiven()
 		{
 			using (var clock = new ClockUnderTest { Size = new Size(400, 200), ShowDate = false, MultiColorDisplay = false, ForeColor = Color.Red })

@@ -755,7 +755,7 @@ namespace ProppFrexx.UI
 	// recheck running or waiting threads
 	private bool GetWorkerControlIsBusy()
 		{
-		return SmoothMoveWorker.IsBusy;
+		return SmoothMoveWorker != null && SmoothMoveWorker.IsBusy;
 		}
 
 	/// <summary>

@@ -86,7 +86,7 @@ namespace ProppFrexx.UI{
 				_digidisp_s=null;
 				_digidisp_u=null;
 			}
-			_G.Dispose();
+			if(_G!=null) _G.Dispose();
 			base.Dispose( disposing );	
 		}
 

@@ -171,7 +171,7 @@ namespace ProppFrexx.UI
                 }
             }
 
-            graphics.Dispose();
+            if (graphics != null) graphics.Dispose();
             base.Dispose(disposing);
         }
 
