@@ -227,16 +227,6 @@ internal static class StringTable
 			{ 9350, "The evaluation version can only be used {0} times at run-time! The control is not licensed; please register to get a full license." },
 			{ 9616, "No valid license key found! The control is not licensed." },
 			{ 17068, "{0}: Value={1}, Delta={2}" },
-			{ 17122, "Matching PeakMeter property not found!" },
-			{ 17202, "ShowRMS" },
-			{ 17220, "ShowPeak" },
-			{ 17240, "Determines the orientation style of a level meter." },
-			{ 17344, "Show Level Text:" },
-			{ 17380, "Determines if the level text is drawn." },
-			{ 17460, "Show RMS:" },
-			{ 17482, "Determines if and how an additional RMS value is displayed." },
-			{ 17604, "Show Peak:" },
-			{ 17628, "Determines if and how peak values are shown and held." },
 		};
 
 		internal static string oDj(int id)

@@ -34,7 +34,7 @@ namespace qp
 			PropertyDescriptor pd = TypeDescriptor.GetProperties(peakMeter)[propertyName];
 			if (pd == null)
 			{
-				throw new ArgumentException(StringTable.StringLookup.oDj(17122), propertyName);
+				throw new ArgumentException("Matching PeakMeter property not found!", propertyName);
 			}
 
 			return pd;
@@ -78,7 +78,7 @@ namespace qp
 		public PeakMeter.ShowRMSStyle ShowRMS
 		{
 			get { return peakMeter.ShowRMS; }
-			set { GetPropertyByName(StringTable.StringLookup.oDj(17202)).SetValue(peakMeter, value); }
+			set { GetPropertyByName("ShowRMS").SetValue(peakMeter, value); }
 		}
 
 		/// <summary>
@@ -96,7 +96,7 @@ namespace qp
 		public PeakMeter.PeakDisplayStyle ShowPeak
 		{
 			get { return peakMeter.ShowPeak; }
-			set { GetPropertyByName(StringTable.StringLookup.oDj(17220)).SetValue(peakMeter, value); }
+			set { GetPropertyByName("ShowPeak").SetValue(peakMeter, value); }
 		}
 
 		/// <summary>
@@ -180,7 +180,7 @@ namespace qp
 
 				new DesignerActionPropertyItem(StringTable.StringLookup.oDj(1798),
 					StringTable.StringLookup.oDj(2956), StringTable.StringLookup.oDj(2886),
-					StringTable.StringLookup.oDj(17240)),
+					"Determines the orientation style of a level meter."),
 
 				new DesignerActionPropertyItem(StringTable.StringLookup.oDj(1968),
 					StringTable.StringLookup.oDj(3078), StringTable.StringLookup.oDj(2886),
@@ -191,12 +191,12 @@ namespace qp
 					StringTable.StringLookup.oDj(3614)),
 
 				new DesignerActionPropertyItem(StringTable.StringLookup.oDj(2428),
-					StringTable.StringLookup.oDj(17344), StringTable.StringLookup.oDj(2886),
-					StringTable.StringLookup.oDj(17380)),
+					"Show Level Text:", StringTable.StringLookup.oDj(2886),
+					"Determines if the level text is drawn."),
 
-				new DesignerActionPropertyItem(StringTable.StringLookup.oDj(17202),
-					StringTable.StringLookup.oDj(17460), StringTable.StringLookup.oDj(2886),
-					StringTable.StringLookup.oDj(17482)),
+				new DesignerActionPropertyItem("ShowRMS",
+					"Show RMS:", StringTable.StringLookup.oDj(2886),
+					"Determines if and how an additional RMS value is displayed."),
 
 				new DesignerActionMethodItem(this,
 					StringTable.StringLookup.oDj(3860), StringTable.StringLookup.oDj(3890),
@@ -206,9 +206,9 @@ namespace qp
 					StringTable.StringLookup.oDj(3990), StringTable.StringLookup.oDj(2910),
 					StringTable.StringLookup.oDj(4028)),
 
-				new DesignerActionPropertyItem(StringTable.StringLookup.oDj(17220),
-					StringTable.StringLookup.oDj(17604), StringTable.StringLookup.oDj(2910),
-					StringTable.StringLookup.oDj(17628))
+				new DesignerActionPropertyItem("ShowPeak",
+					"Show Peak:", StringTable.StringLookup.oDj(2910),
+					"Determines if and how peak values are shown and held.")
 			};
 
 			//
