@@ -349,6 +349,10 @@ namespace DevExpress.XtraEditors
 			return i;
 		}
 		void Reselect() { if (SelectedIndex < 0 && editValue != null && IndexOf(editValue) >= 0) SelectedIndex = IndexOf(editValue); }
+		// An index past the items selects none (DevExpress sets no item; the ComboBox would throw).
+		public new int SelectedIndex { get => base.SelectedIndex; set => base.SelectedIndex = value < Items.Count ? value : -1; }
+		// A value not among the items is shown as it is, as in DevExpress (a ComboBox list shows none).
+		public new string Text { get => SelectedIndex < 0 && DropDownStyle == ComboBoxStyle.DropDownList ? editValue?.ToString() ?? "" : base.Text; set => base.Text = value; }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
