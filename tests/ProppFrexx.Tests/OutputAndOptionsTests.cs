@@ -217,6 +217,45 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void TaggerOptionsShowTheMainWindowsOutputAndOkSavesItWithTheSettings()
+		{
+			ProppFrexx_Tagger main = global::xP.Glob.MainForm;
+			PFConfig player = AppRuntime.Config, tagger = global::xP.Glob.Config;
+			bool downmix = tagger.AUDIO_Downmix;
+			string output = tagger.OutputConfigString;
+			TaggerStartTests.Keeping(() =>
+			{
+				try
+				{
+					TaggerStartTests.AnsweringDialogs(() => new ProppFrexx_Tagger(new Arguments(null)));
+					AppRuntime.Config = tagger; // as the Tagger's Main does
+					// the main window's output, which its Load makes (the licence refusal comes before)
+					OutputMixer mixer = new OutputMixer { _config = new OutputDeviceConfig(DirectSound.DStdevicename, DriverModelType.WDM, 44100, true, false, false, 1, 0) { BufferSize = 250 } };
+					typeof(ProppFrexx_Tagger).GetField("mixer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(global::xP.Glob.MainForm, mixer);
+					using (OptionDialog options = new OptionDialog())
+					{
+						options.Show();
+						Assert.Equal(250, Field<SpinEdit>(options, "spinBufferSize").Value);
+						Field<SpinEdit>(options, "spinBufferSize").Value = 300;
+						Field<CheckEdit>(options, "checkDownmix").Checked = !downmix;
+						Field<SimpleButton>(options, "buttonDefaults").PerformClick();
+					}
+					PFConfig reread = new PFConfig(ProppFrexx_Tagger.AppConfigFileNameAndPath);
+					reread.LoadConfig();
+					Assert.Equal(!downmix, reread.AUDIO_Downmix);
+					Assert.Equal(300, OutputDeviceConfig.FromStringConfig(reread.OutputConfigString).BufferSize);
+				}
+				finally
+				{
+					global::xP.Glob.MainForm = main;
+					AppRuntime.Config = player;
+					tagger.AUDIO_Downmix = downmix;
+					tagger.OutputConfigString = output;
+				}
+			}, ProppFrexx_Tagger.AppConfigFileNameAndPath);
+		}
+
+		[Fact]
 		public void MixingConfigIsKeptPerEntryType()
 		{
 			string file = Path.Combine(dir, "x.mix");

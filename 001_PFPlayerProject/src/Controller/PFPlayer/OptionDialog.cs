@@ -275,6 +275,9 @@ namespace ProppFrexx
 			trackBpmRange.Width = labelBpmRange.Width;
 		}
 
+		// The output of the program the dialog is in: the Tagger's main window mixer, else the PFL player's.
+		private OutputMixer Output { get { return xP.Ga.Cu6?.Output ?? AppRuntime.CurrentPlayer.Output; } }
+
 		private void LoadSettings(object sender, System.EventArgs e)
 		{
 			checkDownmix.Checked = AppRuntime.Config.AUDIO_Downmix;
@@ -325,7 +328,7 @@ namespace ProppFrexx
 			checkSaveWaveForm.Checked = AppRuntime.Config.SaveWaveForm;
 			comboOutputDevice.Properties.Items.Clear();
 			comboOutputDevice.Properties.Items.AddRange(AppRuntime.WasapiDevices);
-			comboOutputDevice.SelectedIndex = AppRuntime.CurrentPlayer.Output.WasapiState.Device;
+			comboOutputDevice.SelectedIndex = Output.WasapiState.Device;
 			try
 			{
 				int deviceIndex = comboOutputDevice.SelectedIndex;
@@ -351,12 +354,12 @@ namespace ProppFrexx
 			catch
 			{
 			}
-			comboChannel.SelectedIndex = AppRuntime.CurrentPlayer.Output.WasapiState.Channel;
-			checkExclusive.Checked = AppRuntime.CurrentPlayer.Output.WasapiState.Exclusive;
-			spinBufferSize.Value = AppRuntime.CurrentPlayer.Output.WasapiState.BufferSize;
-			spinUpdatePeriod.Value = AppRuntime.CurrentPlayer.Output.WasapiState.UpdatePeriod;
-			comboFrequency.EditValue = AppRuntime.CurrentPlayer.Output.WasapiState.OutputFrequency.ToString();
-			checkNonstop.Checked = AppRuntime.CurrentPlayer.Output.WasapiState.UseNonstop;
+			comboChannel.SelectedIndex = Output.WasapiState.Channel;
+			checkExclusive.Checked = Output.WasapiState.Exclusive;
+			spinBufferSize.Value = Output.WasapiState.BufferSize;
+			spinUpdatePeriod.Value = Output.WasapiState.UpdatePeriod;
+			comboFrequency.EditValue = Output.WasapiState.OutputFrequency.ToString();
+			checkNonstop.Checked = Output.WasapiState.UseNonstop;
 			ValidateWasapiFormat();
 		}
 
@@ -419,57 +422,57 @@ namespace ProppFrexx
 			AppRuntime.Config.SaveWaveForm = checkSaveWaveForm.Checked;
 			bool changed = false;
 			DriverModelType driverModelType = DriverModelType.WASAPI;
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.DriverModel != driverModelType)
+			if (Output.WasapiState.DriverModel != driverModelType)
 			{
-				AppRuntime.CurrentPlayer.Output.WasapiState.DriverModel = driverModelType;
+				Output.WasapiState.DriverModel = driverModelType;
 				changed = true;
 			}
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.DriverModel == DriverModelType.WASAPI)
+			if (Output.WasapiState.DriverModel == DriverModelType.WASAPI)
 			{
 				if (comboOutputDevice.SelectedIndex < 0)
 				{
 					comboOutputDevice.SelectedIndex = 0;
 				}
-				if (AppRuntime.CurrentPlayer.Output.WasapiState.Device != comboOutputDevice.SelectedIndex)
+				if (Output.WasapiState.Device != comboOutputDevice.SelectedIndex)
 				{
-					AppRuntime.CurrentPlayer.Output.WasapiState.Device = comboOutputDevice.SelectedIndex;
+					Output.WasapiState.Device = comboOutputDevice.SelectedIndex;
 					changed = true;
 				}
-				if (AppRuntime.CurrentPlayer.Output.WasapiState.Channel != comboChannel.SelectedIndex)
+				if (Output.WasapiState.Channel != comboChannel.SelectedIndex)
 				{
-					AppRuntime.CurrentPlayer.Output.WasapiState.Channel = comboChannel.SelectedIndex;
+					Output.WasapiState.Channel = comboChannel.SelectedIndex;
 					changed = true;
 				}
 			}
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.OutputFrequency != int.Parse(comboFrequency.Text))
+			if (Output.WasapiState.OutputFrequency != int.Parse(comboFrequency.Text))
 			{
-				AppRuntime.CurrentPlayer.Output.WasapiState.OutputFrequency = int.Parse(comboFrequency.Text);
+				Output.WasapiState.OutputFrequency = int.Parse(comboFrequency.Text);
 				changed = true;
 			}
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.UseNonstop != checkNonstop.Checked)
+			if (Output.WasapiState.UseNonstop != checkNonstop.Checked)
 			{
-				AppRuntime.CurrentPlayer.Output.WasapiState.UseNonstop = checkNonstop.Checked;
+				Output.WasapiState.UseNonstop = checkNonstop.Checked;
 				changed = true;
 			}
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.Exclusive != checkExclusive.Checked)
+			if (Output.WasapiState.Exclusive != checkExclusive.Checked)
 			{
-				AppRuntime.CurrentPlayer.Output.WasapiState.Exclusive = checkExclusive.Checked;
+				Output.WasapiState.Exclusive = checkExclusive.Checked;
 				changed = true;
 			}
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.BufferSize != (int)spinBufferSize.Value)
+			if (Output.WasapiState.BufferSize != (int)spinBufferSize.Value)
 			{
-				AppRuntime.CurrentPlayer.Output.WasapiState.BufferSize = (int)spinBufferSize.Value;
+				Output.WasapiState.BufferSize = (int)spinBufferSize.Value;
 				changed = true;
 			}
-			if (AppRuntime.CurrentPlayer.Output.WasapiState.UpdatePeriod != (int)spinUpdatePeriod.Value)
+			if (Output.WasapiState.UpdatePeriod != (int)spinUpdatePeriod.Value)
 			{
-				AppRuntime.CurrentPlayer.Output.WasapiState.UpdatePeriod = (int)spinUpdatePeriod.Value;
+				Output.WasapiState.UpdatePeriod = (int)spinUpdatePeriod.Value;
 				changed = true;
 			}
 			if (changed)
 			{
-				AppRuntime.Config.OutputConfigString = AppRuntime.CurrentPlayer.Output.WasapiState.ToStringConfig();
-				AppRuntime.CurrentPlayer.Output.WasapiState.OnModified();
+				AppRuntime.Config.OutputConfigString = Output.WasapiState.ToStringConfig();
+				Output.WasapiState.OnModified();
 			}
 			Cursor = System.Windows.Forms.Cursors.Default;
 		}
