@@ -19,6 +19,7 @@ namespace PFPlayer
 
 			global::xP.Glob.Config = AppRuntime.Config; // the shared audio and tag code reads the player's own settings
 			global::xP.Glob.MixingConfig = AppRuntime.MixingConfig;
+			global::xP.Glob.WasapiOutputDevices = AppRuntime.WasapiDevices;
 			if (!AppRuntime.InitializeAudio())
 				return;
 			OutputMixer mixer = new OutputMixer();

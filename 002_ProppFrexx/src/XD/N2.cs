@@ -51,6 +51,7 @@ namespace XD
 			Arguments CommandLine = new Arguments(cmdParms);
 			Audio.Runtime.AppRuntime.Config = global::xP.Glob.Config; // the player's dialogs edit the Tagger's settings
 			Audio.Runtime.AppRuntime.MixingConfig = global::xP.Glob.MixingConfig;
+			Audio.Runtime.AppRuntime.WasapiDevices = global::xP.Glob.WasapiOutputDevices;
 
 			if((CommandLine[AO.ON.bbQ(275906)] != null))
 			{
