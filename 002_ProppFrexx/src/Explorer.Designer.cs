@@ -304,12 +304,13 @@ namespace ProppFrexx
 		private void backgroundWorker9_DoWork(object sender, DoWorkEventArgs e) => backgroundWorkerRemove_DoWork(sender, e);
 		private void backgroundWorker9_ProgressChanged(object sender, ProgressChangedEventArgs e) => backgroundWorkerRemove_ProgressChanged(sender, e);
 		private void backgroundWorker9_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => backgroundWorkerRemove_RunWorkerCompleted(sender, e);
+		// the tree menu's closing puts back the items its opening disabled and clears the library items
+		private void popupMenu_Cell_CloseUp(object sender, EventArgs e) => popupMenu_BeforePopup(sender, e);
 		// Explorer.4.cs wires these too; no piece holds a handler for them ("Save as Playlist", "Show Info Panel", the column menu's opening
-		// and closing, the tree menu's closing)
+		// and closing)
 		private void barButtonItem11_ItemClick(object sender, ItemClickEventArgs e) { }
 		private void barButtonItem28_ItemClick(object sender, ItemClickEventArgs e) { }
 		private void popupMenu_Col_BeforePopup(object sender, CancelEventArgs e) { }
 		private void popupMenu_Col_CloseUp(object sender, EventArgs e) { }
-		private void popupMenu_Cell_CloseUp(object sender, EventArgs e) { }
 	}
 }

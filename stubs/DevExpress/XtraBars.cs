@@ -506,7 +506,8 @@ namespace DevExpress.XtraBars
 					e.Cancel = strip.Items.Count == 0;
 				};
 				strip.Opened += (s, e) => Popup?.Invoke(this, EventArgs.Empty);
-				strip.Closed += (s, e) => CloseUp?.Invoke(this, EventArgs.Empty);
+				// Windows Forms closes the menu before the clicked item's Click: the close is raised after the item's ItemClick has landed
+				strip.Closed += (s, e) => { if (e.CloseReason == ToolStripDropDownCloseReason.ItemClicked) strip.BeginInvoke(new Action(() => CloseUp?.Invoke(this, EventArgs.Empty))); else CloseUp?.Invoke(this, EventArgs.Empty); };
 				return strip;
 			}
 		}

@@ -244,6 +244,37 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void EditTagsOpensAfterTheCellMenuWhoseLibraryItemAddsTheFile()
+		{
+			Wav("A/x.wav", "Alpha", "One", "Al");
+			string m3u = P("lib.m3u");
+			File.WriteAllText(m3u, "#EXTM3U\n");
+			Assert.True(global::xP.Glob.AddLibrary(m3u, "", 0, false, "", false, false, false, (MediaEntryType)(-1), false, false));
+			try
+			{
+				Run(() =>
+				{
+					Expand("A");
+					Focus("A/x.wav");
+					var menu = (ContextMenuStrip)typeof(PopupMenu).GetProperty("Strip", All).GetValue(Get<PopupMenu>("popupMenu_Cell"));
+					Func<ToolStripItemCollection, string, ToolStripMenuItem> item = (items, text) => items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+					menu.Show(Tree, Point.Empty);
+					item(menu.Items, "Functions").ShowDropDown();
+					item(item(menu.Items, "Functions").DropDownItems, "Add to Media Library").ShowDropDown();
+					item(item(item(menu.Items, "Functions").DropDownItems, "Add to Media Library").DropDownItems, "lib (0)").PerformClick();
+					Pump(300);
+					Assert.Equal(new[] { P("A/x.wav") }, global::xP.Glob.Libraries[m3u].Tracks.Select(t => t.Filename));
+					Assert.True(Get<BarItem>("OhK").Enabled);
+					string opened = null;
+					answers.Enqueue(f => { opened = f.GetType().Name; f.DialogResult = DialogResult.Cancel; });
+					typeof(Control).GetMethod("OnKeyDown", All).Invoke(Tree, new object[] { new KeyEventArgs(Keys.Alt | Keys.D2) });
+					Assert.Equal("TAGEditor", opened);
+				});
+			}
+			finally { global::xP.Glob.RemoveLibrary(m3u); }
+		}
+
+		[Fact]
 		public void AlbumArtGoesIntoTheTagOrCoverFilesAndIsCleared()
 		{
 			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
