@@ -155,7 +155,10 @@ namespace DevExpress.XtraTreeList.Nodes
 		{
 			if (!list.Remove(node)) return;
 			tree.Selection.Remove(node);
+			// the focus moves on to a neighbour; the selection stays as it is
+			tree.syncing = true;
 			node.Node.Remove();
+			tree.syncing = false;
 		}
 		public void Clear()
 		{
@@ -399,7 +402,7 @@ namespace DevExpress.XtraTreeList
 		int loading;
 		string filterString = "";
 		CriteriaOperator filter;
-		bool syncing;
+		internal bool syncing;
 		object selectImageList;
 		public TreeList()
 		{

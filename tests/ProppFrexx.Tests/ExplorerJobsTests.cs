@@ -275,6 +275,22 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void DeletingTwoSelectedRowsDeletesThoseTwoOnly()
+		{
+			Wav("A/a.wav"); Wav("A/b.wav"); Wav("A/sub/s.wav"); Wav("A/c.wav");
+			Run(() =>
+			{
+				Expand("A");
+				string[] rows = Node("A").Nodes.Select(n => "A/" + ((FileSystemInfo)n[0]).Name).ToArray();
+				// the focused row goes first: the focus then moves on to the next row, which is not selected
+				Focus(rows[0], rows[2]);
+				Reply(DialogResult.OK);
+				Click("OnItemDelete");
+				Assert.Equal(new[] { P(rows[1]), P(rows[3]) }.OrderBy(f => f), Directory.GetFileSystemEntries(P("A")).OrderBy(f => f));
+			});
+		}
+
+		[Fact]
 		public void AlbumArtGoesIntoTheTagOrCoverFilesAndIsCleared()
 		{
 			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
