@@ -105,7 +105,7 @@ namespace ProppFrexx
             if (file_nodes.Count > 0)
             {
                 using (FilenameFromTAGs dialog = new FilenameFromTAGs(file_nodes, this))
-                    if (DialogResult.OK == dialog.ShowDialog(this) && sVF)
+                    if (DialogResult.OK == dialog.ShowDialog(this) && sVF && this.qVO.FocusedNode != null)
                         SearchSubDirectory(this.qVO.FocusedNode);
             }
         }

@@ -566,7 +566,7 @@ namespace ProppFrexx
       get{ return this.m_filenameToTAGPattern;}
       set{ _config.SetValue("General","FilenameToTAGPattern",value); this.m_filenameToTAGPattern = value;}
     }
-    private string m_tagToFilenamePattern = @"{TITLE}\t\\[{ARTIST}]";
+    private string m_tagToFilenamePattern = @"%AB2035 [%AB2036]";
     public string TAGToFilenamePattern
     {
       get{ return this.m_tagToFilenamePattern;}

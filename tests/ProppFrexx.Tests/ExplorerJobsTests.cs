@@ -382,25 +382,27 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
-		public void FilenameFromTagsRenamesTheFilesItCanAndTheTreeFollows()
+		public void FilenameFromTagsRenamesTheFilesItCanWithTheirTrackDataAndTheTreeFollows()
 		{
-			Wav("A/a.wav", "Alpha", "One", "Al");
-			Wav("A/b.wav", "Beta", "Two", "Al");
+			Wav("a.wav", "Alpha", "One", "Al");
+			Wav("b.wav", "Beta", "Two", "Al");
+			File.WriteAllText(P("a.wav.wf"), "peaks");
+			File.WriteAllText(P("a.wav.mad"), "<meta/>");
 			Run(() =>
 			{
-				Expand("A");
-				Until(() => Node("A/a.wav")[Get<object>("treeListColumn15")] as string == "One" && Node("A/b.wav")[Get<object>("treeListColumn15")] as string == "Two");
-				Focus("A/a.wav", "A/b.wav");
+				ex.ShowFileInfo = true;
+				Until(() => Node("a.wav")[Get<object>("treeListColumn15")] as string == "One" && Node("b.wav")[Get<object>("treeListColumn15")] as string == "Two");
+				Focus("a.wav", "b.wav");
 				answers.Enqueue(f =>
 				{
 					Controls(f).OfType<TextBox>().Single().Text = "%AB2035 (%AB2036)";
-					File.Delete(P("A/b.wav"));
+					File.Delete(P("b.wav"));
 					Controls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
 				});
 				Click("OnItemFilenameFromTags");
-				Until(() => Node("A/One (Alpha).wav") != null);
-				Assert.Equal(new[] { P("A/One (Alpha).wav") }, Directory.GetFiles(P("A")));
-				Assert.Null(Node("A/a.wav"));
+				Until(() => Node("One (Alpha).wav") != null);
+				Assert.Equal(new[] { "One (Alpha).wav", "One (Alpha).wav.mad", "One (Alpha).wav.wf" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
+				Assert.Null(Node("a.wav"));
 			});
 		}
 

@@ -47,6 +47,10 @@ namespace ProppFrexx
 							continue;
 						Directory.CreateDirectory(Path.GetDirectoryName(newName));
 						File.Move(fi.FullName, newName);
+						// the track data files go along with the file, as the Explorer's move takes them
+						foreach (string ext in new[] { AO.ON.bbQ(145134), AO.ON.bbQ(13318) })
+							if (File.Exists(fi.FullName + ext))
+								File.Move(fi.FullName + ext, newName + ext);
 					}
 					catch
 					{
