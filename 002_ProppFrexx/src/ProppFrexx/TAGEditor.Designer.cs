@@ -203,13 +203,14 @@ namespace ProppFrexx
 			X0q.MouseUp += OnMetaDataFileButtonMouseUp;
 			XcY = Btn("Detect BPM");
 			XcY.MouseUp += OnDetectBpmButtonMouseUp;
-			j3c = Btn("j3c");
-			qrs = Btn("qrs");
-			g09 = Btn("g09");
-			J30 = Btn("J30");
-			Jr5 = Btn("Jr5");
+			// the pieces enable these with the file's buttons, but no piece gives them an action: made, not shown
+			j3c = new SimpleButton();
+			qrs = new SimpleButton();
+			g09 = new SimpleButton();
+			J30 = new SimpleButton();
+			Jr5 = new SimpleButton();
 			FlowLayoutPanel side = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 240, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true };
-			side.Controls.AddRange(new Control[] { u5t, E5E, Ps1, L5u, T5O, z01, i0X, X0q, XcY, j3c, qrs, g09, J30, Jr5 });
+			side.Controls.AddRange(new Control[] { u5t, E5E, Ps1, L5u, T5O, z01, i0X, X0q, XcY });
 			tabTAGs.Controls.Add(side);
 
 			// Metadata page
