@@ -244,6 +244,53 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void EditTagsOpensAfterTheCellMenuWhoseLibraryItemAddsTheFile()
+		{
+			Wav("A/x.wav", "Alpha", "One", "Al");
+			string m3u = P("lib.m3u");
+			File.WriteAllText(m3u, "#EXTM3U\n");
+			Assert.True(global::xP.Glob.AddLibrary(m3u, "", 0, false, "", false, false, false, (MediaEntryType)(-1), false, false));
+			try
+			{
+				Run(() =>
+				{
+					Expand("A");
+					Focus("A/x.wav");
+					var menu = (ContextMenuStrip)typeof(PopupMenu).GetProperty("Strip", All).GetValue(Get<PopupMenu>("popupMenu_Cell"));
+					Func<ToolStripItemCollection, string, ToolStripMenuItem> item = (items, text) => items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
+					menu.Show(Tree, Point.Empty);
+					item(menu.Items, "Functions").ShowDropDown();
+					item(item(menu.Items, "Functions").DropDownItems, "Add to Media Library").ShowDropDown();
+					item(item(item(menu.Items, "Functions").DropDownItems, "Add to Media Library").DropDownItems, "lib (0)").PerformClick();
+					Pump(300);
+					Assert.Equal(new[] { P("A/x.wav") }, global::xP.Glob.Libraries[m3u].Tracks.Select(t => t.Filename));
+					Assert.True(Get<BarItem>("OhK").Enabled);
+					string opened = null;
+					answers.Enqueue(f => { opened = f.GetType().Name; f.DialogResult = DialogResult.Cancel; });
+					typeof(Control).GetMethod("OnKeyDown", All).Invoke(Tree, new object[] { new KeyEventArgs(Keys.Alt | Keys.D2) });
+					Assert.Equal("TAGEditor", opened);
+				});
+			}
+			finally { global::xP.Glob.RemoveLibrary(m3u); }
+		}
+
+		[Fact]
+		public void DeletingTwoSelectedRowsDeletesThoseTwoOnly()
+		{
+			Wav("A/a.wav"); Wav("A/b.wav"); Wav("A/sub/s.wav"); Wav("A/c.wav");
+			Run(() =>
+			{
+				Expand("A");
+				string[] rows = Node("A").Nodes.Select(n => "A/" + ((FileSystemInfo)n[0]).Name).ToArray();
+				// the focused row goes first: the focus then moves on to the next row, which is not selected
+				Focus(rows[0], rows[2]);
+				Reply(DialogResult.OK);
+				Click("OnItemDelete");
+				Assert.Equal(new[] { P(rows[1]), P(rows[3]) }.OrderBy(f => f), Directory.GetFileSystemEntries(P("A")).OrderBy(f => f));
+			});
+		}
+
+		[Fact]
 		public void AlbumArtGoesIntoTheTagOrCoverFilesAndIsCleared()
 		{
 			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
@@ -335,25 +382,27 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
-		public void FilenameFromTagsRenamesTheFilesItCanAndTheTreeFollows()
+		public void FilenameFromTagsRenamesTheFilesItCanWithTheirTrackDataAndTheTreeFollows()
 		{
-			Wav("A/a.wav", "Alpha", "One", "Al");
-			Wav("A/b.wav", "Beta", "Two", "Al");
+			Wav("a.wav", "Alpha", "One", "Al");
+			Wav("b.wav", "Beta", "Two", "Al");
+			File.WriteAllText(P("a.wav.wf"), "peaks");
+			File.WriteAllText(P("a.wav.mad"), "<meta/>");
 			Run(() =>
 			{
-				Expand("A");
-				Until(() => Node("A/a.wav")[Get<object>("treeListColumn15")] as string == "One" && Node("A/b.wav")[Get<object>("treeListColumn15")] as string == "Two");
-				Focus("A/a.wav", "A/b.wav");
+				ex.ShowFileInfo = true;
+				Until(() => Node("a.wav")[Get<object>("treeListColumn15")] as string == "One" && Node("b.wav")[Get<object>("treeListColumn15")] as string == "Two");
+				Focus("a.wav", "b.wav");
 				answers.Enqueue(f =>
 				{
 					Controls(f).OfType<TextBox>().Single().Text = "%AB2035 (%AB2036)";
-					File.Delete(P("A/b.wav"));
+					File.Delete(P("b.wav"));
 					Controls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
 				});
 				Click("OnItemFilenameFromTags");
-				Until(() => Node("A/One (Alpha).wav") != null);
-				Assert.Equal(new[] { P("A/One (Alpha).wav") }, Directory.GetFiles(P("A")));
-				Assert.Null(Node("A/a.wav"));
+				Until(() => Node("One (Alpha).wav") != null);
+				Assert.Equal(new[] { "One (Alpha).wav", "One (Alpha).wav.mad", "One (Alpha).wav.wf" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
+				Assert.Null(Node("a.wav"));
 			});
 		}
 
