@@ -72,8 +72,7 @@ namespace ProppFrexx.Tests
 		readonly string dir;
 		public LibraryJobsTests(LibraryFolder lf) { this.lf = lf; dir = lf.Dir; }
 
-		// Playlists are kept beside the files: a relative location into a subfolder is read as a URI under Mono
-		// (the volume separator is '/'), see PlayerHelper.LocationToFilePath.
+		// Playlists (P) beside their files (M).
 		string P(string name) => Path.Combine(lf.Media, name);
 		string M(string name) => Path.Combine(lf.Media, name);
 
@@ -182,6 +181,20 @@ namespace ProppFrexx.Tests
 				Assert.Equal(new[] { "Outer", "Inner" }, Loaded(P("out.m3u")).Tracks.Select(e => e.Title));
 			}
 			finally { G.Config.PLS_M3ULoadRecursive = recursive; }
+		}
+
+		// Relative locations: an M3U entry into a subfolder is found; a file outside the playlist's folder is written
+		// whole (Mono's volume separator '/' was taken for the ':' of a drive or URI).
+		[Fact]
+		public void RelativeLocationsIntoSubfoldersAndOutside()
+		{
+			string rel = Path.Combine(dir, "rel"), f = Path.Combine(rel, "sub", "Gamma Trio - Third Song.wav");
+			Directory.CreateDirectory(Path.GetDirectoryName(f));
+			File.Copy(M("t3.wav"), f);
+			File.WriteAllText(Path.Combine(rel, "in.m3u"), "sub/Gamma Trio - Third Song.wav\n");
+			Assert.Equal(f, Loaded(Path.Combine(rel, "in.m3u")).Tracks.Single().Filename);
+			var e = new MediaEntry(M("t1.wav"), "t1", TimeSpan.Zero);
+			Assert.Equal(M("t1.wav"), Loaded(Saved(Path.Combine(rel, "out.m3u"), new[] { e }).Filename).Tracks.Single().Filename);
 		}
 
 		static string Plist(string dir) =>

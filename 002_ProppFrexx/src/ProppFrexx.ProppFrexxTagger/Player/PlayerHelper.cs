@@ -1153,7 +1153,7 @@ namespace ProppFrexx
             }
             else
             {
-                if (r_fileName.IndexOf(Path.VolumeSeparatorChar) > 1)
+                if (r_fileName.IndexOf(':') > 1)
                 {
                     if (Uri.IsWellFormedUriString(r_fileName, UriKind.RelativeOrAbsolute))
                     {
@@ -1194,7 +1194,7 @@ namespace ProppFrexx
                             {
                                 r_fileName = Path.GetFullPath(baseDrive + r_fileName);
                             }
-                            else if (r_fileName.IndexOf(Path.VolumeSeparatorChar) < 0)
+                            else if (r_fileName.IndexOf(':') < 0)
                             {
                                 r_fileName = Path.GetFullPath(Path.Combine(baseDir, r_fileName));
                             }
@@ -1255,7 +1255,7 @@ namespace ProppFrexx
                 return fileName;
             }
             string r_retval = fileName;
-            if (r_retval.IndexOf(System.IO.Path.VolumeSeparatorChar) <= 1 &&
+            if (r_retval.IndexOf(':') <= 1 &&
                 !r_retval.StartsWith(DecryptableString.Get(20522)))
             {
                 if (Global.Context.Settings.PLS_SaveUNCPaths || useUNC)
@@ -1274,7 +1274,7 @@ namespace ProppFrexx
                             {
                                 r_retval = r_retval.Substring(baseDir.Length);
                             }
-                            else if (r_retval.StartsWith(baseDir.Substring(0, 2)))
+                            else if (baseDir[1] == ':' && r_retval.StartsWith(baseDir.Substring(0, 2)))
                             {
                                 r_retval = r_retval.Substring(2);
                             }
@@ -1290,7 +1290,7 @@ namespace ProppFrexx
                         {
                             r_retval = r_retval.Substring(baseDir.Length);
                         }
-                        else if (r_retval.StartsWith(baseDir.Substring(0, 2)))
+                        else if (baseDir[1] == ':' && r_retval.StartsWith(baseDir.Substring(0, 2)))
                         {
                             r_retval = r_retval.Substring(2);
                         }

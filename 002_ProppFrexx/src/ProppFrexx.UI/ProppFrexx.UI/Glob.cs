@@ -497,7 +497,7 @@ namespace xP {
                     try {
                         if (str3[0] == Path.DirectorySeparatorChar) {
                             str3 = Path.GetFullPath(fileName3 + str3);
-                        } else if (str3.IndexOf(Path.VolumeSeparatorChar) < 0) {
+                        } else if (str3.IndexOf(':') < 0) {
                             str3 = Path.GetFullPath(Path.Combine(fileName, str3));
                         } else if (str3.StartsWith(@"\\?\")) {
                             Uri uri3 = new Uri(str3);
