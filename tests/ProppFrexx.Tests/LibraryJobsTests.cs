@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using ProppFrexx;
 using ProppFrexx.ImportExport;
 using ProppFrexx.ImportExport.Helper;
@@ -433,6 +434,39 @@ namespace ProppFrexx.Tests
 				(File.ReadAllText(f).EndsWith("new") ? "=new" : File.ReadAllText(f).EndsWith("old") ? "=old" : "")));
 			Assert.Equal(expectedTarget, state(dst));
 			Assert.Equal(expectedSource, state(src));
+		}
+
+		// Sync folders from the ribbon (its folder dialog answered by OK once shown) and from the recent sync folders: a sibling
+		// sharing the name's start opens the sync dialog, a sub-folder is refused. The main window is an MDI container, as its
+		// designer makes it after the refused PeakMeter.
+		[Fact]
+		public void SyncFoldersRefusesOnlySubFolders()
+		{
+			string music = Path.Combine(dir, "Music"), backup = music + " Backup", sub = Path.Combine(music, "Sub");
+			Directory.CreateDirectory(sub); Directory.CreateDirectory(backup);
+			var m = G.MainForm;
+			m.IsMdiContainer = true;
+			var shown = new List<string>(); var seen = new HashSet<Form>();
+			var timer = new Timer { Interval = 200 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.DialogResult == DialogResult.None).ToList())
+					if (f.Text == "Browse For Folder") { if (!seen.Add(f)) f.AcceptButton.PerformClick(); }
+					else { shown.Add(f.GetType().Name); f.DialogResult = DialogResult.Cancel; }
+			};
+			m.Show();
+			timer.Start();
+			using (var ex = m.CreateNewExplorer(music))
+				foreach (string other in new[] { backup, sub })
+				{
+					m.folderBrowserDialog = new FolderBrowserDialog { SelectedPath = other };
+					typeof(ProppFrexx_Tagger).GetMethod("SyncFolders_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, new object[] { null, null });
+					typeof(ProppFrexx_Tagger).GetMethod("OnSyncFolderItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, new object[] { null,
+						new ItemClickEventArgs(new BarButtonItem { Tag = other }, null) });
+				}
+			timer.Stop();
+			m.Hide();
+			Assert.Equal(new[] { "SyncFolders", "SyncFolders", "MessageBoxForm", "MessageBoxForm" }, shown);
 		}
 
 		[Fact]

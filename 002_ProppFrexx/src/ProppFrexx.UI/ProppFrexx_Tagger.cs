@@ -95,8 +95,8 @@ namespace ProppFrexx
 			{
 			if (e.Item.Tag is String && CurrentExplorer != null)
 				{
-				String workingDir = CurrentExplorer.ExplorerPath;
-				String selectedDir = e.Item.Tag as String;
+				String workingDir = CurrentExplorer.ExplorerPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+				String selectedDir = (e.Item.Tag as String).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
 				if (Directory.Exists(workingDir) && Directory.Exists(selectedDir))
 					{

@@ -891,7 +891,8 @@ namespace ProppFrexx
 				string selectedPath = folderBrowserDialog.SelectedPath;
 				if (Directory.Exists(explorerPath) && Directory.Exists(selectedPath))
 				{
-					if (explorerPath.StartsWith(selectedPath) || selectedPath.StartsWith(explorerPath))
+					string explorerDir = explorerPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar, selectedDir = selectedPath.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+					if (explorerDir.StartsWith(selectedDir) || selectedDir.StartsWith(explorerDir))
 					{
 						XtraMessageBox.Show(this, AO.ON.bbQ(279048), AO.ON.bbQ(279150), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 					}
