@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
+using DevExpress.XtraBars;
 using ProppFrexx;
 using ProppFrexx.ImportExport;
 using ProppFrexx.ImportExport.Helper;
@@ -72,8 +73,7 @@ namespace ProppFrexx.Tests
 		readonly string dir;
 		public LibraryJobsTests(LibraryFolder lf) { this.lf = lf; dir = lf.Dir; }
 
-		// Playlists are kept beside the files: a relative location into a subfolder is read as a URI under Mono
-		// (the volume separator is '/'), see PlayerHelper.LocationToFilePath.
+		// Playlists (P) beside their files (M).
 		string P(string name) => Path.Combine(lf.Media, name);
 		string M(string name) => Path.Combine(lf.Media, name);
 
@@ -182,6 +182,20 @@ namespace ProppFrexx.Tests
 				Assert.Equal(new[] { "Outer", "Inner" }, Loaded(P("out.m3u")).Tracks.Select(e => e.Title));
 			}
 			finally { G.Config.PLS_M3ULoadRecursive = recursive; }
+		}
+
+		// Relative locations: an M3U entry into a subfolder is found; a file outside the playlist's folder is written
+		// whole (Mono's volume separator '/' was taken for the ':' of a drive or URI).
+		[Fact]
+		public void RelativeLocationsIntoSubfoldersAndOutside()
+		{
+			string rel = Path.Combine(dir, "rel"), f = Path.Combine(rel, "sub", "Gamma Trio - Third Song.wav");
+			Directory.CreateDirectory(Path.GetDirectoryName(f));
+			File.Copy(M("t3.wav"), f);
+			File.WriteAllText(Path.Combine(rel, "in.m3u"), "sub/Gamma Trio - Third Song.wav\n");
+			Assert.Equal(f, Loaded(Path.Combine(rel, "in.m3u")).Tracks.Single().Filename);
+			var e = new MediaEntry(M("t1.wav"), "t1", TimeSpan.Zero);
+			Assert.Equal(M("t1.wav"), Loaded(Saved(Path.Combine(rel, "out.m3u"), new[] { e }).Filename).Tracks.Single().Filename);
 		}
 
 		static string Plist(string dir) =>
@@ -420,6 +434,39 @@ namespace ProppFrexx.Tests
 				(File.ReadAllText(f).EndsWith("new") ? "=new" : File.ReadAllText(f).EndsWith("old") ? "=old" : "")));
 			Assert.Equal(expectedTarget, state(dst));
 			Assert.Equal(expectedSource, state(src));
+		}
+
+		// Sync folders from the ribbon (its folder dialog answered by OK once shown) and from the recent sync folders: a sibling
+		// sharing the name's start opens the sync dialog, a sub-folder is refused. The main window is an MDI container, as its
+		// designer makes it after the refused PeakMeter.
+		[Fact]
+		public void SyncFoldersRefusesOnlySubFolders()
+		{
+			string music = Path.Combine(dir, "Music"), backup = music + " Backup", sub = Path.Combine(music, "Sub");
+			Directory.CreateDirectory(sub); Directory.CreateDirectory(backup);
+			var m = G.MainForm;
+			m.IsMdiContainer = true;
+			var shown = new List<string>(); var seen = new HashSet<Form>();
+			var timer = new Timer { Interval = 200 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.DialogResult == DialogResult.None).ToList())
+					if (f.Text == "Browse For Folder") { if (!seen.Add(f)) f.AcceptButton.PerformClick(); }
+					else { shown.Add(f.GetType().Name); f.DialogResult = DialogResult.Cancel; }
+			};
+			m.Show();
+			timer.Start();
+			using (var ex = m.CreateNewExplorer(music))
+				foreach (string other in new[] { backup, sub })
+				{
+					m.folderBrowserDialog = new FolderBrowserDialog { SelectedPath = other };
+					typeof(ProppFrexx_Tagger).GetMethod("SyncFolders_ItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, new object[] { null, null });
+					typeof(ProppFrexx_Tagger).GetMethod("OnSyncFolderItemClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(m, new object[] { null,
+						new ItemClickEventArgs(new BarButtonItem { Tag = other }, null) });
+				}
+			timer.Stop();
+			m.Hide();
+			Assert.Equal(new[] { "SyncFolders", "SyncFolders", "MessageBoxForm", "MessageBoxForm" }, shown);
 		}
 
 		[Fact]
