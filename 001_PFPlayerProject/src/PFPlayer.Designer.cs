@@ -16,7 +16,7 @@ namespace ProppFrexx
 {
     public partial class PFLPlayer
     {
-        SaveMetaDataType dlb { get => MetaSaveType; set => MetaSaveType = value; }
+        SaveMetaDataType dlb { get { return MetaSaveType; } set { MetaSaveType = value; } }
 
         private void InitializeComponent()
         {
@@ -25,9 +25,9 @@ namespace ProppFrexx
             // bar manager, its items and menus
             barManager = new BarManager(components) { Form = this };
             void Item(BarItem item, string caption, ItemClickEventHandler click = null) { item.Caption = caption; if (click != null) item.ItemClick += click; barManager.Items.Add(item); }
-            void Links(LinksInfo links, params BarItem[] items) => links.AddRange(items.Select(i => new LinkPersistInfo(i)).ToArray());
+            void Links(LinksInfo links, params BarItem[] items) { links.AddRange(items.Select(i => new LinkPersistInfo(i)).ToArray()); }
             PopupMenu PMenu(params BarItem[] items) { var m = new PopupMenu(components) { Manager = barManager }; Links(m.LinksPersistInfo, items); return m; }
-            RepositoryItemTextEdit Txt() => new RepositoryItemTextEdit();
+            RepositoryItemTextEdit Txt() { return new RepositoryItemTextEdit(); }
             void Cue(BarEditItem item, RepositoryItem edit, string caption, ItemClickEventHandler toggle, ItemClickEventHandler apply) { item.Edit = edit; item.EditWidth = 100; Item(item, caption, toggle); item.ItemDoubleClick += apply; }
             volumeRepository = new RepositoryItemSpinEdit { IsFloatValue = true, MaxValue = 999 };
             spinRepository = new RepositoryItemSpinEdit { IsFloatValue = true, MinValue = -100, MaxValue = 100 };
@@ -134,7 +134,7 @@ namespace ProppFrexx
             dropMenu.BeforePopup += OnPopupOpening;
             animationTimer = new System.Windows.Forms.Timer(components);
             animationTimer.Tick += OnPositionTick;
-            // controls (the licensed ones from the UI library stop here without a licence)
+            // controls (the licensed ones from the UI library stop here without a license)
             volumeFader = new AVFader { Size = new Size(50, 150) };
             panFader = new AVFader { Size = new Size(50, 120) };
             jogWheel = new JogWheel { Size = new Size(140, 140) };
@@ -149,12 +149,12 @@ namespace ProppFrexx
             dualProgressBar = new DualProgressBar { Dock = DockStyle.Bottom, Height = 6, Visible = false };
             progressBar = new ProgressHScrollBar { Dock = DockStyle.Top, Maximum = 10000 };
             PicturePreview = new PictureEdit { Size = new Size(166, 166), AllowDrop = true };
-            LabelControl L(string text) => new LabelControl { Text = text };
+            LabelControl L(string text) { return new LabelControl { Text = text }; }
             headerLabel = L("Track:"); totalLabel = L(""); timeLabel = L(""); artistLabel = L(""); statusLabel2 = L(""); bpmLabel = L(""); keyLabel = L(""); sizeLabel = L(""); fileLabel = L("");
             elapsedLabel = L(""); ClockLabel = L(""); channelsLabel = L("L"); bitrateLabel = L("R"); muteLabel = L(""); statusLabel = L(""); copyrightLabel = L("");
             cueLabel = L("Cue points:");
             gapLabel = L("ReplayGain peak dB");
-            GlassButton Glass(string text) => new GlassButton { Text = text, Size = new Size(64, 26) };
+            GlassButton Glass(string text) { return new GlassButton { Text = text, Size = new Size(64, 26) }; }
             glassPlayButton = Glass("Play");
             glassLoopButton = Glass("Pause");
             cueButton2 = Glass("Cue");
@@ -163,7 +163,7 @@ namespace ProppFrexx
             glassCueButton = Glass(">>");
             glassEjectButton = Glass("Eject");
             glassMuteButton = Glass("Mute");
-            SimpleButton Btn(string text) => new SimpleButton { Text = text, Size = new Size(72, 26), AutoSize = true };
+            SimpleButton Btn(string text) { return new SimpleButton { Text = text, Size = new Size(72, 26), AutoSize = true }; }
             nextButton = Btn("Start");
             ejectButton2 = Btn("Loop end");
             cueInButton = Btn("Cue in");

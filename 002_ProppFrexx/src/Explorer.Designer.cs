@@ -59,16 +59,16 @@ namespace ProppFrexx
 		private int yVV, fV5;
 		private readonly string rootSep = Path.DirectorySeparatorChar.ToString();
 		private readonly string ext_peak = AO.ON.bbQ(145134), ext_cue = AO.ON.bbQ(13318);
-		private bool yVa => _b_runWorkerBatchUpdate;
-		private bool UV0 => autoCollaps;
-		private bool sVF => showFileInfo;
-		private string tVc => explorerPath;
-		private DriveInfo XVr { get => dInfo; set => dInfo = value; }
-		private StringBuilder UVh => stringBuilder;
-		private Rectangle bVp { get => dragRectangle; set => dragRectangle = value; }
-		private TreeListNode hVR { get => currentNode; set => currentNode = value; }
-		private IContainer QVE => components;
-		private static TagReaderWorker TagReader => ProppFrexx_Tagger.TagReader;
+		private bool yVa { get { return _b_runWorkerBatchUpdate; } }
+		private bool UV0 { get { return autoCollaps; } }
+		private bool sVF { get { return showFileInfo; } }
+		private string tVc { get { return explorerPath; } }
+		private DriveInfo XVr { get { return dInfo; } set { dInfo = value; } }
+		private StringBuilder UVh { get { return stringBuilder; } }
+		private Rectangle bVp { get { return dragRectangle; } set { dragRectangle = value; } }
+		private TreeListNode hVR { get { return currentNode; } set { currentNode = value; } }
+		private IContainer QVE { get { return components; } }
+		private static TagReaderWorker TagReader { get { return ProppFrexx_Tagger.TagReader; } }
 
 		private void InitializeMissingComponents()
 		{
@@ -211,101 +211,101 @@ namespace ProppFrexx
 		}
 
 		// The handler names that Explorer.4.cs and ExplorerTools.cs wire; each hands on to the piece that holds the handler for that event.
-		private void Explorer_Load(object sender, EventArgs e) => FileBrowser_Load(sender, e);
-		private void Explorer_FormClosing(object sender, FormClosingEventArgs e) => FileBrowser_FormClosing(sender, e);
-		private void xtraTreeList1_CompareNodeValues(object sender, CompareNodeValuesEventArgs e) => OnTreeList1CompareNodeValues(sender, e);
-		private void xtraTreeList1_GetNodeDisplayValue(object sender, GetNodeDisplayValueEventArgs e) => OnTreeList1GetNodeDisplayValue(sender, e);
-		private void xtraTreeList1_GetSelectImage(object sender, GetSelectImageEventArgs e) => OnTreeList1GetSelectImage(sender, e);
-		private void xtraTreeList1_BeforeExpand(object sender, BeforeExpandEventArgs e) => OnTreeList1BeforeExpand(sender, e);
-		private void xtraTreeList1_AfterCollapse(object sender, NodeEventArgs e) => OnInitCollapsedNode(sender, e);
-		private void xtraTreeList1_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e) => OnTreeList1FocusedNodeChanged(sender, e);
-		private void xtraTreeList1_SelectionChanged(object sender, EventArgs e) => TreeList_SelectionChanged(sender, e);
-		private void xtraTreeList1_CellValueChanged(object sender, CellValueChangedEventArgs e) => treeListExplorer_CellValueChanged(sender, e);
-		private void xtraTreeList1_ShowingEditor(object sender, CancelEventArgs e) => RepositoryItemAutomate_EditValueChanging(sender, e);
-		private void xtraTreeList1_BeforeLoadLayout(object sender, LayoutAllowEventArgs e) => treeList_browser_RestoringLayout(sender, e);
-		private void xtraTreeList1_DoubleClick(object sender, EventArgs e) => treeListFolders_DoubleClick(sender, e);
-		private void xtraTreeList1_KeyDown(object sender, KeyEventArgs e) => TreeList_KeyDown(sender, e);
-		private void xtraTreeList1_MouseClick(object sender, MouseEventArgs e) => TreeList_HeaderMouseClick(sender, e);
-		private void xtraTreeList1_MouseDown(object sender, MouseEventArgs e) => TreeList_MouseDown(sender, e);
-		private void xtraTreeList1_MouseMove(object sender, MouseEventArgs e) => TreeList_MouseMove(sender, e);
-		private void xtraTreeList1_MouseUp(object sender, MouseEventArgs e) => TreeList_MouseUp(sender, e);
-		private void tlc_Folder_ColumnFilterChanged(object sender, EventArgs e) => OnSubstituteFilterReset(sender, e);
-		private void tlc_Folder_SubstituteFilter(object sender, SubstituteFilterEventArgs e) => OnSubstituteFilter(sender, e);
-		private void repositoryItemTokenEdit_ValidateToken(object sender, TokenEditValidateTokenEventArgs e) => TokenEdit_ValidateToken(sender, e);
-		private void repositoryItemComboBox2_Enter(object sender, EventArgs e) => cmbRating_TextChanged(sender, e);
-		private void timer1_Tick(object sender, EventArgs e) => dirSearchTimer_Tick(sender, e);
-		private void panelControl1_DoubleClick(object sender, EventArgs e) => OnShowExplorer(sender, e);
-		private void barStatusLabel_ItemDoubleClick(object sender, ItemClickEventArgs e) => OnShowExplorer(sender, e);
-		private void repositoryItemPictureEdit1_Click(object sender, EventArgs e) => ArtistImage_Click(sender, e);
-		private void repositoryItemPictureEdit1_DragEnter(object sender, DragEventArgs e) => AlbumArt_DragEnter(sender, e);
-		private void repositoryItemPictureEdit1_DragDrop(object sender, DragEventArgs e) => AlbumArt_DragDrop(sender, e);
-		private void popupMenu_Cover_BeforePopup(object sender, CancelEventArgs e) => popupMenuAlbumArt_Popup(sender, e);
-		private void popupMenu_Cell_BeforePopup(object sender, CancelEventArgs e) => popupMenu_Popup(sender, e);
-		private void barSubItemReports_Popup(object sender, EventArgs e) => popupMenu_CaptionClick(sender, e);
-		private void barSubItemReports_ItemClick(object sender, ItemClickEventArgs e) => barFilesPlaylistAdd_ItemClick(sender, e);
-		private void barSubItem3_Popup(object sender, EventArgs e) => popupMenu_CaptionLinkClick(sender, e);
-		private void barSubItem3_ItemClick(object sender, ItemClickEventArgs e) => barFilesPlaylistInsert_ItemClick(sender, e);
-		private void barButtonItemTrackLibraryLink_ItemClick(object sender, ItemClickEventArgs e) => MenuAdd_Click(sender, e);
-		private void barButtonItem1_ItemClick(object sender, ItemClickEventArgs e) => miQuickMonitor_ItemClick(sender, e);
-		private void barButtonItem2_ItemClick(object sender, ItemClickEventArgs e) => miRescan_ItemClick(sender, e);
-		private void barButtonItemS1_ItemClick(object sender, ItemClickEventArgs e) => CopyAll(sender, e);
-		private void barButtonItem10_ItemClick(object sender, ItemClickEventArgs e) => OnItemCut(sender, e);
-		private void barButtonItem12_ItemClick(object sender, ItemClickEventArgs e) => OnItemDelete(sender, e);
-		private void barButtonItem13_ItemClick(object sender, ItemClickEventArgs e) => miPasteFromClipboard_ItemClick(sender, e);
-		private void barButtonItem14_ItemClick(object sender, ItemClickEventArgs e) => miSelectAlbumArt_ItemClick(sender, e);
-		private void barButtonItem15_ItemClick(object sender, ItemClickEventArgs e) => miDeleteAlbumArt_ItemClick(sender, e);
-		private void barButtonItem16_ItemClick(object sender, ItemClickEventArgs e) => OnItemCopy(sender, e);
-		private void barButtonItem20_ItemClick(object sender, ItemClickEventArgs e) => barCalculateBPM_ItemClick(sender, e);
-		private void barButtonItem21_ItemClick(object sender, ItemClickEventArgs e) => OnItemCut(sender, e);
-		private void barButtonItem29_ItemClick(object sender, ItemClickEventArgs e) => barCalculateAll_ItemClick(sender, e);
-		private void barButtonItem30_ItemClick(object sender, ItemClickEventArgs e) => barCalculateReplayGain_ItemClick(sender, e);
-		private void barButtonItem31_ItemClick(object sender, ItemClickEventArgs e) => barCalculateAutoCuePoints_ItemClick(sender, e);
-		private void barButtonItem32_ItemClick(object sender, ItemClickEventArgs e) => barCalculateClearCuePoints_ItemClick(sender, e);
-		private void barButtonItem35_ItemClick(object sender, ItemClickEventArgs e) => OnItemCopyOverride(sender, e);
-		private void barButtonItem36_ItemClick(object sender, ItemClickEventArgs e) => miCopyToClipboard_ItemClick(sender, e);
-		private void barButtonItem37_ItemClick(object sender, ItemClickEventArgs e) => OnShowExplorer(sender, e);
-		private void barButtonItemS6_ItemClick(object sender, ItemClickEventArgs e) => miPlayPause_ItemClick(sender, e);
-		private void barButtonItemk_ItemClick(object sender, ItemClickEventArgs e) => RescanInfo_ItemClick(sender, e);
-		private void barButtonItemk1_ItemClick(object sender, ItemClickEventArgs e) => miSelectPlaylist_ItemClick(sender, e);
-		private void barButtonItemk2_ItemClick(object sender, ItemClickEventArgs e) => OnItemCut(sender, e);
-		private void barButtonItemk3_ItemClick(object sender, ItemClickEventArgs e) => barAll_ItemClick(sender, e);
-		private void barButtonItemk4_ItemClick(object sender, ItemClickEventArgs e) => barSaveTagsTags_ItemClick(sender, e);
-		private void barButtonItemk5_ItemClick(object sender, ItemClickEventArgs e) => barSaveTagsFiles_ItemClick(sender, e);
-		private void barButtonItemk6_ItemClick(object sender, ItemClickEventArgs e) => OnItemFilenameFromTags(sender, e);
-		private void barButtonItemk7_ItemClick(object sender, ItemClickEventArgs e) => OnItemExec(sender, e);
-		private void barButtonItemFX1_ItemClick(object sender, ItemClickEventArgs e) => CollapseAll_ItemClick(sender, e);
-		private void barButtonItemFX2_ItemClick(object sender, ItemClickEventArgs e) => barRemoveFilesTags_ItemClick(sender, e);
-		private void barButtonItemFX3_ItemClick(object sender, ItemClickEventArgs e) => OnItemFilenameFromTags(sender, e);
-		private void barButtonItemFX4_ItemClick(object sender, ItemClickEventArgs e) => barCalculateClearCuePointsAndResolveCuePoints_ItemClick(sender, e);
-		private void barButtonItemFX5_ItemClick(object sender, ItemClickEventArgs e) => barRemoveAll_ItemClick(sender, e);
-		private void barButtonItemFX6_ItemClick(object sender, ItemClickEventArgs e) => OnItemTagsFromFilename(sender, e);
-		private void barButtonItemFX7_ItemClick(object sender, ItemClickEventArgs e) => ExpandSelected_ItemClick(sender, e);
-		private void barButtonItemFX8_ItemClick(object sender, ItemClickEventArgs e) => ExpandAll_ItemClick(sender, e);
-		private void barButtonItemFX9_ItemClick(object sender, ItemClickEventArgs e) => CollapseSelected_ItemClick(sender, e);
-		private void barCheckItem1_ItemClick(object sender, ItemClickEventArgs e) => miSaveAlbumArt_ItemClick(sender, e);
-		private void barCheckItem2_ItemClick(object sender, ItemClickEventArgs e) => miWriteAlbumArt_ItemClick(sender, e);
-		private void barCheckItem3_ItemClick(object sender, ItemClickEventArgs e) => toggleClick(sender, e);
-		private void barCheckItem4_ItemClick(object sender, ItemClickEventArgs e) => miUpdateTAG_ItemClick(sender, e);
-		private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e) => bWorker_DoWork(sender, e);
-		private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e) => bWorker_ProgressChanged(sender, e);
-		private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => bWorker_RunWorkerCompleted(sender, e);
-		private void backgroundWorker2_DoWork(object sender, DoWorkEventArgs e) => worker_DoWork_BPMCalc(sender, e);
-		private void backgroundWorker2_ProgressChanged(object sender, ProgressChangedEventArgs e) => worker_ProgressChanged_BPMCalc(sender, e);
-		private void backgroundWorker2_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => worker_RunWorkerCompleted_BPMCalc(sender, e);
-		private void backgroundWorker3_DoWork(object sender, DoWorkEventArgs e) => worker_DoWork_CalcReplayGain(sender, e);
-		private void backgroundWorker3_ProgressChanged(object sender, ProgressChangedEventArgs e) => worker_ProgressChanged_CalcReplayGain(sender, e);
-		private void backgroundWorker3_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => worker_RunWorkerCompleted_CalcReplayGain(sender, e);
-		private void backgroundWorker4_DoWork(object sender, DoWorkEventArgs e) => worker_DoWork_CalcAutoCuePoints(sender, e);
-		private void backgroundWorker4_ProgressChanged(object sender, ProgressChangedEventArgs e) => worker_ProgressChanged_GetAutomaticCuePoints(sender, e);
-		private void backgroundWorker4_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => worker_RunWorkerCompleted_GetAutomaticCuePoints(sender, e);
-		private void backgroundWorker5_DoWork(object sender, DoWorkEventArgs e) => worker_DoWork_ClearCuePoints(sender, e);
-		private void backgroundWorker5_ProgressChanged(object sender, ProgressChangedEventArgs e) => worker_ProgressChanged_ClearCuePoints(sender, e);
-		private void backgroundWorker5_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => worker_RunWorkerCompleted_ClearCuePoints(sender, e);
-		private void backgroundWorker9_DoWork(object sender, DoWorkEventArgs e) => backgroundWorkerRemove_DoWork(sender, e);
-		private void backgroundWorker9_ProgressChanged(object sender, ProgressChangedEventArgs e) => backgroundWorkerRemove_ProgressChanged(sender, e);
-		private void backgroundWorker9_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) => backgroundWorkerRemove_RunWorkerCompleted(sender, e);
+		private void Explorer_Load(object sender, EventArgs e) { FileBrowser_Load(sender, e); }
+		private void Explorer_FormClosing(object sender, FormClosingEventArgs e) { FileBrowser_FormClosing(sender, e); }
+		private void xtraTreeList1_CompareNodeValues(object sender, CompareNodeValuesEventArgs e) { OnTreeList1CompareNodeValues(sender, e); }
+		private void xtraTreeList1_GetNodeDisplayValue(object sender, GetNodeDisplayValueEventArgs e) { OnTreeList1GetNodeDisplayValue(sender, e); }
+		private void xtraTreeList1_GetSelectImage(object sender, GetSelectImageEventArgs e) { OnTreeList1GetSelectImage(sender, e); }
+		private void xtraTreeList1_BeforeExpand(object sender, BeforeExpandEventArgs e) { OnTreeList1BeforeExpand(sender, e); }
+		private void xtraTreeList1_AfterCollapse(object sender, NodeEventArgs e) { OnInitCollapsedNode(sender, e); }
+		private void xtraTreeList1_FocusedNodeChanged(object sender, FocusedNodeChangedEventArgs e) { OnTreeList1FocusedNodeChanged(sender, e); }
+		private void xtraTreeList1_SelectionChanged(object sender, EventArgs e) { TreeList_SelectionChanged(sender, e); }
+		private void xtraTreeList1_CellValueChanged(object sender, CellValueChangedEventArgs e) { treeListExplorer_CellValueChanged(sender, e); }
+		private void xtraTreeList1_ShowingEditor(object sender, CancelEventArgs e) { RepositoryItemAutomate_EditValueChanging(sender, e); }
+		private void xtraTreeList1_BeforeLoadLayout(object sender, LayoutAllowEventArgs e) { treeList_browser_RestoringLayout(sender, e); }
+		private void xtraTreeList1_DoubleClick(object sender, EventArgs e) { treeListFolders_DoubleClick(sender, e); }
+		private void xtraTreeList1_KeyDown(object sender, KeyEventArgs e) { TreeList_KeyDown(sender, e); }
+		private void xtraTreeList1_MouseClick(object sender, MouseEventArgs e) { TreeList_HeaderMouseClick(sender, e); }
+		private void xtraTreeList1_MouseDown(object sender, MouseEventArgs e) { TreeList_MouseDown(sender, e); }
+		private void xtraTreeList1_MouseMove(object sender, MouseEventArgs e) { TreeList_MouseMove(sender, e); }
+		private void xtraTreeList1_MouseUp(object sender, MouseEventArgs e) { TreeList_MouseUp(sender, e); }
+		private void tlc_Folder_ColumnFilterChanged(object sender, EventArgs e) { OnSubstituteFilterReset(sender, e); }
+		private void tlc_Folder_SubstituteFilter(object sender, SubstituteFilterEventArgs e) { OnSubstituteFilter(sender, e); }
+		private void repositoryItemTokenEdit_ValidateToken(object sender, TokenEditValidateTokenEventArgs e) { TokenEdit_ValidateToken(sender, e); }
+		private void repositoryItemComboBox2_Enter(object sender, EventArgs e) { cmbRating_TextChanged(sender, e); }
+		private void timer1_Tick(object sender, EventArgs e) { dirSearchTimer_Tick(sender, e); }
+		private void panelControl1_DoubleClick(object sender, EventArgs e) { OnShowExplorer(sender, e); }
+		private void barStatusLabel_ItemDoubleClick(object sender, ItemClickEventArgs e) { OnShowExplorer(sender, e); }
+		private void repositoryItemPictureEdit1_Click(object sender, EventArgs e) { ArtistImage_Click(sender, e); }
+		private void repositoryItemPictureEdit1_DragEnter(object sender, DragEventArgs e) { AlbumArt_DragEnter(sender, e); }
+		private void repositoryItemPictureEdit1_DragDrop(object sender, DragEventArgs e) { AlbumArt_DragDrop(sender, e); }
+		private void popupMenu_Cover_BeforePopup(object sender, CancelEventArgs e) { popupMenuAlbumArt_Popup(sender, e); }
+		private void popupMenu_Cell_BeforePopup(object sender, CancelEventArgs e) { popupMenu_Popup(sender, e); }
+		private void barSubItemReports_Popup(object sender, EventArgs e) { popupMenu_CaptionClick(sender, e); }
+		private void barSubItemReports_ItemClick(object sender, ItemClickEventArgs e) { barFilesPlaylistAdd_ItemClick(sender, e); }
+		private void barSubItem3_Popup(object sender, EventArgs e) { popupMenu_CaptionLinkClick(sender, e); }
+		private void barSubItem3_ItemClick(object sender, ItemClickEventArgs e) { barFilesPlaylistInsert_ItemClick(sender, e); }
+		private void barButtonItemTrackLibraryLink_ItemClick(object sender, ItemClickEventArgs e) { MenuAdd_Click(sender, e); }
+		private void barButtonItem1_ItemClick(object sender, ItemClickEventArgs e) { miQuickMonitor_ItemClick(sender, e); }
+		private void barButtonItem2_ItemClick(object sender, ItemClickEventArgs e) { miRescan_ItemClick(sender, e); }
+		private void barButtonItemS1_ItemClick(object sender, ItemClickEventArgs e) { CopyAll(sender, e); }
+		private void barButtonItem10_ItemClick(object sender, ItemClickEventArgs e) { OnItemCut(sender, e); }
+		private void barButtonItem12_ItemClick(object sender, ItemClickEventArgs e) { OnItemDelete(sender, e); }
+		private void barButtonItem13_ItemClick(object sender, ItemClickEventArgs e) { miPasteFromClipboard_ItemClick(sender, e); }
+		private void barButtonItem14_ItemClick(object sender, ItemClickEventArgs e) { miSelectAlbumArt_ItemClick(sender, e); }
+		private void barButtonItem15_ItemClick(object sender, ItemClickEventArgs e) { miDeleteAlbumArt_ItemClick(sender, e); }
+		private void barButtonItem16_ItemClick(object sender, ItemClickEventArgs e) { OnItemCopy(sender, e); }
+		private void barButtonItem20_ItemClick(object sender, ItemClickEventArgs e) { barCalculateBPM_ItemClick(sender, e); }
+		private void barButtonItem21_ItemClick(object sender, ItemClickEventArgs e) { OnItemCut(sender, e); }
+		private void barButtonItem29_ItemClick(object sender, ItemClickEventArgs e) { barCalculateAll_ItemClick(sender, e); }
+		private void barButtonItem30_ItemClick(object sender, ItemClickEventArgs e) { barCalculateReplayGain_ItemClick(sender, e); }
+		private void barButtonItem31_ItemClick(object sender, ItemClickEventArgs e) { barCalculateAutoCuePoints_ItemClick(sender, e); }
+		private void barButtonItem32_ItemClick(object sender, ItemClickEventArgs e) { barCalculateClearCuePoints_ItemClick(sender, e); }
+		private void barButtonItem35_ItemClick(object sender, ItemClickEventArgs e) { OnItemCopyOverride(sender, e); }
+		private void barButtonItem36_ItemClick(object sender, ItemClickEventArgs e) { miCopyToClipboard_ItemClick(sender, e); }
+		private void barButtonItem37_ItemClick(object sender, ItemClickEventArgs e) { OnShowExplorer(sender, e); }
+		private void barButtonItemS6_ItemClick(object sender, ItemClickEventArgs e) { miPlayPause_ItemClick(sender, e); }
+		private void barButtonItemk_ItemClick(object sender, ItemClickEventArgs e) { RescanInfo_ItemClick(sender, e); }
+		private void barButtonItemk1_ItemClick(object sender, ItemClickEventArgs e) { miSelectPlaylist_ItemClick(sender, e); }
+		private void barButtonItemk2_ItemClick(object sender, ItemClickEventArgs e) { OnItemCut(sender, e); }
+		private void barButtonItemk3_ItemClick(object sender, ItemClickEventArgs e) { barAll_ItemClick(sender, e); }
+		private void barButtonItemk4_ItemClick(object sender, ItemClickEventArgs e) { barSaveTagsTags_ItemClick(sender, e); }
+		private void barButtonItemk5_ItemClick(object sender, ItemClickEventArgs e) { barSaveTagsFiles_ItemClick(sender, e); }
+		private void barButtonItemk6_ItemClick(object sender, ItemClickEventArgs e) { OnItemFilenameFromTags(sender, e); }
+		private void barButtonItemk7_ItemClick(object sender, ItemClickEventArgs e) { OnItemExec(sender, e); }
+		private void barButtonItemFX1_ItemClick(object sender, ItemClickEventArgs e) { CollapseAll_ItemClick(sender, e); }
+		private void barButtonItemFX2_ItemClick(object sender, ItemClickEventArgs e) { barRemoveFilesTags_ItemClick(sender, e); }
+		private void barButtonItemFX3_ItemClick(object sender, ItemClickEventArgs e) { OnItemFilenameFromTags(sender, e); }
+		private void barButtonItemFX4_ItemClick(object sender, ItemClickEventArgs e) { barCalculateClearCuePointsAndResolveCuePoints_ItemClick(sender, e); }
+		private void barButtonItemFX5_ItemClick(object sender, ItemClickEventArgs e) { barRemoveAll_ItemClick(sender, e); }
+		private void barButtonItemFX6_ItemClick(object sender, ItemClickEventArgs e) { OnItemTagsFromFilename(sender, e); }
+		private void barButtonItemFX7_ItemClick(object sender, ItemClickEventArgs e) { ExpandSelected_ItemClick(sender, e); }
+		private void barButtonItemFX8_ItemClick(object sender, ItemClickEventArgs e) { ExpandAll_ItemClick(sender, e); }
+		private void barButtonItemFX9_ItemClick(object sender, ItemClickEventArgs e) { CollapseSelected_ItemClick(sender, e); }
+		private void barCheckItem1_ItemClick(object sender, ItemClickEventArgs e) { miSaveAlbumArt_ItemClick(sender, e); }
+		private void barCheckItem2_ItemClick(object sender, ItemClickEventArgs e) { miWriteAlbumArt_ItemClick(sender, e); }
+		private void barCheckItem3_ItemClick(object sender, ItemClickEventArgs e) { toggleClick(sender, e); }
+		private void barCheckItem4_ItemClick(object sender, ItemClickEventArgs e) { miUpdateTAG_ItemClick(sender, e); }
+		private void backgroundWorker1_DoWork(object sender, DoWorkEventArgs e) { bWorker_DoWork(sender, e); }
+		private void backgroundWorker1_ProgressChanged(object sender, ProgressChangedEventArgs e) { bWorker_ProgressChanged(sender, e); }
+		private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { bWorker_RunWorkerCompleted(sender, e); }
+		private void backgroundWorker2_DoWork(object sender, DoWorkEventArgs e) { worker_DoWork_BPMCalc(sender, e); }
+		private void backgroundWorker2_ProgressChanged(object sender, ProgressChangedEventArgs e) { worker_ProgressChanged_BPMCalc(sender, e); }
+		private void backgroundWorker2_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { worker_RunWorkerCompleted_BPMCalc(sender, e); }
+		private void backgroundWorker3_DoWork(object sender, DoWorkEventArgs e) { worker_DoWork_CalcReplayGain(sender, e); }
+		private void backgroundWorker3_ProgressChanged(object sender, ProgressChangedEventArgs e) { worker_ProgressChanged_CalcReplayGain(sender, e); }
+		private void backgroundWorker3_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { worker_RunWorkerCompleted_CalcReplayGain(sender, e); }
+		private void backgroundWorker4_DoWork(object sender, DoWorkEventArgs e) { worker_DoWork_CalcAutoCuePoints(sender, e); }
+		private void backgroundWorker4_ProgressChanged(object sender, ProgressChangedEventArgs e) { worker_ProgressChanged_GetAutomaticCuePoints(sender, e); }
+		private void backgroundWorker4_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { worker_RunWorkerCompleted_GetAutomaticCuePoints(sender, e); }
+		private void backgroundWorker5_DoWork(object sender, DoWorkEventArgs e) { worker_DoWork_ClearCuePoints(sender, e); }
+		private void backgroundWorker5_ProgressChanged(object sender, ProgressChangedEventArgs e) { worker_ProgressChanged_ClearCuePoints(sender, e); }
+		private void backgroundWorker5_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { worker_RunWorkerCompleted_ClearCuePoints(sender, e); }
+		private void backgroundWorker9_DoWork(object sender, DoWorkEventArgs e) { backgroundWorkerRemove_DoWork(sender, e); }
+		private void backgroundWorker9_ProgressChanged(object sender, ProgressChangedEventArgs e) { backgroundWorkerRemove_ProgressChanged(sender, e); }
+		private void backgroundWorker9_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) { backgroundWorkerRemove_RunWorkerCompleted(sender, e); }
 		// the tree menu's closing puts back the items its opening disabled and clears the library items
-		private void popupMenu_Cell_CloseUp(object sender, EventArgs e) => popupMenu_BeforePopup(sender, e);
+		private void popupMenu_Cell_CloseUp(object sender, EventArgs e) { popupMenu_BeforePopup(sender, e); }
 		// Explorer.4.cs wires these too; no piece holds a handler for them ("Save as Playlist", "Show Info Panel", the column menu's opening
 		// and closing)
 		private void barButtonItem11_ItemClick(object sender, ItemClickEventArgs e) { }

@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using ProppFrexx.UI;
 
-// The UI library's example: the clock that needs no licence runs; each licensed control is created as a caller
+// The UI library's example: the clock that needs no license runs; each licensed control is created as a caller
 // creates it, and the refusal it gives is shown.
 static class Program
 {

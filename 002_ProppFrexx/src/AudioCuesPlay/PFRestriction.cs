@@ -8,8 +8,8 @@ namespace ProppFrexx
     public class PFRestriction
     {
         internal static SortedDictionary<string, PFRRuleSet> RuleSetList = new SortedDictionary<string, PFRRuleSet>();
-        internal static SortedDictionary<string, PFRRuleSet> G7c => RuleSetList;
-        internal static SortedDictionary<string, PFRRuleSet> tUX => RuleSetList;
+        internal static SortedDictionary<string, PFRRuleSet> G7c { get { return RuleSetList; } }
+        internal static SortedDictionary<string, PFRRuleSet> tUX { get { return RuleSetList; } }
 
         public TimeSpan TimeStart;
         public TimeSpan TimeEnd;

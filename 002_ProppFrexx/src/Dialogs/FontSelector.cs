@@ -11,6 +11,6 @@ namespace ProppFrexx
 			Font = font;
 		}
 
-		public Font NewFont => Font;
+		public Font NewFont { get { return Font; } }
 	}
 }

@@ -32,12 +32,12 @@ namespace ProppFrexx
 			CancelButton = cancel;
 		}
 
-		public bool TrackOptions => trackOptions.Checked;
-		public bool SpecialElement => specialElement.Checked;
-		public bool Hooks => hooks.Checked;
-		public bool VolumePoints => volumePoints.Checked;
-		public bool EventEntries => eventEntries.Checked;
-		public bool LoopPoints => loopPoints.Checked;
-		public bool HotCues => hotCues.Checked;
+		public bool TrackOptions { get { return trackOptions.Checked; } }
+		public bool SpecialElement { get { return specialElement.Checked; } }
+		public bool Hooks { get { return hooks.Checked; } }
+		public bool VolumePoints { get { return volumePoints.Checked; } }
+		public bool EventEntries { get { return eventEntries.Checked; } }
+		public bool LoopPoints { get { return loopPoints.Checked; } }
+		public bool HotCues { get { return hotCues.Checked; } }
 	}
 }

@@ -13,10 +13,10 @@ namespace ProppFrexx
 		internal const string xmlScriptFileNext = "News";
 		internal const string xmlScriptFileArt = "CueLineIn";
 		internal const string xmlScriptTypeApp = "Container";
-		internal static string xmlPlaylist => AO.ON.bbQ(13074);
-		internal static string cDev => AO.ON.bbQ(12156);
-		internal static string cPrg => AO.ON.bbQ(12176);
-		internal static string cNxt => AO.ON.bbQ(12194);
-		internal static string cArt => AO.ON.bbQ(12208);
+		internal static string xmlPlaylist { get { return AO.ON.bbQ(13074); } }
+		internal static string cDev { get { return AO.ON.bbQ(12156); } }
+		internal static string cPrg { get { return AO.ON.bbQ(12176); } }
+		internal static string cNxt { get { return AO.ON.bbQ(12194); } }
+		internal static string cArt { get { return AO.ON.bbQ(12208); } }
 	}
 }

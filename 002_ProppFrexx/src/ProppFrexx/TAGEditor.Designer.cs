@@ -77,7 +77,7 @@ namespace ProppFrexx
 				foreach (BarItem item in items) menu.ItemLinks.Add(item, item is BarCheckItem && !(menu.ItemLinks.LastOrDefault()?.Item is BarCheckItem));
 				return menu;
 			}
-			SimpleButton Btn(string text) => new SimpleButton { Text = text, AutoSize = true };
+			SimpleButton Btn(string text) { return new SimpleButton { Text = text, AutoSize = true }; }
 
 			// bar: save, undo, propose, the actions and the file menu (file information, TAG files, removing TAG types, RIFF chunks)
 			Bar tools = new Bar(barManager1, "Tools") { Text = "Tools" };

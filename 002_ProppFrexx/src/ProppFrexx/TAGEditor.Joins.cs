@@ -22,47 +22,47 @@ namespace ProppFrexx
 		private BASS_BFX_VOLUME bfv = new BASS_BFX_VOLUME();
 		private readonly CueTexts env = new CueTexts();
 
-		private MediaEntry _e => qsc;
-		private MediaEntry entryInfo => qsc;
-		private int dsF => activeStream;
-		private int msk { get => mixStartStream; set => mixStartStream = value; }
-		private bool BsQ { get => playingCustom; set => playingCustom = value; }
-		private bool WsR { get => ddChanged; set => ddChanged = value; }
-		private bool Ws0 { get => _MetadataChanged; set => _MetadataChanged = value; }
-		private OutputMixer mixer => OutputMix;
-		private OutputMixer qs3 => OutputMix;
-		private IContainer psL => components;
+		private MediaEntry _e { get { return qsc; } }
+		private MediaEntry entryInfo { get { return qsc; } }
+		private int dsF { get { return activeStream; } }
+		private int msk { get { return mixStartStream; } set { mixStartStream = value; } }
+		private bool BsQ { get { return playingCustom; } set { playingCustom = value; } }
+		private bool WsR { get { return ddChanged; } set { ddChanged = value; } }
+		private bool Ws0 { get { return _MetadataChanged; } set { _MetadataChanged = value; } }
+		private OutputMixer mixer { get { return OutputMix; } }
+		private OutputMixer qs3 { get { return OutputMix; } }
+		private IContainer psL { get { return components; } }
 
 		// The cue editor's texts by key: the program's table holds them (the other piece reads them by number).
 		private sealed class CueTexts
 		{
-			public string L(string key) => AO.ON.bbQ(key == "START" ? 191998 : key == "PAUSE" ? 192032 : 191970);
+			public string L(string key) { return AO.ON.bbQ(key == "START" ? 191998 : key == "PAUSE" ? 192032 : 191970); }
 		}
 
-		private void riv() => FreeData();
-		private bool SiP() => InitData();
-		private void Di1(bool saveLH) => DoApply(saveLH);
-		private void Wiw() => ChangeCue();
-		private void mJz() => DisplayID3();
-		private void aiM() => RemoveMarkerEditor();
-		private void piY() => InitMarkerEditor();
-		private void esg(object sender, EventArgs e) => ClearRestriction_Click(sender, e);
-		private void FsS(string config) => SetRestrictionFromConfig(config);
-		private string GetPFRestrictions() => GetRestrictionConfig();
-		private int UiG(string rating) => RatingFromString(rating);
-		private string GetRatingTag(int rating) => RatingToString(rating);
-		private void TUv(MediaEntry entry, bool asyncAutoSave) => SaveTrackData(entry, asyncAutoSave);
-		private void SaveMasterTags(MediaEntry entry, bool ask) => SaveCoverToFolder(entry, ask);
-		private void AssignData(MediaEntry entry, bool infoOnly) => LoadTrackData(entry, infoOnly);
-		private void InitPlaylist() => FillTokenLists();
-		private void UpdatePluginExtractor() => SaveTokenLists();
-		private void RehashMetaData() => NativeTags();
-		private void InspectTASfromFile() => FillRuleSetTokens();
-		private void RemoveMarkerEditor() => ClearDisplay();
-		private double ConvertToDouble(string text, double defValue) => ParseTimeString(text, defValue);
-		private void ForwardTo(string time) => GoToTime(time);
-		private void PlayCustom(string time) => GoToTimeForCue(time);
-		private void AssignCurrent(string time) => StartCrossFadeAtThisPos(time);
+		private void riv() { FreeData(); }
+		private bool SiP() { return InitData(); }
+		private void Di1(bool saveLH) { DoApply(saveLH); }
+		private void Wiw() { ChangeCue(); }
+		private void mJz() { DisplayID3(); }
+		private void aiM() { RemoveMarkerEditor(); }
+		private void piY() { InitMarkerEditor(); }
+		private void esg(object sender, EventArgs e) { ClearRestriction_Click(sender, e); }
+		private void FsS(string config) { SetRestrictionFromConfig(config); }
+		private string GetPFRestrictions() { return GetRestrictionConfig(); }
+		private int UiG(string rating) { return RatingFromString(rating); }
+		private string GetRatingTag(int rating) { return RatingToString(rating); }
+		private void TUv(MediaEntry entry, bool asyncAutoSave) { SaveTrackData(entry, asyncAutoSave); }
+		private void SaveMasterTags(MediaEntry entry, bool ask) { SaveCoverToFolder(entry, ask); }
+		private void AssignData(MediaEntry entry, bool infoOnly) { LoadTrackData(entry, infoOnly); }
+		private void InitPlaylist() { FillTokenLists(); }
+		private void UpdatePluginExtractor() { SaveTokenLists(); }
+		private void RehashMetaData() { NativeTags(); }
+		private void InspectTASfromFile() { FillRuleSetTokens(); }
+		private void RemoveMarkerEditor() { ClearDisplay(); }
+		private double ConvertToDouble(string text, double defValue) { return ParseTimeString(text, defValue); }
+		private void ForwardTo(string time) { GoToTime(time); }
+		private void PlayCustom(string time) { GoToTimeForCue(time); }
+		private void AssignCurrent(string time) { StartCrossFadeAtThisPos(time); }
 
 		private void LoadTrackData(MediaEntry entry, bool infoOnly)
 		{

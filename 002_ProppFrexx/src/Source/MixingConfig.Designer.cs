@@ -9,7 +9,7 @@ using DevExpress.XtraEditors;
     public class MixingConfig
     {
         internal Profile _config;
-        internal Profile Storage => _config;
+        internal Profile Storage { get { return _config; } }
 
         private MediaEntryType _src;
 

@@ -30,11 +30,11 @@ namespace ProppFrexx
 			client = new RemoteMediaLibraryClient(parts[0], port, parts[2], parts.Length > 4 ? parts[4] : "", port2);
 		}
 
-		public string LocalStoragePath => xP.Ga.wuu.RemoteLib_TmpPath;
+		public string LocalStoragePath { get { return xP.Ga.wuu.RemoteLib_TmpPath; } }
 
-		public override List<MediaEntry> Tracks => tracks;
+		public override List<MediaEntry> Tracks { get { return tracks; } }
 
-		public override int TrackCount => tracks.Count;
+		public override int TrackCount { get { return tracks.Count; } }
 
 		// Lists the remote library's tracks (the remote answers each index with the track's record); false when no server answers.
 		public override bool Load(string innerPlaylistName, DateTime? nominalStartDate = default(DateTime?))
@@ -88,12 +88,14 @@ namespace ProppFrexx
 		}
 
 		// Picks are the server's: its record is matched to the listed entry by GUID.
-		public override MediaEntry GetTrackSequential(bool checkhistory) => Picked(client?.GetTrackSequential(libraryName));
+		public override MediaEntry GetTrackSequential(bool checkhistory) { return Picked(client?.GetTrackSequential(libraryName)); }
 
 		public override MediaEntry GetTrackRandom(bool checkhistory, MediaLibraryGetRandomMode randomMode = MediaLibraryGetRandomMode.Random, TimeSpan? targetDuration = default(TimeSpan?))
-			=> Picked(client?.GetTrackRandom(libraryName, randomMode, targetDuration));
+		{
+			return Picked(client?.GetTrackRandom(libraryName, randomMode, targetDuration));
+		}
 
-		public override void ResetTrackPointer() => client?.ResetTrackPointer(libraryName);
+		public override void ResetTrackPointer() { client?.ResetTrackPointer(libraryName); }
 
 		private MediaEntry Picked(string record)
 		{

@@ -5,6 +5,6 @@ namespace ProppFrexx
 	{
 		internal static readonly ProgramStartTypeConverter Default = new ProgramStartTypeConverter();
 
-		internal ProgramStartType FromString(string value) => ProgramStartTypeHelper.ToProgramStartType(value);
+		internal ProgramStartType FromString(string value) { return ProgramStartTypeHelper.ToProgramStartType(value); }
 	}
 }

@@ -13,6 +13,6 @@ namespace ProppFrexx
 			this.encoding = encoding;
 		}
 
-		public override Encoding Encoding => encoding;
+		public override Encoding Encoding { get { return encoding; } }
 	}
 }

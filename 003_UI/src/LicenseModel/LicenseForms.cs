@@ -21,7 +21,7 @@ namespace SettingsDialogs
 
 namespace TimerDialogs
 {
-	/// <summary>Tells an evaluation user what the licence says and the system ID to register with (designer verb "Register").</summary>
+	/// <summary>Tells an evaluation user what the license says and the system ID to register with (designer verb "Register").</summary>
 	class RegistrationForm : Form
 	{
 		public RegistrationForm(ProductLicense license)

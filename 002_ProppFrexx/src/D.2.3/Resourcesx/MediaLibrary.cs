@@ -55,8 +55,8 @@ namespace ProppFrexx
         public bool NeverUseSyncedPFP = false;
 
         // Konstruktor
-        public static MediaLibrary Create(string filename) => Create(filename, 0, false, true, false, false);
-        public static MediaLibrary Create(string filename, int maxhistory, bool isAdditionalLibrary, bool dontReload, bool autoWatch) => Create(filename, maxhistory, isAdditionalLibrary, dontReload, autoWatch, false);
+        public static MediaLibrary Create(string filename) { return Create(filename, 0, false, true, false, false); }
+        public static MediaLibrary Create(string filename, int maxhistory, bool isAdditionalLibrary, bool dontReload, bool autoWatch) { return Create(filename, maxhistory, isAdditionalLibrary, dontReload, autoWatch, false); }
 
         public static MediaLibrary Create(string filename, int maxhistory, bool isAdditionalLibrary, bool dontReload, bool autoWatch, bool clearSongHistoryAtReload)
         {
@@ -460,7 +460,7 @@ namespace ProppFrexx
             }
         }
 
-        internal void KTi(MediaLibrary inputMediaLib) => MergeSongHistory(inputMediaLib);
+        internal void KTi(MediaLibrary inputMediaLib) { MergeSongHistory(inputMediaLib); }
 
         internal void MergeSongHistory(MediaLibrary inputMediaLib)
         {
@@ -584,7 +584,7 @@ namespace ProppFrexx
         {
         }
 
-        public MediaEntry GetTrack(int index) => GetTrack(index, false);
+        public MediaEntry GetTrack(int index) { return GetTrack(index, false); }
 
         public virtual MediaEntry GetTrack(int index, bool addToSongHistory)
         {
@@ -632,7 +632,7 @@ namespace ProppFrexx
         {
         }
 
-        public bool Load() => Load(string.Empty);
+        public bool Load() { return Load(string.Empty); }
 
         public virtual bool Load(string innerPlaylistName, DateTime? nominalStartDate = default(DateTime?))
         {

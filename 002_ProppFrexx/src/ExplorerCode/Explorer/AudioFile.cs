@@ -4,7 +4,7 @@ namespace ProppFrexx
 	internal static class AudioFile
 	{
 		// The hook cue point's name (MediaEntry.GetCuePoint).
-		internal static string cf => AO.ON.bbQ(12144);
+		internal static string cf { get { return AO.ON.bbQ(12144); } }
 		// Between the ramp and the second ramp in one column.
 		internal const string CommtAssignR = " / ";
 	}

@@ -11,26 +11,26 @@ namespace ProppFrexx
 		public delegate FileSystemInfo[] AsyncCaller(DirectoryInfo directory);
 
 		// Members the pieces call under other names.
-		private void ReadTAG(TreeListNode node, bool async) => ReadNodeTAGs(node, async);
-		private void MediaNodeTAGsetter(TreeListNode node, bool async) => ReadNodeTAGs(node, async);
-		private void CancelSaveTags() => CancelAll();
-		private void SearchSubDirectory(TreeListNode node) => UpdateNodeInfo(node);
-		private void ShowInExplorer() => global::xP.Glob.ShowInExplorer(tVc);
-		private DataObject GetDraggingDataObject(TreeListNode node, bool overrideData) => CreateDragDataObject(node, overrideData);
-		private void DismissPFL() => xP.Ga.Cu6.DoPFLStop();
-		private void RescanFolder(bool saveUrls) => SaveCheckedNodesMetaData(saveUrls);
-		private void ReadSongsToAdd() => WaitForBatchUpdate();
-		private void DoReadMP3(bool saveUrls) => SaveCheckedNodesMetaData(saveUrls);
-		private void yFQ() => DoQuickMonitor();
-		private void Pnc(bool overrideData) => CopyToClipboard(overrideData);
-		private void fFL() => DoPFL(true);
-		private void IconBox_Click() => RefreshFolder();
-		private void CopyPatternComplete() => RefreshFolder();
-		private void HFH(TreeListNode parent, FileSystemInfo[] items) => SetTreeList(parent, items);
-		private void cFr() => WritePicture();
-		private void sFP() => UnlockRemove();
-		private void OFv(List<TreeListNode> nodes) => RemoveAllInternal(nodes);
-		private void jn8(string source, string target) => MakeCopy(source, target);
+		private void ReadTAG(TreeListNode node, bool async) { ReadNodeTAGs(node, async); }
+		private void MediaNodeTAGsetter(TreeListNode node, bool async) { ReadNodeTAGs(node, async); }
+		private void CancelSaveTags() { CancelAll(); }
+		private void SearchSubDirectory(TreeListNode node) { UpdateNodeInfo(node); }
+		private void ShowInExplorer() { global::xP.Glob.ShowInExplorer(tVc); }
+		private DataObject GetDraggingDataObject(TreeListNode node, bool overrideData) { return CreateDragDataObject(node, overrideData); }
+		private void DismissPFL() { xP.Ga.Cu6.DoPFLStop(); }
+		private void RescanFolder(bool saveUrls) { SaveCheckedNodesMetaData(saveUrls); }
+		private void ReadSongsToAdd() { WaitForBatchUpdate(); }
+		private void DoReadMP3(bool saveUrls) { SaveCheckedNodesMetaData(saveUrls); }
+		private void yFQ() { DoQuickMonitor(); }
+		private void Pnc(bool overrideData) { CopyToClipboard(overrideData); }
+		private void fFL() { DoPFL(true); }
+		private void IconBox_Click() { RefreshFolder(); }
+		private void CopyPatternComplete() { RefreshFolder(); }
+		private void HFH(TreeListNode parent, FileSystemInfo[] items) { SetTreeList(parent, items); }
+		private void cFr() { WritePicture(); }
+		private void sFP() { UnlockRemove(); }
+		private void OFv(List<TreeListNode> nodes) { RemoveAllInternal(nodes); }
+		private void jn8(string source, string target) { MakeCopy(source, target); }
 
 		// The album art of the focused entry, read in the background.
 		private void ReadPicture()
@@ -69,7 +69,7 @@ namespace ProppFrexx
 
 		// A collapsed folder is read again when it opens.
 		private bool refreshNeeded;
-		private void SetRefreshNeeded(bool value) => refreshNeeded = value;
+		private void SetRefreshNeeded(bool value) { refreshNeeded = value; }
 
 		// The tree's image for a node: 0 folder, 1 open folder, 2 audio file, 3 playlist, 4 other file.
 		private int GetNodeIcon(TreeListNode node)

@@ -25,8 +25,8 @@ namespace ProppFrexx
 
         internal PFRRuleSet RuleSet;
         internal string RuleSetName;
-        internal PFRRuleSet PIO => RuleSet;
-        internal string mIN => RuleSetName;
+        internal PFRRuleSet PIO { get { return RuleSet; } }
+        internal string mIN { get { return RuleSetName; } }
 
         private IContainer components;
         private TreeList treeListRules;

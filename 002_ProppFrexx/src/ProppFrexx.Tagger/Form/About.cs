@@ -24,7 +24,7 @@ namespace ProppFrexx
 		private LabelControl labelLink;
 
 		internal GlassButton buttonOk;
-		internal GlassButton wGo => buttonOk;
+		internal GlassButton wGo { get { return buttonOk; } }
 
 		private LabelControl labelMemory;
 

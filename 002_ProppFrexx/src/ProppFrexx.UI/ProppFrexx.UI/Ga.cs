@@ -9,30 +9,30 @@ namespace ProppFrexx.xP
 	// The program's globals under the names its callers use (xP.Ga.*): each one is Glob's member of that meaning.
 	internal class Ga
 	{
-		internal static PFConfig wuu => G.Config;
-		internal static PFConfig tuG => G.AppConfig;
-		internal static PFConfig BaseSettings => G.Config;
-		internal static PFConfigMixing Vu2 => G.MixingConfig;
-		internal static ProppFrexx_Tagger Cu6 => G.MainForm;
-		internal static Dictionary<string, MediaLibrary> uuW => G.Libraries;
-		internal static BASS_INFO[] BassInfos => G.DeviceBassInfos;
-		internal static BASS_DEVICEINFO[] BassDevices => G.DeviceInfos;
-		internal static List<WASAPI_DEVICE> WasapiDevices => G.WasapiOutputDevices;
-		internal static string yuH => G.SupportedFileFilter;
-		internal static bool Jus => G.Flag1;
-		internal static bool Du5 => G.Flag2;
+		internal static PFConfig wuu { get { return G.Config; } }
+		internal static PFConfig tuG { get { return G.AppConfig; } }
+		internal static PFConfig BaseSettings { get { return G.Config; } }
+		internal static PFConfigMixing Vu2 { get { return G.MixingConfig; } }
+		internal static ProppFrexx_Tagger Cu6 { get { return G.MainForm; } }
+		internal static Dictionary<string, MediaLibrary> uuW { get { return G.Libraries; } }
+		internal static BASS_INFO[] BassInfos { get { return G.DeviceBassInfos; } }
+		internal static BASS_DEVICEINFO[] BassDevices { get { return G.DeviceInfos; } }
+		internal static List<WASAPI_DEVICE> WasapiDevices { get { return G.WasapiOutputDevices; } }
+		internal static string yuH { get { return G.SupportedFileFilter; } }
+		internal static bool Jus { get { return G.Flag1; } }
+		internal static bool Du5 { get { return G.Flag2; } }
 		internal static bool quR;
 
-		internal static List<FileInfo> FilesFromDirectory(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) => G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts);
-		internal static List<FileInfo> jo0(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) => G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts);
-		internal static IEnumerable<string> Wor(string path, bool recursive, bool excludeHidden, IEnumerable<string> exts) => G.GetFiles(path, recursive, excludeHidden, exts);
-		internal static string loi(string name, bool periodsAllowed, string extension) => G.SanitizeFileName(name, periodsAllowed, extension);
-		internal static string Kon(string format, MediaEntry track, bool url) => G.ExpandPlaceholders(format, track, url);
-		internal static MediaLibrary RoS(string filename) => G.GetLibrary(filename);
-		internal static MediaLibrary uo8(MediaLibraryLink link) => G.GetLibraryFromLink(link);
-		internal static bool DoH(MediaEntry entry) => G.UpdateEntry(entry);
-		internal static void Loa(System.Windows.Forms.Form form, string name) => G.LoadFormSettings(form, name);
-		internal static void zoR(System.Windows.Forms.Form form, string name) => G.SaveFormSettings(form, name);
+		internal static List<FileInfo> FilesFromDirectory(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts); }
+		internal static List<FileInfo> jo0(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts); }
+		internal static IEnumerable<string> Wor(string path, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.GetFiles(path, recursive, excludeHidden, exts); }
+		internal static string loi(string name, bool periodsAllowed, string extension) { return G.SanitizeFileName(name, periodsAllowed, extension); }
+		internal static string Kon(string format, MediaEntry track, bool url) { return G.ExpandPlaceholders(format, track, url); }
+		internal static MediaLibrary RoS(string filename) { return G.GetLibrary(filename); }
+		internal static MediaLibrary uo8(MediaLibraryLink link) { return G.GetLibraryFromLink(link); }
+		internal static bool DoH(MediaEntry entry) { return G.UpdateEntry(entry); }
+		internal static void Loa(System.Windows.Forms.Form form, string name) { G.LoadFormSettings(form, name); }
+		internal static void zoR(System.Windows.Forms.Form form, string name) { G.SaveFormSettings(form, name); }
 
 		// The auto-edit value lists of the TAG fields, one file each in the user folder (like Glob's lists).
 		private static readonly Dictionary<string, string[]> tagLists = new Dictionary<string, string[]>();
@@ -55,42 +55,42 @@ namespace ProppFrexx.xP
 			catch { }
 		}
 
-		internal static string[] TAGsAutoEditKeysGenre { get => LoadTagList("genre"); set => SetTagList("genre", value); }
-		internal static string[] TAGsAutoEditKeysGrouping { get => LoadTagList("grouping"); set => SetTagList("grouping", value); }
-		internal static string[] TAGsAutoEditKeysMood { get => LoadTagList("mood"); set => SetTagList("mood", value); }
-		internal static string[] TAGsAutoEditKeysStyle { get => LoadTagList("style"); set => SetTagList("style", value); }
-		internal static string[] TAGsAutoEditKeysOSLOEnergie { get => LoadTagList("energy"); set => SetTagList("energy", value); }
-		internal static string[] TAGsAutoEditKeysOSLOGender { get => LoadTagList("gender"); set => SetTagList("gender", value); }
-		internal static string[] TAGsAutoEditKeysOSLOCountryOfOrigin { get => LoadTagList("country"); set => SetTagList("country", value); }
-		internal static void ValidCatalogToggleNewGenres() => SaveTagList("genre");
-		internal static void ValidCatalogToggleNewGrouping() => SaveTagList("grouping");
-		internal static void ValidCatalogToggleNewMood() => SaveTagList("mood");
-		internal static void ValidCatalogToggleNewStyle() => SaveTagList("style");
-		internal static void ValidCatalogToggleNewOSLOEnergie() => SaveTagList("energy");
-		internal static void ValidCatalogToggleNewOSLOGender() => SaveTagList("gender");
-		internal static void ValidCatalogToggleNewOSLOCountryOfOrigin() => SaveTagList("country");
+		internal static string[] TAGsAutoEditKeysGenre { get { return LoadTagList("genre"); } set { SetTagList("genre", value); } }
+		internal static string[] TAGsAutoEditKeysGrouping { get { return LoadTagList("grouping"); } set { SetTagList("grouping", value); } }
+		internal static string[] TAGsAutoEditKeysMood { get { return LoadTagList("mood"); } set { SetTagList("mood", value); } }
+		internal static string[] TAGsAutoEditKeysStyle { get { return LoadTagList("style"); } set { SetTagList("style", value); } }
+		internal static string[] TAGsAutoEditKeysOSLOEnergie { get { return LoadTagList("energy"); } set { SetTagList("energy", value); } }
+		internal static string[] TAGsAutoEditKeysOSLOGender { get { return LoadTagList("gender"); } set { SetTagList("gender", value); } }
+		internal static string[] TAGsAutoEditKeysOSLOCountryOfOrigin { get { return LoadTagList("country"); } set { SetTagList("country", value); } }
+		internal static void ValidCatalogToggleNewGenres() { SaveTagList("genre"); }
+		internal static void ValidCatalogToggleNewGrouping() { SaveTagList("grouping"); }
+		internal static void ValidCatalogToggleNewMood() { SaveTagList("mood"); }
+		internal static void ValidCatalogToggleNewStyle() { SaveTagList("style"); }
+		internal static void ValidCatalogToggleNewOSLOEnergie() { SaveTagList("energy"); }
+		internal static void ValidCatalogToggleNewOSLOGender() { SaveTagList("gender"); }
+		internal static void ValidCatalogToggleNewOSLOCountryOfOrigin() { SaveTagList("country"); }
 
-		internal static string[] IoO() => TAGsAutoEditKeysGenre;
-		internal static string[] joq() => TAGsAutoEditKeysGrouping;
-		internal static string[] tov() => TAGsAutoEditKeysMood;
-		internal static string[] cow() => TAGsAutoEditKeysStyle;
-		internal static string[] Job() => TAGsAutoEditKeysOSLOEnergie;
-		internal static string[] pu7() => TAGsAutoEditKeysOSLOGender;
-		internal static string[] PuI() => TAGsAutoEditKeysOSLOCountryOfOrigin;
-		internal static void toN(string[] v) => TAGsAutoEditKeysGenre = v;
-		internal static void moY(string[] v) => TAGsAutoEditKeysGrouping = v;
-		internal static void MoM(string[] v) => TAGsAutoEditKeysMood = v;
-		internal static void Po1(string[] v) => TAGsAutoEditKeysStyle = v;
-		internal static void Moz(string[] v) => TAGsAutoEditKeysOSLOEnergie = v;
-		internal static void Hud(string[] v) => TAGsAutoEditKeysOSLOGender = v;
-		internal static void KuT(string[] v) => TAGsAutoEditKeysOSLOCountryOfOrigin = v;
-		internal static void NDq() => ValidCatalogToggleNewGenres();
-		internal static void kDP() => ValidCatalogToggleNewGrouping();
-		internal static void hDM() => ValidCatalogToggleNewMood();
-		internal static void bDw() => ValidCatalogToggleNewStyle();
-		internal static void rD9() => ValidCatalogToggleNewOSLOEnergie();
-		internal static void BoI() => ValidCatalogToggleNewOSLOGender();
-		internal static void bDz() => ValidCatalogToggleNewOSLOCountryOfOrigin();
+		internal static string[] IoO() { return TAGsAutoEditKeysGenre; }
+		internal static string[] joq() { return TAGsAutoEditKeysGrouping; }
+		internal static string[] tov() { return TAGsAutoEditKeysMood; }
+		internal static string[] cow() { return TAGsAutoEditKeysStyle; }
+		internal static string[] Job() { return TAGsAutoEditKeysOSLOEnergie; }
+		internal static string[] pu7() { return TAGsAutoEditKeysOSLOGender; }
+		internal static string[] PuI() { return TAGsAutoEditKeysOSLOCountryOfOrigin; }
+		internal static void toN(string[] v) { TAGsAutoEditKeysGenre = v; }
+		internal static void moY(string[] v) { TAGsAutoEditKeysGrouping = v; }
+		internal static void MoM(string[] v) { TAGsAutoEditKeysMood = v; }
+		internal static void Po1(string[] v) { TAGsAutoEditKeysStyle = v; }
+		internal static void Moz(string[] v) { TAGsAutoEditKeysOSLOEnergie = v; }
+		internal static void Hud(string[] v) { TAGsAutoEditKeysOSLOGender = v; }
+		internal static void KuT(string[] v) { TAGsAutoEditKeysOSLOCountryOfOrigin = v; }
+		internal static void NDq() { ValidCatalogToggleNewGenres(); }
+		internal static void kDP() { ValidCatalogToggleNewGrouping(); }
+		internal static void hDM() { ValidCatalogToggleNewMood(); }
+		internal static void bDw() { ValidCatalogToggleNewStyle(); }
+		internal static void rD9() { ValidCatalogToggleNewOSLOEnergie(); }
+		internal static void BoI() { ValidCatalogToggleNewOSLOGender(); }
+		internal static void bDz() { ValidCatalogToggleNewOSLOCountryOfOrigin(); }
 	}
 }
 

@@ -15,16 +15,16 @@ namespace ProppFrexx
 			public const MediaEntryOptions None = MediaEntryOptions.None;
 		}
 
-		public Un4seen.Bass.AddOn.Tags.TAG_INFO ReadTagInfo(bool force) => ReadTagInfo(force, 0);
-		public void GetTagInfo(bool force) => GetTagInfo(force, 0);
+		public Un4seen.Bass.AddOn.Tags.TAG_INFO ReadTagInfo(bool force) { return ReadTagInfo(force, 0); }
+		public void GetTagInfo(bool force) { GetTagInfo(force, 0); }
 
 		// The length in seconds.
-		public double Length => Duration.TotalSeconds;
+		public double Length { get { return Duration.TotalSeconds; } }
 
 		// An entry of the program's own (a container, a placeholder, a time update) rather than a file.
-		public bool IsBuiltInEntry => IsEmbeddedContainer || EntryType == MediaEntryType.Placeholder || EntryType == MediaEntryType.TimeUpdate;
+		public bool IsBuiltInEntry { get { return IsEmbeddedContainer || EntryType == MediaEntryType.Placeholder || EntryType == MediaEntryType.TimeUpdate; } }
 
-		public TAG.TAGAcceptedVersionFlags TAGAcceptedVersion => TAGs == null ? TAG.TAGAcceptedVersionFlags.NoTAGs : TAG.TAGAcceptedVersionFlags.TAGsRead;
+		public TAG.TAGAcceptedVersionFlags TAGAcceptedVersion { get { return TAGs == null ? TAG.TAGAcceptedVersionFlags.NoTAGs : TAG.TAGAcceptedVersionFlags.TAGsRead; } }
 	}
 
 	public static class TAG

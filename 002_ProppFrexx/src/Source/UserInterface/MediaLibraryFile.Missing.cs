@@ -9,21 +9,21 @@ namespace ProppFrexx
 	public sealed partial class MediaLibraryFile
 	{
 		// Members the obfuscated pieces call under other names.
-		private List<MediaEntry> Lmj => _tracks;
-		private List<MediaEntry> gmL => GetRandomRecentPlaytimes;
-		private string Ime { get => GetRandomFilterString; set => GetRandomFilterString = value; }
-		private string xmO { get => _innerPlaylistName; set => _innerPlaylistName = value; }
-		private int xmN { get => _maxhistory; set => _maxhistory = value; }
-		private void KmW(XmlWriter writer, bool addPlaytime, MediaEntry entry, string mediaDirectory, bool writeTagLastRead) => WriteMediaEntry(writer, addPlaytime, entry, mediaDirectory, writeTagLastRead);
-		private bool UmK(FileInfo fi, bool utf8) => saveas_M3U(fi, utf8);
-		private bool OmB(FileInfo fi, bool utf8) => saveas_PLS(fi, utf8);
-		private bool TmS(FileInfo fi, bool utf8) => saveas_ASX(fi, utf8);
-		private bool umg(FileInfo fi) => saveas_WPL(fi);
-		private bool dm6(FileInfo fi) => saveas_EXTERN_ALL(fi);
-		private bool umU(FileInfo fi, bool utf8, bool onlyMusic) => saveas_cue(fi, utf8, onlyMusic);
-		private MediaEntry LoadPFPEntry(XmlReader reader, string directory, string root, ref DateTime timeslot, bool lite) => ReadTrack(reader, directory, root, ref timeslot, lite);
-		private void blockTAGRead(MediaEntry entry) => EnsureTagInfo(entry);
-		public bool SaveToFile(FileInfo fi) => Save(fi.FullName);
+		private List<MediaEntry> Lmj { get { return _tracks; } }
+		private List<MediaEntry> gmL { get { return GetRandomRecentPlaytimes; } }
+		private string Ime { get { return GetRandomFilterString; } set { GetRandomFilterString = value; } }
+		private string xmO { get { return _innerPlaylistName; } set { _innerPlaylistName = value; } }
+		private int xmN { get { return _maxhistory; } set { _maxhistory = value; } }
+		private void KmW(XmlWriter writer, bool addPlaytime, MediaEntry entry, string mediaDirectory, bool writeTagLastRead) { WriteMediaEntry(writer, addPlaytime, entry, mediaDirectory, writeTagLastRead); }
+		private bool UmK(FileInfo fi, bool utf8) { return saveas_M3U(fi, utf8); }
+		private bool OmB(FileInfo fi, bool utf8) { return saveas_PLS(fi, utf8); }
+		private bool TmS(FileInfo fi, bool utf8) { return saveas_ASX(fi, utf8); }
+		private bool umg(FileInfo fi) { return saveas_WPL(fi); }
+		private bool dm6(FileInfo fi) { return saveas_EXTERN_ALL(fi); }
+		private bool umU(FileInfo fi, bool utf8, bool onlyMusic) { return saveas_cue(fi, utf8, onlyMusic); }
+		private MediaEntry LoadPFPEntry(XmlReader reader, string directory, string root, ref DateTime timeslot, bool lite) { return ReadTrack(reader, directory, root, ref timeslot, lite); }
+		private void blockTAGRead(MediaEntry entry) { EnsureTagInfo(entry); }
+		public bool SaveToFile(FileInfo fi) { return Save(fi.FullName); }
 
 		// A save is running (Save does not start a second one).
 		private volatile bool nT0;
@@ -100,12 +100,12 @@ namespace ProppFrexx
 			return true;
 		}
 
-		private bool LoadASX() => LoadXmlPlaylist();
-		private bool LoadSMIL() => LoadXmlPlaylist();
-		private bool LoadFPenv() => LoadXmlPlaylist();
+		private bool LoadASX() { return LoadXmlPlaylist(); }
+		private bool LoadSMIL() { return LoadXmlPlaylist(); }
+		private bool LoadFPenv() { return LoadXmlPlaylist(); }
 
 		// The WPL writer (saveas_WPL) writes the key/value XML that Wmx reads, with its inner playlists.
-		private bool LoadWPPL(string innerPlaylistName) => Wmx(innerPlaylistName);
+		private bool LoadWPPL(string innerPlaylistName) { return Wmx(innerPlaylistName); }
 		#endregion
 
 		#region Rescan

@@ -8,7 +8,7 @@ namespace ProppFrexx
 	{
 		internal class gB : CheckedNodesOperation
 		{
-			internal List<TreeListNode> pR7 => CheckedNodes;
+			internal List<TreeListNode> pR7 { get { return CheckedNodes; } }
 		}
 	}
 }

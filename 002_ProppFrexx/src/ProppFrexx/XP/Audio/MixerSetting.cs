@@ -21,9 +21,9 @@ namespace ProppFrexx
 	{
 		public static MixerSetting MyMixerSetting = new MixerSetting();
 
-		private static string Floats(IEnumerable<float> values) => values == null ? string.Empty : string.Join(";", values.Select(v => v.ToString("R", CultureInfo.InvariantCulture)));
+		private static string Floats(IEnumerable<float> values) { return values == null ? string.Empty : string.Join(";", values.Select(v => v.ToString("R", CultureInfo.InvariantCulture))); }
 
-		private static float[] Floats(string text) => text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+		private static float[] Floats(string text) { return text.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray(); }
 
 		public static void Save(Profile profile)
 		{

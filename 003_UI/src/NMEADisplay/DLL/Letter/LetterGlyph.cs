@@ -26,7 +26,7 @@ namespace Fw
             { 17, 17, 10, 4, 4, 4, 4 }, { 31, 1, 2, 4, 8, 16, 31 }
         };
 
-        /// <summary>Sets the rectangle, the dot size and the colours of the glyph.</summary>
+        /// <summary>Sets the rectangle, the dot size and the colors of the glyph.</summary>
         internal void Configure(RectangleF bounds, float dotSize, Color onColor, Color offColor)
         {
             this.bounds = bounds;
