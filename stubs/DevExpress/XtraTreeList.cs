@@ -140,9 +140,11 @@ namespace DevExpress.XtraTreeList.Nodes
 		{
 			list.Add(node);
 			ParentNode?.RemovePlaceholder();
-			tree.UpdateText(node);
 			node.Fits = tree.Fits(node);
 			if (node.Fits) View.Add(node.Node);
+			// its cells once it is in the view: Mono's TreeView takes a node without children for collapsed, so the first child
+			// of an expanded node had none (and no display values were asked for it)
+			tree.UpdateText(node);
 			tree.Added();
 		}
 		internal void Show(TreeListNode node)
