@@ -149,6 +149,14 @@ namespace ProppFrexx.Tests
 		}
 
 		static string Artist(string path) { try { using (var f = TagLib.File.Create(path)) return f.Tag.FirstPerformer; } catch (IOException) { return null; } }
+		// The TAG writer's thread saves the files: each is read only once its write time has moved on (the writer has it open),
+		// as a read while the writer opens a file makes its write fail; then until every file has its artist.
+		static void UntilWritten(Action save, params (string File, string Artist)[] files)
+		{
+			var before = files.Select(f => File.GetLastWriteTime(f.File)).ToList();
+			save();
+			Until(() => Enumerable.Range(0, files.Length).All(i => File.GetLastWriteTime(files[i].File) != before[i]) && files.All(f => Artist(f.File) == f.Artist));
+		}
 		static int Pictures(string path) { using (var f = TagLib.File.Create(path)) return f.Tag.Pictures.Length; }
 
 		[Fact]
@@ -352,8 +360,7 @@ namespace ProppFrexx.Tests
 				Assert.True(n.Checked);
 				Assert.Equal("Day Ride", n[Get<object>("treeListColumn15")]);
 				Assert.Equal("Omega", n[Get<object>("treeListColumn16")]);
-				Click("barSaveTagsTags_ItemClick");
-				Until(() => Artist(P("A/Omega - Day Ride.wav")) == "Omega" && Artist(P("A/Zeta Group - Night Drive.wav")) == "Zeta Group");
+				UntilWritten(() => Click("barSaveTagsTags_ItemClick"), (P("A/Omega - Day Ride.wav"), "Omega"), (P("A/Zeta Group - Night Drive.wav"), "Zeta Group"));
 				Assert.Equal("Omega", Artist(P("A/Omega - Day Ride.wav")));
 				Assert.Equal("Zeta Group", Artist(P("A/Zeta Group - Night Drive.wav")));
 			});
@@ -375,8 +382,7 @@ namespace ProppFrexx.Tests
 				editor.EditValue = "Omega";
 				Tree.CloseEditor();
 				Assert.True(Node("A/x.wav").Checked);
-				Click("barSaveTagsTags_ItemClick");
-				Until(() => Artist(wav) == "Omega");
+				UntilWritten(() => Click("barSaveTagsTags_ItemClick"), (wav, "Omega"));
 				Assert.Equal("Omega", Artist(wav));
 			});
 		}

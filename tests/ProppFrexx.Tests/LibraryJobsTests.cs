@@ -87,11 +87,16 @@ namespace ProppFrexx.Tests
 			return e;
 		}
 
+		// The libraries Folder and Loaded make are held for the test: a dropped library's finalizer empties its track list
+		// (MediaLibraryFile.Dispose), which the test may still be reading (Folder().Tracks.OrderBy(...)).
+		readonly List<MediaLibrary> held = new List<MediaLibrary>();
+
 		// The TAGs read while loading, as the program does with background TAG reading off: the background reader is
 		// shared by all test classes and may still be reading these entries while a test checks them.
 		MediaLibrary Folder()
 		{
 			var lib = MediaLibrary.Create(lf.Media);
+			held.Add(lib);
 			bool background = G.Config.TAGReadingInBackground;
 			G.Config.TAGReadingInBackground = false;
 			try { Assert.True(lib.Load()); }
@@ -107,9 +112,10 @@ namespace ProppFrexx.Tests
 			return lib;
 		}
 
-		static MediaLibrary Loaded(string file, string inner = "")
+		MediaLibrary Loaded(string file, string inner = "")
 		{
 			var lib = MediaLibrary.Create(file);
+			held.Add(lib);
 			Assert.True(lib.Load(inner));
 			return lib;
 		}
