@@ -227,7 +227,7 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
-		public void SelectionIsAddedToTheLibraryChosenInTheMenu()
+		public void SelectionIsAddedToTheLibraryChosenInTheMenuAndEditTagsOpensAfterIt()
 		{
 			Wav("A/x.wav", "Alpha", "One", "Al");
 			Wav("A/y.wav", "Beta", "Two", "Al");
@@ -240,30 +240,7 @@ namespace ProppFrexx.Tests
 				{
 					Expand("A");
 					Focus("A/x.wav", "A/y.wav");
-					typeof(Explorer).GetMethod("popupMenu_Popup", All).Invoke(ex, new object[] { null, new CancelEventArgs() });
-					BarItem item = Get<BarSubItem>("barSubItemReports").ItemLinks.Select(l => l.Item).Single(i => i.Caption == "lib (0)");
-					item.PerformClick();
-					MediaLibrary lib = global::xP.Glob.Libraries[m3u];
-					Assert.Equal(new[] { P("A/x.wav"), P("A/y.wav") }, lib.Tracks.Select(t => t.Filename));
-					Assert.True(lib.IsModified && xP.Ga.Cu6.MenuLibSave.Enabled);
-				});
-			}
-			finally { global::xP.Glob.RemoveLibrary(m3u); }
-		}
-
-		[Fact]
-		public void EditTagsOpensAfterTheCellMenuWhoseLibraryItemAddsTheFile()
-		{
-			Wav("A/x.wav", "Alpha", "One", "Al");
-			string m3u = P("lib.m3u");
-			File.WriteAllText(m3u, "#EXTM3U\n");
-			Assert.True(global::xP.Glob.AddLibrary(m3u, "", 0, false, "", false, false, false, (MediaEntryType)(-1), false, false));
-			try
-			{
-				Run(() =>
-				{
-					Expand("A");
-					Focus("A/x.wav");
+					// the cell menu as a person opens it: its closing comes after the library item's click
 					var menu = (ContextMenuStrip)typeof(PopupMenu).GetProperty("Strip", All).GetValue(Get<PopupMenu>("popupMenu_Cell"));
 					Func<ToolStripItemCollection, string, ToolStripMenuItem> item = (items, text) => items.OfType<ToolStripMenuItem>().Single(i => i.Text == text);
 					menu.Show(Tree, Point.Empty);
@@ -271,7 +248,10 @@ namespace ProppFrexx.Tests
 					item(item(menu.Items, "Functions").DropDownItems, "Add to Media Library").ShowDropDown();
 					item(item(item(menu.Items, "Functions").DropDownItems, "Add to Media Library").DropDownItems, "lib (0)").PerformClick();
 					Pump(300);
-					Assert.Equal(new[] { P("A/x.wav") }, global::xP.Glob.Libraries[m3u].Tracks.Select(t => t.Filename));
+					MediaLibrary lib = global::xP.Glob.Libraries[m3u];
+					Assert.Equal(new[] { P("A/x.wav"), P("A/y.wav") }, lib.Tracks.Select(t => t.Filename));
+					Assert.True(lib.IsModified && xP.Ga.Cu6.MenuLibSave.Enabled);
+					// the closed menu gave back Edit TAGs (Alt+2), which its opening disabled
 					Assert.True(Get<BarItem>("OhK").Enabled);
 					string opened = null;
 					answers.Enqueue(f => { opened = f.GetType().Name; f.DialogResult = DialogResult.Cancel; });
