@@ -607,7 +607,7 @@ namespace ProppFrexx
 						searchNode = node;
 						break;
 					}
-					else if (path.ToLower().StartsWith(subfolder.FullName.ToLower()))
+					else if (path.ToLower().StartsWith(subfolder.FullName.ToLower().TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar))
 					{
 						searchNode = node;
 						if ((searchNode[this.treeListColumnFolders] is DirectoryInfo) && (searchNode.HasChildren))

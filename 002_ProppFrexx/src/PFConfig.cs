@@ -560,7 +560,7 @@ namespace ProppFrexx
       set{ _config.SetValue("General","CoverSaveAsTAG",value); this.m_coverSaveAsTAG = value;}
     }
 
-    private string m_filenameToTAGPattern = @"{TITLE}\t\\[{ARTIST}]";
+    private string m_filenameToTAGPattern = @"$artist - $title";
     public string FilenameToTAGPattern
     {
       get{ return this.m_filenameToTAGPattern;}

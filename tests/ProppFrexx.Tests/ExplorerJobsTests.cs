@@ -192,6 +192,8 @@ namespace ProppFrexx.Tests
 			File.WriteAllText(wav + ".wf", "peaks");
 			File.WriteAllText(wav + ".mad", "<meta/>");
 			Directory.CreateDirectory(P("B/Sub"));
+			// the move goes into the sibling whose name starts with another's
+			Directory.CreateDirectory(P("B/Sub Backup"));
 			Run(() =>
 			{
 				ex.AutoCollaps = false;
@@ -206,23 +208,23 @@ namespace ProppFrexx.Tests
 				Until(() => File.Exists(P("C/x.wav.wf")));
 				Assert.True(File.Exists(P("C/x.wav")) && File.Exists(P("C/x.wav.mad")));
 				Expand("B");
-				Expand("B/Sub");
+				Expand("B/Sub Backup");
 				Focus("A/x.wav");
-				xP.Ga.Cu6.folderBrowserDialog.SelectedPath = P("B/Sub");
+				xP.Ga.Cu6.folderBrowserDialog.SelectedPath = P("B/Sub Backup");
 				Reply(DialogResult.OK);
 				Click("OnItemCut");
-				Until(() => Node("B/Sub/x.wav") != null);
-				Assert.NotNull(Node("B/Sub/x.wav"));
+				Until(() => Node("B/Sub Backup/x.wav") != null);
+				Assert.NotNull(Node("B/Sub Backup/x.wav"));
 				Assert.False(File.Exists(wav));
-				Assert.True(File.Exists(P("B/Sub/x.wav.wf")) && File.Exists(P("B/Sub/x.wav.mad")));
-				Focus("B/Sub/x.wav");
+				Assert.True(File.Exists(P("B/Sub Backup/x.wav.wf")) && File.Exists(P("B/Sub Backup/x.wav.mad")));
+				Focus("B/Sub Backup/x.wav");
 				Reply(DialogResult.Cancel);
 				Click("OnItemDelete");
-				Assert.True(File.Exists(P("B/Sub/x.wav")));
+				Assert.True(File.Exists(P("B/Sub Backup/x.wav")));
 				Reply(DialogResult.OK);
 				Click("OnItemDelete");
-				Assert.False(File.Exists(P("B/Sub/x.wav")));
-				Assert.Null(Node("B/Sub/x.wav"));
+				Assert.False(File.Exists(P("B/Sub Backup/x.wav")));
+				Assert.Null(Node("B/Sub Backup/x.wav"));
 			});
 		}
 
@@ -281,7 +283,7 @@ namespace ProppFrexx.Tests
 		[Fact]
 		public void AlbumArtGoesIntoTheTagOrCoverFilesAndIsCleared()
 		{
-			string wav = Wav("A/x.wav", "Alpha", "One", "Al");
+			string wav = Wav("A/x.wav", "Alpha", "One", "Al"), other = Wav("A/y.wav", "Beta", "Two", "Al");
 			using (var bmp = new Bitmap(40, 40)) bmp.Save(P("cover.png"));
 			Run(() =>
 			{
@@ -294,6 +296,14 @@ namespace ProppFrexx.Tests
 				Clipboard.SetText(P("cover.png"));
 				item("Paste Image from Clipboard").PerformClick();
 				Assert.Equal(1, Pictures(wav));
+				// a track dragged from another window onto the cover of the focused one gives it its picture
+				Focus("A/y.wav");
+				Until(() => Get<Label>("label77").Text == other);
+				typeof(Explorer).GetMethod("AlbumArt_DragDrop", All).Invoke(ex, new object[] { null, new DragEventArgs(new DataObject(DataDragSource.FormatId, new MediaEntry(wav, "x", TimeSpan.Zero)), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy) });
+				Until(() => Pictures(other) == 1);
+				Assert.Equal(1, Pictures(other));
+				Focus("A/x.wav");
+				Until(() => Get<Label>("label77").Text == wav);
 				Reply(DialogResult.OK);
 				item("FrontAlbumJpeg.jpg").PerformClick();
 				Assert.True(File.Exists(P("A/FrontAlbumJpeg.jpg")) && File.Exists(P("A/folder.jpg")));
@@ -324,10 +334,8 @@ namespace ProppFrexx.Tests
 				Focus("A/Zeta Group - Night Drive.wav", "A/Omega - Day Ride.wav");
 				answers.Enqueue(f =>
 				{
-					var pattern = Controls(f).OfType<DevExpress.XtraEditors.ComboBoxEdit>().Single();
 					var file = Controls(f).OfType<DevExpress.XtraEditors.ButtonEdit>().Single();
 					var preview = Controls(f).OfType<DevExpress.XtraEditors.ListBoxControl>().Single();
-					pattern.Text = "$artist - $title";
 					previews.Add(string.Join("; ", preview.Items.Cast<object>()));
 					Label next = Controls(file).OfType<Label>().Single(b => (string)((DevExpress.XtraEditors.Controls.EditorButton)b.Tag).Tag == "Down");
 					typeof(Control).GetMethod("OnClick", All).Invoke(next, new object[] { EventArgs.Empty });
@@ -381,13 +389,12 @@ namespace ProppFrexx.Tests
 				Focus("a.wav", "b.wav");
 				answers.Enqueue(f =>
 				{
-					Controls(f).OfType<TextBox>().Single().Text = "%AB2035 (%AB2036)";
 					File.Delete(P("b.wav"));
 					Controls(f).OfType<Button>().Single(b => b.Text == "OK").PerformClick();
 				});
 				Click("OnItemFilenameFromTags");
-				Until(() => Node("One (Alpha).wav") != null);
-				Assert.Equal(new[] { "One (Alpha).wav", "One (Alpha).wav.mad", "One (Alpha).wav.wf" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
+				Until(() => Node("One [Alpha].wav") != null);
+				Assert.Equal(new[] { "One [Alpha].wav", "One [Alpha].wav.mad", "One [Alpha].wav.wf" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f));
 				Assert.Null(Node("a.wav"));
 			});
 		}

@@ -490,9 +490,11 @@ namespace ProppFrexx.Tests
 		}
 
 		// BatchConversion on a playlist library: the playlist's data goes into the file's tags, with the XML frame; the file
-		// renamed by the chosen format's TAGs (it was named after the format's caption).
-		[Fact]
-		public void BatchConversionWritesPlaylistDataIntoFiles()
+		// renamed by the chosen format's TAGs (it was named after the format's caption), or by the program's own pattern.
+		[Theory]
+		[InlineData("Artist - Title (year)", "List Artist - List Title (1999).wav")]
+		[InlineData("No Standard Format", "List Title [List Artist].wav")]
+		public void BatchConversionWritesPlaylistDataIntoFiles(string format, string renamed)
 		{
 			string bc = Path.Combine(dir, "bc"), f = Path.Combine(bc, "b1.wav");
 			Directory.CreateDirectory(bc);
@@ -505,10 +507,10 @@ namespace ProppFrexx.Tests
 			using (var dlg = new BatchConversion(ml))
 			{
 				((CheckBox)F(dlg, "checkSaveMetaData")).Checked = true;
-				((ComboBox)F(dlg, "comboRename")).Text = "Artist - Title (year)";
+				((ComboBox)F(dlg, "comboRename")).Text = format;
 				Assert.Equal(1, Work(dlg, "backgroundWorker_DoWork").Result);
 			}
-			f = Path.Combine(bc, "List Artist - List Title (1999).wav");
+			f = Path.Combine(bc, renamed);
 			Func<string> title = () => { try { using (var t = TagLib.File.Create(f)) return t.Tag.Title; } catch { return null; } };
 			for (int i = 0; i < 300 && (title() != "List Title" || ProppFrexx_Tagger.TagWriter.Count > 0); i++)
 				System.Threading.Thread.Sleep(100);

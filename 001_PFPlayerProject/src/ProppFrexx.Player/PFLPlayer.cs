@@ -526,8 +526,8 @@ namespace ProppFrexx
                 ((Control)discEdit).Text = entry.TAGs.disc;
                 ((BaseEdit)StyleTokens).EditValue = entry.TAGs.style;
                 ((BaseEdit)EnergyTokens).EditValue = entry.TAGs.energy;
-                ((BaseEdit)energyTagToken).EditValue = entry.TAGs.energy;
-                ((BaseEdit)energyTag2Token).EditValue = entry.TAGs.energy;
+                ((BaseEdit)energyTagToken).EditValue = entry.TAGs.gender;
+                ((BaseEdit)energyTag2Token).EditValue = entry.TAGs.country;
                 ((Control)commentMemo).Text = entry.TAGs.comment;
                 ((Control)commentMemo).Enabled = true;
                 LoadRestrictionConfig(entry.TAGs.pfrestrictions);

@@ -40,12 +40,13 @@ namespace ProppFrexx
                 new PictureLoadState { Entry = entry, Owner = this }.LoadPicture();
         }
 
-        // A media entry dropped on the album art: its picture.
+        // A media entry dropped on the album art: its picture, shown and written.
         private void LoadTrackImage(DragEventArgs e)
         {
             MediaEntry entry = e.Data.GetData(DataDragSource.FormatId) as MediaEntry;
-            if (entry != null)
-                new PictureLoadState { Entry = entry, Owner = this }.LoadPicture();
+            var picture = entry == null ? null : entry.GetPicture();
+            if (picture != null)
+                BeginInvoke(new MethodInvoker(() => { hpK.Image = picture.PictureImage; cFr(); }));
         }
 
         // An address dropped on the album art: the picture it names.

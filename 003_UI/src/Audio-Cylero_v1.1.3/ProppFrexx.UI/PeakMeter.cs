@@ -222,7 +222,7 @@ public class PeakMeter : UserControl
       /// </summary>
       ShowValueRMS,
       // the names the PFL player uses
-      Off = None, On = ShowValueDB, ShowPeakValue = ShowValueDB
+      Off = None, On = ShowValueDB, ShowPeakValue = ShowValueRMS
    }
 
    /// <summary>
