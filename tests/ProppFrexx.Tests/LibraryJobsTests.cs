@@ -236,6 +236,105 @@ namespace ProppFrexx.Tests
 			Assert.Equal(0, db.TrackCount);
 		}
 
+		// The server that .ci/run starts (README: database media libraries): PostgreSQL on 127.0.0.1 through the ODBC data source proppfrexx.
+		const string Dsn = "DSN=proppfrexx";
+
+		static List<string> Rows(string table)
+		{
+			var rows = new List<string>();
+			using (var con = new System.Data.Odbc.OdbcConnection(Dsn))
+			{
+				con.Open();
+				using (var r = new System.Data.Odbc.OdbcCommand("SELECT LOCATION, TITLE, ARTIST, DURATION FROM " + table + " ORDER BY LOCATION", con).ExecuteReader())
+					while (r.Read())
+						rows.Add(string.Join("|", r[0], r[1], r[2], r[3]));
+			}
+			return rows;
+		}
+
+		// Export to a database as a person fills the dialog (libraries, Database, its connection dialog, relative paths, Export):
+		// the folder library's tracks become rows of a new table made from the shipped schema; a wrong table is reported.
+		// A DB: library of the table in the profile loads at the start; an added and a removed track are saved to the table.
+		[Fact]
+		public void DatabaseExportAndDbLibrary()
+		{
+			string table = "t" + Guid.NewGuid().ToString("N"), sql = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MediaLibraryDB.sql");
+			using (var con = new System.Data.Odbc.OdbcConnection(Dsn))
+			{
+				con.Open();
+				new System.Data.Odbc.OdbcCommand(File.ReadAllText(sql).Replace("proppfrexx_tracks", table), con).ExecuteNonQuery();
+			}
+			var profile = G.MediaLibProfile;
+			G.MediaLibProfile = new ProfileConfig(P("db.mlb"));
+			Assert.True(G.AddLibrary(lf.Media, "", 0, true, "", true, false, false, (MediaEntryType)(-1), false, true));
+			var captions = new List<string>();
+			string target = table;
+			var timer = new Timer { Interval = 200 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && f.DialogResult == DialogResult.None).ToList())
+				{
+					if (f is MediaLibsSelector)
+					{
+						var list = (CheckedListBox)F(f, "list");
+						list.SetItemChecked(list.Items.Cast<MediaLibraryLink>().ToList().FindIndex(l => l.Filename == lf.Media), true);
+					}
+					else if (f is DatabaseConnection db)
+					{
+						db.ConnectString = Dsn; db.TableName = target; db.BaseDirectory = lf.Media;
+					}
+					else
+						captions.Add(f.Text);
+					f.AcceptButton?.PerformClick();
+					if (f.Visible) f.Close();
+				}
+			};
+			timer.Start();
+			try
+			{
+				// ExportMediaLibs into the new table, ExportMediaEntries (the same target) into a table that does not exist
+				foreach (string t in new[] { table, "nosuchtable" })
+				{
+					target = t;
+					G.Config.EXPORT_LastFileName = "";
+					using (Form dlg = t == table ? new ExportMediaLibs() : (Form)new ExportMediaEntries(G.GetLibrary(lf.Media)))
+					{
+						bool libs = dlg is ExportMediaLibs;
+						dlg.Show();
+						((ComboBox)F(dlg, libs ? "comboBoxEditPathType" : "cbxLocationStyle")).SelectedIndex = 0;
+						((CheckBox)F(dlg, libs ? "checkEditDatabase" : "optFormatDB")).Checked = true;
+						int n = captions.Count;
+						((Button)F(dlg, libs ? "simpleButtonExport" : "cmdExport")).PerformClick();
+						for (int i = 0; i < 400 && captions.Count == n; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(50); }
+						dlg.Close();
+					}
+				}
+				timer.Stop();
+				Assert.Equal(new[] { "t1.wav|One|Alpha|2000", "t2.wav|Two|Beta|3000", "t3.wav|Three|Alpha|4000" }, Rows(table));
+				Assert.Equal(new[] { "Export Completed", "Error" }, captions);
+
+				string name = string.Format("DB:{0}/{1}/{2}", Dsn, table, lf.Media);
+				G.MediaLibProfile.SetValue("entries", name, "0 |  | False | False | False | -1 | False | ");
+				G.FreeLibraries();
+				G.LoadLibraries(true);
+				var db = (MediaLibraryDB)G.GetLibrary(name);
+				Assert.Equal(new[] { "One|Alpha|2", "Three|Alpha|4", "Two|Beta|3" }, db.Tracks.Select(e => e.Title + "|" + e.Artist + "|" + e.Duration.TotalSeconds).OrderBy(t => t));
+				Assert.Equal(9, db.SumDuration.TotalSeconds);
+				Assert.Equal(new[] { "One", "Three", "Two" }, Enumerable.Range(0, 3).Select(i => db.GetTrackSequential(false).Title).OrderBy(t => t));
+				Assert.Contains(db.GetTrackRandom(false), db.Tracks);
+				db.AddFiles(new[] { lf.Wav("t4.wav", 1, "Gamma", "Four", "Pop", 2001) }, false, false);
+				Assert.True(db.Save());
+				for (int i = 0; i < 200 && db.IsSaving; i++) System.Threading.Thread.Sleep(50);
+				Assert.Equal(4, Rows(table).Count);
+				db.RemoveEntry(db.Tracks.First(e => e.Title == "Two"));
+				Assert.True(db.Save());
+				for (int i = 0; i < 200 && db.IsSaving; i++) System.Threading.Thread.Sleep(50);
+				Assert.Equal(new[] { "t1.wav", "t3.wav", "t4.wav" }, Rows(table).Select(r => r.Split('|')[0]));
+				Assert.False(MediaLibrary.Create("DB:" + Dsn + "/nosuchtable/" + lf.Media).Load());
+			}
+			finally { timer.Stop(); G.FreeLibraries(); G.MediaLibProfile = profile; G.Config.EXPORT_LastFileName = ""; File.Delete(M("t4.wav")); }
+		}
+
 		[Theory]
 		[InlineData("a:alpha", new[] { "One", "Three" })]
 		[InlineData("genre:pop", new[] { "Two" })]

@@ -428,7 +428,7 @@ namespace ProppFrexx
                         int time_slice = woTags.TrackCount / 5;
 
                         var mediaDB = (MediaLibraryDB)woTags;
-                        while (mediaDB.IsBusy)
+                        while (mediaDB.IsSaving)
                         {
                             time_available++;
                             System.Threading.Thread.Sleep(5 * 1000);
@@ -437,7 +437,7 @@ namespace ProppFrexx
                                 break;
                         }
 
-                        if (mediaDB.DB_WriteTimeoutError != null &&  mediaDB.DB_WriteTimeoutError.StartsWith("Errors occured"))
+                        if (mediaDB.DB_WriteTimeoutError != null &&  mediaDB.DB_WriteTimeoutError.StartsWith("Error"))
                         {
                             throw new Exception(mediaDB.DB_WriteTimeoutError);
                         }

@@ -36,7 +36,7 @@ namespace ProppFrexx
             _filteredTracks = new List<MediaEntry>();
             _filterExpression = string.Empty;
 
-            string[] sa = filename.Substring(3).Split(new char[] { '/' });
+            string[] sa = filename.Substring(3).Split(new char[] { '/' }, 3);
             TargetDirName = sa[0].Trim();
             TargetIdent = sa[1].Trim();
             TopLevelBlockerList = sa[2].TrimEnd(new char[] { ';' }).Split(new char[] { ';' });
@@ -381,6 +381,7 @@ namespace ProppFrexx
                     if (_trackpointer > 0 && _trackpointer >= index)
                         _trackpointer--;
                     _isModified = true;
+                    _removeUnknownEntries = true;
                     lock (_filteredTracks)
                     {
                         // recalculate requried
@@ -403,6 +404,7 @@ namespace ProppFrexx
                         if (_trackpointer > 0 && _trackpointer >= i)
                             _trackpointer--;
                         _isModified = true;
+                        _removeUnknownEntries = true;
                         lock (_filteredTracks)
                         {
                             // recalculate requried

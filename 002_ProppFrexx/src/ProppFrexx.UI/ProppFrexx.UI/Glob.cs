@@ -754,7 +754,7 @@ namespace xP {
             bool flag = false;
 
 
-            if (!filename.StartsWith("PFP:%") && !filename.StartsWith("PFP:*") && !filename.StartsWith(AO.ON.bbQ(23530))) {
+            if (!filename.StartsWith("PFP:%") && !filename.StartsWith("PFP:*") && !filename.StartsWith(AO.ON.bbQ(23530)) && !filename.StartsWith(AO.ON.bbQ(23368))) {
                 filename = Glob.ExpandPath(filename);
             }
             ProppFrexx.MediaLibrary p6b = Glob.GetLibrary(filename);
