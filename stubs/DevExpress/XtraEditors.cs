@@ -511,7 +511,7 @@ namespace DevExpress.XtraEditors
 			get => isNull ? null : (object)Value;
 			set
 			{
-				var d = value as DateTime?;
+				var d = value is TimeSpan t ? DateTime.Today.Add(t) : value as DateTime?;
 				if (d == null || d < MinDate || d > MaxDate) { isNull = true; EditValueChanged?.Invoke(this, EventArgs.Empty); }
 				else { isNull = false; Value = d.Value; }
 			}

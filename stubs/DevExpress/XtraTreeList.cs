@@ -401,6 +401,7 @@ namespace DevExpress.XtraTreeList
 		XtraEditors.BaseEdit editor;
 		TreeListNode editNode;
 		TreeListColumn editColumn;
+		bool editModified;
 		int loading;
 		string filterString = "";
 		CriteriaOperator filter;
@@ -490,10 +491,16 @@ namespace DevExpress.XtraTreeList
 			XtraEditors.BaseEdit ed = new XtraEditors.TextEdit();
 			if (e.RepositoryItem is RepositoryItemImageComboBox ic) { var b = new XtraEditors.ImageComboBoxEdit(); b.Properties.Items.AddRange(ic.Items); ed = b; }
 			else if (e.RepositoryItem is RepositoryItemComboBox cb) { var b = new XtraEditors.ComboBoxEdit(); b.Properties.Items.AddRange(cb.Items); b.Properties.TextEditStyle = cb.TextEditStyle; ed = b; }
+			else if (e.RepositoryItem is RepositoryItemCheckedComboBoxEdit cc) { var b = new XtraEditors.CheckedComboBoxEdit(); b.Properties.FlagsType = cc.FlagsType; b.Properties.Items.AddRange(cc.Items); ed = b; }
+			else if (e.RepositoryItem is RepositoryItemTimeEdit) ed = new XtraEditors.TimeEdit();
+			else if (e.RepositoryItem is RepositoryItemDateEdit) ed = new XtraEditors.DateEdit();
+			else if (e.RepositoryItem is RepositoryItemCheckEdit) ed = new XtraEditors.CheckEdit();
 			MakeNodeVisible(node);
 			var c = (Control)ed;
 			c.Bounds = Cell(node.Node.Bounds, ColumnBounds().First(x => x.Column == col));
 			ed.EditValue = node.GetValue(col);
+			editModified = false;
+			ed.EditValueChanged += (s, k) => editModified = true;
 			c.PreviewKeyDown += (s, k) => k.IsInputKey |= k.KeyCode == Keys.Enter || k.KeyCode == Keys.Escape;
 			c.KeyDown += (s, k) => { if (k.KeyCode == Keys.Enter) CloseEditor(); else if (k.KeyCode == Keys.Escape) HideEditor(); };
 			c.Leave += (s, k) => CloseEditor();
@@ -502,10 +509,10 @@ namespace DevExpress.XtraTreeList
 			c.Focus();
 		}
 
-		// The editor's value goes into the node, and CellValueChanged is raised, when it differs.
+		// The editor's value goes into the node, and CellValueChanged is raised, when it was changed and differs.
 		void PostEditor()
 		{
-			if (editor == null) return;
+			if (editor == null || !editModified) return;
 			object v = editor.EditValue;
 			if (Convert.ToString(v) == Convert.ToString(editNode.GetValue(editColumn))) return;
 			editNode.SetValue(editColumn, v);

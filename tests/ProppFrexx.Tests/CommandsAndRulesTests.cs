@@ -147,6 +147,54 @@ namespace ProppFrexx.Tests
 			}
 		}
 
+		[Fact]
+		public void RuleTypedIntoTheCellEditorsSurvivesOK()
+		{
+			string file = Path.Combine(dir, "PFRestrictionRuleSets.xml");
+			File.WriteAllText(file, "<profile />");
+			PFConfig config = xP.Ga.wuu;
+			string saved = config.ConfigFilePFRRuleSets;
+			config.ConfigFilePFRRuleSets = file;
+			try
+			{
+				using (var editor = new RuleSetEditor())
+				{
+					editor.Show();
+					OnNextForms(e =>
+					{
+						Field<Control>(e, "textEditName").Text = "Weekend mornings";
+						Click(e, "Add");
+						Click(e, "Add");
+						var rows = Field<TreeList>(e, "treeListRules");
+						// F2 on the cell opens its editor, the typing goes into it, Enter posts it.
+						void Type(int row, string column, Action<DevExpress.XtraEditors.BaseEdit> typing)
+						{
+							rows.FocusedNode = rows.Nodes[row];
+							rows.FocusedColumn = Field<TreeListColumn>(e, column);
+							Call(rows, "OnKeyDown", new KeyEventArgs(Keys.F2));
+							var cell = rows.Controls.OfType<DevExpress.XtraEditors.BaseEdit>().Last();
+							typing(cell);
+							Call(cell, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+						}
+						Type(0, "columnTimeStart", c => ((Control)c).Text = "06:00:00");
+						Type(0, "columnTimeEnd", c => ((Control)c).Text = "10:00:00");
+						Type(0, "columnDateStart", c => { });
+						Type(1, "columnDays", c => c.EditValue = PFRDayOfWeek.Saturday | PFRDayOfWeek.Sunday);
+						Click(e, "OK");
+					});
+					Click(editor, "&New...");
+					editor.Close();
+				}
+				PFRestriction.LoadRuleSetList(file);
+				Assert.Equal(new[] { "06:00:00|10:00:00|0|0|0001-01-01|0001-01-01|True|z0", "00:00:00|00:00:00|65|0|0001-01-01|0001-01-01|True|z0" },
+					PFRestriction.GetRuleSet("Weekend mornings")?.Rules.Select(r => r.ToStringConfig()));
+			}
+			finally
+			{
+				config.ConfigFilePFRRuleSets = saved;
+			}
+		}
+
 		[Theory]
 		[InlineData("22:00:00|02:00:00|65|2048|2024-12-20|2025-01-06|False|Morning|Weekend|z3")]
 		[InlineData("00:00:00|00:00:00|65|0|0001-01-01|0001-01-01|True|z0")]
