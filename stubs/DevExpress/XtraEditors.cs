@@ -485,7 +485,7 @@ namespace DevExpress.XtraEditors
 		protected override void OnValueChanged(EventArgs e) { base.OnValueChanged(e); EditValueChanged?.Invoke(this, e); Properties.RaiseEditValueChanged(this); }
 	}
 
-	public class DateEdit : DateTimePicker, BaseEdit
+	public class DateEdit : DateTimePicker, BaseEdit, ISupportInitialize
 	{
 		bool isNull;
 		public DateEdit() { Properties.OwnerEdit = this; Properties.Buttons.Changed += (s, e) => BuildButtons(); }
@@ -506,6 +506,9 @@ namespace DevExpress.XtraEditors
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
 		public DateTime DateTime { get => isNull ? DateTime.MinValue : Value; set => EditValue = value; }
+		// A standard format as edit mask ("G": date and time) shows its pattern, so each of its parts can be typed.
+		public void BeginInit() { }
+		public void EndInit() { string m = Properties.Mask.EditMask; if (m?.Length == 1) { Format = DateTimePickerFormat.Custom; CustomFormat = System.Globalization.CultureInfo.CurrentCulture.DateTimeFormat.GetAllDateTimePatterns(m[0])[0]; } }
 		public object EditValue
 		{
 			get => isNull ? null : (object)Value;
