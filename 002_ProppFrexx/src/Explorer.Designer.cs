@@ -307,9 +307,25 @@ namespace ProppFrexx
 		// the tree menu's closing puts back the items its opening disabled and clears the library items
 		private void popupMenu_Cell_CloseUp(object sender, EventArgs e) { popupMenu_BeforePopup(sender, e); }
 		// Explorer.4.cs wires these too; no piece holds a handler for them ("Save as Playlist", "Show Info Panel", the column menu's opening
-		// and closing)
-		private void barButtonItem11_ItemClick(object sender, ItemClickEventArgs e) { }
-		private void barButtonItem28_ItemClick(object sender, ItemClickEventArgs e) { }
+		// and closing). Save as Playlist: the selected files, collected as MenuAdd_Click collects them (as new entries: a disposed
+		// library frees its entries' TAGs), through the main window's dialog; Show Info Panel: the panel shows as the item is checked.
+		private void barButtonItem11_ItemClick(object sender, ItemClickEventArgs e)
+		{
+			if (xP.Ga.Cu6.savePlaylistDialog.ShowDialog(this) != DialogResult.OK)
+				return;
+			using (MediaLibrary playlist = MediaLibrary.Create(xP.Ga.Cu6.savePlaylistDialog.FileName))
+			{
+				foreach (TreeListNode tln in TreeListMultiSelectionExtension.Sort(qVO.Selection))
+				{
+					FileInfo trackInfo = tln[KVN] as FileInfo;
+					MediaEntry track = trackInfo == null ? null : new MediaEntry(trackInfo.FullName, Path.GetFileNameWithoutExtension(trackInfo.FullName), TimeSpan.Zero);
+					if (track != null && track.IsAudioFile)
+						playlist.AddEntry(track);
+				}
+				playlist.SaveAs(xP.Ga.Cu6.savePlaylistDialog.FileName);
+			}
+		}
+		private void barButtonItem28_ItemClick(object sender, ItemClickEventArgs e) { ShowFileInfo = ((BarCheckItem)e.Item).Checked; }
 		private void popupMenu_Col_BeforePopup(object sender, CancelEventArgs e) { }
 		private void popupMenu_Col_CloseUp(object sender, EventArgs e) { }
 	}

@@ -263,6 +263,37 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void SaveAsPlaylistWritesTheSelectedFilesAndTheInfoPanelFollowsItsItem()
+		{
+			Wav("A/x.wav", "Alpha", "One", "Al"); Wav("A/y.wav"); Wav("A/z.wav", "Gamma", "Three", "Al");
+			string m3u = P("x.m3u");
+			Run(() =>
+			{
+				Expand("A");
+				Focus("A/x.wav", "A/z.wav");
+				// the main window's designer makes its dialog after the refused PeakMeter
+				xP.Ga.Cu6.savePlaylistDialog = xP.Ga.Cu6.savePlaylistDialog ?? new SaveFileDialog();
+				xP.Ga.Cu6.savePlaylistDialog.FileName = m3u;
+				Reply(DialogResult.Cancel);
+				Get<BarItem>("barButtonItem11").PerformClick();
+				Assert.False(File.Exists(m3u));
+				// the dialog shows the same window again: once it has closed
+				Pump(400);
+				answers.Enqueue(f => Controls(f).OfType<Button>().Single(b => b.Text == "Save").PerformClick());
+				Get<BarItem>("barButtonItem11").PerformClick();
+				using (MediaLibrary lib = MediaLibrary.Create(m3u))
+				{
+					Assert.True(lib.Load());
+					Assert.Equal(new[] { P("A/x.wav"), P("A/z.wav") }, lib.Tracks.Select(t => t.Filename));
+				}
+				Get<BarItem>("barButtonItem28").PerformClick();
+				Assert.False(Get<Control>("panelControl1").Visible);
+				Get<BarItem>("barButtonItem28").PerformClick();
+				Assert.True(Get<Control>("panelControl1").Visible);
+			});
+		}
+
+		[Fact]
 		public void DeletingTwoSelectedRowsDeletesThoseTwoOnly()
 		{
 			Wav("A/a.wav"); Wav("A/b.wav"); Wav("A/sub/s.wav"); Wav("A/c.wav");
