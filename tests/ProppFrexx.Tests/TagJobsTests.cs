@@ -68,29 +68,53 @@ namespace ProppFrexx.Tests
 			}
 		}
 
+		// also: the event data TAG removed (right-click, its message answered; the options' auto save off) and a cover saved to
+		// the TAG are written; the cover removed (Yes) in the same session is written too
 		[Fact]
 		public void EditorSaveWritesTheTagsAndUndoShowsTheSavedOnes()
 		{
 			string f = Wav("a.wav", 2, Tone, "Old", "Someone");
-			using (var ed = new TAGEditor(Entry(f)))
+			using (var t = TagLib.File.Create(f)) { t.Tag.ProppFrexx = "<PFI/>"; t.Save(); }
+			bool autoSave = global::xP.Glob.Config.AutoSaveEventDataTAG;
+			global::xP.Glob.Config.AutoSaveEventDataTAG = false;
+			try
 			{
-				Field<TextEdit>(ed, "txtTitle").Text = "New Title";
-				Field<TextEdit>(ed, "txtArtistTag").Text = "New Artist";
-				Field<ComboBoxEdit>(ed, "ddRating").SelectedIndex = 4;
-				Field<TextEdit>(ed, "txtMetadataBPM").Text = "123";
-				Call(ed, "BtnSave_Click", null, EventArgs.Empty);
-				using (var t = Written(f))
+				using (var ed = new TAGEditor(Entry(f)))
+				using (var answer = new Timer { Interval = 200 })
 				{
-					Assert.Equal("New Title", t.Tag.Title);
-					Assert.Equal("New Artist", t.Tag.FirstPerformer);
-					Assert.Equal(123u, t.Tag.BeatsPerMinute);
-					Assert.Equal("", t.Tag.PFRestrictions ?? "");
+					ed.Show();
+					answer.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToArray()) m.DialogResult = DialogResult.Yes; };
+					answer.Start();
+					Field<TextEdit>(ed, "txtTitle").Text = "New Title";
+					Field<TextEdit>(ed, "txtArtistTag").Text = "New Artist";
+					Field<ComboBoxEdit>(ed, "ddRating").SelectedIndex = 4;
+					Field<TextEdit>(ed, "txtMetadataBPM").Text = "123";
+					Call(ed, "OnEventDataTagButtonMouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+					Field<PictureEdit>(ed, "pboxCover").Image = new System.Drawing.Bitmap(20, 20);
+					Field<DevExpress.XtraBars.BarCheckItem>(ed, "chkOverwriteTags").Checked = true;
+					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
+					using (var t = Written(f))
+					{
+						Assert.Equal("New Title", t.Tag.Title);
+						Assert.Equal("New Artist", t.Tag.FirstPerformer);
+						Assert.Equal(123u, t.Tag.BeatsPerMinute);
+						Assert.Equal("", t.Tag.PFRestrictions ?? "");
+						Assert.Null(t.Tag.ProppFrexx);
+						Assert.Single(t.Tag.Pictures);
+					}
+					Assert.Equal("80", Entry(f).Rating);
+					Field<DevExpress.XtraBars.BarCheckItem>(ed, "chkOverwriteTags").Checked = true;
+					Call(ed, "OnRemoveCoverItemClick", null, null);
+					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
+					answer.Stop();
+					using (var t = Written(f)) Assert.Empty(t.Tag.Pictures);
+					Field<TextEdit>(ed, "txtTitle").Text = "Unsaved";
+					Call(ed, "BtnUndo_Click", null, EventArgs.Empty);
+					Assert.Equal("New Title", Field<TextEdit>(ed, "txtTitle").Text);
+					ed.Close();
 				}
-				Assert.Equal("80", Entry(f).Rating);
-				Field<TextEdit>(ed, "txtTitle").Text = "Unsaved";
-				Call(ed, "BtnUndo_Click", null, EventArgs.Empty);
-				Assert.Equal("New Title", Field<TextEdit>(ed, "txtTitle").Text);
 			}
+			finally { global::xP.Glob.Config.AutoSaveEventDataTAG = autoSave; }
 		}
 
 		[Fact]

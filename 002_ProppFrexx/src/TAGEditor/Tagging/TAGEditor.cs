@@ -348,7 +348,7 @@ namespace ProppFrexx
 					}
 					else
 					{
-						_what |= SaveMetaDataType.REMOVE_PICTURE;
+						_what = (_what & ~SaveMetaDataType.SAVE_PICTURE) | SaveMetaDataType.REMOVE_PICTURE;
 					}
 				}
 			}
