@@ -390,6 +390,7 @@ namespace DevExpress.XtraTreeList
 				TextRenderer.DrawText(e.Graphics, c.Column.ToString(), tree.Font, r, ForeColor, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix);
 			}
 		}
+		protected override void OnMouseClick(MouseEventArgs e) { base.OnMouseClick(e); tree.HeaderClick(e); }
 	}
 
 	// A TreeView that holds the DevExpress tree: each node's row shows its visible column values as cells at the columns' widths;
@@ -569,6 +570,13 @@ namespace DevExpress.XtraTreeList
 		public void Select(TreeListNode node) { Selection.Add(node); }
 		public TreeListHitInfo CalcHitInfo(Point pt)
 		{
+			// the header strip, outside the tree: its columns lie as the cells' columns from its left edge
+			Point hp = header.Parent != null && header.IsHandleCreated ? header.PointToClient(PointToScreen(pt)) : new Point(-1, -1);
+			if (header.ClientRectangle.Contains(hp))
+			{
+				TreeListColumn column = ColumnBounds().FirstOrDefault(c => hp.X >= c.Left && hp.X < c.Right).Column;
+				return new TreeListHitInfo { Column = column, HitInfoType = column != null ? HitInfoType.Column : HitInfoType.BehindColumn };
+			}
 			var h = HitTest(pt);
 			var info = new TreeListHitInfo { Node = h.Node?.Tag as TreeListNode };
 			if (info.Node != null)
@@ -720,6 +728,20 @@ namespace DevExpress.XtraTreeList
 		void ShowPath(TreeListNode node)
 		{
 			for (var p = node.ParentNode; p != null; p = p.ParentNode) if (!p.Node.IsExpanded) p.Node.Expand();
+		}
+
+		// A left click on a column's header sorts by that column (clicked again: the other way); any click there is a click on the tree, as in DevExpress.
+		internal void HeaderClick(MouseEventArgs e)
+		{
+			Point pt = PointToClient(header.PointToScreen(e.Location));
+			TreeListColumn column = CalcHitInfo(pt).Column;
+			if (e.Button == MouseButtons.Left && column != null && column.OptionsColumn.AllowSort)
+			{
+				SortOrder order = column.SortOrder == SortOrder.Ascending ? SortOrder.Descending : SortOrder.Ascending;
+				foreach (var c in Columns.Where(c => c != column && c.SortOrder != SortOrder.None)) c.SortOrder = SortOrder.None;
+				column.SortOrder = order;
+			}
+			OnMouseClick(new MouseEventArgs(e.Button, e.Clicks, pt.X, pt.Y, e.Delta));
 		}
 
 		internal void ApplySort()
