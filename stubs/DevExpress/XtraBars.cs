@@ -79,7 +79,7 @@ namespace DevExpress.XtraBars
 		public List<BarItemLink> Links { get; } = new List<BarItemLink>();
 		public event ItemClickEventHandler ItemClick;
 		public event ItemClickEventHandler ItemDoubleClick;
-		public void PerformClick() => OnClick(null);
+		public void PerformClick() { if (Enabled) OnClick(null); }
 		public void Refresh() => Sync();
 		internal virtual void OnClick(BarItemLink link)
 		{
@@ -397,13 +397,14 @@ namespace DevExpress.XtraBars
 		public BarAndDockingController Controller { get; } = new BarAndDockingController();
 	}
 
-	// Puts each bar on its form as a plain tool strip (the status bar as a status strip) when the form is created.
-	public class BarManager : Component, ISupportInitialize, IBarManagerControl
+	// Puts each bar on its form as a plain tool strip (the status bar as a status strip) when the form is created. A key pressed in
+	// the form clicks the enabled item whose shortcut it is, and goes no further.
+	public class BarManager : Component, ISupportInitialize, IBarManagerControl, IMessageFilter
 	{
 		Control form;
 		public BarManager() { }
 		public BarManager(IContainer container) { container?.Add(this); }
-		public Control Form { get => form; set { form = value; if (value != null) { if (value.IsHandleCreated) Build(); else value.HandleCreated += (s, e) => Build(); } } }
+		public Control Form { get => form; set { form = value; if (value != null) { if (value.IsHandleCreated) Build(); else value.HandleCreated += (s, e) => Build(); Application.AddMessageFilter(this); value.Disposed += (s, e) => Application.RemoveMessageFilter(this); } } }
 		public BarsCollection Bars { get; } = new BarsCollection();
 		public BarItemsCollection Items { get; } = new BarItemsCollection();
 		public Collection<BarDockControl> DockControls { get; } = new Collection<BarDockControl>();
@@ -434,6 +435,16 @@ namespace DevExpress.XtraBars
 		public void ForceInitialize() { }
 		void IBarManagerControl.Activate() => form?.Focus();
 		public void SetPopupContextMenu(Control control, PopupMenu menu) => control.ContextMenuStrip = menu?.Strip;
+		bool IMessageFilter.PreFilterMessage(ref Message m)
+		{
+			const int WM_KEYDOWN = 0x100, WM_SYSKEYDOWN = 0x104;
+			if ((m.Msg != WM_KEYDOWN && m.Msg != WM_SYSKEYDOWN) || form == null || !form.ContainsFocus) return false;
+			Keys key = (Keys)(int)m.WParam | Control.ModifierKeys;
+			BarItem item = Items.FirstOrDefault(i => i.Enabled && i.ItemShortcut != null && i.ItemShortcut.Key == key);
+			// clicked once the filter has returned: Mono holds its filter list locked while a filter runs, and the click may open a dialog
+			if (item != null) form.BeginInvoke(new Action(item.PerformClick));
+			return item != null;
+		}
 		void Build()
 		{
 			foreach (var bar in Bars)
