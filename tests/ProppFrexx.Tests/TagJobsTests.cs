@@ -68,13 +68,14 @@ namespace ProppFrexx.Tests
 			}
 		}
 
-		// also: the event data TAG removed (right-click, its message answered; the options' auto save off) and a cover saved to
-		// the TAG are written; the cover removed (Yes) in the same session is written too
+		// also: the event data TAG removed (right-click, its message answered; the options' auto save off) and saved alone is gone;
+		// a cover saved to the TAG, then removed (Yes) in the same session, is gone
 		[Fact]
 		public void EditorSaveWritesTheTagsAndUndoShowsTheSavedOnes()
 		{
 			string f = Wav("a.wav", 2, Tone, "Old", "Someone");
-			using (var t = TagLib.File.Create(f)) { t.Tag.ProppFrexx = "<PFI/>"; t.Save(); }
+			// rated, as the editor shows it: an unrated file's entry (not_rated) differs from the editor's "0" and is saved as changed
+			using (var t = TagLib.File.Create(f)) { t.Tag.ProppFrexx = "<PFI/>"; t.Tag.Rating = 60; t.Save(); }
 			bool autoSave = global::xP.Glob.Config.AutoSaveEventDataTAG;
 			global::xP.Glob.Config.AutoSaveEventDataTAG = false;
 			try
@@ -85,11 +86,13 @@ namespace ProppFrexx.Tests
 					ed.Show();
 					answer.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToArray()) m.DialogResult = DialogResult.Yes; };
 					answer.Start();
+					Call(ed, "OnEventDataTagButtonMouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
+					using (var t = Written(f)) Assert.Null(t.Tag.ProppFrexx);
 					Field<TextEdit>(ed, "txtTitle").Text = "New Title";
 					Field<TextEdit>(ed, "txtArtistTag").Text = "New Artist";
 					Field<ComboBoxEdit>(ed, "ddRating").SelectedIndex = 4;
 					Field<TextEdit>(ed, "txtMetadataBPM").Text = "123";
-					Call(ed, "OnEventDataTagButtonMouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
 					Field<PictureEdit>(ed, "pboxCover").Image = new System.Drawing.Bitmap(20, 20);
 					Field<DevExpress.XtraBars.BarCheckItem>(ed, "chkOverwriteTags").Checked = true;
 					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
@@ -99,7 +102,6 @@ namespace ProppFrexx.Tests
 						Assert.Equal("New Artist", t.Tag.FirstPerformer);
 						Assert.Equal(123u, t.Tag.BeatsPerMinute);
 						Assert.Equal("", t.Tag.PFRestrictions ?? "");
-						Assert.Null(t.Tag.ProppFrexx);
 						Assert.Single(t.Tag.Pictures);
 					}
 					Assert.Equal("80", Entry(f).Rating);

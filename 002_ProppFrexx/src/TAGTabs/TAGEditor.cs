@@ -538,6 +538,7 @@ namespace ProppFrexx
                 else
                 {
                     this.qsc.TAGs.proppfrexx = string.Empty;
+                    this._what |= SaveMetaDataType.SAVE_METADATA;
 
                     if (xP.Ga.wuu.AutoSaveEventDataTAG)
                     {
@@ -651,6 +652,7 @@ namespace ProppFrexx
             if (this.qsc != null && this.qsc.IsAudioFile && !this.qsc.IsURL && this.qsc.TAGs != null)
             {
                 this.qsc.TAGs.proppfrexx = string.Empty;
+                this._what |= SaveMetaDataType.SAVE_METADATA;
 
                 if (xP.Ga.wuu.AutoSaveEventDataTAG)
                 {
