@@ -2343,7 +2343,7 @@ namespace MY
 			{ 6867, "No file information available." },
 			{ 6868, "The event data will be written to the TAG when the track is saved." },
 			{ 6869, "Event Data TAG" },
-			{ 6870, "The event data TAG will be removed the next time the track is saved." },
+			{ 6870, "The event data TAG has been cleared.\nNote: 'Auto save event data TAG' is enabled in the options: saving the track writes it again!" },
 			{ 6871, "Remove Event Data TAG" },
 			{ 6872, "The event data TAG will be removed when you save the track." },
 			{ 6873, "Save Meta Data File" },
