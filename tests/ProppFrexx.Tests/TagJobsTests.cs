@@ -68,29 +68,55 @@ namespace ProppFrexx.Tests
 			}
 		}
 
+		// also: the event data TAG removed (right-click, its message answered; the options' auto save off) and saved alone is gone;
+		// a cover saved to the TAG, then removed (Yes) in the same session, is gone
 		[Fact]
 		public void EditorSaveWritesTheTagsAndUndoShowsTheSavedOnes()
 		{
 			string f = Wav("a.wav", 2, Tone, "Old", "Someone");
-			using (var ed = new TAGEditor(Entry(f)))
+			// rated, as the editor shows it: an unrated file's entry (not_rated) differs from the editor's "0" and is saved as changed
+			using (var t = TagLib.File.Create(f)) { t.Tag.ProppFrexx = "<PFI/>"; t.Tag.Rating = 60; t.Save(); }
+			bool autoSave = global::xP.Glob.Config.AutoSaveEventDataTAG;
+			global::xP.Glob.Config.AutoSaveEventDataTAG = false;
+			try
 			{
-				Field<TextEdit>(ed, "txtTitle").Text = "New Title";
-				Field<TextEdit>(ed, "txtArtistTag").Text = "New Artist";
-				Field<ComboBoxEdit>(ed, "ddRating").SelectedIndex = 4;
-				Field<TextEdit>(ed, "txtMetadataBPM").Text = "123";
-				Call(ed, "BtnSave_Click", null, EventArgs.Empty);
-				using (var t = Written(f))
+				using (var ed = new TAGEditor(Entry(f)))
+				using (var answer = new Timer { Interval = 200 })
 				{
-					Assert.Equal("New Title", t.Tag.Title);
-					Assert.Equal("New Artist", t.Tag.FirstPerformer);
-					Assert.Equal(123u, t.Tag.BeatsPerMinute);
-					Assert.Equal("", t.Tag.PFRestrictions ?? "");
+					ed.Show();
+					answer.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Where(x => x.Modal).ToArray()) m.DialogResult = DialogResult.Yes; };
+					answer.Start();
+					Call(ed, "OnEventDataTagButtonMouseUp", null, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0));
+					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
+					using (var t = Written(f)) Assert.Null(t.Tag.ProppFrexx);
+					Field<TextEdit>(ed, "txtTitle").Text = "New Title";
+					Field<TextEdit>(ed, "txtArtistTag").Text = "New Artist";
+					Field<ComboBoxEdit>(ed, "ddRating").SelectedIndex = 4;
+					Field<TextEdit>(ed, "txtMetadataBPM").Text = "123";
+					Field<PictureEdit>(ed, "pboxCover").Image = new System.Drawing.Bitmap(20, 20);
+					Field<DevExpress.XtraBars.BarCheckItem>(ed, "chkOverwriteTags").Checked = true;
+					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
+					using (var t = Written(f))
+					{
+						Assert.Equal("New Title", t.Tag.Title);
+						Assert.Equal("New Artist", t.Tag.FirstPerformer);
+						Assert.Equal(123u, t.Tag.BeatsPerMinute);
+						Assert.Equal("", t.Tag.PFRestrictions ?? "");
+						Assert.Single(t.Tag.Pictures);
+					}
+					Assert.Equal("80", Entry(f).Rating);
+					Field<DevExpress.XtraBars.BarCheckItem>(ed, "chkOverwriteTags").Checked = true;
+					Call(ed, "OnRemoveCoverItemClick", null, null);
+					Call(ed, "BtnSave_Click", null, EventArgs.Empty);
+					answer.Stop();
+					using (var t = Written(f)) Assert.Empty(t.Tag.Pictures);
+					Field<TextEdit>(ed, "txtTitle").Text = "Unsaved";
+					Call(ed, "BtnUndo_Click", null, EventArgs.Empty);
+					Assert.Equal("New Title", Field<TextEdit>(ed, "txtTitle").Text);
+					ed.Close();
 				}
-				Assert.Equal("80", Entry(f).Rating);
-				Field<TextEdit>(ed, "txtTitle").Text = "Unsaved";
-				Call(ed, "BtnUndo_Click", null, EventArgs.Empty);
-				Assert.Equal("New Title", Field<TextEdit>(ed, "txtTitle").Text);
 			}
+			finally { global::xP.Glob.Config.AutoSaveEventDataTAG = autoSave; }
 		}
 
 		[Fact]
