@@ -1,4 +1,4 @@
-// Stand-in for BASSWASAPI, BASSASIO and BASSenc (not served here): there are no WASAPI or ASIO devices and no encoders here. See README.
+// Stand-in for BASSWASAPI, BASSASIO and BASSenc (not served here): one WASAPI output device (the default, 44100 Hz stereo), whose output plays as a channel on the default device; no ASIO devices and no encoders. See README.
 using System;
 
 namespace Un4seen.BassWasapi
@@ -19,26 +19,62 @@ namespace Un4seen.BassWasapi
 	public static class BassWasapi
 	{
 		public const int BASSWASAPIVERSION = 0x204;
+		internal static Chan Output; // the source of the inited device, played while the device runs
 		public static int BASS_WASAPI_GetVersion() { return 0x02040000; }
-		public static int BASS_WASAPI_GetDeviceCount() { return 0; }
-		public static BASS_WASAPI_DEVICEINFO[] BASS_WASAPI_GetDeviceInfos() { return new BASS_WASAPI_DEVICEINFO[0]; }
-		public static BASS_WASAPI_DEVICEINFO BASS_WASAPI_GetDeviceInfo(int device) { Bass.Fail(BASSError.BASS_ERROR_DEVICE); return null; }
-		public static bool BASS_WASAPI_SetDevice(int device) { return Bass.Fail(BASSError.BASS_ERROR_DEVICE); }
-		public static int BASS_WASAPI_CheckFormat(int device, int freq, int chans, BASSWASAPIInit flags) { Bass.Fail(BASSError.BASS_ERROR_DEVICE); return -1; }
-		public static bool BASS_WASAPI_Stop(bool reset) { return Bass.Fail(BASSError.BASS_ERROR_INIT); }
-		public static bool BASS_WASAPI_Free() { return Bass.Fail(BASSError.BASS_ERROR_INIT); }
+		public static int BASS_WASAPI_GetDeviceCount() { return 1; }
+		public static BASS_WASAPI_DEVICEINFO[] BASS_WASAPI_GetDeviceInfos() { return new[] { BASS_WASAPI_GetDeviceInfo(0) }; }
+		public static BASS_WASAPI_DEVICEINFO BASS_WASAPI_GetDeviceInfo(int device)
+		{
+			if (device != 0) { Bass.Fail(BASSError.BASS_ERROR_DEVICE); return null; }
+			Bass.Ok();
+			return new BASS_WASAPI_DEVICEINFO { name = "Default", mixfreq = 44100, mixchans = 2, IsEnabled = true, IsDefault = true };
+		}
+		public static bool BASS_WASAPI_SetDevice(int device) { return device != 0 ? Bass.Fail(BASSError.BASS_ERROR_DEVICE) : Output == null ? Bass.Fail(BASSError.BASS_ERROR_INIT) : Bass.Ok(); }
+		// The device's one format: its mix format (the returned format: float).
+		public static int BASS_WASAPI_CheckFormat(int device, int freq, int chans, BASSWASAPIInit flags)
+		{
+			if (device != 0 || freq != 44100 || chans != 2) { Bass.Fail(device != 0 ? BASSError.BASS_ERROR_DEVICE : BASSError.BASS_ERROR_FORMAT); return -1; }
+			Bass.Ok();
+			return 0;
+		}
+		// Stopping hands the source back to its decoding (no clock moves it).
+		public static bool BASS_WASAPI_Stop(bool reset)
+		{
+			if (Output == null) return Bass.Fail(BASSError.BASS_ERROR_INIT);
+			lock (Bass.Lock) { Bass.Freeze(); Output.Flags |= BASSFlag.BASS_STREAM_DECODE; Output.State = BASSActive.BASS_ACTIVE_STOPPED; }
+			return Bass.Ok();
+		}
+		public static bool BASS_WASAPI_Free()
+		{
+			if (!BASS_WASAPI_Stop(true)) return false;
+			Output = null;
+			return true;
+		}
 	}
 
-	// Output through a WASAPI device: none here, so init fails.
+	// Output through the WASAPI device: its source plays as a channel on the default device, on the same clock.
 	public sealed class BassWasapiHandler : IDisposable
 	{
 		public bool DeviceMute;
 		public float DeviceVolume = 1f, Volume = 1f;
-		public BassWasapiHandler(int device, bool exclusive, bool eventSystem, int freq, int chans, float buffer, float period) { }
-		public bool AddOutputSource(int channel, BASSFlag flags) { return Bass.Get(channel) != null; }
-		public bool Init(bool buffered) { return Bass.Fail(BASSError.BASS_ERROR_DEVICE); }
-		public bool Start() { return Bass.Fail(BASSError.BASS_ERROR_INIT); }
-		public void Dispose() { }
+		private readonly int _device;
+		private Chan _source;
+		public BassWasapiHandler(int device, bool exclusive, bool eventSystem, int freq, int chans, float buffer, float period) { _device = device; }
+		public bool AddOutputSource(int channel, BASSFlag flags) { return (_source = Bass.Get(channel)) != null; }
+		public bool Init(bool buffered)
+		{
+			if (_device != 0) return Bass.Fail(BASSError.BASS_ERROR_DEVICE);
+			if (BassWasapi.Output != null) return Bass.Fail(BASSError.BASS_ERROR_ALREADY);
+			BassWasapi.Output = _source;
+			return Bass.Ok();
+		}
+		public bool Start()
+		{
+			if (_source == null || BassWasapi.Output != _source) return Bass.Fail(BASSError.BASS_ERROR_INIT);
+			lock (Bass.Lock) _source.Flags &= ~BASSFlag.BASS_STREAM_DECODE;
+			return Bass.BASS_ChannelPlay(_source.Handle, false);
+		}
+		public void Dispose() { if (_source != null && BassWasapi.Output == _source) BassWasapi.BASS_WASAPI_Free(); }
 	}
 }
 

@@ -133,8 +133,8 @@ namespace ProppFrexx.Tests
 			OutputDeviceConfig back = OutputDeviceConfig.FromStringConfig(ds.ToStringConfig());
 			Assert.Equal(ds.ToStringConfig(), back.ToStringConfig());
 			Assert.Equal(1, ds.Device);
-			// no WASAPI device here: the choice falls back to the first
-			Assert.Equal(0, new OutputDeviceConfig("W", DriverModelType.WASAPI, 44100, true, false, false, 3, 0).Device);
+			// a WASAPI choice past the listed devices falls back to the first
+			Assert.Equal(0, new OutputDeviceConfig("W", DriverModelType.WASAPI, 44100, true, false, false, global::xP.Glob.WasapiOutputDevices.Count, 0).Device);
 			Assert.Null(OutputDeviceConfig.FromStringConfig("Default|0|44100"));
 
 			string file = Path.Combine(dir, "_mixerprofile.xml");
@@ -250,6 +250,73 @@ namespace ProppFrexx.Tests
 					global::xP.Glob.MainForm = main;
 					AppRuntime.Config = player;
 					tagger.AUDIO_Downmix = downmix;
+					tagger.OutputConfigString = output;
+				}
+			}, ProppFrexx_Tagger.AppConfigFileNameAndPath);
+		}
+
+		[Fact]
+		public void QuickMonitorPlaysAfterTheOptionsAreSavedWithOkAndAfterARestart()
+		{
+			ProppFrexx_Tagger main = global::xP.Glob.MainForm;
+			PFConfig player = AppRuntime.Config, tagger = global::xP.Glob.Config;
+			List<WASAPI_DEVICE> devices = AppRuntime.WasapiDevices;
+			string output = tagger.OutputConfigString, saved = string.Empty;
+			string[] wavs = { Wav("a.wav", 12, 0.5), Wav("b.wav", 12, 0.25) };
+			TaggerStartTests.Keeping(() =>
+			{
+				try
+				{
+					TaggerStartTests.AnsweringDialogs(() => new ProppFrexx_Tagger(new Arguments(null)));
+					AppRuntime.Config = tagger; // as the Tagger's Main does
+					AppRuntime.WasapiDevices = global::xP.Glob.WasapiOutputDevices;
+					Assert.Equal("", TaggerStartTests.AnsweringDialogs(() =>
+					{
+						for (int run = 0; run < 2; run++)
+						{
+							// the main window's Load as in a new process (BASS free, no device listed): audio start, output from the saved settings
+							global::xP.Glob.FreeBass();
+							global::xP.Glob.WasapiOutputDevices.Clear();
+							Assert.True(global::xP.Glob.InitBass());
+							OutputMixer mixer = new OutputMixer();
+							mixer.MixerInit(run == 0 ? new OutputDeviceConfig(DirectSound.DStdevicename, DriverModelType.WDM, 44100, true, false, false, 1, 0) : OutputDeviceConfig.FromStringConfig(saved));
+							mixer.MixerStart();
+							typeof(ProppFrexx_Tagger).GetField("mixer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(global::xP.Glob.MainForm, mixer);
+							if (run == 0)
+							{
+								for (int i = 0; i < 30; i++, Thread.Sleep(10)) Application.DoEvents(); // the main window idles before Options opens
+								using (OptionDialog options = new OptionDialog())
+								{
+									options.Show();
+									Field<SimpleButton>(options, "buttonDefaults").PerformClick();
+								}
+								PFConfig reread = new PFConfig(ProppFrexx_Tagger.AppConfigFileNameAndPath);
+								reread.LoadConfig();
+								saved = reread.OutputConfigString;
+								Assert.Equal(DriverModelType.WASAPI, OutputDeviceConfig.FromStringConfig(saved).DriverModel);
+							}
+							int plm = Bass.BASS_ChannelSetFX(mixer.MixerStream, (BASSFXType)0x20420, 0);
+							foreach (string wav in wavs)
+							{
+								DirectPlayer monitor = new DirectPlayer(mixer) { Track = new MediaEntry(wav, "m", TimeSpan.FromSeconds(-1)) };
+								monitor.MONStart(true);
+								Thread.Sleep(500);
+								Un4seen.Bass.AddOn.Nfx.BASS_NFX_PLM level = new Un4seen.Bass.AddOn.Nfx.BASS_NFX_PLM(2);
+								Assert.True(Bass.BASS_FXGetParameters(plm, level));
+								Assert.InRange(monitor.TrackPositionSeconds, 0.3, 2);
+								Assert.Equal(wav == wavs[0] ? 0.5 : 0.25, level.fPeak[0], 1);
+								monitor.MONStop(true);
+							}
+							mixer.MixerStop();
+						}
+					}));
+				}
+				finally
+				{
+					global::xP.Glob.FreeBass();
+					global::xP.Glob.MainForm = main;
+					AppRuntime.Config = player;
+					AppRuntime.WasapiDevices = devices;
 					tagger.OutputConfigString = output;
 				}
 			}, ProppFrexx_Tagger.AppConfigFileNameAndPath);
