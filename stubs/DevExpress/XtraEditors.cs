@@ -105,11 +105,22 @@ namespace DevExpress.XtraEditors
 
 	public class HyperlinkLabelControl : LinkLabel, BaseControl
 	{
+		public HyperlinkLabelControl() { AutoSize = true; }
 		public SuperToolTip SuperTip { get; set; }
 		public string ToolTip { get; set; }
 		public string ToolTipTitle { get; set; }
 		public ToolTipController ToolTipController { get; set; }
 		public AppearanceObject Appearance { get; } = new AppearanceObject();
+		// DevExpress shows the text inside <href…>…</href> as the link, without the tags
+		public override string Text
+		{
+			set
+			{
+				int a = value == null ? -1 : value.IndexOf("<href", StringComparison.Ordinal), b = a < 0 ? 0 : value.IndexOf('>', a) + 1, e = b == 0 ? -1 : value.IndexOf("</href>", b, StringComparison.Ordinal);
+				base.Text = e < 0 ? value : value.Substring(0, a) + value.Substring(b, e - b) + value.Substring(e + 7);
+				if (e >= 0) LinkArea = new LinkArea(a, e - b);
+			}
+		}
 	}
 
 	public class SimpleButtonImageOptions
