@@ -282,19 +282,17 @@ namespace ProppFrexx.Tests
 							mixer.MixerInit(run == 0 ? new OutputDeviceConfig(DirectSound.DStdevicename, DriverModelType.WDM, 44100, true, false, false, 1, 0) : OutputDeviceConfig.FromStringConfig(saved));
 							mixer.MixerStart();
 							typeof(ProppFrexx_Tagger).GetField("mixer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(global::xP.Glob.MainForm, mixer);
-							if (run == 0)
+							// Options OK: the second time with the saved WASAPI output
+							for (int i = 0; i < 30; i++, Thread.Sleep(10)) Application.DoEvents(); // the main window idles before Options opens
+							using (OptionDialog options = new OptionDialog())
 							{
-								for (int i = 0; i < 30; i++, Thread.Sleep(10)) Application.DoEvents(); // the main window idles before Options opens
-								using (OptionDialog options = new OptionDialog())
-								{
-									options.Show();
-									Field<SimpleButton>(options, "buttonDefaults").PerformClick();
-								}
-								PFConfig reread = new PFConfig(ProppFrexx_Tagger.AppConfigFileNameAndPath);
-								reread.LoadConfig();
-								saved = reread.OutputConfigString;
-								Assert.Equal(DriverModelType.WASAPI, OutputDeviceConfig.FromStringConfig(saved).DriverModel);
+								options.Show();
+								Field<SimpleButton>(options, "buttonDefaults").PerformClick();
 							}
+							PFConfig reread = new PFConfig(ProppFrexx_Tagger.AppConfigFileNameAndPath);
+							reread.LoadConfig();
+							saved = reread.OutputConfigString;
+							Assert.Equal(DriverModelType.WASAPI, OutputDeviceConfig.FromStringConfig(saved).DriverModel);
 							int plm = Bass.BASS_ChannelSetFX(mixer.MixerStream, (BASSFXType)0x20420, 0);
 							foreach (string wav in wavs)
 							{

@@ -1672,7 +1672,7 @@ namespace ProppFrexx
             // 
             // comboFrequency
             // 
-            this.comboFrequency.EditValue = "No Drag";
+            this.comboFrequency.EditValue = "44100";
             this.comboFrequency.Location = new System.Drawing.Point(94, 26);
             this.comboFrequency.Name = "cow";
             this.comboFrequency.Properties.Appearance.Options.UseTextOptions = true;
@@ -1682,20 +1682,12 @@ namespace ProppFrexx
             this.comboFrequency.Properties.DropDownRows = 9;
             this.comboFrequency.Properties.ImmediatePopup = true;
             this.comboFrequency.Properties.Items.AddRange(new object[] {
-            "1 hour",
-            "2 hours",
-            "3 hours",
-            "5 hours",
-            "10 hours",
-            "15 hours",
-            "24 hours",
-            "48 hours",
-            "72 hours",
-            "No Drag",
-            "96 hours",
-            "120 hours",
-            "168 hours",
-            "336 hours"});
+            "44100",
+            "48000",
+            "88200",
+            "96000",
+            "176400",
+            "192000"});
             this.comboFrequency.Properties.TextEditStyle = DevExpress.XtraEditors.Controls.TextEditStyles.DisableTextEditor;
             this.comboFrequency.Size = new System.Drawing.Size(75, 20);
             this.comboFrequency.TabIndex = 3;

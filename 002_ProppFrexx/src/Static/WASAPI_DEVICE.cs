@@ -13,5 +13,10 @@ namespace ProppFrexx
 			WasapiDeviceInfo = info;
 			Device = device;
 		}
+
+		public override string ToString()
+		{
+			return WasapiDeviceInfo.name;
+		}
 	}
 }
