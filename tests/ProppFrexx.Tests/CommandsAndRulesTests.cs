@@ -122,10 +122,23 @@ namespace ProppFrexx.Tests
 							list = e;
 							Field<Control>(e, "textEditName").Text = "Morning|Show";
 							Click(e, "Add");
+							Click(e, "Add");
 							var rows = Field<TreeList>(e, "treeListRules");
-							rows.Nodes[0][Field<TreeListColumn>(e, "columnTimeStart")] = DateTime.Today.AddHours(6);
-							rows.Nodes[0][Field<TreeListColumn>(e, "columnTimeEnd")] = DateTime.Today.AddHours(10);
-							Field<DateTimePicker>(e, "dateEditPreview").Value = new DateTime(2024, 3, 4, 8, 30, 0);
+							// F2 on the cell opens its editor, the typing goes into it, Enter posts it.
+							void Type(int row, string column, Action<DevExpress.XtraEditors.BaseEdit> typing)
+							{
+								rows.FocusedNode = rows.Nodes[row];
+								rows.FocusedColumn = Field<TreeListColumn>(e, column);
+								Call(rows, "OnKeyDown", new KeyEventArgs(Keys.F2));
+								var cell = rows.Controls.OfType<DevExpress.XtraEditors.BaseEdit>().Last();
+								typing(cell);
+								Call(cell, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+							}
+							Type(0, "columnTimeStart", c => ((Control)c).Text = "06:00:00");
+							Type(0, "columnTimeEnd", c => ((Control)c).Text = "10:00:00");
+							Type(0, "columnDateStart", c => { });
+							Type(1, "columnDays", c => c.EditValue = PFRDayOfWeek.Saturday | PFRDayOfWeek.Sunday);
+							Field<DateTimePicker>(e, "dateEditPreview").Value = new DateTime(2024, 3, 2, 8, 30, 0); // a Saturday
 							Press(Field<Control>(e, "dateEditPreview"), "Preview");
 						},
 						box => { answer = box.Text; Click(box, "OK"); Click(list, "OK"); });
@@ -139,55 +152,8 @@ namespace ProppFrexx.Tests
 				}
 				PFRestriction.LoadRuleSetList(file);
 				Assert.Equal(new[] { "Copy", "Morning Show" }, PFRestriction.RuleSetList.Keys);
-				Assert.Equal("06:00:00|10:00:00|0|0|0001-01-01|0001-01-01|True|z0", PFRestriction.GetRuleSet("Copy").Rules.Single().ToStringConfig());
-			}
-			finally
-			{
-				config.ConfigFilePFRRuleSets = saved;
-			}
-		}
-
-		[Fact]
-		public void RuleTypedIntoTheCellEditorsSurvivesOK()
-		{
-			string file = Path.Combine(dir, "PFRestrictionRuleSets.xml");
-			File.WriteAllText(file, "<profile />");
-			PFConfig config = xP.Ga.wuu;
-			string saved = config.ConfigFilePFRRuleSets;
-			config.ConfigFilePFRRuleSets = file;
-			try
-			{
-				using (var editor = new RuleSetEditor())
-				{
-					editor.Show();
-					OnNextForms(e =>
-					{
-						Field<Control>(e, "textEditName").Text = "Weekend mornings";
-						Click(e, "Add");
-						Click(e, "Add");
-						var rows = Field<TreeList>(e, "treeListRules");
-						// F2 on the cell opens its editor, the typing goes into it, Enter posts it.
-						void Type(int row, string column, Action<DevExpress.XtraEditors.BaseEdit> typing)
-						{
-							rows.FocusedNode = rows.Nodes[row];
-							rows.FocusedColumn = Field<TreeListColumn>(e, column);
-							Call(rows, "OnKeyDown", new KeyEventArgs(Keys.F2));
-							var cell = rows.Controls.OfType<DevExpress.XtraEditors.BaseEdit>().Last();
-							typing(cell);
-							Call(cell, "OnKeyDown", new KeyEventArgs(Keys.Enter));
-						}
-						Type(0, "columnTimeStart", c => ((Control)c).Text = "06:00:00");
-						Type(0, "columnTimeEnd", c => ((Control)c).Text = "10:00:00");
-						Type(0, "columnDateStart", c => { });
-						Type(1, "columnDays", c => c.EditValue = PFRDayOfWeek.Saturday | PFRDayOfWeek.Sunday);
-						Click(e, "OK");
-					});
-					Click(editor, "&New...");
-					editor.Close();
-				}
-				PFRestriction.LoadRuleSetList(file);
 				Assert.Equal(new[] { "06:00:00|10:00:00|0|0|0001-01-01|0001-01-01|True|z0", "00:00:00|00:00:00|65|0|0001-01-01|0001-01-01|True|z0" },
-					PFRestriction.GetRuleSet("Weekend mornings")?.Rules.Select(r => r.ToStringConfig()));
+					PFRestriction.GetRuleSet("Copy").Rules.Select(r => r.ToStringConfig()));
 			}
 			finally
 			{
