@@ -22,7 +22,6 @@ namespace ProppFrexx.Tests
 	public class ExplorerJobsTests : IDisposable
 	{
 		const BindingFlags All = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-		static Form host;
 		static readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
 		static readonly HashSet<Form> answered = new HashSet<Form>();
 		static ExceptionDispatchInfo dialogError;
@@ -33,51 +32,36 @@ namespace ProppFrexx.Tests
 		public ExplorerJobsTests() { Directory.CreateDirectory(dir); }
 		public void Dispose() { try { Directory.Delete(dir, true); } catch { } }
 
-		// Runs a job on the UI thread with an Explorer open on the test folder.
+		// Runs a job with an Explorer open on the test folder. The test's thread is the job's UI thread, as the program has one:
+		// Mono has one X connection for all threads, so another thread's message loop takes the events that the forms of the
+		// other tests wait for, and its synchronization context posts to the thread that made the first control. The host and
+		// the timer that answers the dialogs live only while the job runs.
 		void Run(Action job)
 		{
-			lock (answers)
+			ExceptionDispatchInfo error = dialogError = null;
+			using (var host = new Form { IsMdiContainer = true, Size = new Size(1000, 700) })
+			using (var timer = new System.Windows.Forms.Timer { Interval = 200 })
 			{
-				if (host == null)
-				{
-					var ready = new ManualResetEvent(false);
-					var t = new Thread(() =>
-					{
-						host = new Form { IsMdiContainer = true, Size = new Size(1000, 700) };
-						host.Shown += (s, e) => ready.Set();
-						var timer = new System.Windows.Forms.Timer { Interval = 200 };
-						timer.Tick += (s, e) => Answer();
-						timer.Start();
-						Application.Run(host);
-					}) { IsBackground = true };
-					t.Start();
-					ready.WaitOne();
-				}
-				ExceptionDispatchInfo error = dialogError = null;
+				timer.Tick += (s, e) => Answer();
+				timer.Start();
 				running = true;
-				host.Invoke(new Action(() =>
+				try
 				{
-					try
-					{
-						// the host shows only during a job: Mono draws its one caret unlocked, so a paint here while another
-						// thread's text box has the caret can crash Xlib
-						host.Show();
-						StartMain();
-						ex = new Explorer(dir);
-						// Mono raises an MDI child's Load while it makes its handle, before InvokeRequired can be true: the folder
-						// listing, finished on a pool thread in that moment, would fill the tree off the UI thread; the handle first
-						IntPtr handle = ex.Handle;
-						ex.MdiParent = host;
-						ex.Show();
-						Until(() => Tree.Nodes.Count > 0);
-						job();
-					}
-					catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
-					finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); host.Hide(); }
-				}));
-				running = false;
-				(dialogError ?? error)?.Throw();
+					host.Show();
+					StartMain();
+					ex = new Explorer(dir);
+					// Mono raises an MDI child's Load while it makes its handle, before InvokeRequired can be true: the folder
+					// listing, finished on a pool thread in that moment, would fill the tree off the UI thread; the handle first
+					IntPtr handle = ex.Handle;
+					ex.MdiParent = host;
+					ex.Show();
+					Until(() => Tree.Nodes.Count > 0);
+					job();
+				}
+				catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
+				finally { running = false; answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); host.Close(); }
 			}
+			(dialogError ?? error)?.Throw();
 		}
 
 		static void StartMain()
