@@ -25,7 +25,6 @@ namespace ProppFrexx.Tests
 		static readonly Queue<Action<Form>> answers = new Queue<Action<Form>>();
 		static readonly HashSet<Form> answered = new HashSet<Form>();
 		static ExceptionDispatchInfo dialogError;
-		static volatile bool running;
 		readonly string dir = Path.Combine(Path.GetTempPath(), "pfx-explorer-" + Guid.NewGuid().ToString("N"));
 		Explorer ex;
 
@@ -44,7 +43,6 @@ namespace ProppFrexx.Tests
 			{
 				timer.Tick += (s, e) => Answer();
 				timer.Start();
-				running = true;
 				try
 				{
 					host.Show();
@@ -59,7 +57,7 @@ namespace ProppFrexx.Tests
 					job();
 				}
 				catch (Exception e) { error = ExceptionDispatchInfo.Capture(e); }
-				finally { running = false; answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); host.Close(); }
+				finally { answers.Clear(); ex?.Dispose(); global::xP.Glob.FreeBass(); host.Close(); }
 			}
 			(dialogError ?? error)?.Throw();
 		}
@@ -91,7 +89,6 @@ namespace ProppFrexx.Tests
 		// Each modal dialog that opens during a job gets the next answer (none left: Cancel).
 		static void Answer()
 		{
-			if (!running) return;
 			answered.RemoveWhere(f => !f.Visible);
 			foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.Visible && f.Modal && !f.InvokeRequired && !answered.Contains(f)).ToList())
 			{
