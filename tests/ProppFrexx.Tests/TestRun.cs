@@ -9,8 +9,8 @@ using Xunit.Sdk;
 namespace ProppFrexx.Tests
 {
 	// The test run. At its end the console runner unloads the tests' AppDomain, and Mono aborts the threads in it. The BASS
-	// stand-in's clock, a 15 ms timer that lives as long as the process (as BASS's update thread does), keeps Mono's timer thread
-	// sorting its timers; an abort that lands in that sort comes out as an InvalidOperationException, on which the runner exits
+	// stand-in's clock, a 15 ms timer made with the first played channel and never stopped, keeps Mono's timer thread sorting
+	// its timers; an abort that lands in that sort comes out as an InvalidOperationException, on which the runner exits
 	// from that thread while the unload waits for it, so the run hangs after "Finished". The clock stops first, and the timer
 	// thread gets the time to drop it.
 	public class TestRun : XunitTestFramework
