@@ -501,9 +501,9 @@ namespace ProppFrexx
 
                             if (IsNextPositionSet && waveMaxPos < waveMinPos)
                             {
-                                long nextPos = syncMaxPos + Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, mixing.MIXING_ManualMixDelayTime / 1000d);
+                                long nextPos = IsFadeOutPositionSet ? syncMaxPos + Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, mixing.MIXING_ManualMixDelayTime / 1000d) : waveMaxPos;
                                 double remainingSeconds = Bass.BASS_ChannelBytes2Seconds(ChannelHandle, waveMaxPos - nextPos);
-                                if (nextPos >= waveMaxPos || remainingSeconds < mixing.MIXING_AutoMixDelayTime / 2d)
+                                if (nextPos >= waveMaxPos || remainingSeconds < mixing.MIXING_AutoMixDelayTime / 2000d)
                                 {
                                     nextPos = waveMaxPos - Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, mixing.MIXING_AutoMixDelayTime / 2000d);
                                 }
