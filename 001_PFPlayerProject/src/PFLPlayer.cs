@@ -555,6 +555,12 @@ namespace ProppFrexx
             spectrumVisuals.ScaleFactorLinear = 4;
             spectrumVisuals.ScaleFactorSqr = 3;
             spectrumVisuals.ChannelIsMixerSource = true;
+            if (resampler != null)
+            {
+                resampler.Stop();
+                resampler.Dispose();
+                resampler = null;
+            }
             resampler = new DSP_Resampler(sourceHandle, -8000);
             resampler.MixerBuffered = true;
             resampler.Start(Output.pIi.OutputFrequency, 2, true);
@@ -696,7 +702,7 @@ namespace ProppFrexx
             }
             else
             {
-                RunVolumeFadeSteps(0, 1.0f, endValue, isDecreasing, thumbSize, volume);
+                RunVolumeFadeSteps(0, 1.0f, endValue, isDecreasing, Interlocked.Increment(ref thumbSize), volume);
             }
         }
 
