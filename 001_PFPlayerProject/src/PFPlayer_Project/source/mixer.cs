@@ -69,7 +69,7 @@ namespace ProppFrexx
                     (this.OutputConfig.Use32Bit ? BASSFlag.BASS_SAMPLE_FLOAT : 0) |
                     (this.OutputConfig.UseNonstop ? BASSFlag.BASS_MIXER_NONSTOP : 0);
 
-                flags |= BASSFlag.BASS_STREAM_DECODE;
+                if (this.OutputConfig.DriverModel == DriverModelType.WASAPI) flags |= BASSFlag.BASS_STREAM_DECODE;
 
                 Bass.BASS_SetDevice(0);
                 this.mixerStream = BassMix.BASS_Mixer_StreamCreate(this.OutputConfig.OutputFrequency, 2, flags);
@@ -253,7 +253,7 @@ namespace ProppFrexx
 
                 foreach (var h in ch)
                 {
-                    Bass.BASS_ChannelSetPosition(h.Key, 0);
+                    Bass.BASS_ChannelSetPosition(h.Key, Bass.BASS_ChannelGetPosition(h.Key));
                     this.AddMixerSource(h.Key, h.Value);
                 }
 
