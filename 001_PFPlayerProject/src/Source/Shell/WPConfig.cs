@@ -34,6 +34,8 @@ namespace ProppFrexx
             m_useForceMetaDataReading = _config.GetValue("Shell", "ForceMetaDataReading", m_useForceMetaDataReading);
             m_autoSaveMetaData = _config.GetValue("Shell", "AutoSaveMetaDataFile", m_autoSaveMetaData);
             m_ignoreOlderMetaDataFile = _config.GetValue("Shell", "IgnoreOlderMetaDataFile", m_ignoreOlderMetaDataFile);
+            m_autoSaveEventDataTAG = _config.GetValue("Shell", "AutoSaveEventDataTAG", m_autoSaveEventDataTAG);
+            m_autoSaveEventDataWhat = (AutoSaveMetaDataWhat)_config.GetValue("Shell", "AutoSaveEventDataWhat", (int)m_autoSaveEventDataWhat);
             m_useDecode32Bit = _config.GetValue("Shell", "DecodeUse32Bit", m_useDecode32Bit);
 
             m_coverSaveAsTAG = _config.GetValue("Shell", "CoverSaveAsTAG", m_coverSaveAsTAG);
