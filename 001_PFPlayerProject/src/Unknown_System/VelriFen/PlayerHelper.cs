@@ -1077,7 +1077,7 @@ namespace VelriFen
                                 if ((mixing.MIXING_MaxPlayLength > 0) && ((level - cueIn) > mixing.MIXING_MaxPlayLength))
                                 {
                                     level = cueIn + mixing.MIXING_MaxPlayLength;
-                                    next = (level - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + mixing.MIXING_AutoMixDelayTime;
+                                    next = (level - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + (((double)mixing.MIXING_AutoMixDelayTime) / 1000.0);
                                     lengthMs = 0;
                                 }
                                 else if (lengthMs > (2 * mixing.MIXING_AutoFadeOutLengthMax))
@@ -1116,7 +1116,7 @@ namespace VelriFen
                                 if ((mixing.MIXING_MaxPlayLength > 0) && ((cueOut - cueIn) > mixing.MIXING_MaxPlayLength))
                                 {
                                     cueOut = cueIn + mixing.MIXING_MaxPlayLength;
-                                    level = (cueOut - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + mixing.MIXING_AutoMixDelayTime;
+                                    level = (cueOut - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + (((double)mixing.MIXING_AutoMixDelayTime) / 1000.0);
                                     lengthMs = 0;
                                 }
                                 else if (lengthMs > (2 * mixing.MIXING_AutoFadeOutLengthMax))
@@ -1476,7 +1476,7 @@ namespace VelriFen
                                 if ((mixing.MIXING_MaxPlayLength > 0) && ((level - cueIn) > mixing.MIXING_MaxPlayLength))
                                 {
                                     level = cueIn + mixing.MIXING_MaxPlayLength;
-                                    next = (level - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + mixing.MIXING_AutoMixDelayTime;
+                                    next = (level - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + (((double)mixing.MIXING_AutoMixDelayTime) / 1000.0);
                                     lengthMs = 0;
                                 }
                                 else if (lengthMs > (2 * mixing.MIXING_AutoFadeOutLengthMax))
@@ -1515,7 +1515,7 @@ namespace VelriFen
                                 if ((mixing.MIXING_MaxPlayLength > 0) && ((cueOut - cueIn) > mixing.MIXING_MaxPlayLength))
                                 {
                                     cueOut = cueIn + mixing.MIXING_MaxPlayLength;
-                                    level = (cueOut - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + mixing.MIXING_AutoMixDelayTime;
+                                    level = (cueOut - (((double)mixing.MIXING_AutoFadeOutLengthMax) / 1000.0)) + (((double)mixing.MIXING_AutoMixDelayTime) / 1000.0);
                                     lengthMs = 0;
                                 }
                                 else if (lengthMs > (2 * mixing.MIXING_AutoFadeOutLengthMax))
