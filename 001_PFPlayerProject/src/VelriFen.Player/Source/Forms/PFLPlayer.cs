@@ -527,7 +527,7 @@ namespace ProppFrexx
 				else if (currentHitTest.HitPosition == WaveFormHitTest.WaveFormPosition.RightTop && IsFadeOutPositionSet && IsOutroPositionSet == false)
 				{
 					currentHitTest.TAG = (Localization.StringTable.J2s(65898));
-					dragMode = 4;
+					dragMode = 8;
 
 					coverPicture.Cursor = Cursors.SizeWE;
 					timeLabel.Text = string.Format(Localization.StringTable.J2s(65922), Utils.FixTimespan(Bass.BASS_ChannelBytes2Seconds(ChannelHandle, currentHitTest.NewPosition), (Localization.StringTable.J2s(65938))));
