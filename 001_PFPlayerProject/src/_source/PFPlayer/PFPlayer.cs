@@ -37,7 +37,7 @@ namespace ProppFrexx
 
                             float pf = 0f;
                             float replaygain = float.MinValue;
-                            if (gcHandle.IsAllocated)
+                            if (gcHandle.IsAllocated && me == currentMedia)
                             {
                                 replaygain = PlayerHelper.GetReplayGain(gcHandle.AddrOfPinnedObject(), ((byte[])gcHandle.Target).LongLength, ref pf);
                             }
@@ -1027,6 +1027,7 @@ namespace ProppFrexx
             }
             else
             {
+                bool wasCueing = IsCurrentlyCueing;
                 IsCurrentlyCueing = false;
 
                 if (IsCueInPositionSet && ModifierKeys != Keys.Control)
@@ -1053,7 +1054,7 @@ namespace ProppFrexx
                 }
                 else
                 {
-                    if (IsCurrentlyCueing || IsPlayingPaused)
+                    if (wasCueing || IsPlayingPaused)
                     {
                         CueInPosition = cueCursor;
                         CuePointCurrent = cueCursor;
@@ -1123,6 +1124,7 @@ namespace ProppFrexx
             }
             else
             {
+                bool wasCueing = IsCurrentlyCueing;
                 IsCurrentlyCueing = false;
 
                 if (IsFullLevelPositionSet && ModifierKeys != Keys.Control)
@@ -1150,7 +1152,7 @@ namespace ProppFrexx
                 }
                 else
                 {
-                    if (IsCurrentlyCueing || IsPlayingPaused)
+                    if (wasCueing || IsPlayingPaused)
                     {
                         FullLevelPosition = cueCursor;
                         CuePointCurrent = cueCursor;
@@ -1221,6 +1223,7 @@ namespace ProppFrexx
             }
             else
             {
+                bool wasCueing = IsCurrentlyCueing;
                 IsCurrentlyCueing = false;
                 if (IsRampPositionSet && ModifierKeys != Keys.Control)
                 {
@@ -1246,7 +1249,7 @@ namespace ProppFrexx
                 }
                 else
                 {
-                    if (IsCurrentlyCueing || IsPlayingPaused)
+                    if (wasCueing || IsPlayingPaused)
                     {
                         RampPosition = cueCursor;
                         CuePointCurrent = cueCursor;
