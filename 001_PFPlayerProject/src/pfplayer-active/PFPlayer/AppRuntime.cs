@@ -2204,6 +2204,7 @@ namespace Audio.Runtime
 			}
 			else if (tagInfo is Match)
 			{
+				v = tag;
 				ApplyNumericFormatters(ref v, (Match)tagInfo);
 			}
 
@@ -2272,7 +2273,7 @@ namespace Audio.Runtime
 				int group_idx = -1;
 				int.TryParse(match.Groups[1].Value, out group_idx);
 				float ref_value = -1;
-				float.TryParse(match.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ref_value);
+				float.TryParse(match.Groups[2].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ref_value);
 
 				// our tag we need to replace
 				string tag = v.Substring(match.Groups[0].Index, match.Groups[0].Length);
@@ -2303,7 +2304,7 @@ namespace Audio.Runtime
 				int group_idx = -1;
 				int.TryParse(match.Groups[1].Value, out group_idx);
 				float ref_value = -1;
-				float.TryParse(match.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ref_value);
+				float.TryParse(match.Groups[2].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out ref_value);
 
 				// our tag we need to replace
 				string tag = v.Substring(match.Groups[0].Index, match.Groups[0].Length);
