@@ -634,6 +634,10 @@ namespace ProppFrexx {
 				visuals.ScaleFactorSqr = 3;
 				visuals.ChannelIsMixerSource = true;
 
+				if (bbAnalyzer != null) {
+					bbAnalyzer.Stop();
+					bbAnalyzer.Dispose();
+				}
 				bbAnalyzer = new BASS_NFX.DSP_Resampler(this.visualChannel, -8000);
 				bbAnalyzer.MixerBuffered = true;
 				bbAnalyzer.Start(this.Output.yau.OutputFrequency, 2, true);
