@@ -83,7 +83,7 @@ namespace ProppFrexx
 
                 foreach (KeyValuePair<string, PFRRuleSet> kvp in RuleSetList)
                 {
-                    string name = XmlConvert.DecodeName(kvp.Key);
+                    string name = XmlConvert.EncodeName(kvp.Key);
                     int idx = 0;
                     foreach (PFRestriction restriction in kvp.Value.Rules)
                     {
