@@ -345,6 +345,7 @@ namespace ProppFrexx
 						{
 							this.CueOut = double.MaxValue;
 						}
+						retVal = true;
 					}
 					return retVal;
 				}
