@@ -22,6 +22,7 @@ namespace VelriFen
                 {
                     MainForm.Instance.mySettings.MIXING_HookFadeInLength = c._mixing_HookFadeInLength;
                     MainForm.Instance.mySettings.MIXING_HookFadeOutLength = c._mixing_HookFadeOutLength;
+                    MainForm.Instance.mySettings.MIXING_HookMixTime = c._mixing_HookMixTime;
                     MainForm.Instance.mySettings.MIXING_HookOpener = c._mixing_HookOpener;
                     MainForm.Instance.mySettings.MIXING_HookSeperator = c._mixing_HookSeperator;
                     MainForm.Instance.mySettings.MIXING_HookCloser = c._mixing_HookCloser;
