@@ -161,17 +161,17 @@ namespace ProppFrexx
             }
             else if (qVO.Selection.Count == 1)
             {
-                if (qVO.FocusedNode[KVN] is DirectoryInfo)
+                if (qVO.Selection[0][KVN] is DirectoryInfo)
                 {
-                    DirectoryInfo entry = (DirectoryInfo)qVO.FocusedNode[KVN];
+                    DirectoryInfo entry = (DirectoryInfo)qVO.Selection[0][KVN];
                     if (DialogResult.OK == XtraMessageBox.Show(this,
                         String.Format( Strings.MsgDeleteAll, entry.FullName),
                         Strings.Delete, MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2 ))
                         DoIt = true;
                 }
-                else if (qVO.FocusedNode[KVN] is FileInfo)
+                else if (qVO.Selection[0][KVN] is FileInfo)
                 {
-                    FileInfo entry = (FileInfo)qVO.FocusedNode[KVN];
+                    FileInfo entry = (FileInfo)qVO.Selection[0][KVN];
                     if (DialogResult.OK == XtraMessageBox.Show(this,
                         String.Format( Strings.MsgDeleteAll, entry.Name ),
                         Strings.Delete, MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2 ))
