@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using System.Text;
@@ -542,7 +543,7 @@ namespace ProppFrexx
 			if (enabled)
 			{
 				this.treeListFolders.OptionsCustomization.AllowFilter = enabled;
-				this.treeListFolders.ActiveFilterString = String.Format("IsNull([Modified],0)>#{0}#", lessDate);
+				this.treeListFolders.ActiveFilterString = String.Format(CultureInfo.InvariantCulture, "IsNull([Modified],0)>#{0:yyyy-MM-dd HH:mm:ss}#", lessDate);
 			}
 			else
 			{
