@@ -253,7 +253,12 @@ namespace ProppFrexx
                     {
                         DoReadMP3(true);
                     }
-                    catch { }
+                    catch (Exception ex)
+                    {
+                        XtraMessageBox.Show(this, ex.Message, AO.ON.bbQ(81578), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                        e.Cancel = true;
+                        return;
+                    }
                 }
 
             try
