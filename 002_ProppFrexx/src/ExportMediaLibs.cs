@@ -375,6 +375,9 @@ namespace ProppFrexx
                     }
                     catch
                     {
+                        AppConfig.Settings.PLS_SaveUNCPaths = pLS_SaveUNCPaths;
+                        AppConfig.Settings.PLS_SaveAbsolutePaths = pLS_SaveAbsolutePaths;
+                        throw;
                     }
                     AppConfig.Settings.PLS_SaveUNCPaths = pLS_SaveUNCPaths;
                     AppConfig.Settings.PLS_SaveAbsolutePaths = pLS_SaveAbsolutePaths;
