@@ -136,7 +136,7 @@ namespace ProppFrexx
 
         protected override void OnClosing(CancelEventArgs e)
         {
-            if (string.IsNullOrEmpty(textEditName.Text))
+            if (DialogResult == DialogResult.OK && string.IsNullOrEmpty(textEditName.Text))
             {
                 XtraMessageBox.Show(this, "Please specify a name for the rule set.", "Missing Name", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 textEditName.Focus();
@@ -173,11 +173,6 @@ namespace ProppFrexx
         {
             if (treeListRules.FocusedNode != null)
             {
-                if (treeListRules.FocusedNode.Tag != null)
-                {
-                    RuleSet.Rules.Remove(treeListRules.FocusedNode.Tag as PFRestriction);
-                }
-
                 treeListRules.DeleteNode(treeListRules.FocusedNode);
             }
         }
