@@ -279,6 +279,13 @@ namespace ProppFrexx
 
 		private void Conversion_FormClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
+			if(this.backgroundWorker.IsBusy)
+			{
+				this.buttonConvert.Enabled = false;
+				this.backgroundWorker.CancelAsync();
+				e.Cancel = true;
+				return;
+			}
 			sourceLib = null;
 		}
 
@@ -448,6 +455,7 @@ namespace ProppFrexx
 									string nFilename = FileComparer.ResolveTAGsToFilename(newTrack, pattern);
 									File.Move(entry.Filename, nFilename);
 									newTrack.Filename = nFilename;
+									entry.Filename = nFilename;
 								}
 								catch
 								{
@@ -478,7 +486,7 @@ namespace ProppFrexx
 		{
 			if(e.ProgressPercentage == 1) {
 				this.labelStatus.Text = "Preparing...";
-				this.buttonConvert.Enabled = false;
+				this.buttonConvert.Enabled = true;
 			}
 			else if(e.ProgressPercentage == 3) {
 				this.labelStatus.Text = "Done.";
