@@ -331,7 +331,7 @@ namespace ProppFrexx
                         if (xP.Ga.wuu.AutoSaveEventDataTAG) 
                         {
                             smdt |= SaveMetaDataType.SAVE_METADATA;
-                            me_temp.TAGs.proppfrexx = me_temp.SaveMetaDataToString(Encoding.UTF8, true, false);
+                            if (me_temp.TAGs != null) me_temp.TAGs.proppfrexx = me_temp.SaveMetaDataToString(Encoding.UTF8, true, false);
                         }
                         else if (me_temp.TAGs != null && !string.IsNullOrEmpty(me_temp.TAGs.proppfrexx)) // falls vorher im Tagbereich enthalten - einfach aktualisieren
                         {
@@ -476,7 +476,7 @@ namespace ProppFrexx
             xP.Ga.Cu6.SetProgressBar(-1);
             xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(232224), e.Cancelled ? AO.ON.bbQ(228636) : AO.ON.bbQ(228614)));
             treeListExplorer.Refresh();
-            if ((bool)e.Result) xP.Ga.Cu6.lvX.Enabled = true;
+            if (!e.Cancelled && (bool)e.Result) xP.Ga.Cu6.lvX.Enabled = true;
         }
 
         private void CalcThreadMethod(List<TreeListNode> selection, BackgroundWorker bw, DoWorkEventArgs e, bool readTAGs, bool calcACPD, bool calcBPM, bool calcRG)
@@ -531,7 +531,7 @@ namespace ProppFrexx
                                     if (rgp > 0 && rgp < 2f) me_temp.ReplayGainPeak = rgp;
                                     if (rg != float.MinValue && me_temp.TAGs != null) smdt |= SaveMetaDataType.SAVE_REPLAYGAIN;
                                 }
-                                bpms = PlayerHelper.GetFileBPM(handle, false);
+                                bpms = calcBPM ? PlayerHelper.GetFileBPM(handle, false) : -1f;
                                 if (bpms >= 0f)
                                 {
                                     me_temp.BPM = bpms;
@@ -552,7 +552,7 @@ namespace ProppFrexx
                                     if (xP.Ga.wuu.AutoSaveEventDataTAG)
                                     {
                                         smdt |= SaveMetaDataType.SAVE_METADATA;
-                                        me_temp.TAGs.proppfrexx = me_temp.SaveMetaDataToString(Encoding.UTF8, true, false);
+                                        if (me_temp.TAGs != null) me_temp.TAGs.proppfrexx = me_temp.SaveMetaDataToString(Encoding.UTF8, true, false);
                                     }
                                     PlayerHelper.SaveTrackData(me_temp, (SaveMetaDataType)smdt);
                                 }
