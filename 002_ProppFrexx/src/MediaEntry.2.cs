@@ -441,11 +441,11 @@ namespace ProppFrexx
 
                                                                         if (subReader02.ReadToFollowing("name"))
                                                                         {
-                                                                            itemName = subReader.ReadElementContentAsString();
+                                                                            itemName = subReader02.ReadElementContentAsString();
 
                                                                             if (subReader02.ReadToFollowing("value"))
                                                                             {
-                                                                                itemValue = subReader.ReadElementContentAsString();
+                                                                                itemValue = subReader02.ReadElementContentAsString();
                                                                             }
                                                                         }
 
@@ -526,7 +526,10 @@ namespace ProppFrexx
                                                 {
                                                     if (subReader.Name == AO.ON.bbQ(22262))
                                                     {
-                                                        double.TryParse(subReader.ReadElementContentAsString(), out gain);
+                                                        double.TryParse(subReader.ReadElementContentAsString(),
+                                                                        System.Globalization.NumberStyles.Number,
+                                                                        System.Globalization.CultureInfo.InvariantCulture,
+                                                                        out gain);
                                                     }
                                                     else
                                                     {
