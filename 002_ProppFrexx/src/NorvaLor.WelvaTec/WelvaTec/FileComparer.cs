@@ -142,8 +142,8 @@ namespace ProppFrexx
             List<string> macroStrings = new List<string>();
 
             // extend parameter pattern with compatible $() macros
-            StringBuilder parameter_extended_sb = new StringBuilder(parameter);
-            MatchCollection mc = Regex.Matches(parameter, @"[$]([\p{L}0-9_]+)");
+            StringBuilder parameter_extended_sb = new StringBuilder(Regex.Escape(parameter));
+            MatchCollection mc = Regex.Matches(parameter_extended_sb.ToString(), @"\\[$]([\p{L}0-9_]+)");
             if (mc != null)
             {
                 //iterate from right to left
