@@ -662,7 +662,7 @@ namespace ProppFrexx
                 //Hard Refresh
                 await webView21.CoreWebView2.Profile.ClearBrowsingDataAsync();
             }
-            this.webView21.Refresh();
+            this.webView21.Reload();
         }
 
         private void toolSetBookmark_ItemClick(object sender, ItemClickEventArgs e)
