@@ -61,6 +61,8 @@ namespace ProppFrexx
 
                                 UpdateFiles(con, adapter, table);
 
+                                _lastError = null;
+
                                 //then modify entries
                                 try
                                 {
@@ -132,7 +134,7 @@ namespace ProppFrexx
                                                         else
                                                         {
                                                             string guidString = entry.GUID.ToString(AO.ON.bbQ(16994));
-                                                            if (guidString.Length > col.MaxLength)
+                                                            if (col.MaxLength >= 0 && guidString.Length > col.MaxLength)
                                                                 row[col] = entry.GUID.ToString(AO.ON.bbQ(18470)).Substring(0, col.MaxLength);
                                                             else
                                                                 row[col] = guidString;
@@ -950,11 +952,11 @@ namespace ProppFrexx
                                 //we can't let the update handling throw exceptions
                                 adapter.ContinueUpdateOnError = true;
                                 int rows = adapter.Update(set, _tableName);
-                                _lastError = null;
                                 xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(36642), _tableName, rows));
                             }
                         }
-                        _isModified = false;
+                        if (_lastError == null)
+                            _isModified = false;
                     }
                     catch (DBConcurrencyException)
                     {
