@@ -415,7 +415,13 @@ namespace ProppFrexx
                             woTags.Save();
                         }
                     }
-                    catch { }
+                    catch
+                    {
+                        // Restore previous settings and report the error
+                        Program.AppSettings.PLS_SaveUNCPaths = was_UNC;
+                        Program.AppSettings.PLS_SaveAbsolutePaths = was_ABS;
+                        throw;
+                    }
 
                     // Restore previous settings
                     Program.AppSettings.PLS_SaveUNCPaths = was_UNC;
