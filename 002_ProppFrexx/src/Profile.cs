@@ -23,7 +23,7 @@ namespace ProppFrexx
 			string v;
 			if (!sections.TryGetValue(section, out s) || !s.TryGetValue(entry, out v))
 				return defaultValue;
-			try { return (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture); }
+			try { return typeof(T).IsEnum ? (T)Enum.Parse(typeof(T), v) : (T)Convert.ChangeType(v, typeof(T), CultureInfo.InvariantCulture); }
 			catch { return defaultValue; }
 		}
 
