@@ -250,7 +250,7 @@ namespace ProppFrexx
 								{
 									long pos = _fadeOutPosition + Bass.BASS_ChannelSeconds2Bytes(_chanHandle, config.MIXING_ManualMixDelayTime / 1000.0);
 									double diff = Bass.BASS_ChannelBytes2Seconds(_chanHandle, _cueOutPosition - pos);
-									if (pos >= _cueOutPosition || diff < config.MIXING_AutoMixDelayTime / 2.0)
+									if (pos >= _cueOutPosition || diff < config.MIXING_AutoMixDelayTime / 2000.0)
 									{
 										pos = _cueOutPosition - Bass.BASS_ChannelSeconds2Bytes(_chanHandle, config.MIXING_AutoMixDelayTime / 2000.0);
 									}
