@@ -194,7 +194,7 @@ namespace ProppFrexx
                             line = line.Trim();
                             if (line.Length > 0)
                             {
-                                kvp = line.Split('=');
+                                kvp = line.Split(new char[] { '=' }, 2);
                                 if (kvp != null && kvp.Length == 2)
                                 {
                                     kvp[0] = kvp[0].Trim();
@@ -372,7 +372,8 @@ namespace ProppFrexx
                                     {
                                         break;
                                     }
-                                    xr.Read();
+                                    if (!xr.Read())
+                                        break;
                                 }
 
                                 if ((xr.IsStartElement("trackList") && xr.ReadToFollowing("track")) || (xr.ReadToFollowing("trackList") && xr.ReadToFollowing("track")))
