@@ -343,7 +343,6 @@ namespace ProppFrexx
                             {
                                 r_cuePoint = new CuePoint();
                             }
-                            useHook = true;
                         }
                         else
                         {
