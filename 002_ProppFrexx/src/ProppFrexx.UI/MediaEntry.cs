@@ -151,49 +151,49 @@ namespace ProppFrexx
                         if (command.StartsWith("ss=") && CueIn == -1)
                         {
                             double cueIn = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out cueIn) && cueIn <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out cueIn) && cueIn <= Duration.TotalSeconds)
                                 CueIn = cueIn;
                         }
                         else
                         if (command.StartsWith("fb=") && FullLevel == -1)
                         {
                             double fullLevel = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out fullLevel) && fullLevel <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out fullLevel) && fullLevel <= Duration.TotalSeconds)
                                 FullLevel = fullLevel;
                         }
                         else
                         if (command.StartsWith("hd=") && Ramp == -1)
                         {
                             double ramp = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out ramp) && ramp <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out ramp) && ramp <= Duration.TotalSeconds)
                                 Ramp = ramp;
                         }
                         else
                         if (command.StartsWith("fe=") && Next == double.MaxValue)
                         {
                             double next = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out next) && next <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out next) && next <= Duration.TotalSeconds)
                                 Next = next;
                         }
                         else
                         if (command.StartsWith("se=") && CueOut == double.MaxValue)
                         {
                             double cueOut = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out cueOut) && cueOut <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out cueOut) && cueOut <= Duration.TotalSeconds)
                                 CueOut = cueOut;
                         }
                         else
                         if (command.StartsWith("xi="))
                         {
                             double xi = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out xi) && xi <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out xi) && xi <= Duration.TotalSeconds)
                                 fadeoutIn = xi;
                         }
                         else
                         if (command.StartsWith("xo="))
                         {
                             double xo = 0;
-                            if (double.TryParse(command.Substring(4), NumberStyles.Float, CultureInfo.InvariantCulture, out xo) && xo <= Duration.TotalSeconds)
+                            if (double.TryParse(command.Substring(3), NumberStyles.Float, CultureInfo.InvariantCulture, out xo) && xo <= Duration.TotalSeconds)
                                 fadeoutOut = xo;
                         }
 
