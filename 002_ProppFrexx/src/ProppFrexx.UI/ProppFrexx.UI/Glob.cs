@@ -1183,14 +1183,14 @@ namespace xP {
                 return format;
             }
             StringBuilder sb = new StringBuilder(format);
-            System.Text.RegularExpressions.MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(format, @"%[A-Za-z0-9]{6}(?:%)?");
+            System.Text.RegularExpressions.MatchCollection mc = System.Text.RegularExpressions.Regex.Matches(format, @"%(?:YYYY|MM|DD)[%!+]|%[A-Za-z0-9]{6}(?:%)?");
             if (mc != null) {
                 System.Text.RegularExpressions.Match ma;
                 for (int i = mc.Count - 1; i >= 0; i--) {
                     ma = mc[i];
                     if (ma.Success) {
                         sb.Remove(ma.Index, ma.Length);
-                        sb.Insert(ma.Index, ResolvePlaceholder(format.Substring(ma.Index, 7), System.DateTime.Now, a, b));
+                        sb.Insert(ma.Index, ResolvePlaceholder(format.Substring(ma.Index, Math.Min(ma.Length, 7)), System.DateTime.Now, a, b));
                     }
                 }
                 format = sb.ToString();
@@ -1619,7 +1619,8 @@ namespace xP {
 
         // the last key of each group of three formats as milliseconds, the middle one as seconds, the first one as time string
         static private string FormatCueValue(double value, string format) {
-            int kind = (int.Parse(format.Substring(3)) - 2066) % 3;
+            int n = int.Parse(format.Substring(3));
+            int kind = (n - (n > 2072 ? 2067 : 2066)) % 3;
             if (kind == 0) {
                 return ProppFrexx.PlayerHelper.Duration2String(value);
             } else if (kind == 1) {
@@ -1673,7 +1674,7 @@ namespace xP {
                 int i = -1;
                 Int32.TryParse(m.Groups[1].Value, out i);
                 float f = -1.0f;
-                float.TryParse(m.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f);
+                float.TryParse(m.Groups[2].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f);
                 string x = s.Substring(m.Groups[0].Index, m.Groups[0].Length);
 
                 if (i < ma.Groups.Count && i >= 0 && f > 0.0f) {
@@ -1694,7 +1695,7 @@ namespace xP {
                 int i = -1;
                 Int32.TryParse(m.Groups[1].Value, out i);
                 float f = -1.0f;
-                float.TryParse(m.Groups[1].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f);
+                float.TryParse(m.Groups[2].Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out f);
                 string x = s.Substring(m.Groups[0].Index, m.Groups[0].Length);
 
                 if (i < ma.Groups.Count && i >= 0 && f > 0.0f) {
