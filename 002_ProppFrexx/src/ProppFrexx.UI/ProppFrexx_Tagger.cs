@@ -227,7 +227,11 @@ namespace ProppFrexx
 							if (!String.IsNullOrWhiteSpace(me.Artist))
 								artist = myti.ToTitleCase(me.Artist).Trim();
 
-							artist = f1251.GetString(Encoding.Convert(Encoding.Unicode, f1251, Encoding.Unicode.GetBytes(artist)))
+							artist = f1251.GetString(Encoding.Convert(Encoding.Unicode, f1251, Encoding.Unicode.GetBytes(artist
+								.Replace("Ä", "Ae").Replace("Á", "Ae").Replace("ä", "ae").Replace("á", "ae")
+								.Replace("Ü", "Ue").Replace("Ú", "Ue").Replace("ü", "ue").Replace("ú", "ue")
+								.Replace("Ö", "Oe").Replace("Ù", "Oe").Replace("ö", "oe").Replace("ù", "oe")
+								.Replace("ß", "ss"))))
 								.Replace('/', '-').Replace('\\', '-').Replace('?', '_').Replace('*', '_').Replace('|', '_').Replace('/', '-').Replace(':', '-').Replace('"', '\'').Replace('<', '(').Replace('>', ')').Trim(new Char[] { '?', ' ', '_', '-' })
 								.Replace("Â", "_").Replace("‚", "_").Replace("Ã", "_").Replace("ƒ", "_").Replace("„", "_").Replace("Å", "_").Replace("â€¦", "_").Replace("…", "_").Replace("Æ", "_").Replace("†", "_").Replace("Ç", "_").Replace("‡", "_").Replace("È", "_").Replace("ˆ", "_").Replace("É", "_").Replace("‰", "_").Replace("Ê", "_").Replace("Š", "_").Replace("Ë", "_").Replace("‹", "_").Replace("Ì", "_").Replace("Œ", "_").Replace("Í", "_").Replace("Î", "_").Replace("Ž", "_").Replace("Ï", "_").Replace("Ð", "_").Replace("‘", "_").Replace("Ñ", "_").Replace("’", "_").Replace("Ò", "_").Replace("“", "_").Replace("”", "_").Replace("Ó", "_").Replace("•", "_").Replace("Ô", "_").Replace("–", "_").Replace("Õ", "_").Replace("—", "_").Replace("Ö", "_").Replace("Ø", "_").Replace("˜", "_").Replace("â„¢", "_")
 								.Replace("Ä", "Ae").Replace("Á", "Ae").Replace("ä", "ae").Replace("á", "ae")
