@@ -95,6 +95,7 @@ namespace ProppFrexx
             //
             xmO = innerPlaylistName;
             Boolean bResult = false;
+            Boolean bMerged = false;
             //
             lock (gmL)
             {
@@ -105,6 +106,15 @@ namespace ProppFrexx
             {
                 _isFolderLib = true;
 
+                if (Core.Instance.Settings.PLS_KeepPFPwithFolderLibs && !NeverUseSyncedPFP && _isModified && TrackCount > 0)
+                {
+                    try
+                    {
+                        //  First: If we have unsaved data, save them now
+                        Save();
+                    }
+                    catch { }
+                }
                 if (ClearSongHistoryAtReload) ClearSongHistory();
                 ClearTracks();
                 _avgtrackduration = TimeSpan.Zero;
@@ -116,11 +126,6 @@ namespace ProppFrexx
                     try
                     {
 
-                        if (_isModified && TrackCount > 0)
-                        {
-                            //  First: If we have unsaved data, save them now
-                            Save();
-                        }
                         //  Now try to load an existing PFP in that directory
                         String txtFolderPFP = Path.Combine(Filename, Stringtable.Default.Get(37668));
                         if (!File.Exists(txtFolderPFP) || !LoadPFP(txtFolderPFP, nominalStartDate, false))
@@ -223,6 +228,7 @@ namespace ProppFrexx
                                 MediaEntry mec = ml.Tracks[i];
                                 AddEntry(mec);
                             }
+                            bMerged = true;
 
                             try
                             {
@@ -236,7 +242,7 @@ namespace ProppFrexx
                 }
             }
             _loadingTime = DateTime.Now - startTime;
-            _isModified = false;
+            _isModified = bMerged;
             StringPool.Pack();
             return bResult;
         }
@@ -314,7 +320,7 @@ namespace ProppFrexx
                                 {
                                     break;
                                 }
-                                xr.Read();
+                                if (!xr.Read()) break;
                             }
                             if (xr.IsStartElement(Stringtable.Default.Get(38284)) || xr.ReadToFollowing(Stringtable.Default.Get(38284)))
                             {
