@@ -305,7 +305,7 @@ namespace ProppFrexx
 
 													if (!String.IsNullOrEmpty(tmpName) && tracks2.Count > 0)
 													{
-														playlists.Add(tmpName, tracks2);
+														playlists[tmpName] = tracks2;
 													}
 												}
 												else
