@@ -312,10 +312,17 @@ namespace ProppFrexx
 		private void RemoveEventEntry(long position, TrackEventType eventType, bool updateMarker)
 		{
 			int index = 0;
+			object eventData = null;
 
 			if (currentEntry != null)
 			{
 				index = currentEntry.SearchEventEntry(Bass.BASS_ChannelBytes2Seconds(playerStream, position));
+				EventEntry ee = currentEntry.GetEventEntry(Bass.BASS_ChannelBytes2Seconds(playerStream, position));
+
+				if (ee != null)
+				{
+					eventData = ee.Data;
+				}
 			}
 
 			if (currentEntry != null && canStoreEvents)
@@ -337,7 +344,7 @@ namespace ProppFrexx
 
 			if (WaveFormControl != null && updateMarker)
 			{
-				string markername = Event2Text(index, eventType, null);
+				string markername = Event2Text(index, eventType, eventData);
 				WaveFormControl.RemoveMarker(markername);
 
 				if (WaveFormControl.IsRendered)
