@@ -56,7 +56,7 @@ namespace ProppFrexx
                     break;
                 case SearchHow.NotContains:
                     if (MatchList != null)
-                        res = MatchList.Any(p => val.ToLower().IndexOf(p.ToLower()) < 0);
+                        res = MatchList.All(p => val.ToLower().IndexOf(p.ToLower()) < 0);
                     else
                         res = val.ToLower().IndexOf(Key) < 0;
                     break;
@@ -69,7 +69,7 @@ namespace ProppFrexx
 
                 case SearchHow.NotEquals:
                     if (MatchList != null)
-                        res = MatchList.Any(p => !val.Equals(p));
+                        res = MatchList.All(p => !val.Equals(p));
                     else
                         res = !val.Equals(Key);
                     break;
@@ -96,7 +96,7 @@ namespace ProppFrexx
                     break;
                 case SearchHow.NotContains:
                     if (MatchList != null)
-                        res = MatchList.Any(p => !val.ToLower().StartsWith(p.ToLower()));
+                        res = MatchList.All(p => !val.ToLower().StartsWith(p.ToLower()));
                     else
                         res = !val.ToLower().StartsWith(Key);
                     break;
@@ -109,7 +109,7 @@ namespace ProppFrexx
 
                 case SearchHow.NotEquals:
                     if (MatchList != null)
-                        res = MatchList.Any(p => !val.Equals(p));
+                        res = MatchList.All(p => !val.Equals(p));
                     else
                         res = !val.Equals(Key);
                     break;
@@ -150,7 +150,7 @@ namespace ProppFrexx
 
                     case SearchHow.NotEquals:
                         if (MatchList != null)
-                            res = MatchList.Any(p => !int.TryParse(p, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out int ival) || !(val == ival));
+                            res = MatchList.All(p => !int.TryParse(p, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out int ival) || !(val == ival));
                         else
                             res = !(val == cmpVal);
                         break;
@@ -195,7 +195,7 @@ namespace ProppFrexx
 
                     case SearchHow.NotEquals:
                         if (MatchList != null)
-                            res = MatchList.Any(p => !float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float ival) || !(val == ival));
+                            res = MatchList.All(p => !float.TryParse(p, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float ival) || !(val == ival));
                         else
                             res = !(val == cmpVal);
                         break;
@@ -240,7 +240,7 @@ namespace ProppFrexx
 
                     case SearchHow.NotEquals:
                         if (MatchList != null)
-                            res = MatchList.Any(p => !double.TryParse(p, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out double ival) || !(val == ival));
+                            res = MatchList.All(p => !double.TryParse(p, System.Globalization.NumberStyles.Number, System.Globalization.CultureInfo.InvariantCulture, out double ival) || !(val == ival));
                         else
                             res = !(val == cmpVal);
                         break;
@@ -292,7 +292,7 @@ namespace ProppFrexx
 
                     case SearchHow.NotEquals:
                         if (MatchList != null)
-                            res = MatchList.Any(p => !TimeSpan.TryParseExact(p, formats, System.Globalization.CultureInfo.InvariantCulture, out TimeSpan ival) || !(val == ival));
+                            res = MatchList.All(p => !TimeSpan.TryParseExact(p, formats, System.Globalization.CultureInfo.InvariantCulture, out TimeSpan ival) || !(val == ival));
                         else
                             res = val != cmpVal;
                         break;
