@@ -176,7 +176,7 @@ namespace ProppFrexx
             get
             {
                 if (_forceTAGs && _entry.IsEmptyTAGs) { _entry.GetTagInfo(true, 0); TagsRead = true; }
-                string[] parts = { "yyyy", "yyyy-mm", "yyyy-mm-dd", "yyyy-MM", "yyyy-MM-dd", "yyyy/mm", "yyyy/mm/dd", "yyyy/MM", "yyyy/MM/dd", "MM/dd/yyyy", "MM/yyyy", "MM-dd-yyyy", "MM-yyyy", "d/M/yyyy", "dd.MM.yyyy", "yyyymmdd", "yyyyMMdd", "MMyyyy", "yyyyMM" };
+                string[] parts = { "yyyy", "yyyy-MM", "yyyy-MM-dd", "yyyy-mm", "yyyy-mm-dd", "yyyy/MM", "yyyy/MM/dd", "yyyy/mm", "yyyy/mm/dd", "MM/dd/yyyy", "MM/yyyy", "MM-dd-yyyy", "MM-yyyy", "d/M/yyyy", "dd.MM.yyyy", "yyyyMMdd", "yyyymmdd", "MMyyyy", "yyyyMM" };
 
                 DateTime date = DateTime.MinValue;
                 if (DateTime.TryParseExact(_entry.Year, parts, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces, out date))
