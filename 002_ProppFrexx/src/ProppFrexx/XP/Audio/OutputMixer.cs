@@ -247,17 +247,21 @@ namespace ProppFrexx
             lock (MixerFunction.MF.SyncRoot)
             {
                 Dictionary<int, bool> running = new Dictionary<int, bool>(_mixerSource.Count);
+                Dictionary<int, long> positions = new Dictionary<int, long>(_mixerSource.Count);
                 foreach (int mxSource in _mixerSource)
                 {
                     running.Add(mxSource, (BassMix.BASS_Mixer_ChannelIsActive(mxSource) == BASSActive.BASS_ACTIVE_PAUSED));
+                    positions.Add(mxSource, BassMix.BASS_Mixer_ChannelGetPosition(mxSource));
                 }
 
                 MixerStop();
                 _initMixer();
+                MixerSettingSet(MixerSettings.MyMixerSetting);
 
                 foreach (KeyValuePair<int, bool> item in running)
                 {
-                    Bass.BASS_ChannelSetPosition((int)item.Key, 0);
+                    if (positions[item.Key] >= 0)
+                        Bass.BASS_ChannelSetPosition((int)item.Key, positions[item.Key]);
                     AddMixerSource(item.Key, item.Value);
                 }
                 MixerStart();
