@@ -314,15 +314,10 @@ namespace ProppFrexx
 
         public override int GetHashCode()
         {
-			if (GUID != Guid.Empty)
-			{
-				return GUID.GetHashCode();
-			}
-
 			if (string.IsNullOrEmpty(Filename))
-                return base.GetHashCode();
+                return (Trackname ?? string.Empty).ToUpper().GetHashCode();
             else
-                return Filename.GetHashCode();
+                return (Path.GetFileName(Filename) ?? string.Empty).ToUpper().GetHashCode();
         }
 
         public bool Equals(MediaEntry other)
