@@ -692,7 +692,7 @@ namespace ProppFrexx
             if (!string.IsNullOrEmpty(me.Artist))
                 stream.WriteLine(AO.ON.bbQ(43864), me.Artist);
             TimeSpan ts = TimeSpan.FromSeconds(key);
-            stream.WriteLine(AO.ON.bbQ(43906), ts.TotalMinutes, ts.Seconds, Math.Round(ts.Milliseconds / 13.333333333333334));
+            stream.WriteLine(AO.ON.bbQ(43906), (int)Math.Floor(ts.TotalMinutes), ts.Seconds, (int)Math.Floor(ts.Milliseconds / 13.333333333333334));
         }
         public SortedList<double, MediaEntry> ToCueSheetList()
         {
