@@ -78,6 +78,7 @@ namespace ProppFrexx
          _specialElementTypeType = clone._specialElementTypeType;
          _startDateTime = clone._startDateTime;
          _startType = clone._startType;
+         _approxDuration = clone._approxDuration;
          _maxDelay = clone.MaxDelay;
          _maxEarly = clone.MaxEarly;
          _maxLate = clone.MaxLate;
