@@ -201,7 +201,7 @@ namespace ProppFrexx
 								bLibModified = true;
 							}
 
-							if(bMove && !string.IsNullOrEmpty(trackName))
+							if(bMove && !string.IsNullOrEmpty(trackName) && !trackName.Equals(track.Filename))
 							{
 								Global.This.FrexxTagger.DoQuickMonitorCheckAndEject(trackName);
 
