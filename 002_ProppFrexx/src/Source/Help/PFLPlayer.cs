@@ -488,7 +488,7 @@ namespace ProppFrexx
                     }
                 }
                 XLy.DrawVolume = (WaveForm.VOLUMEDRAWTYPE)(ALW ? 1 : 0);
-                if ((xP.Ga.wuu.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB == null || ELB.ShouldRecalcACDP)
+                if (ELB != null && ((xP.Ga.wuu.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP))
                 {
                     if (ELB == null || ELB.ShouldRecalcACDP || xP.Ga.wuu.ACPD_TracktypeFilter == null || !xP.Ga.wuu.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
                     {
