@@ -923,7 +923,10 @@ namespace ProppFrexx
                                                     break;
                                                   case TrackEventType.SoundBed:
                                                     if (string.IsNullOrEmpty(Filename))
+                                                    {
+                                                      subReader.Skip();
                                                       continue;
+                                                    }
                                                     String path = Path.GetDirectoryName(Filename).TrimEnd(new[] { '\\', '/' });
                                                     String drive = Path.GetPathRoot(Filename).TrimEnd(new[] { '\\', '/' });
                                                     float v = 1f;
