@@ -111,7 +111,11 @@ namespace ProppFrexx
 
 		public void SetSaveLibsOnEmpty()
 		{
-			saveLibsOnEmpty = true;
+			lock (queue)
+			{
+				saveLibsOnEmpty = true;
+				Monitor.Pulse(queue);
+			}
 		}
 
 		protected override void Process(MediaEntry entry)
