@@ -245,7 +245,7 @@ namespace ProppFrexx.ImportExport {
 														}
 													} else if (subReader2.IsStartElement() &&
 										subReader2.Name == global::AO.ON.bbQ(293414)) {
-														subReader3 = subReader.ReadSubtree();
+														subReader3 = subReader2.ReadSubtree();
 														try {
 															if (subReader3 != null) {
 																subReader3.Read();
@@ -305,7 +305,7 @@ namespace ProppFrexx.ImportExport {
 														}
 													} else if (subReader2.IsStartElement() &&
 										subReader2.Name == global::AO.ON.bbQ(16828)) {
-														subReader3 = subReader.ReadSubtree();
+														subReader3 = subReader2.ReadSubtree();
 														try {
 															if (subReader3 != null) {
 																subReader3.Read();
