@@ -160,6 +160,7 @@ namespace ProppFrexx
 			R3G.EditValue = null;
 			J3H.Checked = true;
 			l3J.EditValue = 0;
+			u3f.EditValue = null;
 		}
 
 		private void EditRuleSets_Click(object sender, System.EventArgs e)
