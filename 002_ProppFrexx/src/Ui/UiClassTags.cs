@@ -454,6 +454,7 @@ namespace ProppFrexx
                 fileName = remoteMediaEntry.GUID.ToString("B");
             }
 
+            lock (locker)
             if (!String.IsNullOrEmpty(mediaLib) && !String.IsNullOrEmpty(fileName))
             {
                 if (!IsConnected)
@@ -536,6 +537,7 @@ namespace ProppFrexx
                     {
                         if (frmWaiting._cancelled)
                         {
+                            InitNextDisconnect();
                             break;
                         }
                         else
@@ -632,9 +634,18 @@ namespace ProppFrexx
                                 break;
                             }
                         }
+                        else
+                        {
+                            sendError = true;
+                            InitNextDisconnect();
+                            break;
+                        }
                     }
                     catch
                     {
+                        sendError = true;
+                        InitNextDisconnect();
+                        break;
                     }
                 }
                 OutFile_Close(outFile);
