@@ -147,7 +147,7 @@ namespace ProppFrexx
                 else if (XeA.HitPosition == WaveFormHitTest.WaveFormPosition.RightTop && IsFadeOutPositionSet && !IsOutroPositionSet)
                 {
                     XeA.TAG = AO.ON.bbQ(245950);
-                    Kem = 4;
+                    Kem = 8;
                     qeb.Cursor = Cursors.SizeWE;
                     cej.Text = string.Format(AO.ON.bbQ(245974), Un4seen.Bass.Utils.FixTimespan(Un4seen.Bass.Bass.BASS_ChannelBytes2Seconds(okL, XeA.NewPosition), AO.ON.bbQ(245990)));
                 }
