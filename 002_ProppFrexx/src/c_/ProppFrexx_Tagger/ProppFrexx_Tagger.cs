@@ -46,26 +46,35 @@ namespace ProppFrexx
 			{
 				openExplorer.SaveAll();
 			}
+			bool saveFailed = false;
 			try
 			{
 				foreach (MediaLibrary value in xP.Ga.uuW.Values)
 				{
 					try
 					{
-						if (value.IsModified && value.IsAutoSaveSupported)
+						if (value.IsModified && value.IsAutoSaveSupported && !value.Save())
 						{
-							value.Save();
+							saveFailed = true;
+							XtraMessageBox.Show(this, value.Name + Environment.NewLine + value.LastSaveException, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 						}
 					}
-					catch
+					catch (Exception ex)
 					{
+						saveFailed = true;
+						XtraMessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 				}
 			}
-			catch
+			catch (Exception ex)
 			{
+				saveFailed = true;
+				XtraMessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
-			lvX.Enabled = false;
+			if (!saveFailed)
+			{
+				lvX.Enabled = false;
+			}
 			this.Cursor = Cursors.Default;
 		}
 
