@@ -96,6 +96,8 @@ namespace DevExpress.XtraTreeList.Nodes
 			Node = new TreeNode { Tag = this };
 			Nodes = new TreeListNodes(tree, this);
 		}
+		static int lastId;
+		public int Id { get; } = ++lastId;
 		public TreeList TreeList { get; }
 		public TreeListNode ParentNode { get; internal set; }
 		public TreeListNodes Nodes { get; }

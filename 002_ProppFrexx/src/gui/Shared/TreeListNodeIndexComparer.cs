@@ -12,7 +12,7 @@ namespace ProppFrexx
         {
             _indexA = a.TreeList.GetNodeIndex(a);
             _indexB = b.TreeList.GetNodeIndex(b);
-            return _indexA.CompareTo(_indexB);
+            return _indexA != _indexB ? _indexA.CompareTo(_indexB) : a.Id.CompareTo(b.Id);
         }
     }
 }
