@@ -359,7 +359,10 @@ namespace ProppFrexx
                         {
                             HtmlImageState imageState = new HtmlImageState();
                             imageState.Parent = this;
-                            imageState.Image = Image.FromStream(stream);
+                            MemoryStream memoryStream = new MemoryStream();
+                            stream.CopyTo(memoryStream);
+                            memoryStream.Position = 0;
+                            imageState.Image = Image.FromStream(memoryStream);
                             if (imageState.Image != null)
                             {
                                 Owner.BeginInvoke(new MethodInvoker(imageState.ApplyImage));
@@ -382,7 +385,10 @@ namespace ProppFrexx
                         {
                             UrlImageState imageState = new UrlImageState();
                             imageState.Parent = this;
-                            imageState.Image = Image.FromStream(stream);
+                            MemoryStream memoryStream = new MemoryStream();
+                            stream.CopyTo(memoryStream);
+                            memoryStream.Position = 0;
+                            imageState.Image = Image.FromStream(memoryStream);
                             if (imageState.Image != null)
                             {
                                 Owner.BeginInvoke(new MethodInvoker(imageState.ApplyImage));
