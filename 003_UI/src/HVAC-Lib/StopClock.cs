@@ -242,23 +242,23 @@ namespace ClockDesignActions
 		public void ResetDefaults()
 		{
 			clock.SuspendLayout();
-			clock.BackColor = Color.Black;
-			clock.ForeColor = Color.Red;
-			clock.BlinkEffect = true;
-			clock.ClockAlign = ContentAlignment.MiddleCenter;
-			clock.ColonType = DigitalClock.ClockColonType.Rectangular;
-			clock.DecimalPlaces = DigitalClock.ClockDecimalPlaces.Auto;
-			clock.TimeValue = DateTime.Now;
-			clock.TimeSpanValue = TimeSpan.Zero;
-			clock.UpdateInterval = 200;
-			clock.CountDownTime = 10000;
+			GetPropertyByName(nameof(DigitalClock.BackColor)).SetValue(clock, Color.Black);
+			GetPropertyByName(nameof(DigitalClock.ForeColor)).SetValue(clock, Color.Red);
+			GetPropertyByName(nameof(DigitalClock.BlinkEffect)).SetValue(clock, true);
+			GetPropertyByName(nameof(DigitalClock.ClockAlign)).SetValue(clock, ContentAlignment.MiddleCenter);
+			GetPropertyByName(nameof(DigitalClock.ColonType)).SetValue(clock, DigitalClock.ClockColonType.Rectangular);
+			GetPropertyByName(nameof(DigitalClock.DecimalPlaces)).SetValue(clock, DigitalClock.ClockDecimalPlaces.Auto);
+			GetPropertyByName(nameof(DigitalClock.TimeValue)).SetValue(clock, DateTime.Now);
+			GetPropertyByName(nameof(DigitalClock.TimeSpanValue)).SetValue(clock, TimeSpan.Zero);
+			GetPropertyByName(nameof(DigitalClock.UpdateInterval)).SetValue(clock, 200);
+			GetPropertyByName(nameof(DigitalClock.CountDownTime)).SetValue(clock, 10000);
 			clock.ClearAlarm();
-			clock.ClockDisplayFormat = DigitalClock.ClockFormat.TwentyFour;
-			clock.ClockType = DigitalClock.ClockStyleType.TimeSpan;
-			clock.SuppressLeadingZero = false;
-			clock.DimEffect = true;
-			clock.AMPM = ' ';
-			clock.AMPM2 = ' ';
+			GetPropertyByName(nameof(DigitalClock.ClockDisplayFormat)).SetValue(clock, DigitalClock.ClockFormat.TwentyFour);
+			GetPropertyByName(nameof(DigitalClock.ClockType)).SetValue(clock, DigitalClock.ClockStyleType.TimeSpan);
+			GetPropertyByName(nameof(DigitalClock.SuppressLeadingZero)).SetValue(clock, false);
+			GetPropertyByName(nameof(DigitalClock.DimEffect)).SetValue(clock, true);
+			GetPropertyByName(nameof(DigitalClock.AMPM)).SetValue(clock, ' ');
+			GetPropertyByName(nameof(DigitalClock.AMPM2)).SetValue(clock, ' ');
 			clock.ResumeLayout();
 			uiService.Refresh(base.Component);
 		}
