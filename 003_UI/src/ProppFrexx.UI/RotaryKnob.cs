@@ -1035,7 +1035,7 @@ namespace ProppFrexx.UI
 				}
 			else
 				{
-				fontLevelText = base.Font;
+				fontLevelText = null;
 				}
 			this.Invalidate();
 			}
@@ -1571,7 +1571,7 @@ namespace ProppFrexx.UI
 		set 
 			{
 			// check, if new value is different from our actual value
-			if( value == knobValue ) { return; }
+			if( value == knobValue && value >= valueMin && value <= valueMax ) { return; }
 			
 			if( allowMarkerValuesOnly )
 				{
@@ -2759,7 +2759,7 @@ namespace ProppFrexx.UI
 	/// <param name="e">A RotaryKnobValueEventArgs that contains the event data.</param>
 	protected virtual void OnRotrayKnobValueChanged(RotaryKnobValueEventArgs e)
 		{
-		if(inProperties) 
+		if(!inProperties) 
 			{
 			if(ValueChanged != null) { ValueChanged(this, e); }
 			}
