@@ -1195,7 +1195,10 @@ namespace ProppFrexx.UI
                 RecalcWheel();
                 //
                 suppressEvents = true;
-                Value = currentValue;
+                if (currentValue < minimum)
+                    currentValue = minimum;
+                else if (currentValue > maximum)
+                    currentValue = maximum;
                 suppressEvents = false;
                 Invalidate();
                 //
@@ -1228,7 +1231,10 @@ namespace ProppFrexx.UI
                 RecalcWheel();
                 //
                 suppressEvents = true;
-                Value = currentValue;
+                if (currentValue < minimum)
+                    currentValue = minimum;
+                else if (currentValue > maximum)
+                    currentValue = maximum;
                 suppressEvents = false;
                 Invalidate();
                 //
