@@ -2382,7 +2382,7 @@ namespace ProppFrexx.UI
                     _CtrlMinimum = value;
                 }
                 _NotifyValueChanged = true;
-                Value = _CtrlValue;
+                Value = System.Math.Max(_CtrlMinimum, System.Math.Min(_CtrlMaximum, _CtrlValue));
                 _NotifyValueChanged = false;
                 DefaultValue = _CtrlDefault;
                 ZeroDBValue = _AVFaderZeroDBValue;
@@ -2419,7 +2419,7 @@ namespace ProppFrexx.UI
                     _CtrlMaximum = value;
                 }
                 _NotifyValueChanged = true;
-                Value = _CtrlValue;
+                Value = System.Math.Max(_CtrlMinimum, System.Math.Min(_CtrlMaximum, _CtrlValue));
                 _NotifyValueChanged = false;
                 DefaultValue = _CtrlDefault;
                 ZeroDBValue = _AVFaderZeroDBValue;
@@ -2933,7 +2933,7 @@ namespace ProppFrexx.UI
 
         protected virtual void OnAVFaderValueChanged(AVFaderValueEventArgs e)
         {
-            if (_NotifyValueChanged)
+            if (!_NotifyValueChanged)
             {
                 if (ValueChanged != null)
                 {
