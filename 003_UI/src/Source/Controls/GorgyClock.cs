@@ -71,6 +71,8 @@ namespace ProppFrexx.UI
             SetStyle(ControlStyles.AllPaintingInWmPaint, true);
 
             Refresh_Geometry();
+            if (Show_Date)
+                Load_Date();
             this.Already_Constructed = true;
         }
 
