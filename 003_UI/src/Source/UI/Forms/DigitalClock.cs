@@ -299,6 +299,7 @@ namespace ProppFrexx.UI
                     if (_ts < TimeSpan.Zero)
                     {
                         _ts = TimeSpan.Zero;
+                        countDownDoneTime = lastTime;
                         timer1.Enabled = false;
                         timer2.Enabled = false;
                         ShowColon = false;
@@ -690,7 +691,7 @@ namespace ProppFrexx.UI
             Color BC = this.BackColor;
             if (BC == Color.Transparent)
             {
-                BC = this.FindForm().BackColor;
+                BC = this.FindForm()?.BackColor ?? BC;
             }
             if (_shouldDimGraphics)
             {
