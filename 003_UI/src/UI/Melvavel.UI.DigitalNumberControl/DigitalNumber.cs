@@ -173,7 +173,7 @@ namespace ProppFrexx.UI{
 			for(int i=0;i<_decimals;i++){
 					_digidisp_s[i].DrawSegment(_tfrac[i],g);
 			}
-			if(_number<0 && _tdec[0]!=0){
+			if(_number<0 && _integrals>0 && _decimals>0 && _tdec[0]!=0){
 				_digidisp_u[0].DrawCharacter('-',g);
 				if(_secondary==true){
 					for(int i=1;i<_decimals;i++){
@@ -353,7 +353,7 @@ namespace ProppFrexx.UI{
 		/// </summary>
 		private void modColors(){
 			System.Drawing.Color tmp=BackColor;
-			if (tmp == Color.Transparent){
+			if (tmp == Color.Transparent && FindForm() != null){
 				tmp = FindForm().BackColor;
 			}
 			if(DimEffect==true){
