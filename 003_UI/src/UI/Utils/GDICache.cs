@@ -217,6 +217,7 @@ namespace ProppFrexx.UI.Utils
                     dictPathGradientBrushesWithPath.Clear();
                     dictPathGradientBrushesWithPoint.Clear();
                     dictPathGradientBrushesWithPointF.Clear();
+                    dictArgs.Clear();
                 }
             }
         }
@@ -280,6 +281,20 @@ namespace ProppFrexx.UI.Utils
         private Dictionary<long, PathGradientBrush> dictPathGradientBrushesWithPath;
         private Dictionary<long, PathGradientBrush> dictPathGradientBrushesWithPoint;
         private Dictionary<long, PathGradientBrush> dictPathGradientBrushesWithPointF;
+        private Dictionary<object, object[]> dictArgs = new Dictionary<object, object[]>();
+
+        private bool SameArgs(object cached, object[] args)
+        {
+            object[] stored;
+            if (!dictArgs.TryGetValue(cached, out stored) || stored.Length != args.Length)
+                return false;
+            for (int i = 0; i < args.Length; i++)
+            {
+                if (!object.Equals(stored[i], args[i]))
+                    return false;
+            }
+            return true;
+        }
         #endregion
 
         #region Public Constructors Source
@@ -299,12 +314,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= width.GetHashCode();
             // Get Pen
             Pen pen = null;
-            if (!dictColorPens.TryGetValue(hashCode, out pen))
+            object[] args = { color, width };
+            if (!dictColorPens.TryGetValue(hashCode, out pen) || !SameArgs(pen, args))
             {
                 // Create new pen
                 pen = new Pen(color, width);
                 // Add this pen to collection of cached pens
-                dictColorPens.Add(hashCode, pen);
+                dictColorPens[hashCode] = pen;
+                dictArgs[pen] = args;
                 // Add this pen to the list of all cached objects.
                 arrObjects.Add(pen);
             }
@@ -326,7 +343,8 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= endCap.GetHashCode();
             // Get Pen
             Pen pen = null;
-            if (!dictColorPens.TryGetValue(hashCode, out pen))
+            object[] args = { color, width, startCap, endCap };
+            if (!dictColorPens.TryGetValue(hashCode, out pen) || !SameArgs(pen, args))
             {
                 // Create new pen
                 pen = new Pen(color, width);
@@ -334,7 +352,8 @@ namespace ProppFrexx.UI.Utils
                 pen.StartCap = startCap;
                 pen.EndCap = endCap;
                 // Add this pen to collection of cached pens
-                dictColorPens.Add(hashCode, pen);
+                dictColorPens[hashCode] = pen;
+                dictArgs[pen] = args;
                 // Add this pen to the list of all cached objects.
                 arrObjects.Add(pen);
             }
@@ -354,13 +373,15 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= dashStyle.GetHashCode();
             // Get Pen
             Pen pen = null;
-            if (!dictColorPens.TryGetValue(hashCode, out pen))
+            object[] args = { color, width, dashStyle };
+            if (!dictColorPens.TryGetValue(hashCode, out pen) || !SameArgs(pen, args))
             {
                 // Create new pen
                 pen = new Pen(color, width);
                 pen.DashStyle = dashStyle;
                 // Add this pen to collection of cached pens
-                dictColorPens.Add(hashCode, pen);
+                dictColorPens[hashCode] = pen;
+                dictArgs[pen] = args;
                 // Add this pen to the list of all cached objects.
                 arrObjects.Add(pen);
             }
@@ -497,12 +518,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= isVerticalFont.GetHashCode();
             // Get Font
             Font font = null;
-            if (!dictFonts.TryGetValue(hashCode, out font))
+            object[] args = { familyName, emSize, style, unit, characterSet, isVerticalFont };
+            if (!dictFonts.TryGetValue(hashCode, out font) || !SameArgs(font, args))
             {
                 // Create new font
                 font = new Font(familyName, emSize, style, unit, characterSet, isVerticalFont);
                 // Add this font to collection of cached fonts
-                dictFonts.Add(hashCode, font);
+                dictFonts[hashCode] = font;
+                dictArgs[font] = args;
                 // Add this font to the list of all cached objects.
                 arrObjects.Add(font);
             }
@@ -522,12 +545,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= style.GetHashCode();
             // Get Font
             Font font = null;
-            if (!dictFonts.TryGetValue(hashCode, out font))
+            object[] args = { fontFamily.Name, emSize, style };
+            if (!dictFonts.TryGetValue(hashCode, out font) || !SameArgs(font, args))
             {
                 // Create new font
                 font = new Font(fontFamily, emSize, style);
                 // Add this font to collection of cached fonts
-                dictFonts.Add(hashCode, font);
+                dictFonts[hashCode] = font;
+                dictArgs[font] = args;
                 // Add this font to the list of all cached objects.
                 arrObjects.Add(font);
             }
@@ -547,12 +572,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= style.GetHashCode();
             // Get Font
             Font genFont = null;
-            if (!dictFonts.TryGetValue(hashCode, out genFont))
+            object[] args = { font.Name, font.Size, font.Unit, font.GdiCharSet, font.GdiVerticalFont, style };
+            if (!dictFonts.TryGetValue(hashCode, out genFont) || !SameArgs(genFont, args))
             {
                 // Create new font
                 genFont = new Font(font, style);
                 // Add this font to collection of cached fonts
-                dictFonts.Add(hashCode, genFont);
+                dictFonts[hashCode] = genFont;
+                dictArgs[genFont] = args;
                 // Add this font to the list of all cached objects.
                 arrObjects.Add(genFont);
             }
@@ -579,12 +606,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= linearGradientMode.GetHashCode();
             // Get Brush
             LinearGradientBrush linGradBrush = null;
-            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush))
+            object[] args = { rect, color1, color2, linearGradientMode };
+            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush) || !SameArgs(linGradBrush, args))
             {
                 // Create new brush
                 linGradBrush = new LinearGradientBrush(rect, color1, color2, linearGradientMode);
                 // Add this brush to collection of cached brushes
-                dictLinearGradientBrushes.Add(hashCode, linGradBrush);
+                dictLinearGradientBrushes[hashCode] = linGradBrush;
+                dictArgs[linGradBrush] = args;
                 // Add this brush to the list of all cached objects.
                 arrObjects.Add(linGradBrush);
             }
@@ -607,12 +636,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= angle.GetHashCode();
             // Get Brush
             LinearGradientBrush linGradBrush = null;
-            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush))
+            object[] args = { rect, color1, color2, angle };
+            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush) || !SameArgs(linGradBrush, args))
             {
                 // Create new brush
                 linGradBrush = new LinearGradientBrush(rect, color1, color2, angle);
                 // Add this brush to collection of cached brushes
-                dictLinearGradientBrushes.Add(hashCode, linGradBrush);
+                dictLinearGradientBrushes[hashCode] = linGradBrush;
+                dictArgs[linGradBrush] = args;
                 // Add this brush to the list of all cached objects.
                 arrObjects.Add(linGradBrush);
             }
@@ -638,12 +669,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= isAngleScalable.GetHashCode();
             // Get Brush
             LinearGradientBrush linGradBrush = null;
-            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush))
+            object[] args = { rect, color1, color2, angle, isAngleScalable };
+            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush) || !SameArgs(linGradBrush, args))
             {
                 // Create new brush
                 linGradBrush = new LinearGradientBrush(rect, color1, color2, angle, isAngleScalable);
                 // Add this brush to collection of cached brushes
-                dictLinearGradientBrushes.Add(hashCode, linGradBrush);
+                dictLinearGradientBrushes[hashCode] = linGradBrush;
+                dictArgs[linGradBrush] = args;
                 // Add this brush to the list of all cached objects.
                 arrObjects.Add(linGradBrush);
             }
@@ -666,12 +699,14 @@ namespace ProppFrexx.UI.Utils
             hashCode ^= color2.GetHashCode();
             // Get Brush
             LinearGradientBrush linGradBrush = null;
-            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush))
+            object[] args = { point1, point2, color1, color2 };
+            if (!dictLinearGradientBrushes.TryGetValue(hashCode, out linGradBrush) || !SameArgs(linGradBrush, args))
             {
                 // Create new brush
                 linGradBrush = new LinearGradientBrush(point1, point2, color1, color2);
                 // Add this brush to collection of cached brushes
-                dictLinearGradientBrushes.Add(hashCode, linGradBrush);
+                dictLinearGradientBrushes[hashCode] = linGradBrush;
+                dictArgs[linGradBrush] = args;
                 // Add this brush to the list of all cached objects.
                 arrObjects.Add(linGradBrush);
             }
