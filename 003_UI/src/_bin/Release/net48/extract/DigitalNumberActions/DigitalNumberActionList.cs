@@ -75,16 +75,16 @@ namespace DigitalNumberActions
         public void ResetDefaults()
         {
             digitalNumber.SuspendLayout();
-            digitalNumber.BackColor = Color.Black;
-            digitalNumber.ForeColor = Color.Red;
-            digitalNumber.NumberAlign = ContentAlignment.MiddleCenter;
-            digitalNumber.IntegralNumbers = 4;
-            digitalNumber.DecimalPlaces = 2;
-            digitalNumber.SuppressLeadingZero = false;
-            digitalNumber.ShowSeconday = true;
-            digitalNumber.DimEffect = true;
-            digitalNumber.Secondary = "";
-            digitalNumber.Number = 0.0;
+            BackColor = Color.Black;
+            ForeColor = Color.Red;
+            GetPropertyByName(nameof(DigitalNumber.NumberAlign)).SetValue(digitalNumber, ContentAlignment.MiddleCenter);
+            IntegralNumbers = 4;
+            DecimalPlaces = 2;
+            SuppressLeadingZero = false;
+            GetPropertyByName(nameof(DigitalNumber.ShowSeconday)).SetValue(digitalNumber, true);
+            DimEffect = true;
+            GetPropertyByName(nameof(DigitalNumber.Secondary)).SetValue(digitalNumber, "");
+            GetPropertyByName(nameof(DigitalNumber.Number)).SetValue(digitalNumber, 0.0);
             digitalNumber.ResumeLayout();
             designerActionUIService.Refresh(Component);
         }
