@@ -40,6 +40,7 @@ namespace ProppFrexx
             }
             else
             {
+                bool wasCueing = isSyncArmed;
                 isSyncArmed = false;
                 // If Valid position exists, jump to it
                 if (IsRamp2PositionSet && ModifierKeys != Keys.Control)
@@ -70,7 +71,7 @@ namespace ProppFrexx
                 }
 
                 // in cue mode or paused, set position and cue button
-                if ((IsCurrentlyCueing || IsPlayingPaused))
+                if ((wasCueing || IsPlayingPaused))
                 {
                     // Set position
                     Ramp2Position = cueCursor;
@@ -142,6 +143,7 @@ namespace ProppFrexx
                 return;
             }
             
+            bool wasCueing = isSyncArmed;
             isSyncArmed = false;
             // If Valid position exists, jump to it
             if ((IsOutroPositionSet) && ModifierKeys != Keys.Control)
@@ -171,7 +173,7 @@ namespace ProppFrexx
             }
             
             // in cue mode or paused, set position and cue button
-            if ((IsCurrentlyCueing || IsPlayingPaused))
+            if ((wasCueing || IsPlayingPaused))
             {
                 // Set position
                 OutroPosition = cueCursor;
@@ -241,6 +243,7 @@ namespace ProppFrexx
                 return;
             }
             
+            bool wasCueing = isSyncArmed;
             isSyncArmed = false;
             // If Valid position exists, jump to it
             if ((IsFadeOutPositionSet) && ModifierKeys != Keys.Control)
@@ -270,7 +273,7 @@ namespace ProppFrexx
             }
             
             // in cue mode or paused, set position and cue button
-            if ((IsCurrentlyCueing || IsPlayingPaused))
+            if ((wasCueing || IsPlayingPaused))
             {
                 // Set position
                 FadeOutPosition = cueCursor;
@@ -340,6 +343,7 @@ namespace ProppFrexx
                 return;
             }
             
+            bool wasCueing = isSyncArmed;
             isSyncArmed = false;
             // If Valid position exists, jump to it
             if ((IsNextPositionSet) && ModifierKeys != Keys.Control)
@@ -369,7 +373,7 @@ namespace ProppFrexx
             }
             
             // in cue mode or paused, set position and cue button
-            if ((IsCurrentlyCueing || IsPlayingPaused))
+            if ((wasCueing || IsPlayingPaused))
             {
                 // Set position
                 NextPosition = cueCursor;
@@ -439,6 +443,7 @@ namespace ProppFrexx
                 return;
             }
 
+            bool wasCueing = isSyncArmed;
             isSyncArmed = false;
             // If Valid position exists, jump to it
             if ((IsCueOutPositionSet) && ModifierKeys != Keys.Control)
@@ -468,7 +473,7 @@ namespace ProppFrexx
             }
             
             // in cue mode or paused, set position and cue button
-            if ((IsCurrentlyCueing || IsPlayingPaused))
+            if ((wasCueing || IsPlayingPaused))
             {
                 // Set position
                 CueOutPosition = cueCursor;
