@@ -112,7 +112,7 @@ namespace ProppFrexx
                                 if (xP.Ga.wuu.AutoSaveEventDataTAG)
                                 {
                                     smdt |= SaveMetaDataType.SAVE_METADATA;
-                                    me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
+                                    if (me.TAGs != null) me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
                                 }
                                 PlayerHelper.SaveTrackData(me, smdt);
                             }
@@ -360,7 +360,7 @@ namespace ProppFrexx
                         {
                             if (xP.Ga.wuu.AutoSaveEventDataTAG)
                             {
-                                me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
+                                if (me.TAGs != null) me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
                             }
                             PlayerHelper.SaveTrackData(me, SaveMetaDataType.SAVE_METADATA);
                         }
@@ -485,7 +485,7 @@ namespace ProppFrexx
                         {
                             if (xP.Ga.wuu.AutoSaveEventDataTAG)
                             {
-                                me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
+                                if (me.TAGs != null) me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
                             }
                             PlayerHelper.SaveTrackData(me, SaveMetaDataType.SAVE_METADATA);
                         }
