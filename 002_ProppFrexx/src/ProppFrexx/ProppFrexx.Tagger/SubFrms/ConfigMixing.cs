@@ -442,9 +442,9 @@ namespace ProppFrexx
                     if (entry.Next != double.MaxValue && entry.CueOut < entry.Next)
                     {
                         double x = entry.FadeOut + (mixingConfig.MIXING_ManualMixDelayTime / 1000.0);
-                        double timeForMixing = entry.CueOut - entry.Next;
+                        double timeForMixing = entry.CueOut - x;
 
-                        if (entry.Next >= entry.CueOut || timeForMixing < mixingConfig.MIXING_AutoMixDelayTime / 2.0)
+                        if (x >= entry.CueOut || timeForMixing < mixingConfig.MIXING_AutoMixDelayTime / 2000.0)
                             x = entry.CueOut  - (mixingConfig.MIXING_AutoMixDelayTime / 2000.0);
 
                         entry.Next = x;
