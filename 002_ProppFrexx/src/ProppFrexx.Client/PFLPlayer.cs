@@ -248,7 +248,7 @@ namespace ProppFrexx
 								}
 								if (IsNextPositionSet && _cueOutPosition < _nextPosition)
 								{
-									long pos = _fadeOutPosition + Bass.BASS_ChannelSeconds2Bytes(_chanHandle, config.MIXING_ManualMixDelayTime / 1000.0);
+									long pos = IsFadeOutPositionSet ? _fadeOutPosition + Bass.BASS_ChannelSeconds2Bytes(_chanHandle, config.MIXING_ManualMixDelayTime / 1000.0) : _cueOutPosition;
 									double diff = Bass.BASS_ChannelBytes2Seconds(_chanHandle, _cueOutPosition - pos);
 									if (pos >= _cueOutPosition || diff < config.MIXING_AutoMixDelayTime / 2000.0)
 									{
