@@ -65,6 +65,7 @@ namespace ProppFrexx
             this.DateEndEdit.EditValue = null;
             this.DateRepeatCheck.Checked = true;
             this.NoRepeatDays.EditValue = 0;
+            this.RuleSetTokens.EditValue = null;
         }
 
         private void EditRuleSets(object sender, EventArgs e)
