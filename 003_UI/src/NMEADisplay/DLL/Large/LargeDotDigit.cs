@@ -258,7 +258,7 @@ namespace App.Display.Large
         /// <summary>Turns off all the segments (displays nothing)</summary>
         internal void DrawBlank(Graphics graphics)
         {
-            this.currentDigit = ~9;
+            this.Reset();
             lock (ProppFrexx.UI.Utils.GDICache.SyncRoot)
             {
                 Brush offBrush = ProppFrexx.UI.Utils.GDICache.Instance.GetSolidBrush(this.offColor);
