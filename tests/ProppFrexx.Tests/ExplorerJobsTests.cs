@@ -245,6 +245,22 @@ namespace ProppFrexx.Tests
 			finally { global::xP.Glob.RemoveLibrary(m3u); }
 		}
 
+		// The selection as the adding and dragging take it, sorted by the place in the folder and then by node: the first file
+		// of a folder and the first of its subfolder are both kept.
+		[Fact]
+		public void SelectedFilesOfTwoFoldersAreAllTaken()
+		{
+			Wav("A/x.wav", "Alpha", "One", "Al");
+			Wav("A/B/z.wav", "Beta", "Two", "Al");
+			Run(() =>
+			{
+				Expand("A");
+				Expand("A/B");
+				Focus("A/x.wav", "A/B/z.wav");
+				Assert.Equal(new[] { P("A/x.wav"), P("A/B/z.wav") }, Tree.Selection.Sort().Select(n => ((FileSystemInfo)n[0]).FullName));
+			});
+		}
+
 		[Fact]
 		public void SaveAsPlaylistWritesTheSelectedFilesAndTheInfoPanelFollowsItsItem()
 		{
@@ -417,6 +433,7 @@ namespace ProppFrexx.Tests
 		[InlineData("/m/Alpha - Beta.wav", "$artist - $foo", "artist=Alpha")]
 		[InlineData("/m/NoDash.wav", "$artist - $title", "")]
 		[InlineData("/m/a - b.wav", "artist - title", "")]
+		[InlineData("/m/Alpha [Live] - Song.wav", "$artist [Live] - $title", "artist=Alpha|title=Song")]
 		public void FilenameMacrosTakeTheNamePartBetweenFolderAndExtension(string file, string pattern, string expected)
 		{
 			var found = FileComparer.ParseFilenameByMacros(file, pattern);

@@ -165,6 +165,9 @@ namespace ProppFrexx.Tests
 			Assert.Equal(new object[] { "Alpha", "Rock", "1999", "Calm", MediaEntryType.Jingle, 123f, 0.25, 1.5, 0.75, e.GUID },
 				new object[] { back.Artist, back.Genre, back.Year, back.Mood, back.EntryType, back.BPM, back.CueIn, back.Outro, back.GetHotStartPosition(0), back.GUID });
 			Assert.Equal(1.25, back.GetCuePoint("A").Outro);
+			// a PFP without a track list: its load ends at the end of the file
+			File.WriteAllText(P("bare.pfp"), "<playlist><title>x</title></playlist>");
+			Assert.True(System.Threading.Tasks.Task.Run(() => MediaLibrary.Create(P("bare.pfp")).Load()).Wait(10000));
 		}
 
 		// Playlists written by others: a plain XSPF, a CUE with its files per track, an M3U that holds a PLS.
@@ -177,6 +180,8 @@ namespace ProppFrexx.Tests
 			var cue = Loaded(P("a.cue"));
 			Assert.Equal("Hand CUE", cue.Name);
 			Assert.Equal(new[] { M("t2.wav"), M("t3.wav") }, cue.Tracks.Select(e => e.Filename));
+			File.WriteAllText(P("eq.pls"), "[playlist]\nFile1=t3.wav\nTitle1=Rock = Roll\nLength1=4\nNumberOfEntries=1\nVersion=2\n");
+			Assert.Equal("Rock = Roll", Loaded(P("eq.pls")).Tracks.Single().Title);
 			File.WriteAllText(P("in.pls"), "[playlist]\nFile1=t3.wav\nTitle1=Inner\nLength1=4\nNumberOfEntries=1\nVersion=2\n");
 			File.WriteAllText(P("out.m3u"), "#EXTM3U\n# a comment\n#EXTINF:2,Outer\nt1.wav\nin.pls\n");
 			bool recursive = G.Config.PLS_M3ULoadRecursive;
@@ -341,6 +346,7 @@ namespace ProppFrexx.Tests
 		[InlineData("a:alpha && title:thr", new[] { "Three" })]
 		[InlineData("?[Year] > 2004", new[] { "Three", "Two" })]
 		[InlineData("?[Year] > 2030", new string[0])]
+		[InlineData("a!:{alpha|gamma}", new[] { "Two" })]
 		public void FilteredPicks(string filter, string[] titles)
 		{
 			var lib = Saved(P("picks.pfp"), Folder().Tracks.OrderBy(e => e.Filename));

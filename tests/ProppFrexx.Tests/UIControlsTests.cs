@@ -87,6 +87,18 @@ namespace ProppFrexx.Tests
 		}
 
 		[Fact]
+		public void GorgyClockShowsTheDayAndMonthNamesFromTheStart()
+		{
+			using (var clock = new ClockUnderTest { Size = new Size(800, 400) })
+			{
+				DateTime now = clock.Time;
+				int first = CountColor(clock.Draw(now), Color.DarkOrange);
+				clock.ShowDate = true; // loads the names again
+				Assert.Equal(CountColor(clock.Draw(now), Color.DarkOrange), first);
+			}
+		}
+
+		[Fact]
 		public void HlsColorRoundTripsAndDarkens()
 		{
 			var h = new HLSRGB(Color.FromArgb(200, 40, 40));
