@@ -1,782 +1,699 @@
-using BASS_NFX;
+using DevExpress.LookAndFeel;
+using DevExpress.Utils;
+using DevExpress.XtraBars;
 using DevExpress.XtraEditors;
-using Localization;
-using Un4seen.Bass;
-using Un4seen.Bass.AddOn.Loud;
-using Un4seen.Bass.AddOn.Mix;
-using Un4seen.Bass.AddOn.Tags;
-using Un4seen.Bass.Misc;
-using Un4seen.BassAsio;
-using Un4seen.BassWasapi;
+using DevExpress.XtraEditors.DXErrorProvider;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraNavBar;
+using DevExpress.XtraRichEdit.Model;
+using DevExpress.XtraRichEdit.API.Native;
+using DevExpress.XtraTab;
+using DevExpress.XtraTreeList;
+using ProppFrexx.UI;
 using System;
-using System.ComponentModel;
-using System.Data;
+using System.Collections.Generic;
 using System.Drawing;
-using System.Linq;
+using System.Runtime.InteropServices;
+using System.Runtime.InteropServices.ComTypes;
 using System.Threading;
 using System.Windows.Forms;
-using System.Runtime.ExceptionServices;
-using Audio.Runtime;
+using System.Text;
+using Un4seen.Bass;
+using Un4seen.Bass.Misc;
+using Un4seen.Bass.AddOn.Fx;
+using Un4seen.Bass.AddOn.Mix;
+using Un4seen.BassAsio;
+using System.IO.IsolatedStorage;
+using System.Security;
+using System.Security.Permissions;
+using System.Security.Policy;
+using Color = System.Drawing.Color;
+using DevExpress.Skins;
+using BASS_NFX;
+using Un4seen.Bass.AddOn.Nfx;
+using System.IO;
 using System.Runtime.CompilerServices;
-
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+using DevExpress.XtraTreeList.Nodes.Operations;
+using Audio.Runtime;
+using Localization;
 namespace ProppFrexx
 {
+    using FloatBPMProc = EasyBPMProc;
     public partial class PFLPlayer : XtraForm
     {
-        private void NudgeForwardMouseDown(object sender, MouseEventArgs e)
+        private const int NfxResamplerFxType = 0x20420;
+
+        public static readonly Version INTERNALVERSION = typeof(PFLPlayer).Assembly.GetName().Version;
+        public static string COPYRIGHTSTRING;
+        string filePath;
+        bool autoStart;
+        GCHandle gcHandle;
+        int positionCounter;
+        int loadCount;
+        internal int ChannelHandle;
+        int mixerHandle;
+        int streamHandle;
+        int sourceHandle;
+        int renderCounter;
+        float playbackRate;
+        int fadeInFxHandle;
+        int channelCount;
+        BASS_CHANNELINFO channelInfo;
+        long beatLength;
+        long cueMinLength;
+        int elapsedTicks;
+        FloatBPMProc bpmProc;
+        SYNCPROC syncProc;
+        PlayerSyncProc playerSyncProc;
+        bool isSeeking;
+        bool isResetting;
+        internal SaveMetaDataType MetaSaveType;
+        Bitmap PreviewBitmap;
+        BASSTimer fastTimer;
+        BASSTimer jogTimer;
+        public bool _isHighDPI;
+        PlayerStatus playerState;
+        internal string CurrentTitle;
+        OutputMixer mixer;
+        float leftLevel;
+        float panLevel;
+        bool isReady;
+        TempoModeType tempoMode;
+        float baseTempo;
+        float pitchValue;
+        bool autoCalcEnabled;
+        bool isWaveVisible;
+        int displayMode;
+        bool hasPendingChanges;
+        MediaEntry currentMedia;
+        WaveForm waveForm;
+        long cueStart;
+        DateTime loopStart;
+        DateTime loopEnd;
+        long markerA;
+        long markerB;
+        long markerC;
+        long markerD;
+        long syncMinPos;
+        long syncMaxPos;
+        long waveMinPos;
+        long waveMaxPos;
+        bool isLoopEnabled;
+        bool isDirty;
+        int scrollOffset;
+        int hoverIndex;
+        CuePoint cuePoint;
+        bool cueInArmed;
+        System.Collections.Generic.List<int> cueIndexes;
+        bool isPlayingCue;
+        bool isRepeat;
+        int fxChannelHandle;
+        BASS_NFX_PLM plmEffect;
+        float[] spectrumBuffer;
+        int[] spectrumIndices;
+        volatile bool isStopping;
+        volatile bool isPausing;
+        bool isFadeIn;
+        bool dragSeekActive;
+        long bufferStart;
+        long bufferEnd;
+        long lastPosition;
+        Bitmap ThumbnailBitmap;
+        double defaultZoomSeconds;
+        double windowSeconds;
+        bool isScrubbing;
+        int selectedCue;
+        long selectionStart;
+        int dragIndex;
+        double bytesPerPixel;
+        long syncPosition;
+        int hoverCue;
+        bool isEnabled;
+        bool isDragging;
+        Rectangle dragRectangle;
+        Point mouseDownPoint;
+        WaveFormHitTest currentHitTest;
+        string lastStatusText;
+        string lastMessage;
+        int dragMode;
+        internal double SpeedFactor;
+        double[] levelHistory;
+        bool isLevelAvailable;
+        DateTime lastUpdate;
+        int fadeSteps;
+        int fadeIndex;
+        Dictionary<int, SyncEvent> syncEvents;
+        long cueCursor;
+        long nextSyncTime;
+        bool isSyncArmed;
+        SyncEvent activeSync;
+        bool isMuted;
+        float peakLeft;
+        float peakRight;
+        float rmsLevel;
+        private BASSFXReverse lastDirection;
+        float reverbMix;
+        int reverbPreset;
+        private Visuals spectrumVisuals;
+        int overlayMode;
+        int visualSize;
+        DSP_Resampler resampler;
+        Bitmap IconBitmap;
+        int thumbSize;
+        public SaveMetaDataType _what;
+        System.ComponentModel.IContainer components;
+        AVFader volumeFader;
+        JogWheel jogWheel;
+        DigitalClock clockDisplay;
+        LabelControl elapsedLabel;
+        LabelControl totalLabel;
+        LabelControl timeLabel;
+        LabelControl artistLabel;
+        LabelControl bpmLabel;
+        LabelControl keyLabel;
+        LabelControl statusLabel2;
+        DigitalClock remainingClock;
+        LabelControl timeLabel2;
+        System.Windows.Forms.Timer animationTimer;
+        SimpleButton cueInButton;
+        SimpleButton pauseButton;
+        SimpleButton outroButton;
+        SimpleButton ejectButton;
+        SimpleButton nextButton;
+        SimpleButton ejectButton2;
+        SimpleButton cueOutButton;
+        SimpleButton cueButton;
+        LabelControl infoLabel;
+        PictureBox coverPicture;
+        PanelControl bottomPanel;
+        SimpleButton fullLevelButton;
+        LabelControl headerLabel;
+        BarManager barManager;
+        BarDockControl dockTop;
+        BarDockControl dockBottom;
+        BarDockControl dockLeft;
+        BarDockControl dockRight;
+        BarButtonItem ctrlAltBItem;
+        PopupMenu fileMenu;
+        ImageCollection iconImages;
+        internal DigitalNumber BpmDisplay;
+        PopupMenu viewMenu;
+        BarButtonItem resetItem;
+        BarCheckItem showWaveItem;
+        BarCheckItem smartZoomItem;
+        BarCheckItem autoBpmItem;
+        BarCheckItem coverTagItem;
+        BarEditItem volumeEditItem;
+        RepositoryItemSpinEdit volumeRepository;
+        PeakMeter leftMeter;
+        PeakMeter rightMeter;
+        PeakMeter centerMeter;
+        GroupControl infoGroup;
+        ComboBoxEdit modeCombo;
+        CheckEdit autoCheck;
+        ComboBoxEdit deviceCombo;
+        LabelControl deviceLabel;
+        LabelControl volumeLabel;
+        PopupMenu contextMenu;
+        BarButtonItem addVolumePointItem;
+        BarButtonItem removeTagItem;
+        BarButtonItem saveTagItem;
+        LabelControl fileLabel;
+        LabelControl sizeLabel;
+        BarButtonItem copyItem;
+        BarButtonItem ctrlAltPItem;
+        BarButtonItem altShiftPItem;
+        GlassButton glassPlayButton;
+        GlassButton cueButton2;
+        ProgressHScrollBar progressBar;
+        BarEditItem cueInEditItem;
+        RepositoryItemTextEdit progressRepository;
+        BarEditItem fullLevelEditItem;
+        RepositoryItemTextEdit searchRepository;
+        BarEditItem rampEditItem;
+        BarEditItem filterEditItem;
+        RepositoryItemTextEdit filterRepository;
+        BarEditItem fadeOutEditItem;
+        RepositoryItemTextEdit rateRepository;
+        BarEditItem nextEditItem;
+        RepositoryItemTextEdit tempoRepository;
+        BarEditItem cueOutEditItem;
+        RepositoryItemTextEdit pitchRepository;
+        BarButtonItem helpItem;
+        BarButtonItem EditTagsButton;
+        PopupMenu contextMenu2;
+        BarSubItem fileSubMenu;
+        BarSubItem editSubMenu;
+        BarSubItem toolsSubMenu;
+        BarSubItem volumeMenuItem;
+        PopupMenu listMenu;
+        BarButtonItem clearListItem;
+        BarCheckItem showListItem;
+        BarCheckItem repeatItem;
+        BarCheckItem shuffleItem;
+        BarSubItem clearVolumeMenuItem;
+        BarSubItem playlistSubItem;
+        BarEditItem balanceEditItem;
+        RepositoryItemTrackBar balanceRepository;
+        BarEditItem gainEditItem;
+        RepositoryItemTrackBar gainRepository;
+        BarStaticItem statusItem;
+        BarButtonItem exitItem;
+        internal LabelControl ClockLabel;
+        RepositoryItemSpinEdit spinRepository;
+        BarEditItem spinEditItem;
+        RepositoryItemSpinEdit delayRepository;
+        GlassButton glassNextButton;
+        GlassButton glassPrevButton;
+        GlassButton glassLoopButton;
+        GlassButton glassCueButton;
+        BarButtonItem exportItem;
+        BarButtonItem analyzeItem;
+        GlassButton glassEjectButton;
+        PopupContainerEdit timePopupEdit;
+        PopupContainerControl FilterPopup;
+        BarEditItem ramp2EditItem;
+        RepositoryItemTextEdit timeRepository;
+        PlainProgressPainter plainProgress;
+        PlainProgressPainter thinProgressPainter;
+        RoundGlossPainter glossPainter;
+        PlainBackgroundPainter backgroundPainter;
+        PlainBorderPainter borderPainter;
+        DualProgressBar dualProgressBar;
+        RepositoryItemTextEdit dualRepository;
+        PopupContainerControl PreviewPopup;
+        LabelControl volumeTitleLabel;
+        AVFader panFader;
+        GlassButton glassMuteButton;
+        LabelControl muteLabel;
+        PopupContainerEdit folderPopupEdit;
+        SimpleButton browseButton;
+        PictureEdit PicturePreview;
+        LabelControl nameLabel;
+        LabelControl lengthLabel;
+        LabelControl bitrateLabel;
+        LabelControl channelsLabel;
+        TreeListColumn nameColumn;
+        TreeListColumn sizeColumn;
+        SimpleButton addFolderButton;
+        SimpleButton openFileButton;
+        ImageCollection toolbarImages;
+        ComboBoxEdit sourceCombo;
+        ImageComboBoxEdit entryTypeCombo;
+        XtraTabControl mainTabs;
+        XtraTabPage generalTab;
+        SimpleButton ClearButton;
+        LabelControl pathLabel;
+        LabelControl descLabel;
+        LabelControl authorLabel;
+        TextEdit producerText;
+        TextEdit artistEdit;
+        TextEdit albumEdit;
+        SimpleButton SaveButton;
+        LabelControl statusLabel;
+        LabelControl genreLabel;
+        ComboBoxEdit genreCombo;
+        TokenEdit GenreTokens;
+        LabelControl trackLabel;
+        LabelControl discLabel;
+        LabelControl commentLabel;
+        LabelControl composerLabel;
+        LabelControl copyrightLabel;
+        LabelControl encoderLabel;
+        LabelControl tagLabel;
+        LabelControl languageLabel;
+        TextEdit trackEdit;
+        LabelControl discEditLabel;
+        TextEdit discEdit;
+        TextEdit trackText;
+        LabelControl genreTitleLabel;
+        LabelControl commentTitleLabel;
+        TextEdit commentEdit;
+        LabelControl composerTitleLabel;
+        TextEdit artistText;
+        LabelControl copyrightTitleLabel;
+        LabelControl encoderTitleLabel;
+        LabelControl languageTitleLabel;
+        LabelControl tagTitleLabel;
+        LabelControl lyricsLabel;
+        TextEdit albumText;
+        MemoEdit commentMemo;
+        TextEdit isrcText;
+        TokenEdit MoodTokens;
+        TokenEdit GroupingTokens;
+        TextEdit encodedByText;
+        TextEdit albumArtistText;
+        TextEdit copyrightText;
+        TextEdit lyricistText;
+        TextEdit composerText;
+        TextEdit publisherText;
+        XtraTabPage advancedTab;
+        SpinEdit bitrateSpin;
+        SpinEdit qualitySpin;
+        LabelControl bitrateTitleLabel;
+        LabelControl qualityTitleLabel;
+        ComboBoxEdit encodingCombo;
+        ComboBoxEdit channelCombo;
+        TokenEdit EnergyTokens;
+        TokenEdit StyleTokens;
+        LabelControl codecLabel;
+        LabelControl formatLabel;
+        LabelControl profileLabel;
+        CheckedComboBoxEdit featureCheckedCombo;
+        LabelControl featureLabel;
+        TextEdit bpmText;
+        LabelControl bufferLabel;
+        LabelControl latencyLabel;
+        LabelControl jitterLabel;
+        LabelControl frameLabel;
+        SpinEdit frameSpin;
+        SpinEdit gapSpin;
+        SpinEdit replayGainSpin;
+        SpinEdit VolumeSpin;
+        TimeEdit playtimeEdit;
+        TimeEdit effectiveDurationEdit;
+        TimeEdit cueTimeEdit;
+        ImageComboBoxEdit modeImageCombo;
+        LabelControl timeStartLabel;
+        LabelControl timeEndLabel;
+        LabelControl cueLabel;
+        LabelControl loopLabel;
+        LabelControl fadeLabel;
+        LabelControl silenceLabel;
+        LabelControl gapLabel;
+        LabelControl frameTitleLabel;
+        MemoEdit logMemo;
+        SimpleButton ResetButton;
+        SimpleButton exportLogButton;
+        XtraTabPage historyTab;
+        TreeList historyTree;
+        XtraTabPage extrasTab;
+        GroupControl scheduleGroup;
+        TokenEdit RuleSetTokens;
+        SimpleButton addScheduleButton;
+        LabelControl scheduleLabel;
+        GroupControl runGroup;
+        SpinEdit NoRepeatDays;
+        LabelControl runCountLabel;
+        CheckEdit DateRepeatCheck;
+        SimpleButton runButton;
+        DateEdit DateEndEdit;
+        DateEdit DateStartEdit;
+        LabelControl startDateLabel;
+        LabelControl endDateLabel;
+        LabelControl dateLabel;
+        CheckedComboBoxEdit MonthsEdit;
+        CheckedComboBoxEdit DaysEdit;
+        LabelControl monthLabel;
+        LabelControl weekLabel;
+        LabelControl hourLabel;
+        LabelControl minuteLabel;
+        LabelControl secondLabel;
+        TimeEdit EndTime;
+        TimeEdit StartTime;
+        LabelControl rangeLabel;
+        LabelControl rangeToLabel;
+        LabelControl rangeFromLabel;
+        TextEdit fileNameText;
+        BarButtonItem newItem;
+        BarButtonItem saveItem;
+        BarCheckItem lockItem;
+        BarCheckItem hideItem;
+        BarCheckItem pinItem;
+        BarButtonItem refreshItem;
+        BarButtonItem ApplyItem;
+        BarButtonItem ReplayGainItem;
+        BarButtonItem ShowInfoItem;
+        BarButtonItem ClearItem;
+        BarSubItem TagsMenu;
+        BarButtonItem RemoveAllItem;
+        BarButtonItem RemoveId3v2Item;
+        BarButtonItem RemoveAppleItem;
+        BarButtonItem RemoveFlacItem;
+        BarButtonItem RemoveId3v1Item;
+        BarButtonItem RemoveApeItem;
+        BarButtonItem RemoveMatroskaItem;
+        BarButtonItem RemoveAsfItem;
+        BarButtonItem RemoveXiphItem;
+        BarButtonItem RemoveListTagsItem;
+        BarButtonItem RemoveNativeTagsItem;
+        BarCheckItem checkItem;
+        BarCheckItem coverSaveItem;
+        BarButtonItem ResetItem;
+        BarButtonItem renameItem;
+        BarButtonItem barItem;
+        BarButtonItem SaveAllItem;
+        BarButtonItem CloseItem;
+        BarButtonItem normalizeItem;
+        PopupMenu transportMenu;
+        PopupMenu utilityMenu;
+        DefaultLookAndFeel lookAndFeel;
+        MyToolTipController toolTipController;
+        BarButtonItem openFileItem;
+        DropDownButton dropButton;
+        PopupMenu dropMenu;
+        BarStaticItem infoItem;
+        BarSubItem extrasSubItem;
+        TokenEdit energyTag2Token;
+        LabelControl nameEditLabel;
+        LabelControl countLabel;
+        TokenEdit energyTagToken;
+
+        public static string ApplicationNameAndVersion
         {
-            if (!HasSource || currentMedia.IsURL || currentMedia.IsEmbeddedType)
+            get
             {
-                return;
-            }
-            if (IsCurrentlyCueing || Status == PlayerStatus.Cued)
-            {
-                if (Control.ModifierKeys == Keys.Shift) { cueCursor += cueMinLength / 4; }
-                else if (Control.ModifierKeys == Keys.Alt) { cueCursor += cueMinLength * 4; }
-                else { cueCursor += cueMinLength; }
-                if (cueCursor < 0L) { cueCursor = 0L; }
-                else if (cueCursor > TrackLength) { cueCursor = TrackLength; }
-                TrackPosition = cueCursor;
-                return;
-            }
-            float delta;
-            if (e.Button == MouseButtons.Left)
-            {
-                delta = +2.5f;
-                if (Control.ModifierKeys == Keys.Shift) { delta = +1.2f; }
-                else if (Control.ModifierKeys == Keys.Alt) { delta = +5.0f; }
-                else if (Control.ModifierKeys == Keys.Control) { delta = +10.0f; }
-                if (TempoMode == TempoModeType.CDJ_MT)
-                {
-                    Bass.BASS_ChannelSetAttribute(streamHandle, BASSAttribute.BASS_ATTRIB_TEMPO, baseTempo + delta);
-                }
-                else
-                {
-                    Bass.BASS_ChannelSlideAttribute(streamHandle, BASSAttribute.BASS_ATTRIB_FREQ, channelInfo.freq * (1.0f + (baseTempo + delta) / 100.0f), 15);
-                }
-            }
-            else
-            {
-                long beatBytes = 0;
-                if (BpmDisplay.Number != 0) { beatBytes = Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, Utils.BPM2Seconds((float)BpmDisplay.Number)); }
-                else { beatBytes = Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, Utils.BPM2Seconds(120)); }
-                long offset = (long)(beatBytes / 2.0);
-                if (Control.ModifierKeys == Keys.Shift) { offset = (long)(beatBytes / 4.0); }
-                else if (Control.ModifierKeys == Keys.Alt) { offset = (long)(beatBytes / 1.0); }
-                else if (Control.ModifierKeys == Keys.Control) { offset = (long)(beatBytes / 0.5); }
-                Bass.BASS_ChannelSetPosition(ChannelHandle, BassMix.BASS_Mixer_ChannelGetPosition(ChannelHandle) + offset);
+                return StringTable.GetString(63184) + INTERNALVERSION.ToString(2);
             }
         }
 
-        private void ReleaseTempoNudgeUp(object sender, MouseEventArgs e)
+        private static string GetAppDataVersionPath()
         {
-            if (!HasSource || currentMedia.IsURL || currentMedia.IsEmbeddedType)
+            return Path.Combine(Application.UserAppDataPath, StringTable.GetString(63226) + INTERNALVERSION.ToString(2));
+        }
+
+        public static string AppUserRootDirectory
+        {
+            get
             {
-                return;
-            }
-            if (!IsCurrentlyCueing && Status == PlayerStatus.Playing && e.Button == MouseButtons.Left)
-            {
-                Bass.BASS_ChannelSlideAttribute(streamHandle, BASSAttribute.BASS_ATTRIB_FREQ, 0, 15);
-                SetTempo(baseTempo, TempoMode == TempoModeType.CDJ_MT);
+                string path = Path.GetFullPath(GetAppDataVersionPath());
+                if (!Directory.Exists(path))
+                    Directory.CreateDirectory(path);
+                return path;
             }
         }
 
-        private void NudgeBackwardMouseDown(object sender, MouseEventArgs e)
+        public static string AppNameWithoutExtension
         {
-            if (!HasSource || currentMedia.IsURL || currentMedia.IsEmbeddedType)
+            get
             {
-                return;
-            }
-            if (IsCurrentlyCueing || Status == PlayerStatus.Cued)
-            {
-                if (Control.ModifierKeys == Keys.Shift) { cueCursor -= (cueMinLength / 4); }
-                else if (Control.ModifierKeys == Keys.Alt) { cueCursor -= (cueMinLength * 4); }
-                else { cueCursor -= cueMinLength; }
-                if (cueCursor < 0L) { cueCursor = 0L; }
-                else if (cueCursor > TrackLength) { cueCursor = TrackLength; }
-                TrackPosition = cueCursor;
-                return;
-            }
-            float delta;
-            if (e.Button == MouseButtons.Left)
-            {
-                delta = -2.5f;
-                if (Control.ModifierKeys == Keys.Shift) { delta = -1.2f; }
-                else if (Control.ModifierKeys == Keys.Alt) { delta = -5.0f; }
-                else if (Control.ModifierKeys == Keys.Control) { delta = -10.0f; }
-                if (TempoMode == TempoModeType.CDJ_MT)
-                {
-                    Bass.BASS_ChannelSetAttribute(streamHandle, BASSAttribute.BASS_ATTRIB_TEMPO, baseTempo + delta);
-                }
-                else
-                {
-                    Bass.BASS_ChannelSlideAttribute(streamHandle, BASSAttribute.BASS_ATTRIB_FREQ, channelInfo.freq * (1.0f + (baseTempo + delta) / 100.0f), 15);
-                }
-            }
-            else
-            {
-                long beatBytes = 0;
-                if (BpmDisplay.Number != 0) { beatBytes = Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, Utils.BPM2Seconds((float)BpmDisplay.Number)); }
-                else { beatBytes = Bass.BASS_ChannelSeconds2Bytes(ChannelHandle, Utils.BPM2Seconds(120)); }
-                long offset = (long)(beatBytes / 2.0);
-                if (Control.ModifierKeys == Keys.Shift) { offset = (long)(beatBytes / 4.0); }
-                else if (Control.ModifierKeys == Keys.Alt) { offset = (long)(beatBytes / 1.0); }
-                else if (Control.ModifierKeys == Keys.Control) { offset = (long)(beatBytes / 0.5); }
-                Bass.BASS_ChannelSetPosition(ChannelHandle, BassMix.BASS_Mixer_ChannelGetPosition(ChannelHandle) - offset);
+                return Path.GetFileNameWithoutExtension(Application.ExecutablePath);
             }
         }
 
-        private void ReleaseTempoNudgeDown(object sender, MouseEventArgs e)
+        public static string AppConfigFileNameAndPath
         {
-            if (!HasSource || currentMedia.IsURL || currentMedia.IsEmbeddedType)
+            get
             {
-                return;
-            }
-            if (!IsCurrentlyCueing && Status == PlayerStatus.Playing && e.Button == MouseButtons.Left)
-            {
-                Bass.BASS_ChannelSlideAttribute(streamHandle, BASSAttribute.BASS_ATTRIB_FREQ, 0, 15);
-                SetTempo(baseTempo, TempoMode == TempoModeType.CDJ_MT);
+                return Path.Combine(AppUserRootDirectory, AppNameWithoutExtension + StringTable.GetString(1016));
             }
         }
 
-        private void UpdatePlaybackItemsEnabled(object sender, CancelEventArgs e)
+        public PFLPlayer(OutputMixer output, Arguments CommandLine)
         {
-            if (!HasSource || currentMedia.IsURL || currentMedia.IsEmbeddedType)
+            this.filePath = string.Empty;
+            this.autoStart = true;
+            this.playbackRate = 1f;
+            this.cueMinLength = 4L;
+            this.fastTimer = new BASSTimer();
+            this.jogTimer = new BASSTimer(50);
+            this.CurrentTitle = string.Empty;
+            this.leftLevel = 1f;
+            this.autoCalcEnabled = true;
+            this.cueStart = 1L;
+            this.loopStart = DateTime.MinValue;
+            this.loopEnd = DateTime.MaxValue;
+            this.markerA = -1L;
+            this.markerB = -1L;
+            this.markerC = -1L;
+            this.markerD = -1L;
+            this.syncMinPos = 9223372036854775807L;
+            this.syncMaxPos = 9223372036854775807L;
+            this.waveMinPos = 9223372036854775807L;
+            this.waveMaxPos = 9223372036854775807L;
+            this.isLoopEnabled = true;
+            this.isDirty = true;
+            this.cuePoint = new CuePoint();
+            this.cueIndexes = new System.Collections.Generic.List<int>();
+            this.plmEffect = new BASS_NFX_PLM(2);
+            this.spectrumBuffer = new float[4];
+            this.spectrumIndices = new int[4];
+            this.isFadeIn = true;
+            this.dragSeekActive = true;
+            this.lastPosition = 9223372036854775807L;
+            this.defaultZoomSeconds = 15.0;
+            this.windowSeconds = 15.0;
+            this.selectedCue = -1;
+            this.selectionStart = -1L;
+            this.dragIndex = -1;
+            this.hoverCue = -1;
+            this.isEnabled = true;
+            this.dragRectangle = Rectangle.Empty;
+            this.mouseDownPoint = Point.Empty;
+            this.lastStatusText = string.Empty;
+            this.lastMessage = string.Empty;
+            this.SpeedFactor = 1.0;
+            this.levelHistory = new double[7];
+            this.lastUpdate = DateTime.MinValue;
+            this.syncEvents = new Dictionary<int, SyncEvent>();
+            this.cueCursor = -1L;
+            this.nextSyncTime = -1L;
+            this.peakLeft = float.NegativeInfinity;
+            this.lastDirection = BASSFXReverse.BASS_FX_RVS_FORWARD;
+            this.reverbMix = 1f;
+            this.spectrumVisuals = new Visuals();
+            InitializeComponent();
+            featureCheckedCombo.Properties.SetFlags(typeof(TrackFeatures));
+            DaysEdit.Properties.SetFlags(typeof(WeekDays));
+            MonthsEdit.Properties.SetFlags(typeof(YearMonths));
+            PopulateTokenLists();
+            ReloadRuleSetTokens();
+            if (AppRuntime.Config.CoverSaveAsTAG) coverSaveItem.Checked = true;
+            if (centerMeter.Height > 8)
             {
-                spinEditItem.Enabled = false;
-                copyItem.Enabled = false;
-                return;
+                centerMeter.Top -= 3;
+                centerMeter.Height = centerMeter.Height + 3;
             }
-            spinEditItem.Enabled = true;
-            copyItem.Enabled = true;
-        }
-
-        private void ShowPopupOnRightClick(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
+            animationTimer.Interval = 90;
+            progressBar.ProgressColor = headerLabel.ForeColor;
+            fastTimer.Tick += this.OnTempoTimerTick;
+            jogTimer.Tick += this.OnJogTimerTick;
+            coverPicture.MouseWheel += new MouseEventHandler(this.OnWaveBoxMouseWheel);
+            mixer = output;
+            Status = PlayerStatus.Empty;
+            syncProc = this.OnBassSyncTriggered;
+            playerSyncProc = this.DispatchSyncEvent;
+            mixerHandle = BassMix.BASS_Mixer_StreamCreate(Output.OutputConfig.OutputFrequency, 2, BASSFlag.BASS_STREAM_DECODE | BASSFlag.BASS_MIXER_RESUME);
+            if (mixerHandle == 0)
             {
-                viewMenu.ShowPopup(Control.MousePosition);
+                XtraMessageBox.Show(StringTable.GetString(63236), StringTable.GetString(63308), MessageBoxButtons.OK, MessageBoxIcon.Hand);
             }
-        }
-
-        private void ToggleFaderOrientation(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (volumeFader.Orientation == UI.AVFader.OrientationStyle.Vertical)
-            {
-                FaderOrientation = (int)UI.AVFader.OrientationStyle.Vertical;
-            }
-            else
-            {
-                FaderOrientation = (int)UI.AVFader.OrientationStyle.Horizontal;
-            }
-        }
-
-        private void SetFaderRangeZero(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (FaderRange != 0)
-            {
-                FaderRange = 0;
-            }
-        }
-
-        private void SetFaderRangeOne(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (FaderRange != 1)
-            {
-                FaderRange = 1;
-            }
-        }
-
-        private void SetFaderRangeTwo(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (FaderRange != 2)
-            {
-                FaderRange = 2;
-            }
-        }
-
-        private void SyncTempoToMetaData(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (currentMedia != null)
-            {
-                currentMedia.Tempo = (float)Tempo;
-                frameSpin.Value = (decimal)currentMedia.Tempo;
-                if (AppRuntime.Config.AutoSaveEventDataTAG || AppRuntime.Config.AutoSaveMetaDataFile)
-                {
-                    MetaSaveType |= SaveMetaDataType.SAVE_METADATA;
-                }
-            }
-        }
-
-        private void ApplyTempoEditValue(object sender, EventArgs e)
-        {
-            if (currentMedia != null && contextMenu2.Opened)
-            {
-                currentMedia.Tempo = (Single)Convert.ToSingle(spinEditItem.EditValue);
-                frameSpin.Value = (decimal)currentMedia.Tempo;
-                if (AppRuntime.Config.AutoSaveEventDataTAG || AppRuntime.Config.AutoSaveMetaDataFile)
-                {
-                    MetaSaveType |= SaveMetaDataType.SAVE_METADATA;
-                }
-            }
-        }
-
-        private void ShowTimeInfoTemporarily(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
-            {
-                lastStatusText = timeLabel.Text;
-                lastMessage = totalLabel.Text;
-                if (currentMedia != null)
-                {
-                    timeLabel.Text = StringTable.J2s(66466) + PlayerHelper.Duration2StringMS(currentMedia.EffectivePlaytime) + StringTable.J2s(66480) + PlayerHelper.Duration2StringMS(currentMedia.EffectiveDuration) + StringTable.J2s(66498) + PlayerHelper.Duration2StringMS(TrackLengthSeconds);
-                    totalLabel.Text = StringTable.J2s(66516) + (cuePoint.Ramp == -1.0 ? StringTable.J2s(8670) : PlayerHelper.Duration2String(cuePoint.Ramp - (cuePoint.CueIn == -1.0 ? 0.0 : cuePoint.CueIn))) + (cuePoint.Ramp2 == -1.0 ? string.Empty : StringTable.J2s(3610) + PlayerHelper.Duration2StringMS(cuePoint.Ramp2 - (cuePoint.CueIn == -1.0 ? 0.0 : cuePoint.CueIn))) + StringTable.J2s(66532) + (cuePoint.Outro == double.MaxValue || currentMedia.Duration <= TimeSpan.Zero ? StringTable.J2s(8670) : PlayerHelper.Duration2String((cuePoint.CueOut == double.MaxValue ? currentMedia.Duration.TotalSeconds : cuePoint.CueOut) - cuePoint.Outro));
-                }
-            }
-        }
-
-        private void RestoreTimeInfoOnRightClick(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Right)
-            {
-                timeLabel.Text = lastStatusText;
-                totalLabel.Text = lastMessage;
-            }
-        }
-
-        private void SelectTimeInfoLabel(object sender, EventArgs e)
-        {
-            timeLabel.Select();
-        }
-
-        private void ApplyEntryTypeSelection(object sender, EventArgs e)
-        {
-            if (!isFadeIn)
-            {
-                return;
-            }
-            if (currentMedia != null && entryTypeCombo.SelectedIndex > -1 && (int)entryTypeCombo.EditValue >= 0 && (int)entryTypeCombo.EditValue < 100)
-            {
-                currentMedia.EntryType = (MediaEntryType)entryTypeCombo.EditValue;
-                if (AppRuntime.Config.AutoSaveEventDataTAG || AppRuntime.Config.AutoSaveMetaDataFile)
-                {
-                    MetaSaveType |= SaveMetaDataType.SAVE_METADATA;
-                }
-            }
-        }
-
-        private void ApplyTrackEndIndicator(object sender, EventArgs e)
-        {
-            if (!isFadeIn)
-            {
-                return;
-            }
-            if (currentMedia != null)
-            {
-                string indicator = sourceCombo.EditValue as string;
-                if (string.IsNullOrEmpty(indicator))
-                { currentMedia.TrackEndIndicator = ' '; }
-                else { currentMedia.TrackEndIndicator = indicator[0]; }
-                if (AppRuntime.Config.AutoSaveEventDataTAG || AppRuntime.Config.AutoSaveMetaDataFile)
-                {
-                    MetaSaveType |= SaveMetaDataType.SAVE_METADATA;
-                }
-            }
-        }
-
-        private void ResetPeakMetersItem(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            rightMeter.Value = 0;
-            leftMeter.Value = 0;
-            channelsLabel.BackColor = Color.Transparent;
-            bitrateLabel.BackColor = Color.Transparent;
-        }
-
-        private void ToggleMeterRmsStyle(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (rightMeter.ShowRMS == UI.PeakMeter.ShowRMSStyle.None)
-            {
-                rightMeter.ShowRMS = UI.PeakMeter.ShowRMSStyle.PeakCombinedWithRMS;
-                leftMeter.ShowRMS = UI.PeakMeter.ShowRMSStyle.PeakCombinedWithRMS;
-                if (rightMeter.ShowToolTip == UI.PeakMeter.ShowToolTipStyle.On)
-                {
-                    rightMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.ShowPeakValue;
-                    leftMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.ShowPeakValue;
-                }
-            }
-            else
-            {
-                rightMeter.ShowRMS = UI.PeakMeter.ShowRMSStyle.None;
-                leftMeter.ShowRMS = UI.PeakMeter.ShowRMSStyle.None;
-                if (rightMeter.ShowToolTip == UI.PeakMeter.ShowToolTipStyle.ShowPeakValue)
-                {
-                    rightMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.On;
-                    leftMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.On;
-                }
-            }
-        }
-
-        private void ToggleMeterPeakStyle(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (rightMeter.ShowPeak == UI.PeakMeter.PeakDisplayStyle.On)
-            {
-                rightMeter.ShowPeak = UI.PeakMeter.PeakDisplayStyle.StillOface;
-                rightMeter.PeakFallSpeed = 10;
-                leftMeter.ShowPeak = UI.PeakMeter.PeakDisplayStyle.StillOface;
-                leftMeter.PeakFallSpeed = 10;
-            }
-            else
-            {
-                rightMeter.ShowPeak = UI.PeakMeter.PeakDisplayStyle.On;
-                rightMeter.PeakFallSpeed = 30;
-                leftMeter.ShowPeak = UI.PeakMeter.PeakDisplayStyle.On;
-                leftMeter.PeakFallSpeed = 30;
-            }
-        }
-
-        private void SetMeterTooltipStyle(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (shuffleItem.Checked)
-            {
-                if (rightMeter.ShowRMS == UI.PeakMeter.ShowRMSStyle.RMS)
-                {
-                    rightMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.ShowPeakValue;
-                    leftMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.ShowPeakValue;
-                }
-                else
-                {
-                    rightMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.On;
-                    leftMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.On;
-                }
-            }
-            else
-            {
-                rightMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.Off;
-                leftMeter.ShowToolTip = UI.PeakMeter.ShowToolTipStyle.Off;
-            }
-        }
-
-        private void ResetPeakMetersEvent(object sender, EventArgs e)
-        {
-            rightMeter.Value = 0;
-            leftMeter.Value = 0;
-            channelsLabel.BackColor = Color.Transparent;
-            bitrateLabel.BackColor = Color.Transparent;
-        }
-
-        private void ToggleFilePopupOrReset(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Left)
-            {
-                if (folderPopupEdit.IsPopupOpen)
-                {
-                    folderPopupEdit.ClosePopup();
-                }
-                else
-                {
-                    CloseOpenPopups();
-                    folderPopupEdit.ShowPopup();
-                }
-                return;
-            }
-            rightMeter.Value = 0;
-            leftMeter.Value = 0;
-            channelsLabel.BackColor = Color.Transparent;
-            bitrateLabel.BackColor = Color.Transparent;
-        }
-
-        private void CloseOpenPopups()
-        {
-            if (timePopupEdit.IsPopupOpen)
-            {
-                timePopupEdit.ClosePopup();
-            }
-            if (folderPopupEdit.IsPopupOpen)
-            {
-                folderPopupEdit.ClosePopup();
-            }
-        }
-
-        private void PushEditValueToTarget(object sender, EventArgs e)
-        {
-            modeImageCombo.EditValue = entryTypeCombo.EditValue;
-            OnEditorChanged(sender, e);
-        }
-
-        private void PullEditValueFromTarget(object sender, EventArgs e)
-        {
-            entryTypeCombo.EditValue = modeImageCombo.EditValue;
-            OnEditorChanged(sender, e);
-        }
-
-        private void CopyEditValueFromLabel(object sender, EventArgs e)
-        {
-            sourceCombo.EditValue = channelCombo.EditValue;
-            OnEditorChanged(sender, e);
-        }
-
-        private void UpdateReplayGainFactor(bool slide)
-        {
-            reverbMix = PlayerHelper.GetReplayGainFactor(currentMedia);
-        }
-
-        private void HandleResetItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            QueuePeakAnalysis();
-        }
-
-        private void ToggleMute(object sender, EventArgs e)
-        {
-            Mute = !Mute;
-        }
-
-        internal void ResetCuePointsOnClick(object sender, MouseEventArgs e)
-        {
-            if (e.Button == MouseButtons.Left)
-            {
-                PrepareTrackLoad();
-                return;
-            }
-            bool wasAtCueIn = (nextSyncTime == CueInPosition);
-            isResetting = true;
-            CueInPositionClear();
-            FullLevelPositionClear();
-            if (Control.ModifierKeys == Keys.Control)
-            {
-                Ramp2PositionClear();
-                RampPositionClear();
-                OutroPositionClear();
-            }
-            FadeOutPositionClear();
-            NextPositionClear();
-            CueOutPositionClear();
-            UpdateVolumeEnvelopeFx(true, true);
-            isResetting = false;
-            RenderWaveBackground();
-            if (nextSyncTime <= 0 || wasAtCueIn)
-            {
-                SetCuePosition(CueInPosition);
-                if (IsPlayingPaused)
-                {
-                    TrackPosition = CuePointCurrent;
-                }
-                return;
-            }
-            if (IsPlayingPaused)
-            {
-                TrackPosition = TrackPosition;
-            }
-        }
-
-        private void ConfirmClearTrack(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (currentMedia == null) { return; }
-            DialogResult result = XtraMessageBox.Show(this, StringTable.J2s(66554), StringTable.J2s(66942), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            if (result == DialogResult.Yes)
-            {
-                ResetTrack();
-            }
-        }
-
-        internal void ConfirmClearTrackFromMouse(object sender, MouseEventArgs e)
-        {
-            if (currentMedia == null) { return; }
-            if (sender == null && e.Button == MouseButtons.Right)
-            {
-                ResetTrack();
-                return;
-            }
-            DialogResult result = XtraMessageBox.Show(this, StringTable.J2s(66554), StringTable.J2s(66942), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            if (result == DialogResult.Yes)
-            {
-                ResetTrack();
-            }
-        }
-
-        private void ToggleSecondaryPopup(object sender, MouseEventArgs e)
-        {
-            if (timePopupEdit.IsPopupOpen)
-            {
-                timePopupEdit.ClosePopup();
-                return;
-            }
-            CloseOpenPopups();
-            timePopupEdit.ShowPopup();
-        }
-
-        private void HighlightOnDropDownOpen(object sender, EventArgs e)
-        {
-            glassEjectButton.BackColor = Color.CornflowerBlue;
-        }
-
-        private void ClearHighlightOnDropDownClose(object sender, DevExpress.XtraEditors.Controls.CloseUpEventArgs e)
-        {
-            glassEjectButton.BackColor = Color.Black;
-        }
-
-        private void SaveSmartWaveZoom(object sender, EventArgs e)
-        {
-            SmartWaveZoom = autoCheck.Checked;
-            AppRuntime.Config.PLAYER_SmartWaveZoom = isLoopEnabled;
-        }
-
-        private void SaveWaveFormSelection(object sender, EventArgs e)
-        {
-            ShowWave = deviceCombo.SelectedIndex;
-            AppRuntime.Config.PLAYER_WaveForm = displayMode;
-        }
-
-        private void ChangeVisualizationMode(object sender, EventArgs e)
-        {
-            overlayMode = modeCombo.SelectedIndex;
+            sourceHandle = mixerHandle;
+            fxChannelHandle = Bass.BASS_ChannelSetFX(mixerHandle, (BASSFXType)NfxResamplerFxType, 0);
+            if (!Output.AddMixerSource(sourceHandle, false))
+                XtraMessageBox.Show(StringTable.GetString(63356), StringTable.GetString(63308), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            FaderOrientation = 0;
+            FaderRange = 0;
+            AutoCalcBPM = AppRuntime.Config.PLAYER_AutoCalcBPM;
+            ShowWave = AppRuntime.Config.PLAYER_WaveForm;
+            SmartWaveZoom = AppRuntime.Config.PLAYER_SmartWaveZoom;
+            DefaultZoomLength = AppRuntime.Config.PLAYER_DefaultZoomDistance;
+            OutputVolume = 1f;
+            OutputPan = 0f;
+            ResetUiState();
+            this.ApplySkinColors();
             try
             {
-                coverPicture.Image = null;
-                coverPicture.BackgroundImage = null;
+                var handle = Handle;
             }
             catch
-            { ; }
-            if (overlayMode == 0)
             {
-                if (IconBitmap != null) { IconBitmap.Dispose(); }
-                IconBitmap = null;
-                if (resampler != null)
-                {
-                    resampler.Stop();
-                    resampler.Dispose();
-                    resampler = null;
-                }
-                RenderWaveBackground();
-                RenderCursorOverlay(TrackPosition);
+            }
+            if (CommandLine.Options.Count > 0)
+            {
+                filePath = CommandLine.Options[0];
+            }
+            if (CommandLine["NOAUTOPLAY"] != null)
+            {
+                autoStart = false;
+            }
+        }
+
+        private void OnLoadOpenMedia( object sender, EventArgs e )
+        {
+            Graphics graphics = null;
+            try
+            {
+                graphics = CreateGraphics();
+                _isHighDPI = graphics.DpiX > 100;
+            }
+            catch {
+                // ignored
+            }
+            finally
+            {
+                graphics?.Dispose();
+            }
+            AppRuntime.CurrentPlayer = this;
+            UpdateConfig();
+            this.hasPendingChanges = false;
+            if (File.Exists(this.filePath))
+            {
+                this.currentMedia = new MediaEntry(this.filePath, PlayerHelper.GetFileNameWithoutExtension(this.filePath), TimeSpan.Zero);
+                LoadEntry( this.currentMedia, true);
                 return;
             }
-            spectrumVisuals.MaxFFT = BASSData.BASS_DATA_FFT2048;
-            spectrumVisuals.MaxFrequencySpectrum = Utils.FFTFrequency2Index(20000, spectrumVisuals.MaxFFTData, mixer.pIi.OutputFrequency);
-            spectrumVisuals.ScaleFactorLinear = 4;
-            spectrumVisuals.ScaleFactorSqr = 3;
-            spectrumVisuals.ChannelIsMixerSource = true;
-            if (resampler != null)
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
             {
-                resampler.Stop();
-                resampler.Dispose();
-                resampler = null;
-            }
-            resampler = new DSP_Resampler(sourceHandle, -8000);
-            resampler.MixerBuffered = true;
-            resampler.Start(Output.pIi.OutputFrequency, 2, true);
-        }
-
-        private void RenderVisualization()
-        {
-            try
-            {
-                if (PlayerHelper.IsBitmapNullOrDisposed(IconBitmap))
+                if (!string.IsNullOrEmpty(LastUsedFilename))
+                    openFileDialog.InitialDirectory = Path.GetDirectoryName(LastUsedFilename);
+                openFileDialog.DefaultExt = ".exe";
+                openFileDialog.Filter = AppRuntime.SupportedFileFilter;
+                openFileDialog.AddExtension = true;
+                openFileDialog.DereferenceLinks = true;
+                openFileDialog.Multiselect = false;
+                openFileDialog.SupportMultiDottedExtensions = true;
+                openFileDialog.Title = StringTable.GetString(63454);
+                if (DialogResult.OK == openFileDialog.ShowDialog( this ) && 
+                    File.Exists( openFileDialog.FileName ) && 
+                    !string.IsNullOrEmpty( openFileDialog.FileName ))
                 {
-                    IconBitmap = new Bitmap(coverPicture.Width, coverPicture.Height);
-                }
-                if (IconBitmap != null)
-                {
-                    if (IconBitmap.Width != coverPicture.Width || IconBitmap.Height != coverPicture.Height)
-                    {
-                        IconBitmap.Dispose();
-                        IconBitmap = new Bitmap(coverPicture.Width, coverPicture.Height);
-                    }
-                }
-                switch (overlayMode)
-                {
-                    case 1:
-                        if (resampler != null)
-                        {
-                            using (Graphics g = Graphics.FromImage(IconBitmap))
-                            {
-                                spectrumVisuals.CreateSpectrumLinePeak(resampler.PushStream, g, coverPicture.ClientRectangle, System.Drawing.Color.CornflowerBlue, Color.LightSteelBlue, Color.Orange, coverPicture.BackColor, 3, 1, 2, 10, true, true, false);
-                                try
-                                {
-                                    coverPicture.BackgroundImage = IconBitmap;
-                                }
-                                catch
-                                { ; }
-                            }
-                        }
-                        break;
-                    case 2:
-                        if (resampler != null)
-                        {
-                            using (Graphics g = Graphics.FromImage(IconBitmap))
-                            {
-                                spectrumVisuals.CreateSpectrum(resampler.PushStream, g, coverPicture.ClientRectangle, Color.CornflowerBlue, Color.LightSteelBlue, coverPicture.BackColor, false, true, false);
-                                try
-                                {
-                                    coverPicture.BackgroundImage = IconBitmap;
-                                }
-                                catch
-                                { ; }
-                            }
-                        }
-                        break;
-                    case 3:
-                        if (resampler != null)
-                        {
-                            using (Graphics g = Graphics.FromImage(IconBitmap))
-                            {
-                                spectrumVisuals.CreateWaveForm(resampler.PushStream, g, coverPicture.ClientRectangle, Color.LightGreen, Color.Tomato, Color.DarkGray, coverPicture.BackColor, 1, true, false, true);
-                                try
-                                {
-                                    coverPicture.BackgroundImage = IconBitmap;
-                                }
-                                catch
-                                { ; }
-                            }
-                        }
-                        break;
-                    case 4:
-                        if (resampler != null)
-                        {
-                            using (Graphics g = Graphics.FromHwnd(coverPicture.Handle))
-                            {
-                                spectrumVisuals.CreateSpectrum3DVoicePrint(resampler.PushStream, g, new Rectangle(0, 0, coverPicture.Width, coverPicture.Height), Color.Black, Color.White, visualSize, true, true);
-                            }
-                            visualSize++;
-                            if (visualSize > coverPicture.Width - 1)
-                            {
-                                visualSize = 0;
-                            }
-                        }
-                        break;
-                }
-            }
-            catch
-            { ; }
-        }
-
-        private void CacheTimeInfoText(object sender, EventArgs e)
-        {
-            if (overlayMode > 0)
-            {
-                lastStatusText = timeLabel.Text;
-            }
-        }
-
-        private void RestoreCachedTimeInfo(object sender, EventArgs e)
-        {
-            if (overlayMode > 0)
-            {
-                timeLabel.Text = lastStatusText;
-            }
-        }
-
-        private void UpdateVolumeDisplay(object sender, EventArgs e)
-        {
-            panFader.ValueFloat = OutputVolume;
-            muteLabel.Text = string.Format(StringTable.J2s(66998), panFader.ValueDB);
-        }
-
-        private void HandleVolumeFaderChanged(object sender, UI.AVFader.AVFaderValueEventArgs e)
-        {
-            OutputVolume = panFader.ValueFloat;
-            muteLabel.Text = string.Format(StringTable.J2s(66998), panFader.ValueDB);
-        }
-
-        public void SlideVolume(float volume, int milliseconds)
-        {
-            if (volume < 0.0f)
-            {
-                volume = 0.0f;
-            }
-            else if (volume > 1.0f)
-            {
-                volume = 1.0f;
-            }
-            float endValue = leftLevel;
-            float velocity = endValue - volume;
-            bool isDecreasing = velocity > 0;
-            int steps = milliseconds / 20;
-            if (steps > 0)
-            {
-                int fadeId = Interlocked.Increment(ref thumbSize);
-                float vel = velocity / steps;
-                System.Threading.Tasks.Task.Run(() =>
-                {
-                    RunVolumeFadeSteps(steps, vel, endValue, isDecreasing, fadeId, volume);
-                });
-            }
-            else
-            {
-                RunVolumeFadeSteps(0, 1.0f, endValue, isDecreasing, Interlocked.Increment(ref thumbSize), volume);
-            }
-        }
-
-        private void RunVolumeFadeSteps(int loopNo, float velocity, float endValue, bool isDecreasing, int fadeId, float volume)
-        {
-            try
-            {
-                for (int i = 0; i < loopNo; i++)
-                {
-                    if (thumbSize != fadeId) { break; }
-                    endValue = endValue - velocity;
-                    if (isDecreasing && leftLevel > endValue || leftLevel < endValue) { BeginInvoke((MethodInvoker)delegate { leftLevel = endValue; }); }
-                    Thread.Sleep(20);
-                }
-                if (thumbSize == fadeId) { BeginInvoke((MethodInvoker)delegate { leftLevel = volume; }); }
-            }
-            catch
-            { ; }
-        }
-
-        private void SetVolumeFromTrackBar(object sender, EventArgs e)
-        {
-            leftLevel = (sender as DevExpress.XtraEditors.TrackBarControl).Value / 10000.0f;
-            ApplyChannelAttributes(0);
-        }
-
-        private void SetGainFromTrackBar(object sender, EventArgs e)
-        {
-            panLevel = (sender as DevExpress.XtraEditors.TrackBarControl).Value / 10000.0f;
-            ApplyChannelAttributes(0);
-        }
-
-        private void ToggleVolumeMute(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
-        {
-            if (Control.MouseButtons == MouseButtons.None && barManager.ActiveEditor != null)
-            {
-                if (leftLevel < 1.0f)
-                {
-                    leftLevel = 1.0f;
+                    this.filePath = openFileDialog.FileName;
+                    this.currentMedia = new MediaEntry( this.filePath, PlayerHelper.GetFileNameWithoutExtension( this.filePath ), TimeSpan.Zero );
+                    LoadEntry( this.currentMedia, true );
                 }
                 else
-                {
-                    leftLevel = 0.0f;
-                }
-                barManager.ActiveEditor.EditValue = balanceEditItem.EditValue = (int)(leftLevel * 10000);
-                ApplyChannelAttributes(0);
+                    openFileButton.PerformClick();
             }
         }
 
-        private void ToggleGainReset(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private void OnOpenMenuItemClick( object sender, EventArgs e ) => openFileItem.PerformClick();
+
+        private void OnOpenFileItemClick( object sender, ItemClickEventArgs e )
         {
-            if (Control.MouseButtons == MouseButtons.None && barManager.ActiveEditor != null)
+            if (this.MetaSaveType != SaveMetaDataType.None || this.hasPendingChanges || this._what != SaveMetaDataType.None )
             {
-                if (panLevel != 0.0f)
+                if (XtraMessageBox.Show( this, StringTable.GetString(63500), StringTable.GetString(63674), MessageBoxButtons.YesNo, MessageBoxIcon.Question ) == DialogResult.Yes)
+                    ApplyChanges( true );
+            }
+            using (OpenFileDialog openFileDialog = new OpenFileDialog())
+            {
+                if (!string.IsNullOrEmpty(LastUsedFilename))
+                    openFileDialog.InitialDirectory = Path.GetDirectoryName(LastUsedFilename);
+                openFileDialog.DefaultExt = ".exe";
+                openFileDialog.Filter = AppRuntime.SupportedFileFilter;
+                openFileDialog.AddExtension = true;
+                openFileDialog.DereferenceLinks = true;
+                openFileDialog.Multiselect = false;
+                openFileDialog.SupportMultiDottedExtensions = true;
+                openFileDialog.Title = StringTable.GetString(63454);
+                if (DialogResult.OK == openFileDialog.ShowDialog( this ) && File.Exists( openFileDialog.FileName ))
                 {
-                    panLevel = 0.0f;
+                    this.filePath = openFileDialog.FileName;
+                    this.currentMedia = new MediaEntry( this.filePath, PlayerHelper.GetFileNameWithoutExtension( this.filePath ), TimeSpan.Zero );
+                    LoadEntry( this.currentMedia, true );
                 }
-                barManager.ActiveEditor.EditValue = gainEditItem.EditValue = (int)(panLevel * 10000);
-                ApplyChannelAttributes(0);
+                else
+                    openFileButton.PerformClick();
             }
         }
 
-        private void ApplyChannelAttributes(int milliseconds)
+        private void OnFormClosing( object sender, FormClosingEventArgs e)
         {
-            if (isWaveVisible)
-            {
-                Bass.BASS_ChannelSlideAttribute(sourceHandle, BASSAttribute.BASS_ATTRIB_VOL, 0.0f, milliseconds);
-            }
-            else
-            {
-                Bass.BASS_ChannelSlideAttribute(sourceHandle, BASSAttribute.BASS_ATTRIB_VOL, leftLevel, milliseconds);
-            }
-            Bass.BASS_ChannelSetAttribute(sourceHandle, BASSAttribute.BASS_ATTRIB_PAN, panLevel);
-            statusItem.Caption = string.Format(StringTable.J2s(66384), leftLevel == 0.0f ? -99 : Utils.LevelToDB(leftLevel, 1), panLevel == 0.0f ? StringTable.J2s(66450) : panLevel == -1.0f ? StringTable.J2s(66438) : panLevel == 1.0f ? StringTable.J2s(66424) : panLevel.ToString(StringTable.J2s(66416)));
+            if (e.Cancel) return;
+            SaveTokenLists();
         }
     }
 }
