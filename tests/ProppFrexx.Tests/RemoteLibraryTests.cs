@@ -8,7 +8,7 @@ using Xunit;
 
 namespace ProppFrexx.Tests
 {
-	// The remote media library (job 20) against the ONAIR server stand-in, started as a process on a free loopback port.
+	// The remote media library against the ONAIR server stand-in, started as a process on a free loopback port.
 	public class RemoteLibraryTests : IDisposable
 	{
 		readonly string dir = Path.Combine(Path.GetTempPath(), "pfremote-" + Guid.NewGuid().ToString("N"));
