@@ -276,7 +276,7 @@ namespace ProppFrexx
 		}
 
 		// The output of the program the dialog is in: the Tagger's main window mixer, else the PFL player's.
-		private OutputMixer Output { get { return xP.Ga.Cu6?.Output ?? AppRuntime.CurrentPlayer.Output; } }
+		private OutputMixer Output { get { return xP.Ga.MainForm?.Output ?? AppRuntime.CurrentPlayer.Output; } }
 
 		private void LoadSettings(object sender, System.EventArgs e)
 		{

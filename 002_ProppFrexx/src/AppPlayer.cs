@@ -1095,7 +1095,7 @@ namespace ProppFrexx
                 default:
                     if (se.ID == 0)
                         se.ID = ++CurrentCueEventID;
-                    long AdjustmentDelay = Bass.BASS_ChannelSeconds2Bytes(chan, ((xP.Ga.wuu.MIXING_AdjustmentDelay / 1000.0)));
+                    long AdjustmentDelay = Bass.BASS_ChannelSeconds2Bytes(chan, ((xP.Ga.Config.MIXING_AdjustmentDelay / 1000.0)));
                     se.SyncHandle = BassMix.BASS_Mixer_ChannelSetSync(chan, (BASSSync.BASS_SYNC_POS | BASSSync.BASS_SYNC_MIXTIME), se.Position + AdjustmentDelay, efxEndProc, new IntPtr(se.ID));
                     break;
             }           
@@ -1276,7 +1276,7 @@ namespace ProppFrexx
                             if (nStream != 0)
                             {
                                 BASSFlag addflags = BASSFlag.BASS_STREAM_AUTOFREE;
-                                if (xP.Ga.wuu.AUDIO_Downmix)
+                                if (xP.Ga.Config.AUDIO_Downmix)
                                     addflags |= BASSFlag.BASS_MIXER_DOWNMIX;
                                 if (!BassMix.BASS_Mixer_StreamAddChannel(Output.MixerStream, nStream, addflags))
                                     PlayerHelper.FreeStream(nStream);
@@ -1299,7 +1299,7 @@ namespace ProppFrexx
                             if (nStream != 0)
                             {
                                 BASSFlag addflags = BASSFlag.BASS_STREAM_AUTOFREE;
-                                if (xP.Ga.wuu.AUDIO_Downmix)
+                                if (xP.Ga.Config.AUDIO_Downmix)
                                     addflags |= BASSFlag.BASS_MIXER_DOWNMIX;
                                 if(!BassMix.BASS_Mixer_StreamAddChannel(Output.MixerStream, nStream, addflags))
                                     Bass.BASS_StreamFree(nStream);

@@ -451,7 +451,7 @@ namespace ProppFrexx
 								try
 								{
 									// the program's own pattern, else the chosen format's words as the TAG macros (%AB2035 title ... %AB2040 grouping, %AB2122 track number)
-									string pattern = this.comboRename.Text == "No Standard Format" ? xP.Ga.wuu.TAGToFilenamePattern : System.Text.RegularExpressions.Regex.Replace(this.comboRename.Text, "(?i)title|artist|album|year|genre|grouping|number", m => "%AB" + (m.Value.ToLower() == "number" ? 2122 : 2035 + Array.IndexOf(new[] { "title", "artist", "album", "year", "genre", "grouping" }, m.Value.ToLower())));
+									string pattern = this.comboRename.Text == "No Standard Format" ? xP.Ga.Config.TAGToFilenamePattern : System.Text.RegularExpressions.Regex.Replace(this.comboRename.Text, "(?i)title|artist|album|year|genre|grouping|number", m => "%AB" + (m.Value.ToLower() == "number" ? 2122 : 2035 + Array.IndexOf(new[] { "title", "artist", "album", "year", "genre", "grouping" }, m.Value.ToLower())));
 									string nFilename = FileComparer.ResolveTAGsToFilename(newTrack, pattern);
 									File.Move(entry.Filename, nFilename);
 									newTrack.Filename = nFilename;

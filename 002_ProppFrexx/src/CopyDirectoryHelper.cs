@@ -22,9 +22,9 @@ namespace ProppFrexx
 
         public void Run()
         {
-            if (xP.Ga.Cu6 != null)
+            if (xP.Ga.MainForm != null)
             {
-                xP.Ga.Cu6.SetBusy(busy: true);
+                xP.Ga.MainForm.SetBusy(busy: true);
             }
             try
             {
@@ -32,9 +32,9 @@ namespace ProppFrexx
             }
             finally
             {
-                if (xP.Ga.Cu6 != null)
+                if (xP.Ga.MainForm != null)
                 {
-                    xP.Ga.Cu6.SetBusy(busy: false);
+                    xP.Ga.MainForm.SetBusy(busy: false);
                 }
             }
         }

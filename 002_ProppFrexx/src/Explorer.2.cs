@@ -118,7 +118,7 @@ namespace ProppFrexx
       // save data  
       if (args.Nodes != null)
       {
-        xP.Ga.Cu6.SetBusy(true);
+        xP.Ga.MainForm.SetBusy(true);
         GpE.RunWorkerAsync(args);
         wpe.Caption = AO.ON.bbQ(228538);
       }
@@ -140,16 +140,16 @@ namespace ProppFrexx
 
     private void backgroundWorkerRemove_ProgressChanged(object a, ProgressChangedEventArgs b)
     {
-      xP.Ga.Cu6.SetProgressBar(((float)b.ProgressPercentage) / 100f);
-      xP.Ga.Cu6.SetStatusText(b.UserState as string);
+      xP.Ga.MainForm.SetProgressBar(((float)b.ProgressPercentage) / 100f);
+      xP.Ga.MainForm.SetStatusText(b.UserState as string);
     }
 
     private void backgroundWorkerRemove_RunWorkerCompleted(object a, RunWorkerCompletedEventArgs b)
     {
       rVn = false;
-      xP.Ga.Cu6.SetBusy(false);
-      xP.Ga.Cu6.SetProgressBar(-1f);
-      xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(228576), (b.Cancelled ? AO.ON.bbQ(228636) : AO.ON.bbQ(228614))));
+      xP.Ga.MainForm.SetBusy(false);
+      xP.Ga.MainForm.SetProgressBar(-1f);
+      xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(228576), (b.Cancelled ? AO.ON.bbQ(228636) : AO.ON.bbQ(228614))));
       qVO.Refresh();
       wpe.Caption = AO.ON.bbQ(228660);
       if (!b.Cancelled && b.Result != null)
@@ -215,7 +215,7 @@ namespace ProppFrexx
               modifiedn.Add(n);
               if (myFlags != SaveMetaDataType.SAVE_NONE)
               {
-                if(xP.Ga.wuu.AutoSaveEventDataTAG) 
+                if(xP.Ga.Config.AutoSaveEventDataTAG) 
                   {
                   myFlags |= SaveMetaDataType.SAVE_METADATA;
                   m.TAGs.proppfrexx = m.SaveMetaDataToString(System.Text.Encoding.UTF8, true, false);
@@ -384,7 +384,7 @@ namespace ProppFrexx
 
       try
       { 
-      foreach (MediaLibrary lib in xP.Ga.uuW.Values)
+      foreach (MediaLibrary lib in xP.Ga.Libraries.Values)
         {
           if (!lib.IsAutoSaveSupported && !lib.IsFolderLib) continue;
           BarButtonItem barButtonItem2 = new DevExpress.XtraBars.BarButtonItem(bVY, string.Format(AO.ON.bbQ(23696), lib.Name, lib.TrackCount));

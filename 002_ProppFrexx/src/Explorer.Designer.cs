@@ -311,9 +311,9 @@ namespace ProppFrexx
 		// library frees its entries' TAGs), through the main window's dialog; Show Info Panel: the panel shows as the item is checked.
 		private void barButtonItem11_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			if (xP.Ga.Cu6.savePlaylistDialog.ShowDialog(this) != DialogResult.OK)
+			if (xP.Ga.MainForm.savePlaylistDialog.ShowDialog(this) != DialogResult.OK)
 				return;
-			using (MediaLibrary playlist = MediaLibrary.Create(xP.Ga.Cu6.savePlaylistDialog.FileName))
+			using (MediaLibrary playlist = MediaLibrary.Create(xP.Ga.MainForm.savePlaylistDialog.FileName))
 			{
 				foreach (TreeListNode tln in TreeListMultiSelectionExtension.Sort(qVO.Selection))
 				{
@@ -322,7 +322,7 @@ namespace ProppFrexx
 					if (track != null && track.IsAudioFile)
 						playlist.AddEntry(track);
 				}
-				playlist.SaveAs(xP.Ga.Cu6.savePlaylistDialog.FileName);
+				playlist.SaveAs(xP.Ga.MainForm.savePlaylistDialog.FileName);
 			}
 		}
 		private void barButtonItem28_ItemClick(object sender, ItemClickEventArgs e) { ShowFileInfo = ((BarCheckItem)e.Item).Checked; }

@@ -21,7 +21,7 @@ namespace ProppFrexx
 			ClientSize = new Size(420, 95);
 			Controls.Add(new Label { Text = string.Format("Pattern ({0} files):", selection.Count), Location = new Point(10, 10), AutoSize = true });
 			pattern.SetBounds(10, 30, 400, 20);
-			pattern.Text = xP.Ga.wuu.TAGToFilenamePattern;
+			pattern.Text = xP.Ga.Config.TAGToFilenamePattern;
 			Button ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Location = new Point(250, 60) };
 			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel, Location = new Point(335, 60) };
 			Controls.Add(pattern);
@@ -31,7 +31,7 @@ namespace ProppFrexx
 			CancelButton = cancel;
 			ok.Click += delegate
 			{
-				xP.Ga.wuu.TAGToFilenamePattern = pattern.Text;
+				xP.Ga.Config.TAGToFilenamePattern = pattern.Text;
 				foreach (TreeListNode node in selection)
 				{
 					try

@@ -697,7 +697,7 @@ namespace ProppFrexx
                                     
                                     PlayerHelper.ValidateHookCuePoint(this,
                                                                       fadeToNext,
-                                                                      Vu2.MixingConfigs[this.EntryType],
+                                                                      xP.Ga.MixingConfig.MixingConfigs[this.EntryType],
                                                                       false);
 
                                     SetCuePoint(AO.ON.bbQ(12144), fadeToNext);

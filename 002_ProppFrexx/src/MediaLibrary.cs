@@ -697,15 +697,15 @@ namespace ProppFrexx
 
         public void SaveSongHistory()
         {
-            if (string.IsNullOrEmpty(xP.Ga.wuu.ConfigFileSongHistory) || _songHistory == null)
+            if (string.IsNullOrEmpty(xP.Ga.Config.ConfigFileSongHistory) || _songHistory == null)
             {
                 return;
             }
             try
             {
-                ProfileConfig config = new ProfileConfig(xP.Ga.wuu.ConfigFileSongHistory);
-                string dfp = xP.Ga.wuu.GLOBAL_SongHistoryFilePath;
-                string filepart = xP.Ga.loi(Name, true, AO.ON.bbQ(20904));
+                ProfileConfig config = new ProfileConfig(xP.Ga.Config.ConfigFileSongHistory);
+                string dfp = xP.Ga.Config.GLOBAL_SongHistoryFilePath;
+                string filepart = xP.Ga.SanitizeFileName(Name, true, AO.ON.bbQ(20904));
                 string fullpath = Path.Combine(dfp, filepart);
                 config.SetValue(AO.ON.bbQ(23786), Name, fullpath);
                 using (MediaLibrary lib = MediaLibrary.Create(fullpath, 0, false, true, false, false))
@@ -730,13 +730,13 @@ namespace ProppFrexx
 
         public void LoadSongHistory()
         {
-            if (string.IsNullOrEmpty(xP.Ga.wuu.ConfigFileSongHistory) || _songHistory == null)
+            if (string.IsNullOrEmpty(xP.Ga.Config.ConfigFileSongHistory) || _songHistory == null)
             {
                 return;
             }
             try
             {
-                ProfileConfig config = new ProfileConfig(xP.Ga.wuu.ConfigFileSongHistory);
+                ProfileConfig config = new ProfileConfig(xP.Ga.Config.ConfigFileSongHistory);
                 string path = config.GetValue(AO.ON.bbQ(23786), Name, string.Empty);
                 if (!string.IsNullOrEmpty(path))
                 {
@@ -873,9 +873,9 @@ namespace ProppFrexx
             }
             if (flag && checkGlobalHistory)
             {
-                if (xP.Ga.wuu.SCHEDULER_GlobalSongHistory > 0)
+                if (xP.Ga.Config.SCHEDULER_GlobalSongHistory > 0)
                 {
-                    if (xP.Ga.DoH(entry))
+                    if (xP.Ga.UpdateEntry(entry))
                     {
                         try
                         {
@@ -1071,7 +1071,7 @@ namespace ProppFrexx
             }
             else
             {
-                RemoveTAGDataOnly = !xP.Ga.wuu.ForceMetaDataReading || (string.IsNullOrEmpty(xP.Ga.wuu.UseMetaDataDatabase) && !xP.Ga.wuu.UseMetaDataFile);
+                RemoveTAGDataOnly = !xP.Ga.Config.ForceMetaDataReading || (string.IsNullOrEmpty(xP.Ga.Config.UseMetaDataDatabase) && !xP.Ga.Config.UseMetaDataFile);
             }
             ResultCaption = string.Format(AO.ON.bbQ(25014), (isCartwall ? AO.ON.bbQ(25090) : AO.ON.bbQ(25076)));
             LibName = lib.Name;

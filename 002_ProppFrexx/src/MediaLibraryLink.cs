@@ -52,7 +52,7 @@ namespace ProppFrexx
             get
             {
                 int result = -1;
-                MediaLibrary mediaLibrary = xP.Ga.RoS(_filename);
+                MediaLibrary mediaLibrary = xP.Ga.GetLibrary(_filename);
                 if (mediaLibrary != null)
                 {
                     result = mediaLibrary.TrackCount;
@@ -66,7 +66,7 @@ namespace ProppFrexx
             MediaLibrary result = null;
             if (!isCartwall)
             {
-                result = xP.Ga.uo8(this);
+                result = xP.Ga.GetLibraryFromLink(this);
             }
             return result;
         }

@@ -30,7 +30,7 @@ namespace ProppFrexx
 			client = new RemoteMediaLibraryClient(parts[0], port, parts[2], parts.Length > 4 ? parts[4] : "", port2);
 		}
 
-		public string LocalStoragePath { get { return xP.Ga.wuu.RemoteLib_TmpPath; } }
+		public string LocalStoragePath { get { return xP.Ga.Config.RemoteLib_TmpPath; } }
 
 		public override List<MediaEntry> Tracks { get { return tracks; } }
 

@@ -16,7 +16,7 @@ namespace ProppFrexx
 			Text = "Media libraries";
 			StartPosition = FormStartPosition.CenterParent;
 			ClientSize = new Size(360, 300);
-			foreach (MediaLibrary lib in xP.Ga.uuW.Values)
+			foreach (MediaLibrary lib in xP.Ga.Libraries.Values)
 				list.Items.Add(new MediaLibraryLink(lib));
 			FlowLayoutPanel buttons = new FlowLayoutPanel { Dock = DockStyle.Bottom, FlowDirection = FlowDirection.RightToLeft, Height = 34 };
 			Button cancel = new Button { Text = "Cancel", DialogResult = DialogResult.Cancel };

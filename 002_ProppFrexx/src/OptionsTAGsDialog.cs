@@ -14,40 +14,40 @@ namespace ProppFrexx
 
         private void OptionsTAGsDialog_Load(object sender, EventArgs e)
         {
-            checkEditSaveRiffBext.Checked = xP.Ga.wuu.SaveRiffBext;
-            checkEditSaveRiffCart.Checked = xP.Ga.wuu.SaveRiffCart;
-            checkEditUseBrokenLatin1.Checked = xP.Ga.wuu.UseBrokenLatin1;
-            checkEditUseRiffInfoUTF8.Checked = xP.Ga.wuu.UseRiffInfoUTF8;
-            checkEditUseFolderAsAlbum.Checked = xP.Ga.wuu.UseFolderAsAlbumDefault;
-            checkEditForceMetaDataReading.Checked = xP.Ga.wuu.ForceMetaDataReading;
-            checkEditIgnoreOlderMetaDataFile.Checked = xP.Ga.wuu.IgnoreOlderMetaDataFile;
-            checkedComboBoxEditAutoSaveWhat.SetEditValue(xP.Ga.wuu.AutoSaveEventDataWhat);
-            checkEditReadMetaDataFile.Checked = xP.Ga.wuu.mAirListReadMetaDataFile;
-            checkEditReadMetaDataTAG.Checked = xP.Ga.wuu.mAirListReadMetaDataTAG;
-            buttonEditJMDMetaDataFolder.Text = xP.Ga.wuu.JMDMetaDataFolder;
-            checkEditBSIReadMetaDataTAG.Checked = xP.Ga.wuu.BSIReadMetaDataTAG;
-            checkEditBWFReadCARTInfo.Checked = xP.Ga.wuu.BWFReadCARTInfo;
-            checkEditRadioDJReadMetaDataTAG.Checked = xP.Ga.wuu.radioDJReadMetaDataTAG;
-            checkEditRadioBOSSReadMetaDataTAG.Checked = xP.Ga.wuu.RadioBOSSReadMetaDataTAG;
+            checkEditSaveRiffBext.Checked = xP.Ga.Config.SaveRiffBext;
+            checkEditSaveRiffCart.Checked = xP.Ga.Config.SaveRiffCart;
+            checkEditUseBrokenLatin1.Checked = xP.Ga.Config.UseBrokenLatin1;
+            checkEditUseRiffInfoUTF8.Checked = xP.Ga.Config.UseRiffInfoUTF8;
+            checkEditUseFolderAsAlbum.Checked = xP.Ga.Config.UseFolderAsAlbumDefault;
+            checkEditForceMetaDataReading.Checked = xP.Ga.Config.ForceMetaDataReading;
+            checkEditIgnoreOlderMetaDataFile.Checked = xP.Ga.Config.IgnoreOlderMetaDataFile;
+            checkedComboBoxEditAutoSaveWhat.SetEditValue(xP.Ga.Config.AutoSaveEventDataWhat);
+            checkEditReadMetaDataFile.Checked = xP.Ga.Config.mAirListReadMetaDataFile;
+            checkEditReadMetaDataTAG.Checked = xP.Ga.Config.mAirListReadMetaDataTAG;
+            buttonEditJMDMetaDataFolder.Text = xP.Ga.Config.JMDMetaDataFolder;
+            checkEditBSIReadMetaDataTAG.Checked = xP.Ga.Config.BSIReadMetaDataTAG;
+            checkEditBWFReadCARTInfo.Checked = xP.Ga.Config.BWFReadCARTInfo;
+            checkEditRadioDJReadMetaDataTAG.Checked = xP.Ga.Config.radioDJReadMetaDataTAG;
+            checkEditRadioBOSSReadMetaDataTAG.Checked = xP.Ga.Config.RadioBOSSReadMetaDataTAG;
         }
 
         private void simpleButtonOK_Click(object sender, EventArgs e)
         {
-            xP.Ga.wuu.SaveRiffBext = checkEditSaveRiffBext.Checked;
-            xP.Ga.wuu.SaveRiffCart = checkEditSaveRiffCart.Checked;
-            xP.Ga.wuu.UseBrokenLatin1 = checkEditUseBrokenLatin1.Checked;
-            xP.Ga.wuu.UseRiffInfoUTF8 = checkEditUseRiffInfoUTF8.Checked;
-            xP.Ga.wuu.UseFolderAsAlbumDefault = checkEditUseFolderAsAlbum.Checked;
-            xP.Ga.wuu.ForceMetaDataReading = checkEditForceMetaDataReading.Checked;
-            xP.Ga.wuu.IgnoreOlderMetaDataFile = checkEditIgnoreOlderMetaDataFile.Checked;
-            xP.Ga.wuu.AutoSaveEventDataWhat = (AutoSaveMetaDataWhat)checkedComboBoxEditAutoSaveWhat.EditValue;
-            xP.Ga.wuu.mAirListReadMetaDataFile = checkEditReadMetaDataFile.Checked;
-            xP.Ga.wuu.mAirListReadMetaDataTAG = checkEditReadMetaDataTAG.Checked;
-            xP.Ga.wuu.JMDMetaDataFolder = buttonEditJMDMetaDataFolder.Text;
-            xP.Ga.wuu.BSIReadMetaDataTAG = checkEditBSIReadMetaDataTAG.Checked;
-            xP.Ga.wuu.BWFReadCARTInfo = checkEditBWFReadCARTInfo.Checked;
-            xP.Ga.wuu.radioDJReadMetaDataTAG = checkEditRadioDJReadMetaDataTAG.Checked;
-            xP.Ga.wuu.RadioBOSSReadMetaDataTAG = checkEditRadioBOSSReadMetaDataTAG.Checked;
+            xP.Ga.Config.SaveRiffBext = checkEditSaveRiffBext.Checked;
+            xP.Ga.Config.SaveRiffCart = checkEditSaveRiffCart.Checked;
+            xP.Ga.Config.UseBrokenLatin1 = checkEditUseBrokenLatin1.Checked;
+            xP.Ga.Config.UseRiffInfoUTF8 = checkEditUseRiffInfoUTF8.Checked;
+            xP.Ga.Config.UseFolderAsAlbumDefault = checkEditUseFolderAsAlbum.Checked;
+            xP.Ga.Config.ForceMetaDataReading = checkEditForceMetaDataReading.Checked;
+            xP.Ga.Config.IgnoreOlderMetaDataFile = checkEditIgnoreOlderMetaDataFile.Checked;
+            xP.Ga.Config.AutoSaveEventDataWhat = (AutoSaveMetaDataWhat)checkedComboBoxEditAutoSaveWhat.EditValue;
+            xP.Ga.Config.mAirListReadMetaDataFile = checkEditReadMetaDataFile.Checked;
+            xP.Ga.Config.mAirListReadMetaDataTAG = checkEditReadMetaDataTAG.Checked;
+            xP.Ga.Config.JMDMetaDataFolder = buttonEditJMDMetaDataFolder.Text;
+            xP.Ga.Config.BSIReadMetaDataTAG = checkEditBSIReadMetaDataTAG.Checked;
+            xP.Ga.Config.BWFReadCARTInfo = checkEditBWFReadCARTInfo.Checked;
+            xP.Ga.Config.radioDJReadMetaDataTAG = checkEditRadioDJReadMetaDataTAG.Checked;
+            xP.Ga.Config.RadioBOSSReadMetaDataTAG = checkEditRadioBOSSReadMetaDataTAG.Checked;
         }
 
         private void buttonEditJMDMetaDataFolder_ButtonClick(object sender, DevExpress.XtraEditors.Controls.ButtonPressedEventArgs e)

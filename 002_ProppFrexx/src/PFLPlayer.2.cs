@@ -171,7 +171,7 @@ namespace ProppFrexx
 
             // Track-Daten sichern/speichern
             if (pkz != SaveMetaDataType.SAVE_NONE) {
-                if (xP.Ga.wuu.AutoSaveEventDataTAG && ELB != null && ELB.TAGs != null)
+                if (xP.Ga.Config.AutoSaveEventDataTAG && ELB != null && ELB.TAGs != null)
                 {
                     pkz |= SaveMetaDataType.SAVE_METADATA;
                     ELB.TAGs.proppfrexx = ELB.SaveMetaDataToString(System.Text.Encoding.UTF8, true, false);

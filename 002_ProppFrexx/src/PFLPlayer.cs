@@ -186,7 +186,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 					{
 						if (this.XLy == null && this.HasSource)
 						{
-							bool flag = this.xP.Ga.wuu.ReplayGainAutoCalc && (!this.TrackHasReplayGain || !this.TrackHasReplayGainPeak);
+							bool flag = this.xP.Ga.Config.ReplayGainAutoCalc && (!this.TrackHasReplayGain || !this.TrackHasReplayGainPeak);
 							this.IaJ(ref flag);
 							if (flag)
 							{
@@ -434,7 +434,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.CueIn = num;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -449,7 +449,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 						{
 							bool num2 = this.gkb;
 							this.gkb = true;
-							MixingConfig mixingConfig = this.xP.Ga.Vu2.MixingConfigs[this.ELB.EntryType];
+							MixingConfig mixingConfig = this.xP.Ga.MixingConfig.MixingConfigs[this.ELB.EntryType];
 							if (this.JLV)
 							{
 								if (this.IsFullLevelPositionSet && this.gLH > this.zL6)
@@ -502,7 +502,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.CueIn = -1.0;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -586,7 +586,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 						{
 							this.ELB.FullLevel = num;
 						}
-						if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 						{
 							this.pkz |= SaveMetaDataType.SAVE_METADATA;
 						}
@@ -611,7 +611,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 						{
 							this.ELB.FullLevel = -1.0;
 						}
-						if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 						{
 							this.pkz |= SaveMetaDataType.SAVE_METADATA;
 						}
@@ -710,7 +710,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 						{
 							this.ELB.Ramp = num;
 						}
-						if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 						{
 							this.pkz |= SaveMetaDataType.SAVE_METADATA;
 						}
@@ -734,7 +734,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 						{
 							this.ELB.Ramp = -1.0;
 						}
-						if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 						{
 							this.pkz |= SaveMetaDataType.SAVE_METADATA;
 						}
@@ -869,7 +869,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.Ramp2 = num;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -893,7 +893,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.Ramp2 = -1.0;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -980,7 +980,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.Outro = num;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -1005,7 +1005,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.Outro = double.MaxValue;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -1097,7 +1097,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.FadeOut = num;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}
@@ -1122,7 +1122,7 @@ public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
 							{
 								this.ELB.FadeOut = double.MaxValue;
 							}
-							if (this.xP.Ga.wuu.AutoSaveEventDataTAG)
+							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
 							{
 								this.pkz |= SaveMetaDataType.SAVE_METADATA;
 							}

@@ -33,9 +33,9 @@ namespace ProppFrexx
         {
             base.OnLoad(e);
 
-            ProppFrexx.xP.Ga.Loa(this, null);
+            ProppFrexx.xP.Ga.LoadFormSettings(this, null);
 
-            PFRestriction.LoadRuleSetList(ProppFrexx.xP.Ga.wuu.ConfigFilePFRRuleSets);
+            PFRestriction.LoadRuleSetList(ProppFrexx.xP.Ga.Config.ConfigFilePFRRuleSets);
 
             LoadRuleSets();
         }
@@ -57,9 +57,9 @@ namespace ProppFrexx
         {
             base.OnClosing(e);
 
-            PFRestriction.SaveRuleSetList(ProppFrexx.xP.Ga.wuu.ConfigFilePFRRuleSets);
+            PFRestriction.SaveRuleSetList(ProppFrexx.xP.Ga.Config.ConfigFilePFRRuleSets);
 
-            ProppFrexx.xP.Ga.zoR(this, null);
+            ProppFrexx.xP.Ga.SaveFormSettings(this, null);
         }
 
         private void simpleButtonNew_Click(object sender, System.EventArgs e)

@@ -89,7 +89,7 @@ namespace ProppFrexx
         private void TrackEventCommands_FormClosing(object sender, FormClosingEventArgs e)
         {
             // tell the main form to stop quick monitoring the file from the dialog
-            xP.Ga.Cu6.DoQuickMonitorCheckAndEject(this.buttonFilename.Text);
+            xP.Ga.MainForm.DoQuickMonitorCheckAndEject(this.buttonFilename.Text);
         }
 
         private void okay_Click(object sender, EventArgs e)
@@ -158,26 +158,26 @@ namespace ProppFrexx
                 // preview the chosen file
                 if (!string.IsNullOrEmpty(buttonFilename.Text))
                 {
-                    xP.Ga.Cu6.DoQuickMonitor(buttonFilename.Text, true);
+                    xP.Ga.MainForm.DoQuickMonitor(buttonFilename.Text, true);
                 }
             }
             else
             {
                 // set up the dialog from the stored props
-                xP.Ga.Cu6.openFileDialog.Title = AO.ON.bbQ(224382);
-                xP.Ga.Cu6.openFileDialog.Filter = xP.Ga.yuH;
-                xP.Ga.Cu6.openFileDialog.Multiselect = false;
-                xP.Ga.Cu6.openFileDialog.FileName = buttonFilename.Text;
+                xP.Ga.MainForm.openFileDialog.Title = AO.ON.bbQ(224382);
+                xP.Ga.MainForm.openFileDialog.Filter = xP.Ga.SupportedFileFilter;
+                xP.Ga.MainForm.openFileDialog.Multiselect = false;
+                xP.Ga.MainForm.openFileDialog.FileName = buttonFilename.Text;
 
                 if (!string.IsNullOrEmpty(buttonFilename.Text))
                 {
-                    xP.Ga.Cu6.openFileDialog.InitialDirectory = Path.GetDirectoryName(buttonFilename.Text);
+                    xP.Ga.MainForm.openFileDialog.InitialDirectory = Path.GetDirectoryName(buttonFilename.Text);
                 }
 
                 // show the dialog
-                if (DialogResult.OK == xP.Ga.Cu6.openFileDialog.ShowDialog(this))
+                if (DialogResult.OK == xP.Ga.MainForm.openFileDialog.ShowDialog(this))
                 {
-                    buttonFilename.Text = xP.Ga.Cu6.openFileDialog.FileName;
+                    buttonFilename.Text = xP.Ga.MainForm.openFileDialog.FileName;
                 }
                 else
                 {

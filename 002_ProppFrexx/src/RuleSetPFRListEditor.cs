@@ -83,7 +83,7 @@ namespace ProppFrexx
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            xP.Ga.Loa(this, null);
+            xP.Ga.LoadFormSettings(this, null);
 
             // populate formatted rule list
             FillRules();
@@ -145,7 +145,7 @@ namespace ProppFrexx
             }
 
             base.OnClosing(e);
-            xP.Ga.zoR(this, null);
+            xP.Ga.SaveFormSettings(this, null);
         }
 
         private void textEditName_Validating(object sender, CancelEventArgs e)

@@ -487,7 +487,7 @@ namespace ProppFrexx
 			{
 				if (ELB.IsAudioFile)
 				{
-					zkQ = (ELB.IsURL ? PlayerHelper.CreateSourceStream(ELB.Filename, true, 44100) : PlayerHelper.CreateSourceStreamTryMemory(ELB.Filename, ref Ikj, xP.Ga.wuu.AUDIO_LoadToMemoryLimitPlayer));
+					zkQ = (ELB.IsURL ? PlayerHelper.CreateSourceStream(ELB.Filename, true, 44100) : PlayerHelper.CreateSourceStreamTryMemory(ELB.Filename, ref Ikj, xP.Ga.Config.AUDIO_LoadToMemoryLimitPlayer));
 					if (zkQ != 0)
 					{
 						ikY = Un4seen.Bass.Bass.BASS_ChannelGetInfo(zkQ);
@@ -546,7 +546,7 @@ namespace ProppFrexx
 						BeginInvoke((MethodInvoker)delegate
 						{
 							ELB.Title = ELB.PlaylistName;
-							ELB.Genre = xP.Ga.Cu6.LibraryCulture.Music;
+							ELB.Genre = xP.Ga.MainForm.LibraryCulture.Music;
 						});
 					}
 				}
@@ -607,9 +607,9 @@ namespace ProppFrexx
 											ELB.BPM = result3;
 										}
 									}
-									if (wLS != null && xP.Ga.Cu6.CurrentExplorer != null)
+									if (wLS != null && xP.Ga.MainForm.CurrentExplorer != null)
 									{
-										xP.Ga.Cu6.CurrentExplorer.UpdatePlaylistTAGs(wLS);
+										xP.Ga.MainForm.CurrentExplorer.UpdatePlaylistTAGs(wLS);
 									}
 								}
 							}
@@ -669,7 +669,7 @@ namespace ProppFrexx
 									{
 										if (!UIHelper.ApplicationIsTerminating)
 										{
-											xP.Ga.Cu6.PFLPeakMeterPanel.SetArtTitle(text, text2);
+											xP.Ga.MainForm.PFLPeakMeterPanel.SetArtTitle(text, text2);
 										}
 									});
 								}
@@ -718,10 +718,10 @@ namespace ProppFrexx
 					ban();
 					if (ELB.IsAudioFile)
 					{
-						bool autoCalcRG = xP.Ga.wuu.ReplayGainAutoCalc && (!TrackHasReplayGain || !TrackHasReplayGainPeak);
-						if (!autoCalcRG && TrackHasReplayGain && ELB.ReplayGain > xP.Ga.wuu.ReplayGainMaximum)
+						bool autoCalcRG = xP.Ga.Config.ReplayGainAutoCalc && (!TrackHasReplayGain || !TrackHasReplayGainPeak);
+						if (!autoCalcRG && TrackHasReplayGain && ELB.ReplayGain > xP.Ga.Config.ReplayGainMaximum)
 						{
-							xP.Ga.wuu.ReplayGainMaximum = ELB.ReplayGain;
+							xP.Ga.Config.ReplayGainMaximum = ELB.ReplayGain;
 						}
 						if (wf == null)
 						{

@@ -42,7 +42,7 @@ namespace ProppFrexx
 
                     if (this.u5t.Image != null && this.IcV.Checked)
                     {
-                        if (!xP.Ga.wuu.CoverSaveAsTAG)
+                        if (!xP.Ga.Config.CoverSaveAsTAG)
                         {
                             this.l5J.Checked = true;
                         }
@@ -69,7 +69,7 @@ namespace ProppFrexx
 
             if (this.IcV.Checked)
             {
-                if (!xP.Ga.wuu.CoverSaveAsTAG)
+                if (!xP.Ga.Config.CoverSaveAsTAG)
                 {
                     this.l5J.Checked = true;
                 }
@@ -111,7 +111,7 @@ namespace ProppFrexx
                         else if (this.D5U.Checked)
                         {
                             cover = Path.Combine(
-                                Path.GetDirectoryName(entry.Filename), xP.Ga.loi(this.EsM.Text, false, MY.Variable01.vY9llg(6844)));
+                                Path.GetDirectoryName(entry.Filename), xP.Ga.SanitizeFileName(this.EsM.Text, false, MY.Variable01.vY9llg(6844)));
                         }
 
                         if (File.Exists(cover))
@@ -141,7 +141,7 @@ namespace ProppFrexx
                     else if (this.D5U.Checked && !string.IsNullOrEmpty(this.EsM.Text))
                     {
                         cover = Path.Combine(
-                            Path.GetDirectoryName(entry.Filename), xP.Ga.loi(this.EsM.Text, false, MY.Variable01.vY9llg(6844)));
+                            Path.GetDirectoryName(entry.Filename), xP.Ga.SanitizeFileName(this.EsM.Text, false, MY.Variable01.vY9llg(6844)));
                     }
 
                     string description = MY.Variable01.vY9llg(6845);
@@ -200,7 +200,7 @@ namespace ProppFrexx
 
                     if (this.u5t.Image != null && this.IcV.Checked)
                     {
-                        if (!xP.Ga.wuu.CoverSaveAsTAG)
+                        if (!xP.Ga.Config.CoverSaveAsTAG)
                         {
                             this.l5J.Checked = true;
                         }
@@ -540,7 +540,7 @@ namespace ProppFrexx
                     this.qsc.TAGs.proppfrexx = string.Empty;
                     this._what |= SaveMetaDataType.SAVE_METADATA;
 
-                    if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                    if (xP.Ga.Config.AutoSaveEventDataTAG)
                     {
                         XtraMessageBox.Show(this,
                                MY.Variable01.vY9llg(6870), MY.Variable01.vY9llg(6871), MessageBoxButtons.OK);
@@ -574,7 +574,7 @@ namespace ProppFrexx
             this.TUP();
             if (this.qsc.SaveMetaDataToFile(true))
             {
-                xP.Ga.Cu6.ShowAlertWindow(MY.Variable01.vY9llg(6873),
+                xP.Ga.MainForm.ShowAlertWindow(MY.Variable01.vY9llg(6873),
                     MY.Variable01.vY9llg(6874), 7);
             }
             else
@@ -591,7 +591,7 @@ namespace ProppFrexx
 
             if (this.qsc.RemoveMetaDataFile())
             {
-                xP.Ga.Cu6.ShowAlertWindow(MY.Variable01.vY9llg(6876),
+                xP.Ga.MainForm.ShowAlertWindow(MY.Variable01.vY9llg(6876),
                     MY.Variable01.vY9llg(6877), 7);
             }
             else
@@ -654,14 +654,14 @@ namespace ProppFrexx
                 this.qsc.TAGs.proppfrexx = string.Empty;
                 this._what |= SaveMetaDataType.SAVE_METADATA;
 
-                if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                if (xP.Ga.Config.AutoSaveEventDataTAG)
                 {
                     XtraMessageBox.Show(this,
                            MY.Variable01.vY9llg(6870), MY.Variable01.vY9llg(6871), MessageBoxButtons.OK);
                 }
                 else
                 {
-                    xP.Ga.Cu6.ShowAlertWindow(MY.Variable01.vY9llg(6871), MY.Variable01.vY9llg(6872), 7);
+                    xP.Ga.MainForm.ShowAlertWindow(MY.Variable01.vY9llg(6871), MY.Variable01.vY9llg(6872), 7);
                 }
             }
         }
@@ -672,7 +672,7 @@ namespace ProppFrexx
             {
                 this.qsc.TAGs.proppfrexx = this.qsc.SaveMetaDataToString(
                     System.Text.Encoding.UTF8, true, false);
-                xP.Ga.Cu6.ShowAlertWindow(MY.Variable01.vY9llg(6869), MY.Variable01.vY9llg(6868), 7);
+                xP.Ga.MainForm.ShowAlertWindow(MY.Variable01.vY9llg(6869), MY.Variable01.vY9llg(6868), 7);
             }
         }
 

@@ -558,7 +558,7 @@ namespace ProppFrexx
                     this.curCI.CueOut = this.ConvertToDouble(this.txtCueOut.Text, Double.MaxValue);
                 }
 
-                MixingConfig config = xP.Ga.Vu2.MixingConfigs[this.entryInfo.EntryType];
+                MixingConfig config = xP.Ga.MixingConfig.MixingConfigs[this.entryInfo.EntryType];
                 if (saveLH)
                 {
                     PlayerHelper.ValidateCuePoint(this.entryInfo, this.curCI, config, true);

@@ -120,8 +120,8 @@ namespace ProppFrexx
         // TAG values proposed from the file name by the options' file name pattern; saving takes them over.
         private void ProposeTAGs()
         {
-            if (qsc == null || string.IsNullOrEmpty(qsc.Filename) || string.IsNullOrEmpty(xP.Ga.wuu.FilenameToTAGPattern)) return;
-            foreach (KeyValuePair<string, string> macro in FileComparer.ParseFilenameByMacros(qsc.Filename, xP.Ga.wuu.FilenameToTAGPattern))
+            if (qsc == null || string.IsNullOrEmpty(qsc.Filename) || string.IsNullOrEmpty(xP.Ga.Config.FilenameToTAGPattern)) return;
+            foreach (KeyValuePair<string, string> macro in FileComparer.ParseFilenameByMacros(qsc.Filename, xP.Ga.Config.FilenameToTAGPattern))
             {
                 switch (macro.Key)
                 {

@@ -197,12 +197,12 @@ namespace ProppFrexx
 
 		private void LoadRuleSets()
 		{
-			if (string.IsNullOrEmpty(xP.Ga.wuu.ConfigFilePFRRuleSets))
+			if (string.IsNullOrEmpty(xP.Ga.Config.ConfigFilePFRRuleSets))
 			{
 				SelectRuleSetFile();
 				return;
 			}
-			PFRestriction.LoadRuleSetList(xP.Ga.wuu.ConfigFilePFRRuleSets);
+			PFRestriction.LoadRuleSetList(xP.Ga.Config.ConfigFilePFRRuleSets);
 			FillRuleSetTokens();
 		}
 
@@ -225,11 +225,11 @@ namespace ProppFrexx
 				{
 					if (File.Exists(openFileDialog.FileName))
 					{
-						xP.Ga.wuu.ConfigFilePFRRuleSets = openFileDialog.FileName;
+						xP.Ga.Config.ConfigFilePFRRuleSets = openFileDialog.FileName;
 					}
 					try
 					{
-						PFRestriction.LoadRuleSetList(xP.Ga.wuu.ConfigFilePFRRuleSets);
+						PFRestriction.LoadRuleSetList(xP.Ga.Config.ConfigFilePFRRuleSets);
 						FillRuleSetTokens();
 					}
 					catch (System.Exception ex)
@@ -258,7 +258,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListGenreAutoEdit)
+			if (xP.Ga.Config.ListGenreAutoEdit)
 			{
 				I55.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				I55.Properties.ShowRemoveTokenButtons = true;
@@ -274,7 +274,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListGroupingAutoEdit)
+			if (xP.Ga.Config.ListGroupingAutoEdit)
 			{
 				gcE.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				gcE.Properties.ShowRemoveTokenButtons = true;
@@ -290,7 +290,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListMoodAutoEdit)
+			if (xP.Ga.Config.ListMoodAutoEdit)
 			{
 				Bce.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				Bce.Properties.ShowRemoveTokenButtons = true;
@@ -306,7 +306,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListStyleAutoEdit)
+			if (xP.Ga.Config.ListStyleAutoEdit)
 			{
 				k38.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				k38.Properties.ShowRemoveTokenButtons = true;
@@ -322,7 +322,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListEnergyAutoEdit)
+			if (xP.Ga.Config.ListEnergyAutoEdit)
 			{
 				F3S.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				F3S.Properties.ShowRemoveTokenButtons = true;
@@ -338,7 +338,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListGenderAutoEdit)
+			if (xP.Ga.Config.ListGenderAutoEdit)
 			{
 				t3O.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				t3O.Properties.ShowRemoveTokenButtons = true;
@@ -354,7 +354,7 @@ namespace ProppFrexx
 					});
 				}
 			}
-			if (xP.Ga.wuu.ListCountryAutoEdit)
+			if (xP.Ga.Config.ListCountryAutoEdit)
 			{
 				T3L.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
 				T3L.Properties.ShowRemoveTokenButtons = true;
@@ -363,37 +363,37 @@ namespace ProppFrexx
 
 		private void SaveTokenLists()
 		{
-			if (xP.Ga.wuu.ListGenreAutoEdit)
+			if (xP.Ga.Config.ListGenreAutoEdit)
 			{
 				xP.Ga.toN(I55.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.NDq();
 			}
-			if (xP.Ga.wuu.ListGroupingAutoEdit)
+			if (xP.Ga.Config.ListGroupingAutoEdit)
 			{
 				xP.Ga.moY(gcE.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.kDP();
 			}
-			if (xP.Ga.wuu.ListMoodAutoEdit)
+			if (xP.Ga.Config.ListMoodAutoEdit)
 			{
 				xP.Ga.MoM(Bce.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.hDM();
 			}
-			if (xP.Ga.wuu.ListStyleAutoEdit)
+			if (xP.Ga.Config.ListStyleAutoEdit)
 			{
 				xP.Ga.Po1(k38.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.bDw();
 			}
-			if (xP.Ga.wuu.ListEnergyAutoEdit)
+			if (xP.Ga.Config.ListEnergyAutoEdit)
 			{
 				xP.Ga.Moz(F3S.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.rD9();
 			}
-			if (xP.Ga.wuu.ListGenderAutoEdit)
+			if (xP.Ga.Config.ListGenderAutoEdit)
 			{
 				xP.Ga.Hud(t3O.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.BoI();
 			}
-			if (xP.Ga.wuu.ListCountryAutoEdit)
+			if (xP.Ga.Config.ListCountryAutoEdit)
 			{
 				xP.Ga.KuT(T3L.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.bDz();

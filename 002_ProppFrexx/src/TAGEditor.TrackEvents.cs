@@ -254,7 +254,7 @@ namespace ProppFrexx
                 qs3.RemoveMixerSource(dsF);
                 Bass.BASS_ChannelSetPosition(dsF, Bass.BASS_ChannelSeconds2Bytes(dsF, pos));
                 BASSFlag flags = BASSFlag.BASS_DEFAULT;
-                if (xP.Ga.wuu.AUDIO_Downmix)
+                if (xP.Ga.Config.AUDIO_Downmix)
                 {
                     flags |= BASSFlag.BASS_MIXER_DOWNMIX;
                 }
@@ -323,7 +323,7 @@ namespace ProppFrexx
                         if (msk != 0)
                         {
                             BASSFlag fla = BASSFlag.BASS_STREAM_AUTOFREE;
-                            if (xP.Ga.wuu.AUDIO_Downmix)
+                            if (xP.Ga.Config.AUDIO_Downmix)
                             {
                                 fla |= BASSFlag.BASS_MIXER_DOWNMIX;
                             }
@@ -537,11 +537,11 @@ namespace ProppFrexx
         }
 
         private void InsertSound(double pos) {
-            xP.Ga.Cu6.openFileDialog.Title = Messages.GetString(192308);
-            xP.Ga.Cu6.openFileDialog.Filter = xP.Ga.yuH;
-            xP.Ga.Cu6.openFileDialog.Multiselect = false;
-            if (DialogResult.OK == xP.Ga.Cu6.openFileDialog.ShowDialog(this)) {
-                MediaEntry newMediaEntry = new MediaEntry(xP.Ga.Cu6.openFileDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.Cu6.openFileDialog.FileName), TimeSpan.FromSeconds(-1));
+            xP.Ga.MainForm.openFileDialog.Title = Messages.GetString(192308);
+            xP.Ga.MainForm.openFileDialog.Filter = xP.Ga.SupportedFileFilter;
+            xP.Ga.MainForm.openFileDialog.Multiselect = false;
+            if (DialogResult.OK == xP.Ga.MainForm.openFileDialog.ShowDialog(this)) {
+                MediaEntry newMediaEntry = new MediaEntry(xP.Ga.MainForm.openFileDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.MainForm.openFileDialog.FileName), TimeSpan.FromSeconds(-1));
                 if (newMediaEntry != null && newMediaEntry.Trackname != null && newMediaEntry.IsAudioFile) {
                     ChangeEvent(pos, pos, TrackEventType.TrackInsert, newMediaEntry);
                     FillTrackEventList();
@@ -550,8 +550,8 @@ namespace ProppFrexx
         }
 
         private void InsertPlaylist(double pos) {
-            if (DialogResult.OK == xP.Ga.Cu6.openPlaylistDialog.ShowDialog(this)) {
-                MediaEntry newMediaEntry = new MediaEntry(xP.Ga.Cu6.openPlaylistDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.Cu6.openPlaylistDialog.FileName), TimeSpan.FromSeconds(-1));
+            if (DialogResult.OK == xP.Ga.MainForm.openPlaylistDialog.ShowDialog(this)) {
+                MediaEntry newMediaEntry = new MediaEntry(xP.Ga.MainForm.openPlaylistDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.MainForm.openPlaylistDialog.FileName), TimeSpan.FromSeconds(-1));
                 if (newMediaEntry != null && newMediaEntry.IsEmbeddedPlaylist) {
                     ChangeEvent(pos, pos, TrackEventType.PlaylistInsert, newMediaEntry.Filename);
                     FillTrackEventList();
@@ -719,17 +719,17 @@ namespace ProppFrexx
         {
             if (sender is DevExpress.XtraEditors.ButtonEdit button)
             {
-                xP.Ga.Cu6.openFileDialog.Title = Messages.GetString(192308);
-                xP.Ga.Cu6.openFileDialog.Filter = xP.Ga.yuH;
-                xP.Ga.Cu6.openFileDialog.Multiselect = false;
-                xP.Ga.Cu6.openFileDialog.FileName = button.EditValue as string;
-                if (!string.IsNullOrEmpty(xP.Ga.Cu6.openFileDialog.FileName))
+                xP.Ga.MainForm.openFileDialog.Title = Messages.GetString(192308);
+                xP.Ga.MainForm.openFileDialog.Filter = xP.Ga.SupportedFileFilter;
+                xP.Ga.MainForm.openFileDialog.Multiselect = false;
+                xP.Ga.MainForm.openFileDialog.FileName = button.EditValue as string;
+                if (!string.IsNullOrEmpty(xP.Ga.MainForm.openFileDialog.FileName))
                 {
-                    xP.Ga.Cu6.openFileDialog.InitialDirectory = Path.GetDirectoryName(xP.Ga.Cu6.openFileDialog.FileName);
+                    xP.Ga.MainForm.openFileDialog.InitialDirectory = Path.GetDirectoryName(xP.Ga.MainForm.openFileDialog.FileName);
                 }
-                if (DialogResult.OK == xP.Ga.Cu6.openFileDialog.ShowDialog(this))
+                if (DialogResult.OK == xP.Ga.MainForm.openFileDialog.ShowDialog(this))
                 {
-                    MediaEntry newMediaEntry = new MediaEntry(xP.Ga.Cu6.openFileDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.Cu6.openFileDialog.FileName), TimeSpan.FromSeconds(-1));
+                    MediaEntry newMediaEntry = new MediaEntry(xP.Ga.MainForm.openFileDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.MainForm.openFileDialog.FileName), TimeSpan.FromSeconds(-1));
                     if (newMediaEntry != null && newMediaEntry.Trackname != null && newMediaEntry.IsAudioFile)
                     {
                         button.EditValue = newMediaEntry.Filename;
@@ -744,14 +744,14 @@ namespace ProppFrexx
         {
             if (sender is DevExpress.XtraEditors.ButtonEdit button)
             {
-                xP.Ga.Cu6.openPlaylistDialog.FileName = button.EditValue as string;
-                if (!string.IsNullOrEmpty(xP.Ga.Cu6.openPlaylistDialog.FileName))
+                xP.Ga.MainForm.openPlaylistDialog.FileName = button.EditValue as string;
+                if (!string.IsNullOrEmpty(xP.Ga.MainForm.openPlaylistDialog.FileName))
                 {
-                    xP.Ga.Cu6.openPlaylistDialog.InitialDirectory = Path.GetDirectoryName(xP.Ga.Cu6.openPlaylistDialog.FileName);
+                    xP.Ga.MainForm.openPlaylistDialog.InitialDirectory = Path.GetDirectoryName(xP.Ga.MainForm.openPlaylistDialog.FileName);
                 }
-                if (DialogResult.OK == xP.Ga.Cu6.openPlaylistDialog.ShowDialog(this))
+                if (DialogResult.OK == xP.Ga.MainForm.openPlaylistDialog.ShowDialog(this))
                 {
-                    MediaEntry newMediaEntry = new MediaEntry(xP.Ga.Cu6.openPlaylistDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.Cu6.openPlaylistDialog.FileName), TimeSpan.FromSeconds(-1));
+                    MediaEntry newMediaEntry = new MediaEntry(xP.Ga.MainForm.openPlaylistDialog.FileName, Path.GetFileNameWithoutExtension(xP.Ga.MainForm.openPlaylistDialog.FileName), TimeSpan.FromSeconds(-1));
                     if (newMediaEntry != null && newMediaEntry.IsEmbeddedPlaylist)
                     {
                         button.EditValue = newMediaEntry.Filename;
@@ -825,7 +825,7 @@ namespace ProppFrexx
             {
                 StartCrossFadeAtThisPos(string.Empty);
                 Di1(K0k.Checked);
-                xP.Ga.Cu6.DoPFL(true, qsc, this, null);
+                xP.Ga.MainForm.DoPFL(true, qsc, this, null);
             }
         }
 

@@ -37,7 +37,7 @@ namespace ProppFrexx
             InitializeComponent();
             _explorer   = explorer;
             _selection  = selection;
-            comboBoxEditPattern.Text = xP.Ga.wuu.FilenameToTAGPattern;
+            comboBoxEditPattern.Text = xP.Ga.Config.FilenameToTAGPattern;
             if( _selection.Count > 0 )
             {
                 _currentIndex = 0;
@@ -61,7 +61,7 @@ namespace ProppFrexx
 
         private void buttonOK_Click( object sender, EventArgs e )
         {
-            xP.Ga.wuu.FilenameToTAGPattern = comboBoxEditPattern.Text;
+            xP.Ga.Config.FilenameToTAGPattern = comboBoxEditPattern.Text;
             if( _explorer != null && _selection.Count > 0 )
             {
                 TreeList tl = _selection[0].TreeList;

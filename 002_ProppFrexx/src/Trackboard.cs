@@ -20,7 +20,7 @@ namespace ProppFrexx
 			list.DoubleClick += delegate
 			{
 				if (list.SelectedItems.Count > 0)
-					xP.Ga.Cu6.DoQuickMonitor((MediaEntry)list.SelectedItems[0].Tag, true);
+					xP.Ga.MainForm.DoQuickMonitor((MediaEntry)list.SelectedItems[0].Tag, true);
 			};
 			Controls.Add(list);
 		}

@@ -122,14 +122,14 @@ namespace ProppFrexx
                         MediaEntry me = new MediaEntry(uri, PlayerHelper.GetFileNameWithoutExtension(uri), TimeSpan.FromSeconds(-1));
                         if (me != null && me.IsAudioFile)
                         {
-                            xP.Ga.Cu6.TrackBoardAdd(me);
+                            xP.Ga.MainForm.TrackBoardAdd(me);
                             e.Cancel = true;
                             return;
                         }
                     }
                     else if (Control.ModifierKeys == Keys.Alt) // ALT gedrueckt -> PlayNow
                     {
-                        xP.Ga.Cu6.DoQuickMonitor(uri, true);
+                        xP.Ga.MainForm.DoQuickMonitor(uri, true);
                         e.Cancel = true;
                     }
                 }
@@ -512,7 +512,7 @@ namespace ProppFrexx
             if (entry == null)
                 return;
 
-            WebResearchEntry research = xP.Ga.wuu.GetDefaultWebResearch();
+            WebResearchEntry research = xP.Ga.Config.GetDefaultWebResearch();
             if (research == null)
                 return;
 

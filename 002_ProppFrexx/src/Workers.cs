@@ -129,8 +129,8 @@ namespace ProppFrexx
 				return;
 			saveLibsOnEmpty = false;
 			List<MediaLibrary> libs;
-			lock (xP.Ga.uuW)
-				libs = new List<MediaLibrary>(xP.Ga.uuW.Values);
+			lock (xP.Ga.Libraries)
+				libs = new List<MediaLibrary>(xP.Ga.Libraries.Values);
 			foreach (MediaLibrary lib in libs)
 			{
 				if (lib.IsModified)

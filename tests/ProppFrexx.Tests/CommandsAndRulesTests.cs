@@ -105,7 +105,7 @@ namespace ProppFrexx.Tests
 		{
 			string file = Path.Combine(dir, "PFRestrictionRuleSets.xml");
 			File.WriteAllText(file, "<profile><section name=\"Weekend\"><entry name=\"Rule1\">00:00:00|00:00:00|65|0|0001-01-01|0001-01-01|True|z0</entry></section></profile>");
-			PFConfig config = xP.Ga.wuu;
+			PFConfig config = xP.Ga.Config;
 			string saved = config.ConfigFilePFRRuleSets;
 			config.ConfigFilePFRRuleSets = file;
 			try

@@ -182,7 +182,7 @@ namespace ProppFrexx.Tests
 				Focus("A/x.wav");
 				Click("OnItemCopy");
 				Assert.Equal(new[] { wav }, (string[])Clipboard.GetDataObject().GetData(DataFormats.FileDrop));
-				xP.Ga.Cu6.folderBrowserDialog.SelectedPath = P("C");
+				xP.Ga.MainForm.folderBrowserDialog.SelectedPath = P("C");
 				Directory.CreateDirectory(P("C"));
 				Reply(DialogResult.OK);
 				Click("CopyAll");
@@ -191,7 +191,7 @@ namespace ProppFrexx.Tests
 				Expand("B");
 				Expand("B/Sub Backup");
 				Focus("A/x.wav");
-				xP.Ga.Cu6.folderBrowserDialog.SelectedPath = P("B/Sub Backup");
+				xP.Ga.MainForm.folderBrowserDialog.SelectedPath = P("B/Sub Backup");
 				Reply(DialogResult.OK);
 				Click("OnItemCut");
 				Until(() => Node("B/Sub Backup/x.wav") != null);
@@ -233,7 +233,7 @@ namespace ProppFrexx.Tests
 					Pump(300);
 					MediaLibrary lib = global::xP.Glob.Libraries[m3u];
 					Assert.Equal(new[] { P("A/x.wav"), P("A/y.wav") }, lib.Tracks.Select(t => t.Filename));
-					Assert.True(lib.IsModified && xP.Ga.Cu6.MenuLibSave.Enabled);
+					Assert.True(lib.IsModified && xP.Ga.MainForm.MenuLibSave.Enabled);
 					// the closed menu gave back Edit TAGs (Alt+2), which its opening disabled
 					Assert.True(Get<BarItem>("OhK").Enabled);
 					string opened = null;
@@ -271,8 +271,8 @@ namespace ProppFrexx.Tests
 				Expand("A");
 				Focus("A/x.wav", "A/z.wav");
 				// the main window's designer makes its dialog after the refused PeakMeter
-				xP.Ga.Cu6.savePlaylistDialog = xP.Ga.Cu6.savePlaylistDialog ?? new SaveFileDialog();
-				xP.Ga.Cu6.savePlaylistDialog.FileName = m3u;
+				xP.Ga.MainForm.savePlaylistDialog = xP.Ga.MainForm.savePlaylistDialog ?? new SaveFileDialog();
+				xP.Ga.MainForm.savePlaylistDialog.FileName = m3u;
 				Reply(DialogResult.Cancel);
 				Get<BarItem>("barButtonItem11").PerformClick();
 				Assert.False(File.Exists(m3u));

@@ -179,7 +179,7 @@ namespace ProppFrexx.Tests
 		[Fact]
 		public void OptionDialogsLoadTheSettingsAndOkSavesThem()
 		{
-			PFConfig tagger = xP.Ga.wuu;
+			PFConfig tagger = xP.Ga.Config;
 			string folder = tagger.JMDMetaDataFolder;
 			bool cart = tagger.SaveRiffCart, genre = AppRuntime.Config.ListGenreAutoEdit;
 			try

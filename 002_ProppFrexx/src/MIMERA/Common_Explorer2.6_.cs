@@ -38,7 +38,7 @@ namespace ProppFrexx
                 MediaEntry me_temp = treeListExplorer.FocusedNode.Tag as MediaEntry;
                 if (me_temp != null && me_temp.IsAudioFile)
                 {
-                    if (!xP.Ga.wuu.AutoSaveEventDataTAG && (!xP.Ga.wuu.UseMetaDataFile || !xP.Ga.wuu.AutoSaveMetaDataFile))
+                    if (!xP.Ga.Config.AutoSaveEventDataTAG && (!xP.Ga.Config.UseMetaDataFile || !xP.Ga.Config.AutoSaveMetaDataFile))
                         { e.Cancel = true; return; }
                 }
                 else { e.Cancel = true; return; }
@@ -49,7 +49,7 @@ namespace ProppFrexx
                 if (xP.Ga.IoO() != null)
                     foreach (string s in xP.Ga.IoO())
                         MLTPPP.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListGenreAutoEdit)
+                if (xP.Ga.Config.ListGenreAutoEdit)
                 {
                     MLTPPP.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP.ShowRemoveTokenButtons = true;
@@ -66,7 +66,7 @@ namespace ProppFrexx
                 if (xP.Ga.joq() != null)
                     foreach (string s in xP.Ga.joq())
                         MLTPPP_Grouping.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListGroupingAutoEdit)
+                if (xP.Ga.Config.ListGroupingAutoEdit)
                 {
                     MLTPPP_Grouping.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP_Grouping.ShowRemoveTokenButtons = true;
@@ -83,7 +83,7 @@ namespace ProppFrexx
                 if (xP.Ga.tov() != null)
                     foreach (string s in xP.Ga.tov())
                         MLTPPP_Mood.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListMoodAutoEdit)
+                if (xP.Ga.Config.ListMoodAutoEdit)
                 {
                     MLTPPP_Mood.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP_Mood.ShowRemoveTokenButtons = true;
@@ -100,7 +100,7 @@ namespace ProppFrexx
                 if (xP.Ga.cow() != null)
                     foreach (string s in xP.Ga.cow())
                         MLTPPP_style.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListStyleAutoEdit)
+                if (xP.Ga.Config.ListStyleAutoEdit)
                 {
                     MLTPPP_style.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP_style.ShowRemoveTokenButtons = true;
@@ -117,7 +117,7 @@ namespace ProppFrexx
                 if (xP.Ga.Job() != null)
                     foreach (string s in xP.Ga.Job())
                         MLTPPP_energy.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListEnergyAutoEdit)
+                if (xP.Ga.Config.ListEnergyAutoEdit)
                 {
                     MLTPPP_energy.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP_energy.ShowRemoveTokenButtons = true;
@@ -134,7 +134,7 @@ namespace ProppFrexx
                 if (xP.Ga.pu7() != null)
                     foreach (string s in xP.Ga.pu7())
                         MLTPPP_gender.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListGenderAutoEdit)
+                if (xP.Ga.Config.ListGenderAutoEdit)
                 {
                     MLTPPP_gender.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP_gender.ShowRemoveTokenButtons = true;
@@ -151,7 +151,7 @@ namespace ProppFrexx
                 if (xP.Ga.PuI() != null)
                     foreach (string s in xP.Ga.PuI())
                         MLTPPP_country.Tokens.Add(new TokenEditToken() { Value = s, Description = s });
-                if (xP.Ga.wuu.ListCountryAutoEdit)
+                if (xP.Ga.Config.ListCountryAutoEdit)
                 {
                     MLTPPP_country.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
                     MLTPPP_country.ShowRemoveTokenButtons = true;
@@ -307,7 +307,7 @@ namespace ProppFrexx
                     treeListExplorer.EndUnboundLoad();
                 }
             }
-            if (b_enableSaveMetaDataButton) xP.Ga.Cu6.lvX.Enabled = true;
+            if (b_enableSaveMetaDataButton) xP.Ga.MainForm.lvX.Enabled = true;
         }
         #endregion
 
@@ -328,7 +328,7 @@ namespace ProppFrexx
                     if (me_temp != null && me_temp.IsAudioFile)
                     {
                         SaveMetaDataType smdt = SaveMetaDataType.SAVE_TAGs;
-                        if (xP.Ga.wuu.AutoSaveEventDataTAG) 
+                        if (xP.Ga.Config.AutoSaveEventDataTAG) 
                         {
                             smdt |= SaveMetaDataType.SAVE_METADATA;
                             if (me_temp.TAGs != null) me_temp.TAGs.proppfrexx = me_temp.SaveMetaDataToString(Encoding.UTF8, true, false);
@@ -351,7 +351,7 @@ namespace ProppFrexx
                 bool enableSaveMetaDataButton = false;
                 try
                 {
-                    foreach (MediaLibrary ml2 in xP.Ga.uuW.Values)
+                    foreach (MediaLibrary ml2 in xP.Ga.Libraries.Values)
                         if (ml2.IsModified && ml2.IsAutoSaveSupported)
                         {
                             enableSaveMetaDataButton = true;
@@ -359,7 +359,7 @@ namespace ProppFrexx
                         }
                 }
                 catch { }
-                xP.Ga.Cu6.lvX.Enabled = enableSaveMetaDataButton;
+                xP.Ga.MainForm.lvX.Enabled = enableSaveMetaDataButton;
             }
             return bResult;
         }
@@ -441,7 +441,7 @@ namespace ProppFrexx
                 
                 if (o.Selection != null)
                 {
-                    xP.Ga.Cu6.SetBusy(true);
+                    xP.Ga.MainForm.SetBusy(true);
                     _backgroundWorker.RunWorkerAsync(o);
                 }
             }
@@ -465,18 +465,18 @@ namespace ProppFrexx
 
         private void bWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
-            xP.Ga.Cu6.SetProgressBar(((float)e.ProgressPercentage / 100));
-            xP.Ga.Cu6.SetStatusText(e.UserState as string);
+            xP.Ga.MainForm.SetProgressBar(((float)e.ProgressPercentage / 100));
+            xP.Ga.MainForm.SetStatusText(e.UserState as string);
         }
 
         private void bWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             _b_runWorkerBatchUpdate = false;
-            xP.Ga.Cu6.SetBusy(false);
-            xP.Ga.Cu6.SetProgressBar(-1);
-            xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(232224), e.Cancelled ? AO.ON.bbQ(228636) : AO.ON.bbQ(228614)));
+            xP.Ga.MainForm.SetBusy(false);
+            xP.Ga.MainForm.SetProgressBar(-1);
+            xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(232224), e.Cancelled ? AO.ON.bbQ(228636) : AO.ON.bbQ(228614)));
             treeListExplorer.Refresh();
-            if (!e.Cancelled && (bool)e.Result) xP.Ga.Cu6.lvX.Enabled = true;
+            if (!e.Cancelled && (bool)e.Result) xP.Ga.MainForm.lvX.Enabled = true;
         }
 
         private void CalcThreadMethod(List<TreeListNode> selection, BackgroundWorker bw, DoWorkEventArgs e, bool readTAGs, bool calcACPD, bool calcBPM, bool calcRG)
@@ -501,7 +501,7 @@ namespace ProppFrexx
                     if (node.Tag == null)
                     {
                         me_temp = new MediaEntry(FI.FullName, 
-                            Path.GetFileNameWithoutExtension(FI.FullName), (xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1)));
+                            Path.GetFileNameWithoutExtension(FI.FullName), (xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1)));
                         if (me_temp.IsAudioFile || me_temp.IsEmbeddedPlaylist) node.Tag = me_temp;
                     }
                     else me_temp = node.Tag as MediaEntry;
@@ -515,7 +515,7 @@ namespace ProppFrexx
                                 GCHandle hGC = default(GCHandle);
                                 int handle = 0;
                                 if (!calcRG) handle = PlayerHelper.CreateSourceStream(me_temp.Filename, true, 44100);
-                                else handle = PlayerHelper.CreateSourceStreamTryMemory(me_temp.Filename, ref hGC, xP.Ga.wuu.AUDIO_LoadToMemoryLimitPlayer);
+                                else handle = PlayerHelper.CreateSourceStreamTryMemory(me_temp.Filename, ref hGC, xP.Ga.Config.AUDIO_LoadToMemoryLimitPlayer);
                                 if (readTAGs || calcRG) me_temp.GetTagInfo(true, handle);
                                 if (calcACPD)
                                 {
@@ -535,7 +535,7 @@ namespace ProppFrexx
                                 if (bpms >= 0f)
                                 {
                                     me_temp.BPM = bpms;
-                                    if (xP.Ga.wuu.PLAYER_AutoSaveBPM)
+                                    if (xP.Ga.Config.PLAYER_AutoSaveBPM)
                                     {
                                         smdt |= SaveMetaDataType.SAVE_BPM;
                                     }
@@ -549,7 +549,7 @@ namespace ProppFrexx
                                 if (hGC.IsAllocated) hGC.Free();
                                 if (smdt != SaveMetaDataType.SAVE_NONE)
                                 {
-                                    if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                                    if (xP.Ga.Config.AutoSaveEventDataTAG)
                                     {
                                         smdt |= SaveMetaDataType.SAVE_METADATA;
                                         if (me_temp.TAGs != null) me_temp.TAGs.proppfrexx = me_temp.SaveMetaDataToString(Encoding.UTF8, true, false);

@@ -75,7 +75,7 @@ namespace ProppFrexx
                                             //parse filename to a location path
                                             string location = PlayerHelper.FilePathToLocation(_rootDirectories[0], entry.Filename, false, false);
 
-                                            if (!xP.Ga.wuu.PLS_SaveUNCPaths && !xP.Ga.wuu.PLS_SaveAbsolutePaths && _rootDirectories.Length > 1)     //strip one of the root directories
+                                            if (!xP.Ga.Config.PLS_SaveUNCPaths && !xP.Ga.Config.PLS_SaveAbsolutePaths && _rootDirectories.Length > 1)     //strip one of the root directories
                                             {
                                                 for (int h = _rootDirectories.Length - 1; h >= 0; h--)
                                                 {
@@ -952,7 +952,7 @@ namespace ProppFrexx
                                 //we can't let the update handling throw exceptions
                                 adapter.ContinueUpdateOnError = true;
                                 int rows = adapter.Update(set, _tableName);
-                                xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(36642), _tableName, rows));
+                                xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(36642), _tableName, rows));
                             }
                         }
                         if (_lastError == null)
@@ -965,14 +965,14 @@ namespace ProppFrexx
                     catch (Exception exc)
                     {
                         _lastError = AO.ON.bbQ(36624) + exc.Message;
-                        xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(36712), _tableName, _lastError));
+                        xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(36712), _tableName, _lastError));
                     }
                 }
             }
             catch (Exception exc)
             {
                 _lastError = AO.ON.bbQ(36624) + exc.Message;
-                xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(36712), _tableName, _lastError));
+                xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(36712), _tableName, _lastError));
             }
 
             _isSaving = false;

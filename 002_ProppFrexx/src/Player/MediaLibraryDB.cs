@@ -283,7 +283,7 @@ namespace ProppFrexx
         {
             if (parts != null)
             {
-                xP.Ga.Cu6.SetBusy(true);
+                xP.Ga.MainForm.SetBusy(true);
 
                 bool wasmodified = _isModified;
 
@@ -293,7 +293,7 @@ namespace ProppFrexx
                     {
                         try
                         {
-                            AddFilesUnsortedSync(xP.Ga.Wor(a, true, xP.Ga.wuu.ExcludeHiddenFiles, MediaEntry._audioExts.Keys));
+                            AddFilesUnsortedSync(xP.Ga.GetFiles(a, true, xP.Ga.Config.ExcludeHiddenFiles, MediaEntry._audioExts.Keys));
                         }
                         catch
                         {
@@ -302,7 +302,7 @@ namespace ProppFrexx
                     }
                     else
                     {
-                        var me = new MediaEntry(a, PlayerHelper.GetFileNameWithoutExtension(a), xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
+                        var me = new MediaEntry(a, PlayerHelper.GetFileNameWithoutExtension(a), xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
                         if (DefaultMediaEntryType >= MediaEntryType.Song && me.EntryType == MediaEntryType.Song)
                             me.EntryType = DefaultMediaEntryType;
                         if (me.IsAudioFile)
@@ -315,7 +315,7 @@ namespace ProppFrexx
 
                 _isModified = wasmodified;
 
-                xP.Ga.Cu6.SetBusy(false);
+                xP.Ga.MainForm.SetBusy(false);
             }
         }
 
@@ -328,7 +328,7 @@ namespace ProppFrexx
         {
             if (parts != null)
             {
-                xP.Ga.Cu6.SetBusy(true);
+                xP.Ga.MainForm.SetBusy(true);
 
                 bool wasmodified = _isModified;
 
@@ -340,7 +340,7 @@ namespace ProppFrexx
                     {
                         try
                         {
-                            valueList = xP.Ga.jo0(a, AO.ON.bbQ(11562), true, xP.Ga.wuu.ExcludeHiddenFiles, MediaEntry._audioExts.Keys);
+                            valueList = xP.Ga.FilesFromDirectory(a, AO.ON.bbQ(11562), true, xP.Ga.Config.ExcludeHiddenFiles, MediaEntry._audioExts.Keys);
                             if (SortBy == FileComparer.CompareBy.Random)
                                 FileComparer.Shuffle(valueList);
                             else
@@ -355,7 +355,7 @@ namespace ProppFrexx
                     }
                     else
                     {
-                        var me = new MediaEntry(a, PlayerHelper.GetFileNameWithoutExtension(a), xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
+                        var me = new MediaEntry(a, PlayerHelper.GetFileNameWithoutExtension(a), xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
                         if (DefaultMediaEntryType >= MediaEntryType.Song && me.EntryType == MediaEntryType.Song)
                             me.EntryType = DefaultMediaEntryType;
                         if (me.IsAudioFile)
@@ -367,7 +367,7 @@ namespace ProppFrexx
                 RecalculateLibraryDuration();
                 _isModified = wasmodified;
 
-                xP.Ga.Cu6.SetBusy(false);
+                xP.Ga.MainForm.SetBusy(false);
             }
         }
 

@@ -675,7 +675,7 @@ namespace ProppFrexx
                         break;
                 }
             }
-            if (string.IsNullOrEmpty(Album) && !IsURL && xP.Ga.wuu.UseFolderAsAlbumDefault)
+            if (string.IsNullOrEmpty(Album) && !IsURL && xP.Ga.Config.UseFolderAsAlbumDefault)
             {
                 var d = Path.GetDirectoryName(Filename);
                 if (!string.IsNullOrEmpty(d))

@@ -346,11 +346,11 @@ namespace ProppFrexx
 											if (String.IsNullOrEmpty(playlistName))
 											{
 												//User could not submit playlist name.
-												if (xP.Ga.Cu6.InvokeRequired)
+												if (xP.Ga.MainForm.InvokeRequired)
 												{
 													try
 													{
-														xP.Ga.Cu6.Invoke(new MethodInvoker(delegate
+														xP.Ga.MainForm.Invoke(new MethodInvoker(delegate
 														{
 															using (SelectPlaylist dlgs = new SelectPlaylist(playlists, tracks))
 															{
@@ -376,7 +376,7 @@ namespace ProppFrexx
 												}
 												else
 												{
-													if (xP.Ga.Cu6.IsHandleCreated)
+													if (xP.Ga.MainForm.IsHandleCreated)
 													{
 														using (SelectPlaylist dlgs = new SelectPlaylist(playlists, tracks))
 														{
@@ -411,7 +411,7 @@ namespace ProppFrexx
 												tracks.TryGetValue(ee, out me);
 												if (me != null)
 												{
-													if (me.IsEmbeddedPlaylist && xP.Ga.wuu.PLS_XMLLoadRecursive)
+													if (me.IsEmbeddedPlaylist && xP.Ga.Config.PLS_XMLLoadRecursive)
 													{
 														using (MediaLibrary mlib = MediaLibrary.Create(me.Filename, 0, false, true, false))
 														{
@@ -455,7 +455,7 @@ namespace ProppFrexx
 														tracks.TryGetValue(ee, out me);
 														if (me != null)
 														{
-															if (me.IsEmbeddedPlaylist && xP.Ga.wuu.PLS_XMLLoadRecursive)
+															if (me.IsEmbeddedPlaylist && xP.Ga.Config.PLS_XMLLoadRecursive)
 															{
 																using (MediaLibrary mlib = MediaLibrary.Create(me.Filename, 0, false, true, false))
 																{
@@ -617,7 +617,7 @@ namespace ProppFrexx
 				this._lastSaveException = String.Empty;
 				if (_isFolderLib)
 				{
-					if (xP.Ga.wuu.PLS_KeepPFPwithFolderLibs && !NeverUseSyncedPFP)
+					if (xP.Ga.Config.PLS_KeepPFPwithFolderLibs && !NeverUseSyncedPFP)
 					{
 						//For playlists from an folder, it can save also in the folder file format ..
 						try
@@ -716,7 +716,7 @@ namespace ProppFrexx
 				}
 				else if (ext == ON.bbQ(20628))
 				{
-					if (UmK(fi, xP.Ga.wuu.PLS_M3UForceUTF8))
+					if (UmK(fi, xP.Ga.Config.PLS_M3UForceUTF8))
 					{
 						this._isModified = false;
 					}
@@ -738,7 +738,7 @@ namespace ProppFrexx
 				}
 				else if (ext == ON.bbQ(20726))
 				{
-					if (OmB(fi, xP.Ga.wuu.PLS_PLSForceUTF8))
+					if (OmB(fi, xP.Ga.Config.PLS_PLSForceUTF8))
 					{
 						this._isModified = false;
 					}
@@ -840,7 +840,7 @@ namespace ProppFrexx
 		/// <returns>True if the library was saved, else false.</returns>
 		private Boolean Mm2(FileInfo fileInfo, Boolean pfpFormat, Boolean writeExtras = false)
 		{
-			xP.Ga.Cu6.SetBusy(true);
+			xP.Ga.MainForm.SetBusy(true);
 
 			Boolean res = true;
 
@@ -906,14 +906,14 @@ namespace ProppFrexx
 
 				try
 				{
-					File.Replace(textfile, fileInfo.FullName, xP.Ga.wuu.PLS_CreateBackup ? (fileInfo.FullName + ON.bbQ(41980)) : null);
+					File.Replace(textfile, fileInfo.FullName, xP.Ga.Config.PLS_CreateBackup ? (fileInfo.FullName + ON.bbQ(41980)) : null);
 				}
 				catch (FileNotFoundException)
 				{
 					//In the beginning the file is only present temporarily ...
 					if (File.Exists(fileInfo.FullName))
 					{
-						if (xP.Ga.wuu.PLS_CreateBackup)
+						if (xP.Ga.Config.PLS_CreateBackup)
 						{
 							File.Copy(fileInfo.FullName, fileInfo.FullName + ON.bbQ(41980), true);
 						}
@@ -939,7 +939,7 @@ namespace ProppFrexx
 				}
 			}
 
-			xP.Ga.Cu6.SetBusy(false);
+			xP.Ga.MainForm.SetBusy(false);
 
 			return res;
 		}

@@ -588,7 +588,7 @@ public partial class PFLPlayer : XtraForm
     if (MLQ)
     {
       ELB.SetHotStartPosition(idx, s);
-      if (xP.Ga.wuu.AutoSaveEventDataTAG)
+      if (xP.Ga.Config.AutoSaveEventDataTAG)
         pkz |= SaveMetaDataType.SAVE_METADATA;
       if (Dk4 != null)
         Dk4.ReassignTrackData(true);

@@ -29,17 +29,17 @@ namespace ProppFrexx
 			}
 			else if(e.KeyCode == Keys.Left && e.Shift == false && e.Control == false && e.Alt == false)
 			{
-				if(xP.Ga.Cu6.QuickMonitorCanSeek() == true)
+				if(xP.Ga.MainForm.QuickMonitorCanSeek() == true)
 				{
-					xP.Ga.Cu6.DoQuickMonitorFastRwd();
+					xP.Ga.MainForm.DoQuickMonitorFastRwd();
 					e.Handled = true;
 				}
 			}
 			else if(e.KeyCode == Keys.Right && e.Shift == false && e.Control == false && e.Alt == false)
 			{
-				if(xP.Ga.Cu6.QuickMonitorCanSeek() == true)
+				if(xP.Ga.MainForm.QuickMonitorCanSeek() == true)
 				{
-					xP.Ga.Cu6.DoQuickMonitorFastFwd();
+					xP.Ga.MainForm.DoQuickMonitorFastFwd();
 					e.Handled = true;
 				}
 			}
@@ -177,7 +177,7 @@ namespace ProppFrexx
 				}
 				qVO.EndUnboundLoad();
 			}
-			xP.Ga.Cu6.SetStatusText(string.Format(AO.ON.bbQ(232168), noOfFiles, PlayerHelper.Duration2String(totalDuration)));
+			xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(232168), noOfFiles, PlayerHelper.Duration2String(totalDuration)));
 		}
 
 		private void TreeList_MouseDown(object sender, MouseEventArgs e)
@@ -233,8 +233,8 @@ namespace ProppFrexx
 			this.bVp = Rectangle.Empty;
 			this.hVR = null;
 
-			if(xP.Ga.Cu6.QuickMonitorHasCDTrack() == true)
-				xP.Ga.Cu6.DoQuickMonitorStop(true);
+			if(xP.Ga.MainForm.QuickMonitorHasCDTrack() == true)
+				xP.Ga.MainForm.DoQuickMonitorStop(true);
 
 			// get the hit info into this point
 			TreeListHitInfo hi = this.qVO.CalcHitInfo(new Point(e.X, e.Y));
@@ -275,7 +275,7 @@ namespace ProppFrexx
 					if(activatePaths == true &&
 						node.Tag is MediaEntry)
 					{
-						xP.Ga.Cu6.TrackBoardAdd(node.Tag as MediaEntry);
+						xP.Ga.MainForm.TrackBoardAdd(node.Tag as MediaEntry);
 					}
 				}
 				data.SetData(DataFormats.FileDrop, false, nodeList.ToArray());
@@ -304,7 +304,7 @@ namespace ProppFrexx
 				if(activatePaths == true &&
 					focusedNode.Tag is MediaEntry)
 				{
-					xP.Ga.Cu6.TrackBoardAdd(focusedNode.Tag as MediaEntry);
+					xP.Ga.MainForm.TrackBoardAdd(focusedNode.Tag as MediaEntry);
 				}
 			}
 			return data;
@@ -321,7 +321,7 @@ namespace ProppFrexx
 			{
 				// need new MediaEntry
 				me = new MediaEntry(filename.FullName, Path.GetFileNameWithoutExtension(filename.FullName),
-					(xP.Ga.wuu.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
+					(xP.Ga.Config.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
 				if(me.IsAudioFile ||
 					me.IsEmbeddedPlaylist)
 				{
@@ -388,7 +388,7 @@ namespace ProppFrexx
 						{
 							// need new MediaEntry
 							me = new MediaEntry(filename.FullName, Path.GetFileNameWithoutExtension(filename.FullName),
-								(xP.Ga.wuu.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
+								(xP.Ga.Config.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
 							if(me.IsAudioFile ||
 								me.IsEmbeddedPlaylist)
 							{
@@ -408,7 +408,7 @@ namespace ProppFrexx
 							{
 								if(me.IsURL == false)
 								{
-									if(xP.Ga.wuu.TAGReadingInBackground == true)
+									if(xP.Ga.Config.TAGReadingInBackground == true)
 									{
 										// activate queued background threat for TAG reading
 										ProppFrexx_Tagger.TagReader.Enqueue(node);
@@ -588,7 +588,7 @@ namespace ProppFrexx
 		public void SaveTagDataTagsAsync(object state)
 		{
 			// show progress
-			xP.Ga.Cu6.SetBusy(true);
+			xP.Ga.MainForm.SetBusy(true);
 
 			List<DevExpress.XtraTreeList.Nodes.TreeListNode> list = state as List<DevExpress.XtraTreeList.Nodes.TreeListNode>;
 
@@ -598,7 +598,7 @@ namespace ProppFrexx
 			foreach(TreeListNode node in list)
 			{
 				counter++;
-				xP.Ga.Cu6.SetProgressBar((float)counter / (float)total);
+				xP.Ga.MainForm.SetProgressBar((float)counter / (float)total);
 				FileInfo filename = node[KVN] as FileInfo;
 				if(filename != null)
 				{
@@ -608,7 +608,7 @@ namespace ProppFrexx
 					{
 						// need new MediaEntry
 						me = new MediaEntry(filename.FullName, Path.GetFileNameWithoutExtension(filename.FullName),
-							(xP.Ga.wuu.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
+							(xP.Ga.Config.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
 						if(me.IsAudioFile ||
 							me.IsEmbeddedPlaylist)
 						{
@@ -663,8 +663,8 @@ namespace ProppFrexx
 				}
 			}
 
-			xP.Ga.Cu6.SetProgressBar(-1f);
-			xP.Ga.Cu6.SetBusy(false);
+			xP.Ga.MainForm.SetProgressBar(-1f);
+			xP.Ga.MainForm.SetBusy(false);
 		}
 
 		public void SaveTagDataFiles(List<TreeListNode> selection)
@@ -679,7 +679,7 @@ namespace ProppFrexx
 		public void SaveTagDataFilesAsync(object state)
 		{
 			// show progress
-			xP.Ga.Cu6.SetBusy(true);
+			xP.Ga.MainForm.SetBusy(true);
 
 			List<DevExpress.XtraTreeList.Nodes.TreeListNode> list = state as List<DevExpress.XtraTreeList.Nodes.TreeListNode>;
 
@@ -689,7 +689,7 @@ namespace ProppFrexx
 			foreach(TreeListNode node in list)
 			{
 				counter++;
-				xP.Ga.Cu6.SetProgressBar((float)counter / (float)total);
+				xP.Ga.MainForm.SetProgressBar((float)counter / (float)total);
 				FileInfo filename = node[KVN] as FileInfo;
 				if(filename != null)
 				{
@@ -699,7 +699,7 @@ namespace ProppFrexx
 					{
 						// need new MediaEntry
 						me = new MediaEntry(filename.FullName, Path.GetFileNameWithoutExtension(filename.FullName),
-							(xP.Ga.wuu.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
+							(xP.Ga.Config.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
 						if(me.IsAudioFile ||
 							me.IsEmbeddedPlaylist)
 						{
@@ -745,8 +745,8 @@ namespace ProppFrexx
 				}
 			}
 
-			xP.Ga.Cu6.SetProgressBar(-1f);
-			xP.Ga.Cu6.SetBusy(false);
+			xP.Ga.MainForm.SetProgressBar(-1f);
+			xP.Ga.MainForm.SetBusy(false);
 		}
 
 		public void RemoveTagDataFiles(List<TreeListNode> selection)
@@ -761,7 +761,7 @@ namespace ProppFrexx
 		public void RemoveTagDataFilesAsync(object state)
 		{
 			// show progress
-			xP.Ga.Cu6.SetBusy(true);
+			xP.Ga.MainForm.SetBusy(true);
 
 			List<DevExpress.XtraTreeList.Nodes.TreeListNode> list = state as List<DevExpress.XtraTreeList.Nodes.TreeListNode>;
 
@@ -771,7 +771,7 @@ namespace ProppFrexx
 			foreach(TreeListNode node in list)
 			{
 				counter++;
-				xP.Ga.Cu6.SetProgressBar((float)counter / (float)total);
+				xP.Ga.MainForm.SetProgressBar((float)counter / (float)total);
 				FileInfo filename = node[KVN] as FileInfo;
 				if(filename != null)
 				{
@@ -781,7 +781,7 @@ namespace ProppFrexx
 					{
 						// need new MediaEntry
 						me = new MediaEntry(filename.FullName, Path.GetFileNameWithoutExtension(filename.FullName),
-							(xP.Ga.wuu.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
+							(xP.Ga.Config.ForceTAGReading == true) ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));  // set playtime to negtive if we don't want to read it at this point
 						if(me.IsAudioFile ||
 							me.IsEmbeddedPlaylist)
 						{
@@ -800,8 +800,8 @@ namespace ProppFrexx
 			}
 
 			// stop progress
-			xP.Ga.Cu6.SetProgressBar(-1f);
-			xP.Ga.Cu6.SetBusy(false);
+			xP.Ga.MainForm.SetProgressBar(-1f);
+			xP.Ga.MainForm.SetBusy(false);
 		}
 
 		private void TokenEdit_ValidateToken(object sender, TokenEditValidateTokenEventArgs e)

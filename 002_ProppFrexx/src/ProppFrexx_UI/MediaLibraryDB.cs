@@ -229,7 +229,7 @@ namespace ProppFrexx
 			Interlocked.Increment(ref MediaEntryComparer._suppressCompareTAGReading);
 
 			// UI
-			xP.Ga.Cu6.SetBusy(true);
+			xP.Ga.MainForm.SetBusy(true);
 
 			// preparing...
 			int numRead = 0;
@@ -320,7 +320,7 @@ namespace ProppFrexx
 							
 			// done...
 			kTz = false;
-			xP.Ga.Cu6.SetBusy(false);
+			xP.Ga.MainForm.SetBusy(false);
 			}
 
 
@@ -328,7 +328,7 @@ namespace ProppFrexx
 		private void _RescanLibrary(RescanHelper rescanHelper)
 			{
 			// UI
-			xP.Ga.Cu6.SetBusy(true);
+			xP.Ga.MainForm.SetBusy(true);
 
 			// preparing...
 			int numRead = 0;
@@ -360,7 +360,7 @@ namespace ProppFrexx
 								// read TAGs only if TAGs have changed or re-reading is forced...
 								if (fileinfo.LastWriteTime > me.TAGsLastRead || rescanHelper.ForceTAGReReading)
 									{
-									if (xP.Ga.wuu.TAGReadingInBackground)
+									if (xP.Ga.Config.TAGReadingInBackground)
 										{
 										if (me.IsAudioFile && !me.IsURL)
 											{
@@ -418,7 +418,7 @@ namespace ProppFrexx
 				try
 					{
 					pT9 = true;
-					if (xP.Ga.wuu.TAGReadingInBackground && ProppFrexx_ONAIR.TagReader2.Count > 0)
+					if (xP.Ga.Config.TAGReadingInBackground && ProppFrexx_ONAIR.TagReader2.Count > 0)
 						ProppFrexx_ONAIR.TagReader2.SetSaveLibsOnEmpty();
 					else if (IsAutoSaveSupported)
 						Save();
@@ -430,7 +430,7 @@ namespace ProppFrexx
 				_isModified = false;
 				}
 
-			xP.Ga.Cu6.SetBusy(false);
+			xP.Ga.MainForm.SetBusy(false);
 
 			// result...
 			if (UTF)

@@ -15,7 +15,7 @@ namespace ProppFrexx.RemoteControl
 		/// <returns>Qouted and expanded parameter</returns>
     public static string ReplaceParameter( String parameter, MediaEntry track, bool url = false )
     {
-            return xP.Ga.Kon(parameter, track, url);
+            return xP.Ga.ExpandPlaceholders(parameter, track, url);
     }
 
 	}

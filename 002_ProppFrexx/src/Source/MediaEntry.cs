@@ -1117,213 +1117,213 @@ namespace ProppFrexx
             }
 
             // a C T U A L L Y   reading the properties...
-            if (xP.Ga.wuu.ForceMetaDataReading || 
+            if (xP.Ga.Config.ForceMetaDataReading || 
               string.IsNullOrEmpty(Title) ||
               Title.Equals(PlayerHelper.GetFileNameWithoutExtension(EffectiveFilename)))
             {
               if (!string.IsNullOrEmpty(title))
                 Title = title;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Album))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Album))
             {
               if (!string.IsNullOrEmpty(album))
                 Album = album;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Artist))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Artist))
             {
               if (!string.IsNullOrEmpty(artist))
                 Artist = artist;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Genre))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Genre))
             {
               if (!string.IsNullOrEmpty(genre))
                 Genre = genre;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Year))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Year))
             {
               if (!string.IsNullOrEmpty(year))
                 Year = year;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Grouping))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Grouping))
             {
               if (!string.IsNullOrEmpty(grouping) &&
                   !Grouping.StartsWith(AO.ON.bbQ(13356)))
                 Grouping = grouping;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Mood))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Mood))
             {
               if (!string.IsNullOrEmpty(mood))
                 Mood = mood;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(ISRC))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(ISRC))
             {
               if (!string.IsNullOrEmpty(isrc))
                 ISRC = isrc;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(Rating))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(Rating))
             {
               if (!string.IsNullOrEmpty(rating))
                 Rating = rating;
             }
             if (tag != null)
             {
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.albumartist))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.albumartist))
               {
                 if (!string.IsNullOrEmpty(albumArtist))
                   tag.albumartist = albumArtist;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.comment))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.comment))
               {
                 if (!string.IsNullOrEmpty(comment))
                   tag.comment = comment;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.track))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.track))
               {
                 if (!string.IsNullOrEmpty(track))
                   tag.track = track;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.disc))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.disc))
               {
                 if (!string.IsNullOrEmpty(disc))
                   tag.disc = disc;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.copyright))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.copyright))
               {
                 if (!string.IsNullOrEmpty(copyright))
                   tag.copyright = copyright;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.encodedby))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.encodedby))
               {
                 if (!string.IsNullOrEmpty(encodedBy))
                   tag.encodedby = encodedBy;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.composer))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.composer))
               {
                 if (!string.IsNullOrEmpty(composer))
                   tag.composer = composer;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.publisher))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.publisher))
               {
                 if (!string.IsNullOrEmpty(publisher))
                   tag.publisher = publisher;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.conductor))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.conductor))
               {
                 if (!string.IsNullOrEmpty(conductor))
                   tag.conductor = conductor;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.lyricist))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.lyricist))
               {
                 if (!string.IsNullOrEmpty(lyricist))
                   tag.lyricist = lyricist;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.remixer))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.remixer))
               {
                 if (!string.IsNullOrEmpty(remixer))
                   tag.remixer = remixer;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.producer))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.producer))
               {
                 if (!string.IsNullOrEmpty(producer))
                   tag.producer = producer;
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.style))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.style))
               {
                 if (!string.IsNullOrEmpty(style))
                   tag.style = RemoveDuplicateTokens(style);
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.energy))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.energy))
               {
                 if (!string.IsNullOrEmpty(energy))
                   tag.energy = RemoveDuplicateTokens(energy);
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.gender))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.gender))
               {
                 if (!string.IsNullOrEmpty(gender))
                   tag.gender = RemoveDuplicateTokens(gender);
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.country))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.country))
               {
                 if (!string.IsNullOrEmpty(country))
                   tag.country = RemoveDuplicateTokens(country);
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(tag.pfrestrictions))
+              if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(tag.pfrestrictions))
               {
                 if (!string.IsNullOrEmpty(restrictions))
                   tag.pfrestrictions = restrictions;
               }
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || Duration <= TimeSpan.Zero)
+            if (xP.Ga.Config.ForceMetaDataReading || Duration <= TimeSpan.Zero)
             {
               if (duration > 0)
                 Duration = TimeSpan.FromMilliseconds(duration);
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _bpm == -1 )
+            if (xP.Ga.Config.ForceMetaDataReading || _bpm == -1 )
             {
               if (bpm >= 1)
                 BPM = bpm;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || ReplayGain == -1)
+            if (xP.Ga.Config.ForceMetaDataReading || ReplayGain == -1)
             {
               if (ormgain > 0)
                 ReplayGain = ormgain;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || ReplayGainPeak == -1)
+            if (xP.Ga.Config.ForceMetaDataReading || ReplayGainPeak == -1)
             {
               if (ormgainpeak >= 0)
                 ReplayGainPeak = ormgainpeak;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || EntryType == MediaEntryType.Music)
+            if (xP.Ga.Config.ForceMetaDataReading || EntryType == MediaEntryType.Music)
             {
               if (met != MediaEntryType.Music)
                 EntryType = met;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || Options == MediaEntryOptions.None)
+            if (xP.Ga.Config.ForceMetaDataReading || Options == MediaEntryOptions.None)
             {
               if (meo != MediaEntryOptions.None)
                 Options = meo;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || TrackStartIndicator == ' ')
+            if (xP.Ga.Config.ForceMetaDataReading || TrackStartIndicator == ' ')
             {
               if (startind != ' ')
                 TrackStartIndicator = startind;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || TrackEndIndicator == ' ')
+            if (xP.Ga.Config.ForceMetaDataReading || TrackEndIndicator == ' ')
             {
               if (endind != ' ')
                 TrackEndIndicator = endind;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || TempoStart == 0)
+            if (xP.Ga.Config.ForceMetaDataReading || TempoStart == 0)
             {
               if (tempostart > 0)
                 TempoStart = tempostart;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || TempoEnd == 0)
+            if (xP.Ga.Config.ForceMetaDataReading || TempoEnd == 0)
             {
               if (tempoend > 0)
                 TempoEnd = tempoend;
             }
-            if ((xP.Ga.wuu.ForceMetaDataReading || GUID == Guid.Empty) && guid != Guid.Empty || 
+            if ((xP.Ga.Config.ForceMetaDataReading || GUID == Guid.Empty) && guid != Guid.Empty || 
                 guid != Guid.Empty && GUID != guid)
             {
               GUID = guid;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || string.IsNullOrEmpty(ModeratorText))
+            if (xP.Ga.Config.ForceMetaDataReading || string.IsNullOrEmpty(ModeratorText))
             {
               if (!string.IsNullOrEmpty(moderatorText))
                 ModeratorText = moderatorText;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _tempo == 0)
+            if (xP.Ga.Config.ForceMetaDataReading || _tempo == 0)
             {
               if (tempo != 0)
                 Tempo = tempo;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _gain == 1)
+            if (xP.Ga.Config.ForceMetaDataReading || _gain == 1)
             {
               if (gain != 1)
                 Gain = gain;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _cuePoints == null || _cuePoints.Count == 0 || 
+            if (xP.Ga.Config.ForceMetaDataReading || _cuePoints == null || _cuePoints.Count == 0 || 
                 _cuePoints.Count == 1 && _cuePoints.ContainsKey(AO.ON.bbQ(13002)))
             {
               if (cuepoints != null && cuepoints.Count > 0)
@@ -1331,12 +1331,12 @@ namespace ProppFrexx
             }
             lock (_volumePoints)
             {
-              if (xP.Ga.wuu.ForceMetaDataReading || _volumePoints.Count == 0)
+              if (xP.Ga.Config.ForceMetaDataReading || _volumePoints.Count == 0)
               {
                 if (volumepoints.Count > 0)
                   SetCurrentVolumePoints(volumepoints, false);
               }
-              if (xP.Ga.wuu.ForceMetaDataReading || 
+              if (xP.Ga.Config.ForceMetaDataReading || 
                   _volumePointsHook == null || _volumePointsHook.Count == 0)
               {
                 if (hookvolumepoints.Count > 0)
@@ -1345,7 +1345,7 @@ namespace ProppFrexx
             }
             lock (_eventEntries)
             {
-              if (xP.Ga.wuu.ForceMetaDataReading || _eventEntries.Count == 0)
+              if (xP.Ga.Config.ForceMetaDataReading || _eventEntries.Count == 0)
               {
                 if (eventEntries.Count > 0)
                 {
@@ -1357,62 +1357,62 @@ namespace ProppFrexx
                 }
               }
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || HotStartPositionCount == 0)
+            if (xP.Ga.Config.ForceMetaDataReading || HotStartPositionCount == 0)
             {
               if (hotstarts != null)
                 _hotstartPositions = hotstarts;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || LoopPointCount == 0)
+            if (xP.Ga.Config.ForceMetaDataReading || LoopPointCount == 0)
             {
               if (loops != null)
                 _loopPoints = loops;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _cuein == -1)
+            if (xP.Ga.Config.ForceMetaDataReading || _cuein == -1)
             {
               if (cuein > 0)
                 CueIn = cuein;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _fulllevel == -1)
+            if (xP.Ga.Config.ForceMetaDataReading || _fulllevel == -1)
             {
               if (fulllevel > 0)
                 FullLevel = fulllevel;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _ramp == -1)
+            if (xP.Ga.Config.ForceMetaDataReading || _ramp == -1)
             {
               if (ramp > 0)
                 Ramp = ramp;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _ramp2 == -1)
+            if (xP.Ga.Config.ForceMetaDataReading || _ramp2 == -1)
             {
               if (ramp2 > 0)
                 Ramp2 = ramp2;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _outro == double.MaxValue)
+            if (xP.Ga.Config.ForceMetaDataReading || _outro == double.MaxValue)
             {
               if (outro != double.MaxValue)
                 Outro = outro;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _fadeout == double.MaxValue)
+            if (xP.Ga.Config.ForceMetaDataReading || _fadeout == double.MaxValue)
             {
               if (fadeout != double.MaxValue)
                 FadeOut = fadeout;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _next == double.MaxValue)
+            if (xP.Ga.Config.ForceMetaDataReading || _next == double.MaxValue)
             {
               if (next != double.MaxValue)
                 Next = next;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _cueout == double.MaxValue)
+            if (xP.Ga.Config.ForceMetaDataReading || _cueout == double.MaxValue)
             {
               if (cueout != double.MaxValue)
                 CueOut = cueout;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _cueinOffset == 0)
+            if (xP.Ga.Config.ForceMetaDataReading || _cueinOffset == 0)
             {
               if (cueinoffset < 0)
                 CueInOffset = cueinoffset;
             }
-            if (xP.Ga.wuu.ForceMetaDataReading || _mixIn == MixInOption.NoConvertMix)
+            if (xP.Ga.Config.ForceMetaDataReading || _mixIn == MixInOption.NoConvertMix)
             {
               if (mixin > 0)
                 MixIn = (MixInOption)mixin;

@@ -199,109 +199,109 @@ namespace ProppFrexx
 		{
 			// Audio
 			//
-			AUDIO_Downmix.Checked = xP.Ga.wuu.AUDIO_Downmix;
-			spinEditSilenceDetection.Value = xP.Ga.wuu.AUDIO_ConfigFormatVerify/1024;
-			checkPlayerForceSpeakerAssignment.Checked = xP.Ga.wuu.AUDIO_ForceSpeakerAssignment;
-			ctlUseAsyncWMDecoding.Checked = xP.Ga.wuu.AUDIO_UseAsyncWMDecoder;
-			ctlBPMrangeTrackBar.Value = new TrackBarRange(xP.Ga.wuu.AUDIO_BPMmin, xP.Ga.wuu.AUDIO_BPMmax);
+			AUDIO_Downmix.Checked = xP.Ga.Config.AUDIO_Downmix;
+			spinEditSilenceDetection.Value = xP.Ga.Config.AUDIO_ConfigFormatVerify/1024;
+			checkPlayerForceSpeakerAssignment.Checked = xP.Ga.Config.AUDIO_ForceSpeakerAssignment;
+			ctlUseAsyncWMDecoding.Checked = xP.Ga.Config.AUDIO_UseAsyncWMDecoder;
+			ctlBPMrangeTrackBar.Value = new TrackBarRange(xP.Ga.Config.AUDIO_BPMmin, xP.Ga.Config.AUDIO_BPMmax);
 			ctlBPMRangeLabel1.Text = string.Format(AO.ON.bbQ(150914), ctlBPMrangeTrackBar.Value.Minimum, ctlBPMrangeTrackBar.Value.Maximum);
-			ctlBPMperiodSpinEdit.Value = xP.Ga.wuu.AUDIO_BPMPeriod;
-			checkPlayerDetectBass.Checked = xP.Ga.wuu.AUDIO_DetectBeats;
+			ctlBPMperiodSpinEdit.Value = xP.Ga.Config.AUDIO_BPMPeriod;
+			checkPlayerDetectBass.Checked = xP.Ga.Config.AUDIO_DetectBeats;
 
 			// Playback
 			//
-			comboReplayGainMode.SelectedIndex = (int)xP.Ga.wuu.ReplayGainMode;
-			spinReplayGainDefaultDB.Value = (decimal)xP.Ga.wuu.ReplayGainDefault;
-			spinReplayGainMaxGain.Value = (decimal)Un4seen.Bass.Utils.LevelToDB(xP.Ga.wuu.ReplayGainMaximum, 1);
-			CoverSaveAsTag.Checked = xP.Ga.wuu.CoverSaveAsTAG;
-			checkPlayerReplayGainByAC.Checked = xP.Ga.wuu.ReplayGainWithACPD;
+			comboReplayGainMode.SelectedIndex = (int)xP.Ga.Config.ReplayGainMode;
+			spinReplayGainDefaultDB.Value = (decimal)xP.Ga.Config.ReplayGainDefault;
+			spinReplayGainMaxGain.Value = (decimal)Un4seen.Bass.Utils.LevelToDB(xP.Ga.Config.ReplayGainMaximum, 1);
+			CoverSaveAsTag.Checked = xP.Ga.Config.CoverSaveAsTAG;
+			checkPlayerReplayGainByAC.Checked = xP.Ga.Config.ReplayGainWithACPD;
 
 			// Playlist
 			//
-            checkPlayerNoPrescan.Checked = xP.Ga.wuu.NoPrescan;
-            checkPlaylistCreateBackupPlaylist.Checked = xP.Ga.wuu.PLS_CreateBackup;
-            checkPlaylistUNC.Checked = xP.Ga.wuu.PLS_SaveUNCPaths;
-			checkPlaylistQuotedAbsoluteNames.Checked = xP.Ga.wuu.PLS_SaveAbsolutePaths;
+            checkPlayerNoPrescan.Checked = xP.Ga.Config.NoPrescan;
+            checkPlaylistCreateBackupPlaylist.Checked = xP.Ga.Config.PLS_CreateBackup;
+            checkPlaylistUNC.Checked = xP.Ga.Config.PLS_SaveUNCPaths;
+			checkPlaylistQuotedAbsoluteNames.Checked = xP.Ga.Config.PLS_SaveAbsolutePaths;
 
 			// Audio Player
 			//
-			checkReplayGainCalcAfterLoad.Checked = xP.Ga.wuu.ReplayGainAutoCalc;
-			checkPlayerCalculateBPM.Checked = xP.Ga.wuu.PLAYER_CalcBPMAfterLoading;
-			checkBPMautocalculator.Checked = xP.Ga.wuu.PLAYER_AutoCalcBPM;
-			checkBPMautosave.Checked = xP.Ga.wuu.PLAYER_AutoSaveBPM;
-			comboWaveFormZoomLevel.SelectedIndex = xP.Ga.wuu.PLAYER_WaveForm;
-			spinWaveFormZoomOut.Value = (decimal)xP.Ga.wuu.PLAYER_WaveFormLimit;
-			checkPlayerLinearWave.Checked = xP.Ga.wuu.PLAYER_SimpleWaveForm;
-			checkPlayerSmartWaveZoom.Checked = xP.Ga.wuu.PLAYER_SmartWaveZoom;
-			spinPlayerZoomFactor.Value = (decimal)xP.Ga.wuu.PLAYER_DefaultZoomDistance;
+			checkReplayGainCalcAfterLoad.Checked = xP.Ga.Config.ReplayGainAutoCalc;
+			checkPlayerCalculateBPM.Checked = xP.Ga.Config.PLAYER_CalcBPMAfterLoading;
+			checkBPMautocalculator.Checked = xP.Ga.Config.PLAYER_AutoCalcBPM;
+			checkBPMautosave.Checked = xP.Ga.Config.PLAYER_AutoSaveBPM;
+			comboWaveFormZoomLevel.SelectedIndex = xP.Ga.Config.PLAYER_WaveForm;
+			spinWaveFormZoomOut.Value = (decimal)xP.Ga.Config.PLAYER_WaveFormLimit;
+			checkPlayerLinearWave.Checked = xP.Ga.Config.PLAYER_SimpleWaveForm;
+			checkPlayerSmartWaveZoom.Checked = xP.Ga.Config.PLAYER_SmartWaveZoom;
+			spinPlayerZoomFactor.Value = (decimal)xP.Ga.Config.PLAYER_DefaultZoomDistance;
 
 			// Other
 			//
-			spinMaximalLoadMemSizeCustomSettings.Value = xP.Ga.wuu.AUDIO_LoadToMemoryLimitPlayer/1024;
+			spinMaximalLoadMemSizeCustomSettings.Value = xP.Ga.Config.AUDIO_LoadToMemoryLimitPlayer/1024;
 			// Automixing
 			//
-			spinEditFadeOutLengthMin.Value = xP.Ga.wuu.MIXING_AutoFadeOutLengthMin;
-			spinEditFadeOutLengthMax.Value = xP.Ga.wuu.MIXING_AutoFadeOutLengthMax;
-			spinAutoCueOutDB.Value = (decimal)xP.Ga.wuu.MIXING_AutoCueOutDB;
-			spinEditAutoMixDelayTime.Value = xP.Ga.wuu.MIXING_AutoMixDelayTime;
-			spinEditFadeInLengthMin.Value = xP.Ga.wuu.MIXING_AutoFadeInLengthMin;
-			spinEditFadeInLengthMax.Value = xP.Ga.wuu.MIXING_AutoFadeInLengthMax;
-			spinAutoCueInDB.Value = (decimal)xP.Ga.wuu.MIXING_AutoCueInDB;
-			checkAutoAddNext.Checked = xP.Ga.wuu.MIXING_AutoNextPriority;
-			spinAutoNextDB.Value = (decimal)xP.Ga.wuu.MIXING_AutoNextDB;
+			spinEditFadeOutLengthMin.Value = xP.Ga.Config.MIXING_AutoFadeOutLengthMin;
+			spinEditFadeOutLengthMax.Value = xP.Ga.Config.MIXING_AutoFadeOutLengthMax;
+			spinAutoCueOutDB.Value = (decimal)xP.Ga.Config.MIXING_AutoCueOutDB;
+			spinEditAutoMixDelayTime.Value = xP.Ga.Config.MIXING_AutoMixDelayTime;
+			spinEditFadeInLengthMin.Value = xP.Ga.Config.MIXING_AutoFadeInLengthMin;
+			spinEditFadeInLengthMax.Value = xP.Ga.Config.MIXING_AutoFadeInLengthMax;
+			spinAutoCueInDB.Value = (decimal)xP.Ga.Config.MIXING_AutoCueInDB;
+			checkAutoAddNext.Checked = xP.Ga.Config.MIXING_AutoNextPriority;
+			spinAutoNextDB.Value = (decimal)xP.Ga.Config.MIXING_AutoNextDB;
 
-			spinEditManualFadeInLength.Value = xP.Ga.wuu.MIXING_ManualFadeInLength;
-			spinEditManualFadeOutLength.Value = xP.Ga.wuu.MIXING_ManualFadeOutLength;
-			spinEditManualMixDelayTime.Value = xP.Ga.wuu.MIXING_ManualMixDelayTime;
+			spinEditManualFadeInLength.Value = xP.Ga.Config.MIXING_ManualFadeInLength;
+			spinEditManualFadeOutLength.Value = xP.Ga.Config.MIXING_ManualFadeOutLength;
+			spinEditManualMixDelayTime.Value = xP.Ga.Config.MIXING_ManualMixDelayTime;
 
             //
 			// Automix
 			//
-			checkAutomixAll.Checked = xP.Ga.wuu.ACPD_Player;
-			spinBPMadaption.Value = xP.Ga.wuu.MIXING_AdjustmentDelay;
-			spinTracklengthFade.Value = xP.Ga.wuu.MIXING_NoFadingTrackLength;
-			if (xP.Ga.wuu.ACPD_TracktypeFilter != null)
+			checkAutomixAll.Checked = xP.Ga.Config.ACPD_Player;
+			spinBPMadaption.Value = xP.Ga.Config.MIXING_AdjustmentDelay;
+			spinTracklengthFade.Value = xP.Ga.Config.MIXING_NoFadingTrackLength;
+			if (xP.Ga.Config.ACPD_TracktypeFilter != null)
 			{
-				ctlTrackTypeFilter.SetEditValue(string.Join(AO.ON.bbQ(25008), xP.Ga.wuu.ACPD_TracktypeFilter));
+				ctlTrackTypeFilter.SetEditValue(string.Join(AO.ON.bbQ(25008), xP.Ga.Config.ACPD_TracktypeFilter));
 			}
 			
 			//
 			// System
 			//
-			checkToolTipChecks.Checked = xP.Ga.tuG.ShowToolTips;
-			checkTAGforceDecoding.Checked = xP.Ga.wuu.ForceTAGReading;
-			checkTAGforceLibraryUsage.Checked = xP.Ga.wuu.ForceTAGReadingFolderLibs;
-			checkTAGreadOnExplorer.Checked = xP.Ga.wuu.TAGReadingWhenVisible;
-			checkTAGreadBackground.Checked = xP.Ga.wuu.TAGReadingInBackground;
-			ctlPreferMetaData.Checked = xP.Ga.wuu.UseMetaDataFile;
-			checkAutosaveEventData.Checked = xP.Ga.wuu.AutoSaveEventDataTAG;
-			ctlAutoSaveMetaData.Checked = xP.Ga.wuu.AutoSaveMetaDataFile;
-			checkPlayerDecode32bit.Checked = xP.Ga.wuu.DecodeUse32Bit;
-			ctlSaveWaveformForTrack.Checked = xP.Ga.wuu.SaveWaveForm;
-			checkExplorerAutoResize.Checked = xP.Ga.wuu.EXPLORER_AutoWidth;
+			checkToolTipChecks.Checked = xP.Ga.AppConfig.ShowToolTips;
+			checkTAGforceDecoding.Checked = xP.Ga.Config.ForceTAGReading;
+			checkTAGforceLibraryUsage.Checked = xP.Ga.Config.ForceTAGReadingFolderLibs;
+			checkTAGreadOnExplorer.Checked = xP.Ga.Config.TAGReadingWhenVisible;
+			checkTAGreadBackground.Checked = xP.Ga.Config.TAGReadingInBackground;
+			ctlPreferMetaData.Checked = xP.Ga.Config.UseMetaDataFile;
+			checkAutosaveEventData.Checked = xP.Ga.Config.AutoSaveEventDataTAG;
+			ctlAutoSaveMetaData.Checked = xP.Ga.Config.AutoSaveMetaDataFile;
+			checkPlayerDecode32bit.Checked = xP.Ga.Config.DecodeUse32Bit;
+			ctlSaveWaveformForTrack.Checked = xP.Ga.Config.SaveWaveForm;
+			checkExplorerAutoResize.Checked = xP.Ga.Config.EXPLORER_AutoWidth;
 
 			// BASS output ////////
 			//
 
 			// Set the main radiogroup
-			radioGroupDriverModel.SelectedIndex = (int)xP.Ga.Cu6.Output.yau.DriverModel;
-			if ((int)xP.Ga.Cu6.Output.yau.DriverModel == (int)DriverModelType.DirectSound)
+			radioGroupDriverModel.SelectedIndex = (int)xP.Ga.MainForm.Output.yau.DriverModel;
+			if ((int)xP.Ga.MainForm.Output.yau.DriverModel == (int)DriverModelType.DirectSound)
 			{
-				ctlSoundCardSelect.SelectedIndex = (xP.Ga.Cu6.Output.yau.Device - 1);
-				ctlChannelSide.SelectedIndex = xP.Ga.Cu6.Output.yau.Channel;
+				ctlSoundCardSelect.SelectedIndex = (xP.Ga.MainForm.Output.yau.Device - 1);
+				ctlChannelSide.SelectedIndex = xP.Ga.MainForm.Output.yau.Channel;
 			}
-			else if (xP.Ga.Cu6.Output.yau.DriverModel == DriverModelType.WASAPI)
+			else if (xP.Ga.MainForm.Output.yau.DriverModel == DriverModelType.WASAPI)
 			{
-				ctlSoundCardSelect.SelectedIndex = xP.Ga.Cu6.Output.yau.Device;
-				ctlChannelSide.SelectedIndex = xP.Ga.Cu6.Output.yau.Channel;
+				ctlSoundCardSelect.SelectedIndex = xP.Ga.MainForm.Output.yau.Device;
+				ctlChannelSide.SelectedIndex = xP.Ga.MainForm.Output.yau.Channel;
 			}
-			ctlSoundCardExclusive.Checked = xP.Ga.Cu6.Output.yau.Exclusive;
-			spinBufferSize.Value = xP.Ga.Cu6.Output.yau.BufferSize;
-			spinMinUpdatePeriod.Value = xP.Ga.Cu6.Output.yau.UpdatePeriod;
-			ctlOutputFreqComboBox.EditValue = xP.Ga.Cu6.Output.yau.OutputFrequency.ToString();
-			ctlSoundCard32Bit.Checked = xP.Ga.Cu6.Output.yau.Use32Bit;
-			ctlSoundCardSoftware.Checked = xP.Ga.Cu6.Output.yau.UseSoftwareMixing;
-			ctlSoundCardNonStop.Checked = xP.Ga.Cu6.Output.yau.UseNonstop;
+			ctlSoundCardExclusive.Checked = xP.Ga.MainForm.Output.yau.Exclusive;
+			spinBufferSize.Value = xP.Ga.MainForm.Output.yau.BufferSize;
+			spinMinUpdatePeriod.Value = xP.Ga.MainForm.Output.yau.UpdatePeriod;
+			ctlOutputFreqComboBox.EditValue = xP.Ga.MainForm.Output.yau.OutputFrequency.ToString();
+			ctlSoundCard32Bit.Checked = xP.Ga.MainForm.Output.yau.Use32Bit;
+			ctlSoundCardSoftware.Checked = xP.Ga.MainForm.Output.yau.UseSoftwareMixing;
+			ctlSoundCardNonStop.Checked = xP.Ga.MainForm.Output.yau.UseNonstop;
 
 			ActivateBassOutput();
 		}
@@ -312,186 +312,186 @@ namespace ProppFrexx
 
 			// Audio
 			//
-			xP.Ga.wuu.AUDIO_Downmix = AUDIO_Downmix.Checked;
-			xP.Ga.wuu.AUDIO_ConfigFormatVerify = (int)spinEditSilenceDetection.Value * 1024;
-			xP.Ga.wuu.AUDIO_ForceSpeakerAssignment = checkPlayerForceSpeakerAssignment.Checked;
-			xP.Ga.wuu.AUDIO_UseAsyncWMDecoder = ctlUseAsyncWMDecoding.Checked;
-			xP.Ga.wuu.AUDIO_BPMmin = ctlBPMrangeTrackBar.Value.Minimum;
-			xP.Ga.wuu.AUDIO_BPMmax = ctlBPMrangeTrackBar.Value.Maximum;
-			xP.Ga.wuu.AUDIO_BPMPeriod = (int)ctlBPMperiodSpinEdit.Value;
-			xP.Ga.wuu.AUDIO_DetectBeats = checkPlayerDetectBass.Checked;
+			xP.Ga.Config.AUDIO_Downmix = AUDIO_Downmix.Checked;
+			xP.Ga.Config.AUDIO_ConfigFormatVerify = (int)spinEditSilenceDetection.Value * 1024;
+			xP.Ga.Config.AUDIO_ForceSpeakerAssignment = checkPlayerForceSpeakerAssignment.Checked;
+			xP.Ga.Config.AUDIO_UseAsyncWMDecoder = ctlUseAsyncWMDecoding.Checked;
+			xP.Ga.Config.AUDIO_BPMmin = ctlBPMrangeTrackBar.Value.Minimum;
+			xP.Ga.Config.AUDIO_BPMmax = ctlBPMrangeTrackBar.Value.Maximum;
+			xP.Ga.Config.AUDIO_BPMPeriod = (int)ctlBPMperiodSpinEdit.Value;
+			xP.Ga.Config.AUDIO_DetectBeats = checkPlayerDetectBass.Checked;
 
 			// Playback
 			//
-			xP.Ga.wuu.ReplayGainMode = (ReplayGainMode)comboReplayGainMode.SelectedIndex;
-			xP.Ga.wuu.ReplayGainDefault = (double)spinReplayGainDefaultDB.Value;
-			xP.Ga.wuu.ReplayGainMaximum = (float)Un4seen.Bass.Utils.DBToLevel((double)spinReplayGainMaxGain.Value, 1);
-			xP.Ga.wuu.ReplayGainWithACPD = checkPlayerReplayGainByAC.Checked;
+			xP.Ga.Config.ReplayGainMode = (ReplayGainMode)comboReplayGainMode.SelectedIndex;
+			xP.Ga.Config.ReplayGainDefault = (double)spinReplayGainDefaultDB.Value;
+			xP.Ga.Config.ReplayGainMaximum = (float)Un4seen.Bass.Utils.DBToLevel((double)spinReplayGainMaxGain.Value, 1);
+			xP.Ga.Config.ReplayGainWithACPD = checkPlayerReplayGainByAC.Checked;
 
 			// Playlist
 			//
-            xP.Ga.wuu.NoPrescan = checkPlayerNoPrescan.Checked;
-            xP.Ga.wuu.PLS_CreateBackup = checkPlaylistCreateBackupPlaylist.Checked;
-            xP.Ga.wuu.PLS_SaveUNCPaths = checkPlaylistUNC.Checked;
-            xP.Ga.wuu.PLS_SaveAbsolutePaths = checkPlaylistQuotedAbsoluteNames.Checked;
+            xP.Ga.Config.NoPrescan = checkPlayerNoPrescan.Checked;
+            xP.Ga.Config.PLS_CreateBackup = checkPlaylistCreateBackupPlaylist.Checked;
+            xP.Ga.Config.PLS_SaveUNCPaths = checkPlaylistUNC.Checked;
+            xP.Ga.Config.PLS_SaveAbsolutePaths = checkPlaylistQuotedAbsoluteNames.Checked;
 
 			// Audio Player
 			//
-			xP.Ga.wuu.ReplayGainAutoCalc = checkReplayGainCalcAfterLoad.Checked;
-			xP.Ga.wuu.PLAYER_CalcBPMAfterLoading = checkPlayerCalculateBPM.Checked;
-			xP.Ga.wuu.PLAYER_AutoCalcBPM = checkBPMautocalculator.Checked;
-			xP.Ga.wuu.PLAYER_AutoSaveBPM = checkBPMautosave.Checked;
-			xP.Ga.wuu.PLAYER_WaveForm = comboWaveFormZoomLevel.SelectedIndex;
-			xP.Ga.wuu.PLAYER_WaveFormLimit = (int)spinWaveFormZoomOut.Value;
-			xP.Ga.wuu.PLAYER_SimpleWaveForm = checkPlayerLinearWave.Checked;
-			xP.Ga.wuu.PLAYER_SmartWaveZoom = checkPlayerSmartWaveZoom.Checked;
-			xP.Ga.wuu.PLAYER_DefaultZoomDistance = (float)spinPlayerZoomFactor.Value;
+			xP.Ga.Config.ReplayGainAutoCalc = checkReplayGainCalcAfterLoad.Checked;
+			xP.Ga.Config.PLAYER_CalcBPMAfterLoading = checkPlayerCalculateBPM.Checked;
+			xP.Ga.Config.PLAYER_AutoCalcBPM = checkBPMautocalculator.Checked;
+			xP.Ga.Config.PLAYER_AutoSaveBPM = checkBPMautosave.Checked;
+			xP.Ga.Config.PLAYER_WaveForm = comboWaveFormZoomLevel.SelectedIndex;
+			xP.Ga.Config.PLAYER_WaveFormLimit = (int)spinWaveFormZoomOut.Value;
+			xP.Ga.Config.PLAYER_SimpleWaveForm = checkPlayerLinearWave.Checked;
+			xP.Ga.Config.PLAYER_SmartWaveZoom = checkPlayerSmartWaveZoom.Checked;
+			xP.Ga.Config.PLAYER_DefaultZoomDistance = (float)spinPlayerZoomFactor.Value;
 
 			// Other
 			//
-			xP.Ga.wuu.CoverSaveAsTAG = CoverSaveAsTag.Checked;
-			xP.Ga.wuu.AUDIO_LoadToMemoryLimitPlayer = (int)spinMaximalLoadMemSizeCustomSettings.Value * 1024;
+			xP.Ga.Config.CoverSaveAsTAG = CoverSaveAsTag.Checked;
+			xP.Ga.Config.AUDIO_LoadToMemoryLimitPlayer = (int)spinMaximalLoadMemSizeCustomSettings.Value * 1024;
 
 			//
 			// Automixing
 			//
-			xP.Ga.wuu.MIXING_AutoFadeOutLengthMin = (int)spinEditFadeOutLengthMin.Value;
-			xP.Ga.wuu.MIXING_AutoFadeOutLengthMax = (int)spinEditFadeOutLengthMax.Value;
-			xP.Ga.wuu.MIXING_AutoCueOutDB = (double)spinAutoCueOutDB.Value;
-			xP.Ga.wuu.MIXING_AutoMixDelayTime = (int)spinEditAutoMixDelayTime.Value;
-			xP.Ga.wuu.MIXING_AutoFadeInLengthMin = (int)spinEditFadeInLengthMin.Value;
-			xP.Ga.wuu.MIXING_AutoFadeInLengthMax = (int)spinEditFadeInLengthMax.Value;
-			xP.Ga.wuu.MIXING_AutoCueInDB = (double)spinAutoCueInDB.Value;
-			xP.Ga.wuu.MIXING_AutoNextPriority = checkAutoAddNext.Checked;
-			xP.Ga.wuu.MIXING_AutoNextDB = (double)spinAutoNextDB.Value;
+			xP.Ga.Config.MIXING_AutoFadeOutLengthMin = (int)spinEditFadeOutLengthMin.Value;
+			xP.Ga.Config.MIXING_AutoFadeOutLengthMax = (int)spinEditFadeOutLengthMax.Value;
+			xP.Ga.Config.MIXING_AutoCueOutDB = (double)spinAutoCueOutDB.Value;
+			xP.Ga.Config.MIXING_AutoMixDelayTime = (int)spinEditAutoMixDelayTime.Value;
+			xP.Ga.Config.MIXING_AutoFadeInLengthMin = (int)spinEditFadeInLengthMin.Value;
+			xP.Ga.Config.MIXING_AutoFadeInLengthMax = (int)spinEditFadeInLengthMax.Value;
+			xP.Ga.Config.MIXING_AutoCueInDB = (double)spinAutoCueInDB.Value;
+			xP.Ga.Config.MIXING_AutoNextPriority = checkAutoAddNext.Checked;
+			xP.Ga.Config.MIXING_AutoNextDB = (double)spinAutoNextDB.Value;
 
-			xP.Ga.wuu.MIXING_ManualFadeInLength = (int)spinEditManualFadeInLength.Value;
-			xP.Ga.wuu.MIXING_ManualFadeOutLength = (int)spinEditManualFadeOutLength.Value;
-			xP.Ga.wuu.MIXING_ManualMixDelayTime = (int)spinEditManualMixDelayTime.Value;
+			xP.Ga.Config.MIXING_ManualFadeInLength = (int)spinEditManualFadeInLength.Value;
+			xP.Ga.Config.MIXING_ManualFadeOutLength = (int)spinEditManualFadeOutLength.Value;
+			xP.Ga.Config.MIXING_ManualMixDelayTime = (int)spinEditManualMixDelayTime.Value;
 
-			xP.Ga.wuu.ACPD_Player = checkAutomixAll.Checked;
-			xP.Ga.wuu.MIXING_AdjustmentDelay = (int)spinBPMadaption.Value;
-            xP.Ga.wuu.MIXING_NoFadingTrackLength = (int)spinTracklengthFade.Value;
+			xP.Ga.Config.ACPD_Player = checkAutomixAll.Checked;
+			xP.Ga.Config.MIXING_AdjustmentDelay = (int)spinBPMadaption.Value;
+            xP.Ga.Config.MIXING_NoFadingTrackLength = (int)spinTracklengthFade.Value;
 			if (string.IsNullOrEmpty(ctlTrackTypeFilter.Text))
 			{
-				xP.Ga.wuu.ACPD_TracktypeFilter = null;
+				xP.Ga.Config.ACPD_TracktypeFilter = null;
 			}
 			else
 			{
-				xP.Ga.wuu.ACPD_TracktypeFilter = ctlTrackTypeFilter.Text.Replace(AO.ON.bbQ(36784), AO.ON.bbQ(25008)).Split(new string[] { AO.ON.bbQ(25008) }, StringSplitOptions.RemoveEmptyEntries);
+				xP.Ga.Config.ACPD_TracktypeFilter = ctlTrackTypeFilter.Text.Replace(AO.ON.bbQ(36784), AO.ON.bbQ(25008)).Split(new string[] { AO.ON.bbQ(25008) }, StringSplitOptions.RemoveEmptyEntries);
 			}
-			xP.Ga.Vu2.Reload();
+			xP.Ga.MixingConfig.Reload();
 
 			//
 			// System
 			//
-			xP.Ga.tuG.ShowToolTips = checkToolTipChecks.Checked;
-			xP.Ga.wuu.ForceTAGReading = checkTAGforceDecoding.Checked;
-			xP.Ga.wuu.ForceTAGReadingFolderLibs = checkTAGforceLibraryUsage.Checked;
-			xP.Ga.wuu.TAGReadingWhenVisible = checkTAGreadOnExplorer.Checked;
-			xP.Ga.wuu.TAGReadingInBackground = checkTAGreadBackground.Checked;
-			xP.Ga.wuu.UseMetaDataFile = ctlPreferMetaData.Checked;
-			xP.Ga.wuu.AutoSaveEventDataTAG = checkAutosaveEventData.Checked;
-			xP.Ga.wuu.AutoSaveMetaDataFile = ctlAutoSaveMetaData.Checked;
-			xP.Ga.wuu.DecodeUse32Bit = checkPlayerDecode32bit.Checked;
-			xP.Ga.wuu.SaveWaveForm = ctlSaveWaveformForTrack.Checked;
-			xP.Ga.wuu.EXPLORER_AutoWidth = checkExplorerAutoResize.Checked;
+			xP.Ga.AppConfig.ShowToolTips = checkToolTipChecks.Checked;
+			xP.Ga.Config.ForceTAGReading = checkTAGforceDecoding.Checked;
+			xP.Ga.Config.ForceTAGReadingFolderLibs = checkTAGforceLibraryUsage.Checked;
+			xP.Ga.Config.TAGReadingWhenVisible = checkTAGreadOnExplorer.Checked;
+			xP.Ga.Config.TAGReadingInBackground = checkTAGreadBackground.Checked;
+			xP.Ga.Config.UseMetaDataFile = ctlPreferMetaData.Checked;
+			xP.Ga.Config.AutoSaveEventDataTAG = checkAutosaveEventData.Checked;
+			xP.Ga.Config.AutoSaveMetaDataFile = ctlAutoSaveMetaData.Checked;
+			xP.Ga.Config.DecodeUse32Bit = checkPlayerDecode32bit.Checked;
+			xP.Ga.Config.SaveWaveForm = ctlSaveWaveformForTrack.Checked;
+			xP.Ga.Config.EXPLORER_AutoWidth = checkExplorerAutoResize.Checked;
 
 			bool restart = false;
 
 			DriverModelType newDriverModel = (radioGroupDriverModel.SelectedIndex == 0 ? DriverModelType.DirectSound : DriverModelType.WASAPI);
-			if (xP.Ga.Cu6.Output.yau.DriverModel != newDriverModel)
+			if (xP.Ga.MainForm.Output.yau.DriverModel != newDriverModel)
 			{
-				xP.Ga.Cu6.Output.yau.DriverModel = newDriverModel;
+				xP.Ga.MainForm.Output.yau.DriverModel = newDriverModel;
 				restart = true;
 			}
 
-			if ((int)xP.Ga.Cu6.Output.yau.DriverModel == (int)DriverModelType.DirectSound)
+			if ((int)xP.Ga.MainForm.Output.yau.DriverModel == (int)DriverModelType.DirectSound)
 			{
 				if (ctlSoundCardSelect.SelectedIndex < 0)
 				{
 					ctlSoundCardSelect.SelectedIndex = 0;
 				}
 
-				if (xP.Ga.Cu6.Output.yau.Device != ctlSoundCardSelect.SelectedIndex + 1)
+				if (xP.Ga.MainForm.Output.yau.Device != ctlSoundCardSelect.SelectedIndex + 1)
 				{
-					xP.Ga.Cu6.Output.yau.Device = ctlSoundCardSelect.SelectedIndex + 1;
+					xP.Ga.MainForm.Output.yau.Device = ctlSoundCardSelect.SelectedIndex + 1;
 					restart = true;
 				}
 
-				if (xP.Ga.Cu6.Output.yau.Channel != ctlChannelSide.SelectedIndex)
+				if (xP.Ga.MainForm.Output.yau.Channel != ctlChannelSide.SelectedIndex)
 				{
-					xP.Ga.Cu6.Output.yau.Channel = ctlChannelSide.SelectedIndex;
+					xP.Ga.MainForm.Output.yau.Channel = ctlChannelSide.SelectedIndex;
 					restart = true;
 				}
 			}
-			else if (xP.Ga.Cu6.Output.yau.DriverModel == DriverModelType.WASAPI)
+			else if (xP.Ga.MainForm.Output.yau.DriverModel == DriverModelType.WASAPI)
 			{
 				if (ctlSoundCardSelect.SelectedIndex < 0)
 				{
 					ctlSoundCardSelect.SelectedIndex = 0;
 				}
 
-				if (xP.Ga.Cu6.Output.yau.Device != ctlSoundCardSelect.SelectedIndex)
+				if (xP.Ga.MainForm.Output.yau.Device != ctlSoundCardSelect.SelectedIndex)
 				{
-					xP.Ga.Cu6.Output.yau.Device = ctlSoundCardSelect.SelectedIndex;
+					xP.Ga.MainForm.Output.yau.Device = ctlSoundCardSelect.SelectedIndex;
 					restart = true;
 				}
 
-				if (xP.Ga.Cu6.Output.yau.Channel != ctlChannelSide.SelectedIndex)
+				if (xP.Ga.MainForm.Output.yau.Channel != ctlChannelSide.SelectedIndex)
 				{
-					xP.Ga.Cu6.Output.yau.Channel = ctlChannelSide.SelectedIndex;
+					xP.Ga.MainForm.Output.yau.Channel = ctlChannelSide.SelectedIndex;
 					restart = true;
 				}
 			}
 
-			if (xP.Ga.Cu6.Output.yau.OutputFrequency != int.Parse(ctlOutputFreqComboBox.Text))
+			if (xP.Ga.MainForm.Output.yau.OutputFrequency != int.Parse(ctlOutputFreqComboBox.Text))
 			{
-				xP.Ga.Cu6.Output.yau.OutputFrequency = int.Parse(ctlOutputFreqComboBox.Text);
+				xP.Ga.MainForm.Output.yau.OutputFrequency = int.Parse(ctlOutputFreqComboBox.Text);
 				restart = true;
 			}
 
-			if (xP.Ga.Cu6.Output.yau.Use32Bit != ctlSoundCard32Bit.Checked)
+			if (xP.Ga.MainForm.Output.yau.Use32Bit != ctlSoundCard32Bit.Checked)
 			{
-				xP.Ga.Cu6.Output.yau.Use32Bit = ctlSoundCard32Bit.Checked;
+				xP.Ga.MainForm.Output.yau.Use32Bit = ctlSoundCard32Bit.Checked;
 				restart = true;
 			}
 
-			if (xP.Ga.Cu6.Output.yau.UseSoftwareMixing != ctlSoundCardSoftware.Checked)
+			if (xP.Ga.MainForm.Output.yau.UseSoftwareMixing != ctlSoundCardSoftware.Checked)
 			{
-				xP.Ga.Cu6.Output.yau.UseSoftwareMixing = ctlSoundCardSoftware.Checked;
+				xP.Ga.MainForm.Output.yau.UseSoftwareMixing = ctlSoundCardSoftware.Checked;
 				restart = true;
 			}
 
-			if (xP.Ga.Cu6.Output.yau.UseNonstop != ctlSoundCardNonStop.Checked)
+			if (xP.Ga.MainForm.Output.yau.UseNonstop != ctlSoundCardNonStop.Checked)
 			{
-				xP.Ga.Cu6.Output.yau.UseNonstop = ctlSoundCardNonStop.Checked;
+				xP.Ga.MainForm.Output.yau.UseNonstop = ctlSoundCardNonStop.Checked;
 				restart = true;
 			}
 
-			if (xP.Ga.Cu6.Output.yau.Exclusive != ctlSoundCardExclusive.Checked)
+			if (xP.Ga.MainForm.Output.yau.Exclusive != ctlSoundCardExclusive.Checked)
 			{
-				xP.Ga.Cu6.Output.yau.Exclusive = ctlSoundCardExclusive.Checked;
+				xP.Ga.MainForm.Output.yau.Exclusive = ctlSoundCardExclusive.Checked;
 				restart = true;
 			}
 
-			if (xP.Ga.Cu6.Output.yau.BufferSize != (int)spinBufferSize.Value)
+			if (xP.Ga.MainForm.Output.yau.BufferSize != (int)spinBufferSize.Value)
 			{
-				xP.Ga.Cu6.Output.yau.BufferSize = (int)spinBufferSize.Value;
+				xP.Ga.MainForm.Output.yau.BufferSize = (int)spinBufferSize.Value;
 				restart = true;
 			}
 
-			if (xP.Ga.Cu6.Output.yau.UpdatePeriod != (int)spinMinUpdatePeriod.Value)
+			if (xP.Ga.MainForm.Output.yau.UpdatePeriod != (int)spinMinUpdatePeriod.Value)
 			{
-				xP.Ga.Cu6.Output.yau.UpdatePeriod = (int)spinMinUpdatePeriod.Value;
+				xP.Ga.MainForm.Output.yau.UpdatePeriod = (int)spinMinUpdatePeriod.Value;
 				restart = true;
 			}
 
 			if (restart)
 			{
-				xP.Ga.wuu.OutputConfigString = xP.Ga.Cu6.Output.yau.ToStringConfig();
+				xP.Ga.Config.OutputConfigString = xP.Ga.MainForm.Output.yau.ToStringConfig();
 
-				xP.Ga.Cu6.Output.yau.OnModified();
+				xP.Ga.MainForm.Output.yau.OnModified();
 			}
 
 			this.Cursor = Cursors.Default;
@@ -586,12 +586,12 @@ namespace ProppFrexx
 				{
 					StringBuilder sb = new StringBuilder();
 
-					sb.Append(string.Format(AO.ON.bbQ(151008), xP.Ga.uuW.Count));
+					sb.Append(string.Format(AO.ON.bbQ(151008), xP.Ga.Libraries.Count));
 					sb.Append(Environment.NewLine);
 					sb.Append(Environment.NewLine);
 
 
-					foreach (MediaLibrary item in xP.Ga.uuW.Values)
+					foreach (MediaLibrary item in xP.Ga.Libraries.Values)
 					{
 						item.RecalculateLibraryDuration();
 

@@ -13,7 +13,7 @@ namespace XD
 			TaskScheduler.UnobservedTaskException += (sender, e) =>
 			{
 				e.SetObserved();
-				ProppFrexx_Tagger main = ProppFrexx.xP.Ga.Cu6;
+				ProppFrexx_Tagger main = ProppFrexx.xP.Ga.MainForm;
 				if (main != null && main.IsHandleCreated)
 					main.BeginInvoke(new Action(() => ProppFrexx_Tagger.HandleException(e.Exception)));
 			};

@@ -9,30 +9,29 @@ namespace ProppFrexx.xP
 	// The program's globals under the names its callers use (xP.Ga.*): each one is Glob's member of that meaning.
 	internal class Ga
 	{
-		internal static PFConfig wuu { get { return G.Config; } }
-		internal static PFConfig tuG { get { return G.AppConfig; } }
+		internal static PFConfig Config { get { return G.Config; } }
+		internal static PFConfig AppConfig { get { return G.AppConfig; } }
 		internal static PFConfig BaseSettings { get { return G.Config; } }
-		internal static PFConfigMixing Vu2 { get { return G.MixingConfig; } }
-		internal static ProppFrexx_Tagger Cu6 { get { return G.MainForm; } }
-		internal static Dictionary<string, MediaLibrary> uuW { get { return G.Libraries; } }
+		internal static PFConfigMixing MixingConfig { get { return G.MixingConfig; } }
+		internal static ProppFrexx_Tagger MainForm { get { return G.MainForm; } }
+		internal static Dictionary<string, MediaLibrary> Libraries { get { return G.Libraries; } }
 		internal static BASS_INFO[] BassInfos { get { return G.DeviceBassInfos; } }
 		internal static BASS_DEVICEINFO[] BassDevices { get { return G.DeviceInfos; } }
 		internal static List<WASAPI_DEVICE> WasapiDevices { get { return G.WasapiOutputDevices; } }
-		internal static string yuH { get { return G.SupportedFileFilter; } }
+		internal static string SupportedFileFilter { get { return G.SupportedFileFilter; } }
 		internal static bool Jus { get { return G.Flag1; } }
 		internal static bool Du5 { get { return G.Flag2; } }
 		internal static bool quR;
 
 		internal static List<FileInfo> FilesFromDirectory(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts); }
-		internal static List<FileInfo> jo0(string path, string pattern, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.EnumerateFileInfos(path, pattern, recursive, excludeHidden, exts); }
-		internal static IEnumerable<string> Wor(string path, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.GetFiles(path, recursive, excludeHidden, exts); }
-		internal static string loi(string name, bool periodsAllowed, string extension) { return G.SanitizeFileName(name, periodsAllowed, extension); }
-		internal static string Kon(string format, MediaEntry track, bool url) { return G.ExpandPlaceholders(format, track, url); }
-		internal static MediaLibrary RoS(string filename) { return G.GetLibrary(filename); }
-		internal static MediaLibrary uo8(MediaLibraryLink link) { return G.GetLibraryFromLink(link); }
-		internal static bool DoH(MediaEntry entry) { return G.UpdateEntry(entry); }
-		internal static void Loa(System.Windows.Forms.Form form, string name) { G.LoadFormSettings(form, name); }
-		internal static void zoR(System.Windows.Forms.Form form, string name) { G.SaveFormSettings(form, name); }
+		internal static IEnumerable<string> GetFiles(string path, bool recursive, bool excludeHidden, IEnumerable<string> exts) { return G.GetFiles(path, recursive, excludeHidden, exts); }
+		internal static string SanitizeFileName(string name, bool periodsAllowed, string extension) { return G.SanitizeFileName(name, periodsAllowed, extension); }
+		internal static string ExpandPlaceholders(string format, MediaEntry track, bool url) { return G.ExpandPlaceholders(format, track, url); }
+		internal static MediaLibrary GetLibrary(string filename) { return G.GetLibrary(filename); }
+		internal static MediaLibrary GetLibraryFromLink(MediaLibraryLink link) { return G.GetLibraryFromLink(link); }
+		internal static bool UpdateEntry(MediaEntry entry) { return G.UpdateEntry(entry); }
+		internal static void LoadFormSettings(System.Windows.Forms.Form form, string name) { G.LoadFormSettings(form, name); }
+		internal static void SaveFormSettings(System.Windows.Forms.Form form, string name) { G.SaveFormSettings(form, name); }
 
 		// The auto-edit value lists of the TAG fields, one file each in the user folder (like Glob's lists).
 		private static readonly Dictionary<string, string[]> tagLists = new Dictionary<string, string[]>();

@@ -166,7 +166,7 @@ namespace ProppFrexx {
 		private void OnTrackSetGainItemClick(object sender, ItemClickEventArgs e) {
 			if (currentEntry != null && (volumeControl4.ValueFloat > 0)) {
 				currentEntry.Gain = volumeControl4.ValueFloat;
-				if (xP.Ga.wuu.AutoSaveEventDataTAG)
+				if (xP.Ga.Config.AutoSaveEventDataTAG)
 					pendingSave |= SaveMetaDataType.SAVE_METADATA;
 			}
 		}
@@ -174,7 +174,7 @@ namespace ProppFrexx {
 		private void OnRGSaveEditValueChanged(object sender, EventArgs e) {
 			if (currentEntry != null && popupRGSave.Opened) {
 				currentEntry.Gain = (float)Utils.DBToLevel(Convert.ToDouble(this.txtRGSave.EditValue), 1.0);
-				if (xP.Ga.wuu.AutoSaveEventDataTAG)
+				if (xP.Ga.Config.AutoSaveEventDataTAG)
 					pendingSave |= SaveMetaDataType.SAVE_METADATA;
 			}
 		}
@@ -390,7 +390,7 @@ namespace ProppFrexx {
 		private void OnModeratorCloseUp(object sender, CloseUpEventArgs e) {
 			if (this.memoEdit1.IsModified && currentEntry != null) {
 				currentEntry.ModeratorText = memoEdit1.Text;
-				if (xP.Ga.wuu.AutoSaveEventDataTAG) {
+				if (xP.Ga.Config.AutoSaveEventDataTAG) {
 					pendingSave |= SaveMetaDataType.SAVE_METADATA;
 				}
 			}
@@ -483,14 +483,14 @@ namespace ProppFrexx {
 				if (e.Button == MouseButtons.Left) {
 					currentEntry.TAGs.proppfrexx = currentEntry.SaveMetaDataToString(Encoding.UTF8, true, false);
 
-					xP.Ga.Cu6.ShowAlertWindow(ON.bbQ(187092), ON.bbQ(247730), 7);
+					xP.Ga.MainForm.ShowAlertWindow(ON.bbQ(187092), ON.bbQ(247730), 7);
 				} else {
 					currentEntry.TAGs.proppfrexx = string.Empty;
 
-					if (xP.Ga.wuu.AutoSaveEventDataTAG) {
+					if (xP.Ga.Config.AutoSaveEventDataTAG) {
 						XtraMessageBox.Show(this, ON.bbQ(187130), ON.bbQ(187338), MessageBoxButtons.OK);
 					} else {
-						xP.Ga.Cu6.ShowAlertWindow(ON.bbQ(187338), ON.bbQ(247896), 7);
+						xP.Ga.MainForm.ShowAlertWindow(ON.bbQ(187338), ON.bbQ(247896), 7);
 					}
 				}
 			}
@@ -500,13 +500,13 @@ namespace ProppFrexx {
 			if (currentEntry != null && currentEntry.IsAudioFile && !currentEntry.IsURL) {
 				if (e.Button == MouseButtons.Left) {
 					if (currentEntry.SaveMetaDataToFile(true)) {
-						xP.Ga.Cu6.ShowAlertWindow(ON.bbQ(187592), ON.bbQ(187632), 7);
+						xP.Ga.MainForm.ShowAlertWindow(ON.bbQ(187592), ON.bbQ(187632), 7);
 					} else {
 						XtraMessageBox.Show(this, ON.bbQ(187738), ON.bbQ(187592), MessageBoxButtons.OK);
 					}
 				} else {
 					if (currentEntry.RemoveMetaDataFile()) {
-						xP.Ga.Cu6.ShowAlertWindow(ON.bbQ(187832), ON.bbQ(187876), 7);
+						xP.Ga.MainForm.ShowAlertWindow(ON.bbQ(187832), ON.bbQ(187876), 7);
 					} else {
 						XtraMessageBox.Show(this, ON.bbQ(187982), ON.bbQ(187832), MessageBoxButtons.OK);
 					}
@@ -545,7 +545,7 @@ namespace ProppFrexx {
 					if (previewStream != 0) {
 						BASSFlag flags = BASSFlag.BASS_STREAM_AUTOFREE;
 
-						if (xP.Ga.wuu.AUDIO_Downmix)
+						if (xP.Ga.Config.AUDIO_Downmix)
 							flags |= BASSFlag.BASS_MIXER_DOWNMIX;
 
 						BassMix.BASS_Mixer_StreamAddChannelEx(this.output.MixerStream, previewStream, flags, 0, 0);

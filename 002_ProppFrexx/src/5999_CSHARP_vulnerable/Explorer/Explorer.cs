@@ -32,7 +32,7 @@ namespace ProppFrexx
                 CancelBPM();
                 WaitWhileCalcBPM();
             }
-            xP.Ga.Cu6.SetBusy(true);
+            xP.Ga.MainForm.SetBusy(true);
             lhw.RunWorkerAsync(selection);
         }
 
@@ -53,8 +53,8 @@ namespace ProppFrexx
 
         private void worker_ProgressChanged_BPMCalc(object sender, ProgressChangedEventArgs e)
         {
-            xP.Ga.Cu6.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
-            xP.Ga.Cu6.SetStatusText(e.UserState as string);
+            xP.Ga.MainForm.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
+            xP.Ga.MainForm.SetStatusText(e.UserState as string);
         }
 
 
@@ -62,12 +62,12 @@ namespace ProppFrexx
         {
             // e.Result == false -> Es wird gespeichert
             QV4 = false;
-            xP.Ga.Cu6.SetBusy(false);
-            xP.Ga.Cu6.SetProgressBar(-1f);
-            xP.Ga.Cu6.SetStatusText(String.Format(UniDic.bbQ(232326), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
+            xP.Ga.MainForm.SetBusy(false);
+            xP.Ga.MainForm.SetProgressBar(-1f);
+            xP.Ga.MainForm.SetStatusText(String.Format(UniDic.bbQ(232326), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
             qVO.Refresh();
             if ((e.Error == null) && !e.Cancelled && (bool)e.Result)
-                xP.Ga.Cu6.lvX.Enabled = true;
+                xP.Ga.MainForm.lvX.Enabled = true;
         }
 
         private void CalcTrackBPM(List<TreeListNode> allMedia, BackgroundWorker bw, DoWorkEventArgs e)
@@ -92,7 +92,7 @@ namespace ProppFrexx
                     me = null;
                     if (node.Tag == null)
                     {
-                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
+                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
                         if (me.IsAudioFile || me.IsEmbeddedPlaylist)
                             node.Tag = me;
                     }
@@ -106,10 +106,10 @@ namespace ProppFrexx
                         if (bpm >= 0f)
                         {
                             me.BPM = bpm;
-                            if (xP.Ga.wuu.PLAYER_AutoSaveBPM)
+                            if (xP.Ga.Config.PLAYER_AutoSaveBPM)
                             {
                                 SaveMetaDataType smdt = SaveMetaDataType.SAVE_BPM;
-                                if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                                if (xP.Ga.Config.AutoSaveEventDataTAG)
                                 {
                                     smdt |= SaveMetaDataType.SAVE_METADATA;
                                     if (me.TAGs != null) me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
@@ -151,7 +151,7 @@ namespace ProppFrexx
                 CancelReplayGain();
                 WaitWhileCalcReplayGain();
             }
-            xP.Ga.Cu6.SetBusy(true);
+            xP.Ga.MainForm.SetBusy(true);
             this.PVQ = calcReplayGain;
             hhZ.RunWorkerAsync(selection);
         }
@@ -174,18 +174,18 @@ namespace ProppFrexx
 
         private void worker_ProgressChanged_CalcReplayGain(object sender, ProgressChangedEventArgs e)
         {
-            xP.Ga.Cu6.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
+            xP.Ga.MainForm.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
             MediaEntry me = ((TreeListNode)e.UserState).Tag as MediaEntry;
             if (me != null)
-                xP.Ga.Cu6.SetStatusText(string.Format(UniDic.bbQ(232428), me.Trackname, me.ReplayGain == -1 ? float.NaN : (float)Un4seen.Bass.Utils.LevelToDB(me.ReplayGain, 1d)));
+                xP.Ga.MainForm.SetStatusText(string.Format(UniDic.bbQ(232428), me.Trackname, me.ReplayGain == -1 ? float.NaN : (float)Un4seen.Bass.Utils.LevelToDB(me.ReplayGain, 1d)));
         }
 
         private void worker_RunWorkerCompleted_CalcReplayGain(object sender, RunWorkerCompletedEventArgs e)
         {
             NVj = false;
-            xP.Ga.Cu6.SetBusy(false);
-            xP.Ga.Cu6.SetProgressBar(-1f);
-            xP.Ga.Cu6.SetStatusText(String.Format(UniDic.bbQ(232494), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
+            xP.Ga.MainForm.SetBusy(false);
+            xP.Ga.MainForm.SetProgressBar(-1f);
+            xP.Ga.MainForm.SetStatusText(String.Format(UniDic.bbQ(232494), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
             qVO.Refresh();
         }
 
@@ -209,7 +209,7 @@ namespace ProppFrexx
                     me = null;
                     if (node.Tag == null)
                     {
-                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
+                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
                         if (me.IsAudioFile || me.IsEmbeddedPlaylist)
                             node.Tag = me;
                     }
@@ -222,7 +222,7 @@ namespace ProppFrexx
                         if ((me.TAGs == null) || (me.TAGs.replaygain_track_gain < -60f) || (me.TAGs.replaygain_track_peak < 0))
                         {
                             GCHandle myStreamMemHandle = new GCHandle(); // for stream in memory mode
-                            int handle = PlayerHelper.CreateSourceStreamTryMemory(me.Filename, ref myStreamMemHandle, xP.Ga.wuu.AUDIO_LoadToMemoryLimitPlayer);
+                            int handle = PlayerHelper.CreateSourceStreamTryMemory(me.Filename, ref myStreamMemHandle, xP.Ga.Config.AUDIO_LoadToMemoryLimitPlayer);
                             if (handle != 0)
                             {
                                 if (me.TAGs == null)
@@ -245,7 +245,7 @@ namespace ProppFrexx
                                     if ((gain != float.MinValue) && (me.TAGs != null))
                                     {
                                         SaveMetaDataType smdt = SaveMetaDataType.SAVE_REPLAYGAIN;
-                                        if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                                        if (xP.Ga.Config.AutoSaveEventDataTAG)
                                         {
                                             smdt |= SaveMetaDataType.SAVE_METADATA;
                                             me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
@@ -287,7 +287,7 @@ namespace ProppFrexx
                 CancelAutoCuePoints();
                 WaitWhileCalcAutoCuePoints();
             }
-            xP.Ga.Cu6.SetBusy(true);
+            xP.Ga.MainForm.SetBusy(true);
             yhv.RunWorkerAsync(selection);
         }
 
@@ -308,20 +308,20 @@ namespace ProppFrexx
 
         private void worker_ProgressChanged_GetAutomaticCuePoints(object sender, ProgressChangedEventArgs e)
         {
-            xP.Ga.Cu6.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
-            xP.Ga.Cu6.SetStatusText(e.UserState as string);
+            xP.Ga.MainForm.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
+            xP.Ga.MainForm.SetStatusText(e.UserState as string);
         }
 
 
         private void worker_RunWorkerCompleted_GetAutomaticCuePoints(object sender, RunWorkerCompletedEventArgs e)
         {
             vVk = false;
-            xP.Ga.Cu6.SetBusy(false);
-            xP.Ga.Cu6.SetProgressBar(-1f);
-            xP.Ga.Cu6.SetStatusText(String.Format(UniDic.bbQ(232552), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
+            xP.Ga.MainForm.SetBusy(false);
+            xP.Ga.MainForm.SetProgressBar(-1f);
+            xP.Ga.MainForm.SetStatusText(String.Format(UniDic.bbQ(232552), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
             qVO.Refresh();
             if ((e.Error == null) && !e.Cancelled && (bool)e.Result)
-                xP.Ga.Cu6.lvX.Enabled = true;
+                xP.Ga.MainForm.lvX.Enabled = true;
         }
 
         private void CalcTrackGetAutomaticCuePoints(List<TreeListNode> allMedia, BackgroundWorker bw, DoWorkEventArgs e)
@@ -345,7 +345,7 @@ namespace ProppFrexx
                     me = null;
                     if (node.Tag == null)
                     {
-                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
+                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
                         if (me.IsAudioFile || me.IsEmbeddedPlaylist)
                             node.Tag = me;
                     }
@@ -356,9 +356,9 @@ namespace ProppFrexx
                     if ((me != null) && me.IsAudioFile)
                     {
                         PlayerHelper.AutomaticCuePointDetection(me, node, 0, false, false);
-                        if ((xP.Ga.wuu.UseMetaDataFile && xP.Ga.wuu.AutoSaveMetaDataFile) || xP.Ga.wuu.AutoSaveEventDataTAG)
+                        if ((xP.Ga.Config.UseMetaDataFile && xP.Ga.Config.AutoSaveMetaDataFile) || xP.Ga.Config.AutoSaveEventDataTAG)
                         {
-                            if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                            if (xP.Ga.Config.AutoSaveEventDataTAG)
                             {
                                 if (me.TAGs != null) me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
                             }
@@ -402,7 +402,7 @@ namespace ProppFrexx
                 CancelClearCuePoints();
                 WaitWhileClearCuePoints();
             }
-            xP.Ga.Cu6.SetBusy(true);
+            xP.Ga.MainForm.SetBusy(true);
             TVe = clearAll;
             IhM.RunWorkerAsync(selection);
         }
@@ -425,18 +425,18 @@ namespace ProppFrexx
 
         private void worker_ProgressChanged_ClearCuePoints(object sender, ProgressChangedEventArgs e)
         {
-            xP.Ga.Cu6.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
+            xP.Ga.MainForm.SetProgressBar((float)((int)e.ProgressPercentage / 100f));
         }
 
 
         private void worker_RunWorkerCompleted_ClearCuePoints(object sender, RunWorkerCompletedEventArgs e)
         {
             zVL = false;
-            xP.Ga.Cu6.SetBusy(false);
-            xP.Ga.Cu6.SetProgressBar(-1f);
+            xP.Ga.MainForm.SetBusy(false);
+            xP.Ga.MainForm.SetProgressBar(-1f);
             qVO.Refresh();
             if ((e.Error == null) && !e.Cancelled && (bool)e.Result)
-                xP.Ga.Cu6.lvX.Enabled = true;
+                xP.Ga.MainForm.lvX.Enabled = true;
         }
 
         private void ClearTracksCuePoints(List<TreeListNode> allMedia, BackgroundWorker bw, DoWorkEventArgs e)
@@ -460,7 +460,7 @@ namespace ProppFrexx
                     me = null;
                     if (node.Tag == null)
                     {
-                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.wuu.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
+                        me = new MediaEntry(fi.FullName, Path.GetFileNameWithoutExtension(fi.FullName), xP.Ga.Config.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1));
                         if (me.IsAudioFile || me.IsEmbeddedPlaylist)
                             node.Tag = me;
                     }
@@ -481,9 +481,9 @@ namespace ProppFrexx
                             me.Ramp2 = -1;
                             me.Outro = double.MaxValue;
                         }
-                        if ((xP.Ga.wuu.UseMetaDataFile && xP.Ga.wuu.AutoSaveMetaDataFile) || xP.Ga.wuu.AutoSaveEventDataTAG)
+                        if ((xP.Ga.Config.UseMetaDataFile && xP.Ga.Config.AutoSaveMetaDataFile) || xP.Ga.Config.AutoSaveEventDataTAG)
                         {
-                            if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                            if (xP.Ga.Config.AutoSaveEventDataTAG)
                             {
                                 if (me.TAGs != null) me.TAGs.proppfrexx = me.SaveMetaDataToString(Encoding.UTF8, true, false);
                             }
@@ -511,43 +511,43 @@ namespace ProppFrexx
 
         private void UpdateLists()
         {
-            if (xP.Ga.wuu.ListGenreAutoEdit)
+            if (xP.Ga.Config.ListGenreAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysGenre = OpX.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewGenres();
             }
 
-            if (xP.Ga.wuu.ListGroupingAutoEdit)
+            if (xP.Ga.Config.ListGroupingAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysGrouping = Wpq.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewGrouping();
             }
 
-            if (xP.Ga.wuu.ListMoodAutoEdit)
+            if (xP.Ga.Config.ListMoodAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysMood = fpY.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewMood();
             }
 
-            if (xP.Ga.wuu.ListStyleAutoEdit)
+            if (xP.Ga.Config.ListStyleAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysStyle = npP.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewStyle();
             }
 
-            if (xP.Ga.wuu.ListEnergyAutoEdit)
+            if (xP.Ga.Config.ListEnergyAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysOSLOEnergie = vpv.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewOSLOEnergie();
             }
 
-            if (xP.Ga.wuu.ListGenderAutoEdit)
+            if (xP.Ga.Config.ListGenderAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysOSLOGender = XpM.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewOSLOGender();
             }
 
-            if (xP.Ga.wuu.ListCountryAutoEdit)
+            if (xP.Ga.Config.ListCountryAutoEdit)
             {
                 xP.Ga.TAGsAutoEditKeysOSLOCountryOfOrigin = DpZ.Tokens.Select(o => o.Value as string).ToArray();
                 xP.Ga.ValidCatalogToggleNewOSLOCountryOfOrigin();

@@ -66,7 +66,7 @@ namespace ProppFrexx
 				else
 				{
 					bool retVal = false;
-					string fileMDF = Path.ChangeExtension(Path.Combine(xP.Ga.wuu.JMDMetaDataFolder, Path.GetFileName(this.Filename)), xP.Data.MetaDataFileExt);
+					string fileMDF = Path.ChangeExtension(Path.Combine(xP.Ga.Config.JMDMetaDataFolder, Path.GetFileName(this.Filename)), xP.Data.MetaDataFileExt);
 					if (File.Exists(fileMDF))
 					{
 						IniFileHandler iniMDF = new IniFileHandler(fileMDF);
@@ -297,7 +297,7 @@ namespace ProppFrexx
 									-1.0, -1.0, -1.0, double.MaxValue, double.MaxValue, double.MaxValue,
 									TimeSpan.FromMilliseconds(metaEventCueOutPosition).TotalSeconds);
 								PlayerHelper.ValidateHookCuePoint(this, cpHook,
-									xP.Ga.Vu2.MixingConfigs[this.EntryType], false);
+									xP.Ga.MixingConfig.MixingConfigs[this.EntryType], false);
 								SetCuePoint("HOOK", cpHook);
 							}
 						}

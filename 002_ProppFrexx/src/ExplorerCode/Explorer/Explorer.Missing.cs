@@ -17,7 +17,7 @@ namespace ProppFrexx
         private void SearchSubDirectory(TreeListNode node) { UpdateNodeInfo(node); }
         private void ShowInExplorer() { global::xP.Glob.ShowInExplorer(tVc); }
         private DataObject GetDraggingDataObject(TreeListNode node, bool overrideData) { return CreateDragDataObject(node, overrideData); }
-        private void DismissPFL() { xP.Ga.Cu6.DoPFLStop(); }
+        private void DismissPFL() { xP.Ga.MainForm.DoPFLStop(); }
         private void RescanFolder(bool saveUrls) { SaveCheckedNodesMetaData(saveUrls); }
         private void ReadSongsToAdd() { WaitForBatchUpdate(); }
         private void DoReadMP3(bool saveUrls) { SaveCheckedNodesMetaData(saveUrls); }

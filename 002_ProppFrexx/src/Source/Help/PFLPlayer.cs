@@ -207,9 +207,9 @@ namespace ProppFrexx
             {
                 Re9.Visible = false;
             }
-            if ((xP.Ga.wuu.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP)
+            if ((xP.Ga.Config.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP)
             {
-                if (ELB.ShouldRecalcACDP || xP.Ga.wuu.ACPD_TracktypeFilter == null || !xP.Ga.wuu.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
+                if (ELB.ShouldRecalcACDP || xP.Ga.Config.ACPD_TracktypeFilter == null || !xP.Ga.Config.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
                 {
                     ThreadPool.QueueUserWorkItem(DetectCuePoints, true);
                 }
@@ -235,7 +235,7 @@ namespace ProppFrexx
             fLq = false;
             HLX = TrackLengthSeconds;
             KLZ = gL8;
-            if (aLt == 4 || TrackLengthSeconds > xP.Ga.wuu.PLAYER_WaveFormLimit || ikY.ctype == BASSChannelType.BASS_CTYPE_STREAM_CD || ELB.IsURL)
+            if (aLt == 4 || TrackLengthSeconds > xP.Ga.Config.PLAYER_WaveFormLimit || ikY.ctype == BASSChannelType.BASS_CTYPE_STREAM_CD || ELB.IsURL)
             {
                 if ((ELB.IsURL && gL8 > 0) || ikY.ctype == BASSChannelType.BASS_CTYPE_STREAM_CD)
                 {
@@ -244,9 +244,9 @@ namespace ProppFrexx
                         ThreadPool.QueueUserWorkItem(DetectCuePoints, true);
                     }
                 }
-                else if ((xP.Ga.wuu.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP)
+                else if ((xP.Ga.Config.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP)
                 {
-                    if (ELB.ShouldRecalcACDP || xP.Ga.wuu.ACPD_TracktypeFilter == null || !xP.Ga.wuu.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
+                    if (ELB.ShouldRecalcACDP || xP.Ga.Config.ACPD_TracktypeFilter == null || !xP.Ga.Config.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
                     {
                         ThreadPool.QueueUserWorkItem(DetectCuePoints, false);
                     }
@@ -276,11 +276,11 @@ namespace ProppFrexx
                 return;
             }
             XLy = new WaveForm(ELB.Filename, WaveFormProgress, this);
-            XLy.PreScan = !xP.Ga.wuu.NoPrescan;
+            XLy.PreScan = !xP.Ga.Config.NoPrescan;
             XLy.FrameResolution = 0.003000000026077032;
-            XLy.UseSimpleScan = xP.Ga.wuu.PLAYER_SimpleWaveForm;
+            XLy.UseSimpleScan = xP.Ga.Config.PLAYER_SimpleWaveForm;
             XLy.CallbackFrequency = 180000;
-            XLy.DetectBeats = xP.Ga.wuu.AUDIO_DetectBeats;
+            XLy.DetectBeats = xP.Ga.Config.AUDIO_DetectBeats;
             XLy.ColorBackground = qeb.BackColor;
             XLy.ColorLeft = Color.DimGray;
             XLy.ColorLeft2 = Color.DarkGray;
@@ -360,9 +360,9 @@ namespace ProppFrexx
                     }
                     XLy.SyncPlayback(okL);
                     gkb = true;
-                    if ((xP.Ga.wuu.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP)
+                    if ((xP.Ga.Config.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP)
                     {
-                        if (ELB.ShouldRecalcACDP || xP.Ga.wuu.ACPD_TracktypeFilter == null || !xP.Ga.wuu.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
+                        if (ELB.ShouldRecalcACDP || xP.Ga.Config.ACPD_TracktypeFilter == null || !xP.Ga.Config.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
                         {
                             ThreadPool.QueueUserWorkItem(DetectCuePoints, true);
                         }
@@ -375,13 +375,13 @@ namespace ProppFrexx
                 {
                     if (Ikj.IsAllocated)
                     {
-                        if (XLy.RenderStart(true, xP.Ga.wuu.DecodeUse32Bit ? BASSFlag.BASS_SAMPLE_FLOAT : BASSFlag.BASS_DEFAULT, Ikj.AddrOfPinnedObject(), ((byte[])Ikj.Target).Length))
+                        if (XLy.RenderStart(true, xP.Ga.Config.DecodeUse32Bit ? BASSFlag.BASS_SAMPLE_FLOAT : BASSFlag.BASS_DEFAULT, Ikj.AddrOfPinnedObject(), ((byte[])Ikj.Target).Length))
                         {
                             calcReplayGain = false;
                             return;
                         }
                     }
-                    if (XLy.RenderStart(true, xP.Ga.wuu.DecodeUse32Bit ? BASSFlag.BASS_SAMPLE_FLOAT : BASSFlag.BASS_DEFAULT))
+                    if (XLy.RenderStart(true, xP.Ga.Config.DecodeUse32Bit ? BASSFlag.BASS_SAMPLE_FLOAT : BASSFlag.BASS_DEFAULT))
                     {
                         calcReplayGain = false;
                     }
@@ -488,14 +488,14 @@ namespace ProppFrexx
                     }
                 }
                 XLy.DrawVolume = (WaveForm.VOLUMEDRAWTYPE)(ALW ? 1 : 0);
-                if (ELB != null && ((xP.Ga.wuu.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP))
+                if (ELB != null && ((xP.Ga.Config.ACPD_Player && !ELB.ShouldSuppressACPD && !IsCueInPositionSet && !IsCueOutPositionSet && !IsNextPositionSet) || ELB.ShouldRecalcACDP))
                 {
-                    if (ELB == null || ELB.ShouldRecalcACDP || xP.Ga.wuu.ACPD_TracktypeFilter == null || !xP.Ga.wuu.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
+                    if (ELB == null || ELB.ShouldRecalcACDP || xP.Ga.Config.ACPD_TracktypeFilter == null || !xP.Ga.Config.ACPD_TracktypeFilter.Contains(ELB.EntryType.ToString()))
                     {
                         ThreadPool.QueueUserWorkItem(DetectCuePoints, true);
                     }
                 }
-                if (xP.Ga.wuu.SaveWaveForm && ELB != null)
+                if (xP.Ga.Config.SaveWaveForm && ELB != null)
                 {
                     Task.Run(new Action(EkF));
                 }
@@ -519,7 +519,7 @@ namespace ProppFrexx
             } else {
                 int okCurrenthandle = 0;
                 if (Ikj.IsAllocated) {
-                    okCurrenthandle = Bass.BASS_StreamCreateFile(Ikj.AddrOfPinnedObject(), 0L, ((byte[])Ikj.Target).Length, BASSFlag.BASS_STREAM_DECODE | BASSFlag.BASS_SAMPLE_FLOAT | ((!xP.Ga.wuu.NoPrescan) ? BASSFlag.BASS_STREAM_PRESCAN : BASSFlag.BASS_DEFAULT));
+                    okCurrenthandle = Bass.BASS_StreamCreateFile(Ikj.AddrOfPinnedObject(), 0L, ((byte[])Ikj.Target).Length, BASSFlag.BASS_STREAM_DECODE | BASSFlag.BASS_SAMPLE_FLOAT | ((!xP.Ga.Config.NoPrescan) ? BASSFlag.BASS_STREAM_PRESCAN : BASSFlag.BASS_DEFAULT));
                 } else {
                     okCurrenthandle = PlayerHelper.CreateSourceStream(ELB.Filename, true, 44100);
                 }

@@ -113,7 +113,7 @@ namespace ProppFrexx
         // then reads the TAGs as for a file library.
         private void read_folder(RescanHelper rescanHelper)
         {
-            HashSet<string> files = new HashSet<string>(xP.Ga.Wor(Filename, true, xP.Ga.wuu.ExcludeHiddenFiles, MediaEntry._audioExts.Keys), StringComparer.OrdinalIgnoreCase);
+            HashSet<string> files = new HashSet<string>(xP.Ga.GetFiles(Filename, true, xP.Ga.Config.ExcludeHiddenFiles, MediaEntry._audioExts.Keys), StringComparer.OrdinalIgnoreCase);
             lock (_tracks)
             {
                 for (int i = _tracks.Count - 1; i >= 0; i--)
@@ -135,7 +135,7 @@ namespace ProppFrexx
         private void read_file(RescanHelper rescanHelper)
         {
             int numRead = 0, numChanged = 0, numFolderIssues = 0;
-            xP.Ga.Cu6.SetBusy(true);
+            xP.Ga.MainForm.SetBusy(true);
             _isModified = true;
             if (!NeverReadTAGs)
             {
@@ -157,7 +157,7 @@ namespace ProppFrexx
                     }
                     if (fileinfo.LastWriteTime <= me.TAGsLastRead && !rescanHelper.ForceTAGReReading)
                         continue;
-                    if (xP.Ga.wuu.TAGReadingInBackground)
+                    if (xP.Ga.Config.TAGReadingInBackground)
                         ProppFrexx_ONAIR.TagReader2.Enqueue(me);
                     else
                         EnsureTagInfo(me);
@@ -166,11 +166,11 @@ namespace ProppFrexx
             }
             if (_rescanCancelled)
                 _isModified = false;
-            else if (xP.Ga.wuu.TAGReadingInBackground && ProppFrexx_ONAIR.TagReader2.Count > 0)
+            else if (xP.Ga.Config.TAGReadingInBackground && ProppFrexx_ONAIR.TagReader2.Count > 0)
                 ProppFrexx_ONAIR.TagReader2.SetSaveLibsOnEmpty();
             else if (IsAutoSaveSupported)
                 Save();
-            xP.Ga.Cu6.SetBusy(false);
+            xP.Ga.MainForm.SetBusy(false);
             if (_rescanCancelled)
             {
                 rescanHelper.ResultCaption = AO.ON.bbQ(37164);

@@ -64,7 +64,7 @@ namespace ProppFrexx
                 {
                     if (DialogResult.OK == (!this.FX2.IsPopupOpen ? commands.ShowDialog(this) : commands.ShowDialog(this.fXW)))
                     {
-                        if (xP.Ga.wuu.AutoSaveEventDataTAG)
+                        if (xP.Ga.Config.AutoSaveEventDataTAG)
                         {
                             this.pkz |= SaveMetaDataType.SAVE_METADATA;
                         }
@@ -445,9 +445,9 @@ namespace ProppFrexx
                         this.GLO.Dispose();
                     }
                     this.GLO = null;
-                    if (xP.Ga.Cu6 != null)
+                    if (xP.Ga.MainForm != null)
                     {
-                        xP.Ga.Cu6.nPv = null;
+                        xP.Ga.MainForm.nPv = null;
                     }
                 }
                 catch

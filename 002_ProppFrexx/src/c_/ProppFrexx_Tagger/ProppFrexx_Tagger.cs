@@ -49,7 +49,7 @@ namespace ProppFrexx
 			bool saveFailed = false;
 			try
 			{
-				foreach (MediaLibrary value in xP.Ga.uuW.Values)
+				foreach (MediaLibrary value in xP.Ga.Libraries.Values)
 				{
 					try
 					{
@@ -102,12 +102,12 @@ namespace ProppFrexx
 
 		private void UpdateRibbonStyleChecks(object sender, EventArgs e)
 		{
-			av9.Checked = xP.Ga.tuG.RibbonStyle == 0;
-			Qvb.Checked = xP.Ga.tuG.RibbonStyle == 1;
-			cvz.Checked = xP.Ga.tuG.RibbonStyle == 2;
-			oMA.Checked = xP.Ga.tuG.RibbonStyle == 3;
-			TMI.Checked = xP.Ga.tuG.RibbonStyle == 4;
-			nMT.Checked = xP.Ga.tuG.RibbonStyle == 5;
+			av9.Checked = xP.Ga.AppConfig.RibbonStyle == 0;
+			Qvb.Checked = xP.Ga.AppConfig.RibbonStyle == 1;
+			cvz.Checked = xP.Ga.AppConfig.RibbonStyle == 2;
+			oMA.Checked = xP.Ga.AppConfig.RibbonStyle == 3;
+			TMI.Checked = xP.Ga.AppConfig.RibbonStyle == 4;
+			nMT.Checked = xP.Ga.AppConfig.RibbonStyle == 5;
 		}
 
 		private void RibbonStyle_ItemClick(object sender, ItemClickEventArgs e)
@@ -119,32 +119,32 @@ namespace ProppFrexx
 			string style = e.Item.Tag.ToString();
 			if (style == AO.ON.bbQ(278588))
 			{
-				xP.Ga.tuG.RibbonStyle = 1;
+				xP.Ga.AppConfig.RibbonStyle = 1;
 				Vvd.RibbonStyle = RibbonControlStyle.Office2007;
 			}
 			else if (style == AO.ON.bbQ(278612))
 			{
-				xP.Ga.tuG.RibbonStyle = 2;
+				xP.Ga.AppConfig.RibbonStyle = 2;
 				Vvd.RibbonStyle = RibbonControlStyle.Office2010;
 			}
 			else if (style == AO.ON.bbQ(278636))
 			{
-				xP.Ga.tuG.RibbonStyle = 3;
+				xP.Ga.AppConfig.RibbonStyle = 3;
 				Vvd.RibbonStyle = RibbonControlStyle.Office2013;
 			}
 			else if (style == AO.ON.bbQ(278660))
 			{
-				xP.Ga.tuG.RibbonStyle = 4;
+				xP.Ga.AppConfig.RibbonStyle = 4;
 				Vvd.RibbonStyle = RibbonControlStyle.MacOffice;
 			}
 			else if (style == AO.ON.bbQ(278682))
 			{
-				xP.Ga.tuG.RibbonStyle = 5;
+				xP.Ga.AppConfig.RibbonStyle = 5;
 				Vvd.RibbonStyle = RibbonControlStyle.TabletOffice;
 			}
 			else
 			{
-				xP.Ga.tuG.RibbonStyle = 0;
+				xP.Ga.AppConfig.RibbonStyle = 0;
 				Vvd.RibbonStyle = RibbonControlStyle.Default;
 			}
 			if (Vvd.RibbonStyle == RibbonControlStyle.Office2007)
@@ -302,7 +302,7 @@ namespace ProppFrexx
 			{
 				OPb = value;
 				ApplyFilterToExplorers();
-				xP.Ga.wuu.LastFilterDate = OPb;
+				xP.Ga.Config.LastFilterDate = OPb;
 			}
 		}
 
@@ -700,7 +700,7 @@ namespace ProppFrexx
 			explorer.Show();
 			if (!string.IsNullOrEmpty(folder))
 			{
-				xP.Ga.wuu.AddMRUFolders(folder);
+				xP.Ga.Config.AddMRUFolders(folder);
 			}
 			UpdateText();
 			this.Cursor = Cursors.Default;
@@ -809,9 +809,9 @@ namespace ProppFrexx
 			{
 				nPv = new PFLPlayer(Output, new Arguments(null));
 				nPv.Show();
-				nPv.DesktopLocation = new Point(xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276382), nPv.Location.X), xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276406), nPv.Location.Y));
-				nPv.Width = xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276430), nPv.DesktopBounds.Width);
-				nPv.Height = xP.Ga.tuG._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276462), nPv.DesktopBounds.Height);
+				nPv.DesktopLocation = new Point(xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276382), nPv.Location.X), xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276406), nPv.Location.Y));
+				nPv.Width = xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276430), nPv.DesktopBounds.Width);
+				nPv.Height = xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276462), nPv.DesktopBounds.Height);
 				nPv.Hide();
 				nPv.Opacity = 1.0;
 			}
@@ -895,7 +895,7 @@ namespace ProppFrexx
 		{
 			if (CurrentExplorer != null && folderBrowserDialog.ShowDialog(this) == DialogResult.OK && !string.IsNullOrEmpty(folderBrowserDialog.SelectedPath))
 			{
-				xP.Ga.wuu.AddMRUSyncFolders(folderBrowserDialog.SelectedPath, DateTime.MinValue);
+				xP.Ga.Config.AddMRUSyncFolders(folderBrowserDialog.SelectedPath, DateTime.MinValue);
 				string explorerPath = CurrentExplorer.ExplorerPath;
 				string selectedPath = folderBrowserDialog.SelectedPath;
 				if (Directory.Exists(explorerPath) && Directory.Exists(selectedPath))

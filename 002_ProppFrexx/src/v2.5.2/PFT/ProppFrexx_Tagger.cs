@@ -17,25 +17,25 @@ namespace ProppFrexx
         
         private void ApplyAudioConfig()
         {
-            bool flag = xP.Ga.wuu.AUDIO_BufferLength != Bass.BASS_GetConfig(BASSConfig.BASS_CONFIG_BUFFER);
+            bool flag = xP.Ga.Config.AUDIO_BufferLength != Bass.BASS_GetConfig(BASSConfig.BASS_CONFIG_BUFFER);
             if (flag)
             {
-                Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_BUFFER, xP.Ga.wuu.AUDIO_BufferLength);
-                if (xP.Ga.wuu.AUDIO_BufferLength * 4 < 2000)
-                    Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_SPLIT_BUFFER, xP.Ga.wuu.AUDIO_BufferLength * 4);
+                Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_BUFFER, xP.Ga.Config.AUDIO_BufferLength);
+                if (xP.Ga.Config.AUDIO_BufferLength * 4 < 2000)
+                    Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_SPLIT_BUFFER, xP.Ga.Config.AUDIO_BufferLength * 4);
                 else
                     Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_SPLIT_BUFFER, 2000);
             }
 
-            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_UPDATETHREADS, xP.Ga.wuu.AUDIO_UpdateThreads);
-            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_UPDATEPERIOD, xP.Ga.wuu.AUDIO_UpdatePeriod);
+            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_UPDATETHREADS, xP.Ga.Config.AUDIO_UpdateThreads);
+            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_UPDATEPERIOD, xP.Ga.Config.AUDIO_UpdatePeriod);
 
             Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_SRC, 4);
             Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_SRC_SAMPLE, 2);
-            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_VERIFY, xP.Ga.wuu.AUDIO_ConfigFormatVerify);
-            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_WMA_ASYNC, xP.Ga.wuu.AUDIO_UseAsyncWMDecoder);
+            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_VERIFY, xP.Ga.Config.AUDIO_ConfigFormatVerify);
+            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_WMA_ASYNC, xP.Ga.Config.AUDIO_UseAsyncWMDecoder);
 
-            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_DEV_BUFFER, xP.Ga.wuu.AUDIO_BufferLength);
+            Bass.BASS_SetConfig(BASSConfig.BASS_CONFIG_DEV_BUFFER, xP.Ga.Config.AUDIO_BufferLength);
 
             if (flag)
             {
@@ -51,7 +51,7 @@ namespace ProppFrexx
         }
         void ApplyGeneralConfig()
         {
-            Wvu.DefaultController.Active = xP.Ga.tuG.ShowToolTips;
+            Wvu.DefaultController.Active = xP.Ga.AppConfig.ShowToolTips;
             foreach(var child in MdiChildren)
             {
                 if (child is Explorer)

@@ -721,7 +721,7 @@ namespace ProppFrexx
             if (ELB != null && MLQ)
             {
                 ELB.AddVolumePoint(Un4seen.Bass.Bass.BASS_ChannelBytes2Seconds(okL, position), level);
-                if (xP.Ga.wuu.AutoSaveEventDataTAG || xP.Ga.wuu.AutoSaveMetaDataFile)
+                if (xP.Ga.Config.AutoSaveEventDataTAG || xP.Ga.Config.AutoSaveMetaDataFile)
                 {
                     pkz |= SaveMetaDataType.SAVE_METADATA;
                 }
@@ -745,7 +745,7 @@ namespace ProppFrexx
             if (ELB != null && MLQ)
             {
                 ELB.RemoveVolumePoint(Un4seen.Bass.Bass.BASS_ChannelBytes2Seconds(okL, position));
-                if (xP.Ga.wuu.AutoSaveEventDataTAG || xP.Ga.wuu.AutoSaveMetaDataFile)
+                if (xP.Ga.Config.AutoSaveEventDataTAG || xP.Ga.Config.AutoSaveMetaDataFile)
                 {
                     pkz |= SaveMetaDataType.SAVE_METADATA;
                 }

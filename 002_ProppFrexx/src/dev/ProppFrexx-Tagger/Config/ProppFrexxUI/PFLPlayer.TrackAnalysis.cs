@@ -69,7 +69,7 @@ namespace ProppFrexx
             }
 
             ELB.ClearAllVolumePoints(JLV);
-            if (xP.Ga.wuu.AutoSaveEventDataTAG || xP.Ga.wuu.AutoSaveMetaDataFile)
+            if (xP.Ga.Config.AutoSaveEventDataTAG || xP.Ga.Config.AutoSaveMetaDataFile)
             {
                 pkz |= SaveMetaDataType.SAVE_METADATA;
             }
@@ -765,7 +765,7 @@ namespace ProppFrexx
                 XLy = null;
             }
 
-            bool calcReplayGain = xP.Ga.wuu.ReplayGainAutoCalc && (!TrackHasReplayGain || !TrackHasReplayGainPeak);
+            bool calcReplayGain = xP.Ga.Config.ReplayGainAutoCalc && (!TrackHasReplayGain || !TrackHasReplayGainPeak);
 
             AssignCurrentControl(ref calcReplayGain);
 
@@ -812,9 +812,9 @@ namespace ProppFrexx
             if (entry.TAGs == null)
             {
                 entry.GetTagInfo(true, 0);
-                if (wLS != null && xP.Ga.Cu6.CurrentExplorer != null)
+                if (wLS != null && xP.Ga.MainForm.CurrentExplorer != null)
                 {
-                    xP.Ga.Cu6.CurrentExplorer.UpdatePlaylistTAGs(wLS);
+                    xP.Ga.MainForm.CurrentExplorer.UpdatePlaylistTAGs(wLS);
                 }
             }
             float peak = 0.0F;
@@ -874,7 +874,7 @@ namespace ProppFrexx
                     try
                     {
                         AssignReplayGain(true);
-                        if (xP.Ga.wuu.ReplayGainMode == ProppFrexx.Config.ReplayGainModeType.ReplayGain && sXa.Tag != null)
+                        if (xP.Ga.Config.ReplayGainMode == ProppFrexx.Config.ReplayGainModeType.ReplayGain && sXa.Tag != null)
                         {
                             sXa.PerformClick();
                         }
