@@ -1,1188 +1,821 @@
-using DevExpress.LookAndFeel;
-using DevExpress.XtraBars;
-using DevExpress.XtraEditors.DXErrorProvider;
-using DevExpress.XtraEditors.Repository;
-using ProppFrexx.UI;
 using System;
-using System.ComponentModel;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Un4seen.Bass;
-using Un4seen.Bass.AddOn.Mix;
 using Un4seen.Bass.Misc;
+using System.Drawing.Imaging;
+using System.Threading;
+using Un4seen.Bass.AddOn.Mix;
+using Un4seen.Bass.AddOn.Fx;
+using DevExpress.XtraEditors;
+using DevExpress.XtraEditors.Repository;
+using DevExpress.XtraBars;
+using DevExpress.Utils;
+using DevExpress.XtraTreeList;
+using DevExpress.XtraTreeList.Columns;
+using DevExpress.XtraTreeList.Nodes;
+using Un4seen.Bass.AddOn.Nfx;
+using plg = System.Diagnostics.Debug;
+using ProppFrexx.UI;
+using DevExpress.XtraRichEdit;
+using DevExpress.XtraRichEdit.API.Native;
 
-#nullable enable
-namespace ProppFrexx;
-
-public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
+namespace ProppFrexx
 {
-		/// <summary>
-		/// Gets or sets a value indicating whether the volume curve is used.
-		/// </summary>
-		public bool UseVolumeCurve
+	public partial class PFLPlayer : DevExpress.XtraEditors.XtraForm
+	{
+		#region FIELDS
+		private const BASSFXType MixerFxType = (BASSFXType)0x20420;
+
+		private IPFLEnabled pflEnabled;
+		private GCHandle gcHandle;
+		private int sourceStream;
+		private int reverseStream;
+		private int handle1;
+		private int mixerStream;
+		private int handle2;
+		private int outputStream;
+		private int handle3;
+		private int handle4;
+		private int handle5;
+		private BASS_CHANNELINFO channelInfo;
+		private long zoomLengthBytes;
+		private long byteAlignment = 4L;
+		private int syncHandle;
+		private BASS_NFX.EasyBPMProc bpmProc;
+		private SYNCPROC endSyncProc;
+		private PlayerSyncProc playerSyncProc;
+		private bool flag1;
+		private bool flag2;
+		internal SaveMetaDataType saveMetaDataType;
+		private Pen redPen;
+		private Bitmap bitmap1;
+		private BASSTimer waveTimer = new BASSTimer();
+		private BASSTimer updateWaveFormTimer = new BASSTimer(50);
+		internal BASS_NFX.LoopSampler[] loopSamplers = new BASS_NFX.LoopSampler[5];
+		private PlayerStatus status;
+		private OutputMixer output;
+		private float outputVolume = 1f;
+		private float outputPan;
+		private bool tempoIsKeyPitch;
+		private TempoModeType tempoMode;
+		private float tempo;
+		private float pitch;
+		private bool flag3 = true;
+		private bool flag4;
+		private int intValue1;
+		private MediaEntry mediaEntry;
+		private Un4seen.Bass.Misc.WaveForm waveForm;
+		private TreeListNode treeListNode1;
+		private long longValue1 = 1L;
+		private DateTime time1 = DateTime.MinValue;
+		private DateTime time2 = DateTime.MaxValue;
+		private long longValue2 = -1L;
+		private long longValue3 = -1L;
+		private long longValue4 = -1L;
+		private long longValue5 = -1L;
+		private long longValue6 = long.MaxValue;
+		private long longValue7 = long.MaxValue;
+		private long longValue8 = long.MaxValue;
+		private long longValue9 = long.MaxValue;
+		private bool flag5 = true;
+		private bool flag6 = true;
+		private bool flag7 = true;
+		private int intValue2;
+		private int intValue3;
+		private CuePoint cuePoint = new CuePoint();
+		private bool flag8;
+		private List<int> intList = new List<int>();
+		private int mixerFx;
+		private BASS_NFX_PLM plm = new BASS_NFX_PLM(2);
+		private float[] floatBuffer = new float[4];
+		private int[] intBuffer = new int[4];
+		private volatile bool flag9;
+		private bool flag10 = true;
+		private bool flag11 = true;
+		private long longValue10;
+		private long longValue11;
+		private long cachedTrackLength = long.MaxValue;
+		private Bitmap bitmap2;
+		private double defaultZoomLength = 15d;
+		private double zoomLength = 15d;
+		private bool flag12;
+		private int intValue4 = -1;
+		private long longValue12 = -1L;
+		private int intValue5 = -1;
+		private double doubleValue1;
+		private long longValue13;
+		private int intValue6 = -1;
+		private bool flag13 = true;
+		private bool flag14;
+		private Rectangle rectangle1 = Rectangle.Empty;
+		private Point point1 = Point.Empty;
+		private WaveFormHitTest hitTest;
+		private string text1 = string.Empty;
+		private string text2 = string.Empty;
+		private int intValue7;
+		internal double scaleFactor = 1d;
+		private double[] doubleBuffer = new double[7];
+		private bool flag15;
+		private DateTime time3 = DateTime.MinValue;
+		private int intValue8;
+		private int intValue9;
+		private Dictionary<int, SyncEvent> syncEvents = new Dictionary<int, SyncEvent>();
+		private long longValue14 = -1L;
+		private long longValue15 = -1L;
+		private bool flag16;
+		private SyncEvent currentSyncEvent;
+		private bool flag17;
+		private bool flag18;
+		private float floatValue1 = float.NegativeInfinity;
+		private float floatValue2;
+		private float floatValue3;
+		private BASSFXReverse playDirection = BASSFXReverse.BASS_FX_RVS_FORWARD;
+		private int intValue10;
+		private int intValue11 = 500;
+		private int intValue12;
+		private int intValue13 = 400;
+		private BASS_BFX_VOLUME volumeParams = new BASS_BFX_VOLUME();
+		private BASS_BFX_PEAKEQ peakEqParams = new BASS_BFX_PEAKEQ();
+		private float floatValue4 = 1f;
+		private int intValue14;
+		private Un4seen.Bass.Misc.Visuals visuals = new Un4seen.Bass.Misc.Visuals();
+		private int intValue15;
+		private int intValue16;
+		private BASS_NFX.DSP_Resampler resampler;
+		private Bitmap bitmap3;
+		private float floatValue5;
+		private int loopSamplerIndex;
+		private System.ComponentModel.IContainer components;
+		private AVFader AVFader1;
+		private JogWheel jogWheel1;
+		private DigitalClock digitalClock1;
+		private LabelControl labelControl1;
+		private LabelControl label9;
+		private LabelControl labelControl2;
+		private LabelControl labelControl3;
+		private LabelControl labelControl4;
+		private LabelControl labelControl5;
+		private LabelControl labelControl6;
+		private DigitalClock digitalClock2;
+		private LabelControl labelControl7;
+		private SimpleButton simpleButton1;
+		private System.Windows.Forms.Timer timer1;
+		private SimpleButton simpleButton2;
+		private SimpleButton simpleButton3;
+		private SimpleButton simpleButton4;
+		private SimpleButton simpleButton5;
+		private SimpleButton simpleButton6;
+		private SimpleButton simpleButton7;
+		private SimpleButton simpleButton8;
+		private SimpleButton simpleButton9;
+		private LabelControl labelControl8;
+		private PictureBox pictureBoxWave;
+		private PanelControl panelControl1;
+		private SimpleButton simpleButton10;
+		private LabelControl labelControl9;
+		private BarManager barManager1;
+		private BarDockControl barDockControlTop;
+		private BarDockControl barDockControlBottom;
+		private BarDockControl barDockControlLeft;
+		private BarDockControl barDockControlRight;
+		private BarCheckItem barCheckItem1;
+		private BarButtonItem barButtonItem1;
+		private PopupMenu popupMenu1;
+		private ImageCollection imageCollection1;
+		internal DigitalNumber digitalNumber1;
+		private PopupMenu popupMenu2;
+		private BarButtonItem barButtonItem2;
+		private BarCheckItem barCheckItem2;
+		private BarCheckItem barCheckItem3;
+		private BarCheckItem barCheckItem4;
+		private BarCheckItem barCheckItem5;
+		private BarEditItem barEditItem1;
+		private RepositoryItemSpinEdit repositoryItemSpinEdit1;
+		private PeakMeter peakMeter1;
+		private PeakMeter peakMeter2;
+		private PeakMeter PFLeftPicture;
+		private GroupControl groupControl1;
+		private RotaryKnob rotaryKnob1;
+		private LabelControl labelControl10;
+		private RotaryKnob PGainKnob;
+		private GroupControl groupControl2;
+		private ComboBoxEdit comboBoxEdit1;
+		private CheckEdit checkEdit1;
+		private ComboBoxEdit comboBoxEdit2;
+		private LabelControl labelControl11;
+		private LabelControl labelControl12;
+		private GroupControl groupControl3;
+		private LabelControl labelControl13;
+		private SimpleButton simpleButton11;
+		private SimpleButton simpleButton12;
+		private SimpleButton simpleButton13;
+		private SimpleButton simpleButton14;
+		private SimpleButton simpleButton15;
+		private SimpleButton simpleButton16;
+		private SimpleButton simpleButton17;
+		private SimpleButton simpleButton18;
+		private SimpleButton simpleButton19;
+		private GroupControl groupControl4;
+		private GroupControl groupControl5;
+		private SimpleButton simpleButton20;
+		private SimpleButton simpleButton21;
+		private SimpleButton simpleButton22;
+		private SimpleButton simpleButton23;
+		private SimpleButton simpleButton24;
+		private SimpleButton simpleButton25;
+		private SimpleButton simpleButton26;
+		private SimpleButton simpleButton27;
+		private SimpleButton simpleButton28;
+		private SimpleButton simpleButton29;
+		internal RotaryKnob rotaryKnob2;
+		internal RotaryKnob rotaryKnob3;
+		internal RotaryKnob rotaryKnob4;
+		internal SpinEdit spinEdit1;
+		internal SpinEdit spinEdit2;
+		internal RotaryKnob rotaryKnob5;
+		internal SpinEdit spinEdit3;
+		internal RotaryKnob rotaryKnob6;
+		internal RotaryKnob rotaryKnob7;
+		internal LabelControl labelControl14;
+		internal LabelControl labelControl15;
+		internal LabelControl labelControl16;
+		internal LabelControl labelControl17;
+		internal LabelControl labelControl18;
+		internal LabelControl labelControl19;
+		private MemoEdit memoEdit1;
+		private GroupControl groupControl6;
+		private LabelControl labelControl20;
+		private LabelControl labelControl21;
+		private LabelControl labelControl22;
+		private LabelControl labelControl23;
+		private SimpleButton simpleButton30;
+		private MemoEdit memoEdit2;
+		private PopupMenu popupMenu3;
+		private BarButtonItem barButtonItem3;
+		private BarButtonItem barButtonItem4;
+		private BarButtonItem barButtonItem5;
+		private LabelControl labelControl24;
+		private LabelControl labelControl25;
+		private BarButtonItem barButtonItem6;
+		private BarButtonItem barButtonItem7;
+		private BarButtonItem barButtonItem8;
+		private ImageComboBoxEdit imageComboBoxEdit1;
+		private GlassButton glassButton1;
+		private GlassButton glassButton2;
+		private GlassButton glassButton3;
+		private GlassButton glassButton4;
+		private GlassButton glassButton5;
+		private GlassButton PlaybackDirectionButton;
+		private GlassButton PluginButton;
+		private GlassButton glassButton6;
+		private ProgressHScrollBar progressHScrollBar1;
+		private BarEditItem barEditItem2;
+		private RepositoryItemTextEdit repositoryItemTextEdit1;
+		private BarEditItem barEditItem3;
+		private RepositoryItemTextEdit repositoryItemTextEdit2;
+		private BarEditItem barEditItem4;
+		private BarEditItem barEditItem5;
+		private RepositoryItemTextEdit repositoryItemTextEdit3;
+		private BarEditItem barEditItem6;
+		private RepositoryItemTextEdit repositoryItemTextEdit4;
+		private BarEditItem barEditItem7;
+		private RepositoryItemTextEdit repositoryItemTextEdit5;
+		private BarEditItem barEditItem8;
+		private RepositoryItemTextEdit repositoryItemTextEdit6;
+		internal CheckEdit checkEdit2;
+		private LabelControl labelControl26;
+		private BarButtonItem barButtonItem9;
+		private PopupMenu popupMenu4;
+		private LabelControl labelControl27;
+		private LabelControl labelControl28;
+		private BarCheckItem barCheckItem6;
+		private PopupMenu popupMenu5;
+		private BarCheckItem barCheckItem7;
+		private BarCheckItem barCheckItem8;
+		private BarCheckItem barCheckItem9;
+		private BarCheckItem barCheckItem10;
+		private BarCheckItem barCheckItem11;
+		private BarCheckItem barCheckItem12;
+		private BarCheckItem barCheckItem13;
+		private BarCheckItem barCheckItem14;
+		private LabelControl labelControl29;
+		private BarButtonItem barButtonItem10;
+		private BarButtonItem barButtonItem11;
+		private PopupMenu popupMenu6;
+		private PictureEdit pictureEdit1;
+		private BarButtonItem barButtonItem12;
+		private PopupMenu popupMenu7;
+		private BarSubItem barSubItem1;
+		private BarSubItem barSubItem2;
+		private BarSubItem barSubItem3;
+		private BarSubItem barSubItem4;
+		private BarSubItem barSubItem5;
+		private BarButtonItem barButtonItem13;
+		private BarButtonItem barButtonItem14;
+		private BarButtonItem barButtonItem15;
+		private BarButtonItem barButtonItem16;
+		private BarButtonItem barButtonItem17;
+		private PopupMenu popupMenu8;
+		private BarButtonItem barButtonItem18;
+		private BarCheckItem barCheckItem15;
+		private BarCheckItem barCheckItem16;
+		private BarCheckItem barCheckItem17;
+		private BarSubItem barSubItem6;
+		private TreeList treeList1;
+		private TreeListColumn treeListColumn1;
+		private TreeListColumn treeListColumn2;
+		private RepositoryItemTimeEdit repositoryItemTimeEdit1;
+		private TreeListColumn treeListColumn3;
+		private RepositoryItemComboBox repositoryItemComboBox1;
+		private RepositoryItemSpinEdit repositoryItemSpinEdit2;
+		private RepositoryItemButtonEdit repositoryItemButtonEdit1;
+		private RepositoryItemButtonEdit repositoryItemButtonEdit2;
+		private PopupMenu popupMenu9;
+		private BarSubItem barSubItem7;
+		private BarEditItem barEditItem9;
+		private RepositoryItemTrackBar repositoryItemTrackBar1;
+		private BarEditItem barEditItem10;
+		private RepositoryItemTrackBar repositoryItemTrackBar2;
+		private BarStaticItem barStaticItem1;
+		private BarButtonItem barButtonItem19;
+		internal LabelControl labelControl30;
+		private BarEditItem barEditItem11;
+		private RepositoryItemSpinEdit repositoryItemSpinEdit3;
+		private BarEditItem barEditItem12;
+		private RepositoryItemSpinEdit repositoryItemSpinEdit4;
+		private ComboBoxEdit comboBoxEdit3;
+		private GlassButton glassButton7;
+		private GlassButton glassButton8;
+		private GlassButton glassButton9;
+		private GlassButton glassButton10;
+		private GlassButton glassButton11;
+		private BarButtonItem barButtonItem20;
+		private BarButtonItem barButtonItem21;
+		private LabelControl labelControl31;
+		private LabelControl labelControl32;
+		private LabelControl labelControl33;
+		private LabelControl labelControl34;
+		private LabelControl labelControl35;
+		private BarButtonItem barButtonItem22;
+		private RepositoryItemMemoExEdit repositoryItemMemoExEdit1;
+		private BarButtonItem barButtonItem23;
+		private MyToolTipController myToolTipController1;
+		private GlassButton glassButton12;
+		private GlassButton glassButton13;
+		internal GlassButton glassButton14;
+		internal GlassButton glassButton15;
+		internal GlassButton glassButton16;
+		private PopupContainerEdit popupContainerEdit1;
+		private PopupContainerEdit popupContainerEdit2;
+		private PopupContainerEdit popupContainerEdit3;
+		private PopupContainerEdit popupContainerEdit4;
+		private PopupContainerEdit popupContainerEdit5;
+		private PopupContainerControl popupContainerControl1;
+		private PopupContainerControl popupContainerControl2;
+		private PopupContainerControl popupContainerControl3;
+		private PopupContainerControl popupContainerControl4;
+		private PopupContainerControl popupContainerControl5;
+		private BarEditItem barEditItem13;
+		private RepositoryItemTextEdit repositoryItemTextEdit7;
+		private PlainProgressPainter plainProgressPainter1;
+		private PlainProgressPainter plainProgressPainter2;
+		private RoundGlossPainter roundGlossPainter1;
+		private PlainBackgroundPainter plainBackgroundPainter1;
+		private PlainBorderPainter plainBorderPainter1;
+		private DualProgressBar dualProgressBar1;
+		private RepositoryItemTextEdit repositoryItemTextEdit8;
+		private GlassButton glassButton17;
+		private BarButtonItem barButtonItem24;
+		private PopupContainerControl popupContainerControl6;
+		private LabelControl labelControl36;
+		private AVFader AVFader2;
+		private GlassButton glassButton18;
+		private GlassButton glassButton19;
+		private LabelControl labelControl37;
+		private RotaryKnob rotaryKnob8;
+		private RotaryKnob rotaryKnob9;
+		private LabelControl labelControl38;
+		private PopupContainerEdit popupContainerEdit6;
+		private SimpleButton simpleButton31;
+		private BarButtonItem barButtonItem25;
+		private PictureEdit pictureEdit2;
+		private LabelControl labelControl39;
+		private LabelControl labelControl40;
+		private LabelControl labelControl41;
+		private LabelControl labelControl42;
+		#endregion
+
+		public PFLPlayer(OutputMixer output)
 		{
-			get
+			InitializeComponent();
+			base.SuspendLayout();
+
+			if ((PFLeftPicture.Height > 8)) {
+				PFLeftPicture.Top -= 3;
+				PFLeftPicture.Height += 3;
+			};
+			timer1.Interval = 90;
+
+			redPen = new Pen(Color.Red);
+			progressHScrollBar1.ProgressColor = labelControl9.ForeColor;
+
+
+			waveTimer.Tick += waveTimerTick;
+			updateWaveFormTimer.Tick += new EventHandler(UpdateWaveFormTimerTick);
+			pictureBoxWave.MouseWheel += new MouseEventHandler(waveForm_MouseWheel);
+
+			this.output = output;
+			Status = PlayerStatus.Empty;
+			endSyncProc = End;
+
+			playerSyncProc = MyEndTrackProc;
+
+			//setup mixer
+			mixerStream = BassMix.BASS_Mixer_StreamCreate(Output.Device.OutputFrequency, 2, BASSFlag.BASS_SAMPLE_FLOAT | BASSFlag.BASS_STREAM_DECODE | BASSFlag.BASS_MIXER_RESUME);
+			if (mixerStream == 0)
 			{
-				return this.ALW;
+				throw new Exception(Strings.Get(243808));
 			}
-			set
+
+			outputStream = mixerStream;
+
+			InitializeEffects();
+
+			mixerFx = Bass.BASS_ChannelSetFX(mixerStream, MixerFxType, 0);
+
+
+			//add default output source
+			if (!Output.AddMixerSource(outputStream, false))
 			{
-				this.ALW = value;
-				if (this.ALW)
-				{
-					this.GOF.GlowColor = Color.Tomato;
-					this.GOF.BackColor = Color.Red;
-					this.GOF.ShineColor = Color.WhiteSmoke;
-					if (this.XLy != null)
-					{
-						this.XLy.DrawVolume = WaveForm.VOLUMEDRAWTYPE.Solid;
-						this.eac();
-						this.ra0(this.TrackPosition);
-					}
-				}
-				else
-				{
-					this.GOF.GlowColor = Color.FromArgb(141, 189, 255);
-					this.GOF.BackColor = Color.Black;
-					this.GOF.ShineColor = Color.Silver;
-					if (this.XLy != null)
-					{
-						this.XLy.DrawVolume = WaveForm.VOLUMEDRAWTYPE.None;
-						this.eac();
-						this.ra0(this.TrackPosition);
-					}
-				}
-				if (this.ALW)
-				{
-					this.qa4(raiseChanged: true, restartPL: true);
-				}
-				else
-				{
-					this.Qaj();
-				}
+				XtraMessageBox.Show(Strings.Get(243880), Strings.Get(243966));
 			}
+
+			//create loop samplers
+			for (int a = 0; a < 5; a++)
+			{
+				loopSamplers[a] = new BASS_NFX.LoopSampler();
+				loopSamplers[a].Mixer = mixerStream;
+			}
+
+			FaderOrientation = 0;
+			FaderRange = 0;
+
+			AutoCalcBPM = MainApp.Instance.Settings.PLAYER_AutoCalcBPM;
+			AutoSaveBPM = MainApp.Instance.Settings.PLAYER_AutoSaveBPM;
+			ShowWave = MainApp.Instance.Settings.PLAYER_WaveForm;
+			SmartWaveZoom = MainApp.Instance.Settings.PLAYER_SmartWaveZoom;
+			DefaultZoomLength = MainApp.Instance.Settings.PLAYER_DefaultZoomDistance;
+
+			OutputVolume = 1f;
+			OutputPan = 0f;
+
+
+			InitializePlayerControls();
+			InitializePlayerState();
+			base.ResumeLayout();
+
+
 		}
 
-		/// <summary>
-		/// Gets or sets a value indicating whether the track is muted.
-		/// </summary>
-		public bool Mute
+		#region COMMON
+		private void Player_Closing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			get
+			PFLStop(true);
+			if (e.CloseReason == CloseReason.UserClosing || e.CloseReason == CloseReason.None)
 			{
-				return this.fLK;
+				e.Cancel = !MainApp.Instance.MainForm._applicationShuttingDown;
 			}
-			set
+			if (!e.Cancel)
 			{
-				this.fLK = value;
-				this.akS(0);
-				if (this.fLK)
-				{
-					this.NOJ.GlowColor = (this.yX3.GlowColor = Color.Tomato);
-					this.NOJ.BackColor = (this.yX3.BackColor = Color.Red);
-					this.NOJ.ShineColor = (this.yX3.ShineColor = Color.WhiteSmoke);
-					this.nXC.ForeColor = Color.OrangeRed;
-				}
-				else
-				{
-					this.NOJ.GlowColor = (this.yX3.GlowColor = Color.FromArgb(141, 189, 255));
-					this.NOJ.BackColor = (this.yX3.BackColor = Color.Black);
-					this.NOJ.ShineColor = (this.yX3.ShineColor = Color.LightGray);
-					if (this.OON.Checked)
-					{
-						this.nXC.ForeColor = Color.CornflowerBlue;
-					}
-					else if ((double)this.HEi.Value != 0.0 || (double)this.oEf.Value != 0.0)
-					{
-						this.nXC.ForeColor = Color.LightGreen;
-					}
-					else
-					{
-						this.nXC.ForeColor = Color.LightGray;
-					}
-				}
+				Player_Exit();
+			}
+			if (MainApp.Instance.MainForm != null)
+			{
+				MainApp.Instance.MainForm.Select();
 			}
 		}
-
-		public int FaderSpeed
+		private void Player_Closed(object sender, EventArgs e)
 		{
-			get
-			{
-				int num = 3;
-				switch (this.IXc.SmoothSpeed)
-				{
-				case 2:
-					num = 0;
-					break;
-				case 4:
-					num = 1;
-					break;
-				case 8:
-					num = 2;
-					break;
-				case 10:
-					num = 3;
-					break;
-				case 13:
-					num = 4;
-					break;
-				case 18:
-					num = 5;
-					break;
-				case 25:
-					num = 6;
-					break;
-				default:
-					num = 3;
-					break;
-				}
-				return num;
-			}
-			set
-			{
-				switch (value)
-				{
-				case 0:
-					this.IXc.SmoothSpeed = 2;
-					break;
-				case 1:
-					this.IXc.SmoothSpeed = 4;
-					break;
-				case 2:
-					this.IXc.SmoothSpeed = 8;
-					break;
-				case 3:
-					this.IXc.SmoothSpeed = 10;
-					break;
-				case 4:
-					this.IXc.SmoothSpeed = 13;
-					break;
-				case 5:
-					this.IXc.SmoothSpeed = 18;
-					break;
-				case 6:
-					this.IXc.SmoothSpeed = 25;
-					break;
-				default:
-					this.IXc.SmoothSpeed = 10;
-					break;
-				}
-			}
+			PFLStop(true);
 		}
-
-		public int ShowWave
+		private void Player_Exit()
 		{
-			get
+			if (resampler != null)
 			{
-				return this.aLt;
+				resampler.Stop();
+				resampler.Dispose();
+				resampler = null;
 			}
-			set
+
+			if (HasSource)
 			{
-				if (value >= 0 && value <= 4)
-				{
-					this.aLt = value;
-					this.CEr.SelectedIndex = this.aLt;
-					if (this.aLt != 4)
-					{
-						if (this.XLy == null && this.HasSource)
-						{
-							bool flag = this.xP.Ga.Config.ReplayGainAutoCalc && (!this.TrackHasReplayGain || !this.TrackHasReplayGainPeak);
-							this.IaJ(ref flag);
-							if (flag)
-							{
-								this.j4C();
-							}
-							if (this.XLy != null)
-							{
-								this.XLy.SyncPlayback(this.okL);
-							}
-							this.AssignTrackData(this.ELB);
-						}
-						if (this.XLy != null)
-						{
-							switch (this.aLt)
-							{
-							case 0:
-								this.XLy.DrawWaveForm = WaveForm.WAVEFORMDRAWTYPE.Stereo;
-								this.XLy.DrawEnvelope = false;
-								this.XLy.ColorLeft = Color.DimGray;
-								this.XLy.ColorLeft2 = Color.DarkGray;
-								this.XLy.ColorLeftEnvelope = Color.DarkGray;
-								this.XLy.ColorRight = Color.DimGray;
-								this.XLy.ColorRight2 = Color.DarkGray;
-								this.XLy.ColorRightEnvelope = Color.DarkGray;
-								break;
-							case 1:
-								this.XLy.DrawWaveForm = WaveForm.WAVEFORMDRAWTYPE.Mono;
-								this.XLy.DrawEnvelope = false;
-								this.XLy.ColorLeft = Color.DimGray;
-								this.XLy.ColorLeft2 = Color.DarkGray;
-								this.XLy.ColorLeftEnvelope = Color.DarkGray;
-								this.XLy.ColorRight = Color.DimGray;
-								this.XLy.ColorRight2 = Color.DarkGray;
-								this.XLy.ColorRightEnvelope = Color.DarkGray;
-								break;
-							case 2:
-								this.XLy.DrawWaveForm = WaveForm.WAVEFORMDRAWTYPE.DualMono;
-								this.XLy.DrawEnvelope = true;
-								this.XLy.ColorLeft = Color.DimGray;
-								this.XLy.ColorLeft2 = Color.DarkGray;
-								this.XLy.ColorLeftEnvelope = Color.DarkGray;
-								this.XLy.ColorRight = Color.DimGray;
-								this.XLy.ColorRight2 = Color.DarkGray;
-								this.XLy.ColorRightEnvelope = Color.Silver;
-								break;
-							case 3:
-								this.XLy.DrawWaveForm = WaveForm.WAVEFORMDRAWTYPE.HalfMono;
-								this.XLy.DrawEnvelope = false;
-								this.XLy.ColorLeft = Color.DimGray;
-								this.XLy.ColorLeft2 = Color.DarkGray;
-								this.XLy.ColorLeftEnvelope = Color.DarkGray;
-								this.XLy.ColorRight = Color.DimGray;
-								this.XLy.ColorRight2 = Color.DarkGray;
-								this.XLy.ColorRightEnvelope = Color.DarkGray;
-								break;
-							}
-							this.eac();
-						}
-					}
-					else
-					{
-						this.Ua3(remapBandpassFilter: false);
-						this.Re9.Visible = false;
-						this.qeb.BackgroundImage = null;
-						this.qeb.Image = null;
-						if (this.GLI != null)
-						{
-							this.GLI.Dispose();
-						}
-						this.GLI = null;
-						if (this.GLO != null)
-						{
-							this.GLO.Dispose();
-						}
-						this.GLO = null;
-					}
-				}
+				PFLStop(true);
 			}
-		}
 
-		/// <summary>
-		/// Gets the media entry that is associated.
-		/// </summary>
-		public MediaEntry? Track
-		{
-			get
+			if (Output != null)
 			{
-				return this.ELB;
+				Output.RemoveMixerSource(outputStream);
 			}
-		}
 
-		/// <summary>
-		/// Gets the waveform control that is associated.
-		/// </summary>
-		[Browsable(false)]
-		public WaveForm? WaveForm
-		{
-			get
+			ReleaseSources();
+
+			if (mixerFx != 0)
 			{
-				return this.XLy;
-			}
-		}
-
-		/// <summary>
-		/// Gets the treelist node that is associated.
-		/// </summary>
-		[Browsable(false)]
-		public DevExpress.XtraTreeList.Nodes.TreeListNode? TreeListNode
-		{
-			get
-			{
-				return this.wLS;
-			}
-		}
-
-		/// <summary>
-		/// Gets the length of the track in bytes.
-		/// </summary>
-		public long TrackLength => this.gL8;
-
-		/// <summary>
-		/// Gets the length of the track in seconds.
-		/// </summary>
-		public double TrackLengthSeconds => Bass.BASS_ChannelBytes2Seconds(this.zkQ, this.gL8);
-
-		/// <summary>
-		/// Gets the length of the track as a TimeSpan.
-		/// </summary>
-		public TimeSpan TrackLengthTimeSpan => TimeSpan.FromSeconds(Bass.BASS_ChannelBytes2Seconds(this.zkQ, this.gL8));
-
-		/// <summary>
-		/// Gets the effective playtime as a TimeSpan.
-		/// </summary>
-		[Browsable(false)]
-		public TimeSpan EffectivePlaytime
-		{
-			get
-			{
-				TimeSpan timeSpan = DateTime.Now - this.aLl;
-				if (timeSpan < TimeSpan.Zero)
-				{
-					return TimeSpan.Zero;
-				}
-				return timeSpan;
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the current playback position in bytes.
-		/// </summary>
-		public long TrackPosition
-		{
-			get
-			{
-				return BassMix.BASS_Mixer_ChannelGetPosition(this.okL);
-			}
-			set
-			{
-				this.Sex = value;
-				if (!BassMix.BASS_Mixer_ChannelSetPosition(this.okL, value))
-				{
-					BassMix.BASS_Mixer_ChannelSetPosition(this.okL, value, BASSMode.BASS_POS_DECODETO);
-					this.Sex = this.TrackPosition;
-				}
-				if (this.ELB != null && value == this.gLH)
-				{
-					float num = this.ELB.GetTempo(Bass.BASS_ChannelBytes2Seconds(this.okL, this.Sex));
-					if (num != this.ELB.Tempo || num != 0f)
-					{
-						this.SetTempo(num, this.TempoMode == TempoModeType.CDJ_MT);
-					}
-				}
-				this.Yaf(this.Sex);
-			}
-		}
-
-		/// <summary>
-		/// Gets the current playback position in seconds.
-		/// </summary>
-		public double TrackPositionSeconds => Bass.BASS_ChannelBytes2Seconds(this.okL, this.TrackPosition);
-
-		/// <summary>
-		/// Gets a value indicating whether the source has data.
-		/// </summary>
-		public bool HasSource => this.zkQ != 0;
-
-		/// <summary>
-		/// Gets a value indicating whether the playback is paused or not.
-		/// </summary>
-		public bool IsPlayingPaused
-		{
-			get
-			{
-				if (this.HasSource)
-				{
-					if (BassMix.BASS_Mixer_ChannelIsActive(this.okL) != BASSActive.BASS_ACTIVE_PAUSED)
-					{
-						MediaEntry? mediaEntry = this.ELB;
-						if (mediaEntry != null && mediaEntry.IsURL)
-						{
-							MediaEntry? mediaEntry2 = this.ELB;
-							return mediaEntry2 != null && !mediaEntry2.IsDownload && this.fLK;
-						}
-						return false;
-					}
-					return true;
-				}
-				return true;
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the cue in position in bytes.
-		/// </summary>
-		public long CueInPosition
-		{
-			get
-			{
-				if (this.gLH == -1)
-				{
-					return 0L;
-				}
-				return this.gLH;
-			}
-			set
-			{
-				if (value >= -1)
-				{
-					this.gLH = PlayerHelper.AdjustPosition(this.okL, value);
-					if (this.gLH != -1 && this.gLH > this.CueOutPosition)
-					{
-						this.gLH = 0L;
-					}
-					if (this.gLH != -1)
-					{
-						double num = Bass.BASS_ChannelBytes2Seconds(this.okL, this.gLH);
-						this.RLn.CueIn = num;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.CueIn = num;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.AddMarker(AO.ON.bbQ(68344), this.gLH);
-						}
-						this.Deq.Appearance.BorderColor = Color.CornflowerBlue;
-						this.Deq.ToolTip = AO.ON.bbQ(244170) + Utils.FixTimespan(num, AO.ON.bbQ(192010));
-						if (this.HasSource && this.ELB != null && !this.ELB.ShouldSuppressACPD && !this.ELB.ShouldSuppressFading)
-						{
-							bool num2 = this.gkb;
-							this.gkb = true;
-							MixingConfig mixingConfig = this.xP.Ga.MixingConfig.MixingConfigs[this.ELB.EntryType];
-							if (this.JLV)
-							{
-								if (this.IsFullLevelPositionSet && this.gLH > this.zL6)
-								{
-									if (mixingConfig.MIXING_HookFadeInLength > 0)
-									{
-										this.FullLevelPosition = this.gLH + Bass.BASS_ChannelSeconds2Bytes(this.okL, (double)mixingConfig.MIXING_HookFadeInLength / 1000.0);
-									}
-									else
-									{
-										this.FullLevelPosition = -1L;
-									}
-								}
-							}
-							else if (this.ELB.Duration.TotalSeconds >= (double)mixingConfig.MIXING_NoFadingTrackLength)
-							{
-								if (this.IsFullLevelPositionSet && this.gLH > this.zL6)
-								{
-									if (mixingConfig.MIXING_AutoFadeInLengthMin > 0)
-									{
-										this.FullLevelPosition = this.gLH + Bass.BASS_ChannelSeconds2Bytes(this.okL, (double)mixingConfig.MIXING_AutoFadeInLengthMin / 1000.0);
-									}
-									else
-									{
-										this.FullLevelPosition = -1L;
-									}
-								}
-							}
-							else
-							{
-								this.FullLevelPosition = -1L;
-							}
-							if (this.IsNextPositionSet && this.gLH > this.KLs)
-							{
-								this.NextPosition = this.CueInPosition + Bass.BASS_ChannelSeconds2Bytes(this.okL, 0.001);
-							}
-							this.gkb = num2;
-						}
-					}
-					else
-					{
-						this.RLn.CueIn = -1.0;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.CueIn = -1.0;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.RemoveMarker(AO.ON.bbQ(68344));
-						}
-						this.Deq.Appearance.BorderColor = Color.LightGray;
-						this.Deq.ToolTip = AO.ON.bbQ(244190);
-					}
-					try
-					{
-						((DevExpress.Utils.ToolTipTitleItem)this.Deq.SuperTip.Items[2]).Text = this.Deq.ToolTip;
-					}
-					catch
-					{
-					}
-					this.UpdateRampButtons();
-					if (this.Dk4 != null && this.MLQ)
-					{
-						this.Dk4.ReassignTrackData(true);
-					}
-					WaveForm? xLy = this.XLy;
-					if (xLy != null && xLy.IsRendered)
-					{
-						this.eac();
-					}
-					if (this.MLQ)
-					{
-						this.qa4(true, false);
-					}
-				}
-			}
-		}
-
-		/// <summary>
-		/// Gets a value indicating whether the cue-in position is set.
-		/// </summary>
-		public bool IsCueInPositionSet => this.gLH != -1;
-
-		/// <summary>
-		/// Clears the cue in position.
-		/// </summary>
-		public void CueInPositionClear()
-		{
-			this.CueInPosition = -1L;
-		}
-
-		/// <summary>
-		/// Gets or sets the full level position.
-		/// </summary>
-		public long FullLevelPosition
-		{
-			get
-			{
-				return this.zL6;
-			}
-			set
-			{
-				if (value < -1)
-				{
-					return;
-				}
-				this.zL6 = PlayerHelper.AdjustPosition(this.okL, value);
-				if (this.zL6 != -1 && (this.zL6 < this.CueInPosition || this.zL6 > this.CueOutPosition))
-				{
-					this.zL6 = -1L;
-				}
-				if (this.zL6 != -1)
-				{
-					double num = Bass.BASS_ChannelBytes2Seconds(this.okL, this.zL6);
-					this.RLn.FullLevel = num;
-					if (this.ELB != null && this.MLQ)
-					{
-						if (this.JLV)
-						{
-							this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-						}
-						else
-						{
-							this.ELB.FullLevel = num;
-						}
-						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-						{
-							this.pkz |= SaveMetaDataType.SAVE_METADATA;
-						}
-					}
-					if (this.XLy != null)
-					{
-						this.XLy.AddMarker(AO.ON.bbQ(68352), this.zL6);
-					}
-					this.dEA.Appearance.BorderColor = Color.CornflowerBlue;
-					this.dEA.ToolTip = string.Format(AO.ON.bbQ(244228), Utils.FixTimespan(num, AO.ON.bbQ(192010)), this.FadeInLength);
-				}
-				else
-				{
-					this.RLn.FullLevel = -1.0;
-					if (this.ELB != null && this.MLQ)
-					{
-						if (this.JLV)
-						{
-							this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-						}
-						else
-						{
-							this.ELB.FullLevel = -1.0;
-						}
-						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-						{
-							this.pkz |= SaveMetaDataType.SAVE_METADATA;
-						}
-					}
-					if (this.XLy != null)
-					{
-						this.XLy.RemoveMarker(AO.ON.bbQ(68352));
-					}
-					this.dEA.Appearance.BorderColor = Color.LightGray;
-					this.dEA.ToolTip = AO.ON.bbQ(244278);
-				}
 				try
 				{
-					((DevExpress.Utils.ToolTipTitleItem)this.dEA.SuperTip.Items[2]).Text = this.dEA.ToolTip;
+					Bass.BASS_ChannelRemoveFX(mixerStream, mixerFx);
 				}
 				catch
 				{
+
 				}
-				if (this.Dk4 != null && this.MLQ)
-				{
-					this.Dk4.ReassignTrackData(true);
-				}
-				WaveForm? xLy = this.XLy;
-				if (xLy != null && xLy.IsRendered)
-				{
-					this.eac();
-				}
-				if (this.MLQ)
-				{
-					this.qa4(true, false);
-				}
+				mixerFx = 0;
 			}
+
+			BassFx.BASS_FX_BPM_Free(mixerStream);
+
+			if (bpmProc != null)
+			{
+				bpmProc.Dispose();
+				bpmProc = null;
+			}
+			Bass.BASS_StreamFree(mixerStream);
+			if (gcHandle.IsAllocated)
+			{
+				gcHandle.Free();
+			}
+			mixerStream = outputStream = 0;
+
+			//clean up event
+			if (waveTimer != null)
+			{
+				waveTimer.Stop();
+				waveTimer.Tick -= new EventHandler(waveTimerTick);
+			}
+			if (updateWaveFormTimer != null)
+			{
+				updateWaveFormTimer.Stop();
+				updateWaveFormTimer.Tick -= new EventHandler(UpdateWaveFormTimerTick);
+			}
+			pictureBoxWave.MouseWheel -= new MouseEventHandler(waveForm_MouseWheel);
+			pictureEdit1.AllowDrop = false;
 		}
+		#endregion
 
-		/// <summary>
-		/// Gets a value indicating whether the full level position is set.
-		/// </summary>
-		public bool IsFullLevelPositionSet => this.zL6 != -1;
 
-		/// <summary>
-		/// Clears the full level position.
-		/// </summary>
-		public void FullLevelPositionClear()
+		#region PLAYER
+		public int MixerStream
 		{
-			this.FullLevelPosition = -1L;
+			get { return mixerStream; }
 		}
-
-		/// <summary>
-		/// Gets the fade-in length in milliseconds.
-		/// </summary>
-		public int FadeInLength
+		public int OutputStream
+		{
+			get { return outputStream; }
+		}
+		public double DefaultZoomLength
 		{
 			get
 			{
-				if (this.FullLevelPosition <= this.CueInPosition)
-				{
-					return 0;
-				}
-				return (int)Math.Round(Bass.BASS_ChannelBytes2Seconds(this.okL, this.FullLevelPosition - this.CueInPosition) * 1000.0);
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the ramp position.
-		/// </summary>
-		public long RampPosition
-		{
-			get
-			{
-				return this.YLf;
+				return defaultZoomLength;
 			}
 			set
 			{
-				if (value < -1)
+				defaultZoomLength = value;
+				if (HasSource)
 				{
-					return;
+					zoomLengthBytes = Bass.BASS_ChannelSeconds2Bytes(sourceStream, defaultZoomLength);
 				}
-				if (this.IsRamp2PositionSet && value > this.HLU)
+			}
+		}
+		public Single Tempo
+		{
+			get
+			{
+				return tempo;
+			}
+		}
+		public Single Pitch
+		{
+			get
+			{
+				return pitch;
+			}
+		}
+		public bool TempoIsKeyPitch
+		{
+			get
+			{
+				return tempoIsKeyPitch;
+			}
+			set
+			{
+				tempoIsKeyPitch = value;
+				if (tempoIsKeyPitch)
 				{
-					long ramp2Position = this.HLU;
-					this.Ramp2Position = value;
-					value = ramp2Position;
-				}
-				this.YLf = PlayerHelper.AdjustPosition(this.okL, value);
-				if (this.YLf != -1)
-				{
-					double num = Bass.BASS_ChannelBytes2Seconds(this.okL, this.YLf);
-					this.RLn.Ramp = num;
-					if (this.ELB != null && this.MLQ)
-					{
-						if (this.JLV)
-						{
-							this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-						}
-						else
-						{
-							this.ELB.Ramp = num;
-						}
-						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-						{
-							this.pkz |= SaveMetaDataType.SAVE_METADATA;
-						}
-					}
-					if (this.XLy != null)
-					{
-						this.XLy.AddMarker(AO.ON.bbQ(234442), this.YLf);
-					}
-					this.UpdateRampButtons();
+					PluginButton.Text = Strings.Get(244150);
+					PluginButton.GlowColor = Color.Tomato;
+					PluginButton.BackColor = Color.Red;
+					PluginButton.ShineColor = Color.WhiteSmoke;
+
+					AVFader1.Value = pitch;
 				}
 				else
 				{
-					this.RLn.Ramp = -1.0;
-					if (this.ELB != null && this.MLQ)
-					{
-						if (this.JLV)
-						{
-							this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-						}
-						else
-						{
-							this.ELB.Ramp = -1.0;
-						}
-						if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-						{
-							this.pkz |= SaveMetaDataType.SAVE_METADATA;
-						}
-					}
-					if (this.XLy != null)
-					{
-						this.XLy.RemoveMarker(AO.ON.bbQ(234442));
-					}
-					this.UpdateRampButtons();
-				}
-				try
-				{
-					((DevExpress.Utils.ToolTipTitleItem)this.BeY.SuperTip.Items[2]).Text = this.BeY.ToolTip;
-				}
-				catch
-				{
-				}
-				if (this.Dk4 != null && this.MLQ)
-				{
-					this.Dk4.ReassignTrackData(true);
-				}
-				WaveForm? xLy = this.XLy;
-				if (xLy != null && xLy.IsRendered)
-				{
-					this.eac();
+					PluginButton.Text = Strings.Get(244160);
+					PluginButton.GlowColor = Color.FromArgb(141, 189, 255);
+					PluginButton.BackColor = Color.Black;
+					PluginButton.ShineColor = Color.Silver;
+					AVFader1.Value = tempo;
 				}
 			}
 		}
-
-		/// <summary>
-		/// Gets a value indicating whether the ramp position is set.
-		/// </summary>
-		public bool IsRampPositionSet => this.YLf != -1;
-
-		/// <summary>
-		/// Clears the ramp position.
-		/// </summary>
-		public void RampPositionClear()
-		{
-			if (this.IsRamp2PositionSet)
-			{
-				this.RampPosition = this.Ramp2Position;
-				this.Ramp2Position = -1L;
-			}
-			else
-			{
-				this.RampPosition = -1L;
-			}
-		}
-
-		/// <summary>
-		/// Gets the ramp length in milliseconds.
-		/// </summary>
-		public int RampLength
+		public TempoModeType TempoMode
 		{
 			get
 			{
-				if (this.RampPosition <= this.CueInPosition)
-				{
-					return 0;
-				}
-				return (int)Math.Round(Bass.BASS_ChannelBytes2Seconds(this.okL, this.RampPosition - this.CueInPosition) * 1000.0);
+				return tempoMode;
 			}
 		}
-
-		/// <summary>
-		/// Updates the tooltips and border colors of the ramp buttons.
-		/// </summary>
-		private void UpdateRampButtons()
-		{
-			string text = AO.ON.bbQ(244324);
-			string text2 = AO.ON.bbQ(244362);
-			if (this.YLf != -1)
-			{
-				text = string.Format(AO.ON.bbQ(244398), Utils.FixTimespan(Bass.BASS_ChannelBytes2Seconds(this.okL, this.YLf), AO.ON.bbQ(192010)), this.RampLength);
-			}
-			if (this.HLU != -1)
-			{
-				text2 = string.Format(AO.ON.bbQ(244440), Utils.FixTimespan(Bass.BASS_ChannelBytes2Seconds(this.okL, this.HLU), AO.ON.bbQ(192010)), this.Ramp2Length);
-			}
-			if (this.YLf != -1)
-			{
-				this.BeY.Appearance.BorderColor = Color.CornflowerBlue;
-			}
-			else
-			{
-				this.BeY.Appearance.BorderColor = Color.LightGray;
-			}
-			if (this.HLU != -1)
-			{
-				this.jXR.Appearance.BorderColor = Color.CornflowerBlue;
-			}
-			else
-			{
-				this.jXR.Appearance.BorderColor = Color.LightGray;
-			}
-			this.BeY.ToolTip = text;
-			this.jXR.ToolTip = text2;
-		}
-
-		/// <summary>
-		/// Gets or sets the ramp2 position.
-		/// </summary>
-		public long Ramp2Position
+		public BASSFXReverse PlayDirection
 		{
 			get
 			{
-				return this.HLU;
+				float a = 0;
+				if (Bass.BASS_ChannelGetAttribute(reverseStream, BASSAttribute.BASS_ATTRIB_REVERSE_DIR, ref a))
+				{
+					return (a < 0 ? BASSFXReverse.BASS_FX_RVS_REVERSE : BASSFXReverse.BASS_FX_RVS_FORWARD);
+				}
+				else
+				{
+					return BASSFXReverse.BASS_FX_RVS_FORWARD;
+				}
 			}
 			set
 			{
-				if (value >= -1)
+				if (value == BASSFXReverse.BASS_FX_RVS_FORWARD)
 				{
-					if (value != -1 && this.IsRampPositionSet && (value < this.YLf || value == -1))
+					Bass.BASS_ChannelSetAttribute(reverseStream, BASSAttribute.BASS_ATTRIB_REVERSE_DIR, 1f);
+					if (TrackPosition <= 0)
 					{
-						long rampPosition = this.YLf;
-						this.RampPosition = value;
-						value = rampPosition;
+						TrackPosition = 0;
 					}
-					this.HLU = PlayerHelper.AdjustPosition(this.okL, value);
-					if (this.HLU != -1)
+					loopSamplers[loopSamplerIndex].Reverse = false;
+					PlaybackDirectionButton.Image = Properties.Resources.Right3;
+
+					jogWheel1.RPMReverse = false;
+				}
+				else
+				{
+					Bass.BASS_ChannelSetAttribute(reverseStream, BASSAttribute.BASS_ATTRIB_REVERSE_DIR, -1f);
+					if (TrackPosition > TrackLength)
 					{
-						double num = Bass.BASS_ChannelBytes2Seconds(this.okL, this.HLU);
-						this.RLn.Ramp2 = num;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.Ramp2 = num;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.AddMarker(AO.ON.bbQ(22526), this.HLU);
-						}
-						this.UpdateRampButtons();
+						TrackPosition = TrackLength;
 					}
-					else
-					{
-						this.RLn.Ramp2 = -1.0;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.Ramp2 = -1.0;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.RemoveMarker(AO.ON.bbQ(22526));
-						}
-						this.UpdateRampButtons();
-					}
-					try
-					{
-						((DevExpress.Utils.ToolTipTitleItem)this.jXR.SuperTip.Items[2]).Text = this.jXR.ToolTip;
-					}
-					catch
-					{
-					}
-					if (this.Dk4 != null && this.MLQ)
-					{
-						this.Dk4.ReassignTrackData(true);
-					}
-					WaveForm? xLy = this.XLy;
-					if (xLy != null && xLy.IsRendered)
-					{
-						this.eac();
-					}
+
+					loopSamplers[loopSamplerIndex].Reverse = true;
+					PlaybackDirectionButton.Image = Properties.Resources.Left3;
+					jogWheel1.RPMReverse = true;
 				}
 			}
 		}
-
-		/// <summary>
-		/// Gets a value indicating whether the ramp2 position is set.
-		/// </summary>
-		public bool IsRamp2PositionSet => this.HLU != -1;
-
-		/// <summary>
-		/// Clears the ramp2 position.
-		/// </summary>
-		public void Ramp2PositionClear()
-		{
-			this.Ramp2Position = -1L;
-		}
-
-		/// <summary>
-		/// Gets the ramp2 length in milliseconds.
-		/// </summary>
-		public int Ramp2Length
+		public Single Gain
 		{
 			get
 			{
-				if (this.Ramp2Position <= this.CueInPosition)
-				{
-					return 0;
-				}
-				return (int)Math.Round(Bass.BASS_ChannelBytes2Seconds(this.okL, this.Ramp2Position - this.CueInPosition) * 1000.0);
+				return PGainKnob.ValueFloat;
 			}
 		}
-
-		/// <summary>
-		/// Gets or sets the outro position.
-		/// </summary>
-		public long OutroPosition
+		public bool TrackHasReplayGain
 		{
 			get
 			{
-				return this.sLi;
+				return mediaEntry != null && mediaEntry.TAGs != null && mediaEntry.TAGs.replaygain_track_gain >= -60f;
+			}
+		}
+		public bool TrackHasReplayGainPeak
+		{
+			get
+			{
+				return mediaEntry != null && mediaEntry.TAGs != null && mediaEntry.TAGs.replaygain_track_peak >= 0f;
+			}
+		}
+		public PlayerStatus Status
+		{
+			get
+			{
+				return status;
 			}
 			set
 			{
-				if (value >= 0)
+				if (value == status)
 				{
-					this.sLi = PlayerHelper.AdjustPosition(this.okL, value);
-					if (this.sLi != long.MaxValue)
-					{
-						double num = Bass.BASS_ChannelBytes2Seconds(this.okL, this.sLi);
-						this.RLn.Outro = num;
-						if (this.ELB != null && this.MLQ)
+					return;
+				}
+				status = value;
+				switch (status)
+				{
+					case PlayerStatus.Empty:
 						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.Outro = num;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
+							label9.Text = Strings.Get(244014);
+							break;
 						}
-						if (this.XLy != null)
+					case PlayerStatus.Loading:
 						{
-							this.XLy.AddMarker(AO.ON.bbQ(22540), this.sLi);
+							label9.Text = Strings.Get(244080);
+							break;
 						}
-						this.eeP.Appearance.BorderColor = Color.CornflowerBlue;
-						this.eeP.ToolTip = string.Format(AO.ON.bbQ(244480), Utils.FixTimespan(num, AO.ON.bbQ(192010)), this.OutroLength);
-					}
-					else
-					{
-						this.RLn.Outro = double.MaxValue;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.Outro = double.MaxValue;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.RemoveMarker(AO.ON.bbQ(22540));
-						}
-						this.eeP.Appearance.BorderColor = Color.LightGray;
-						this.eeP.ToolTip = AO.ON.bbQ(244520);
-					}
-					try
-					{
-						((DevExpress.Utils.ToolTipTitleItem)this.eeP.SuperTip.Items[2]).Text = this.eeP.ToolTip;
-					}
-					catch
-					{
-					}
-					if (this.Dk4 != null && this.MLQ)
-					{
-						this.Dk4.ReassignTrackData(true);
-					}
-					WaveForm? xLy = this.XLy;
-					if (xLy != null && xLy.IsRendered)
-					{
-						this.eac();
-					}
 				}
 			}
 		}
-
-		/// <summary>
-		/// Gets a value indicating whether the outro position is set.
-		/// </summary>
-		public bool IsOutroPositionSet => this.sLi != long.MaxValue;
-
-		/// <summary>
-		/// Clears the outro position.
-		/// </summary>
-		public void OutroPositionClear()
-		{
-			this.OutroPosition = long.MaxValue;
-		}
-
-		/// <summary>
-		/// Gets the outro length in milliseconds.
-		/// </summary>
-		public int OutroLength
+		public OutputMixer Output
 		{
 			get
 			{
-				if (this.OutroPosition >= this.CueOutPosition)
-				{
-					return 0;
-				}
-				return (int)Math.Round(Bass.BASS_ChannelBytes2Seconds(this.okL, this.CueOutPosition - this.OutroPosition) * 1000.0);
-			}
-		}
-
-		/// <summary>
-		/// Gets or sets the fade-out position.
-		/// </summary>
-		public long FadeOutPosition
-		{
-			get
-			{
-				return this.rLJ;
+				return output;
 			}
 			set
 			{
-				if (value >= 0)
+				if ((value == output) || (value == null))
 				{
-					this.rLJ = PlayerHelper.AdjustPosition(this.okL, value);
-					if (this.rLJ != long.MaxValue && (this.rLJ < this.CueInPosition || this.rLJ > this.CueOutPosition))
-					{
-						this.rLJ = long.MaxValue;
-					}
-					if (this.rLJ != long.MaxValue)
-					{
-						double num = Bass.BASS_ChannelBytes2Seconds(this.okL, this.rLJ);
-						this.RLn.FadeOut = num;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.FadeOut = num;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.AddMarker(AO.ON.bbQ(68364), this.rLJ);
-						}
-						this.oev.Appearance.BorderColor = Color.CornflowerBlue;
-						this.oev.ToolTip = string.Format(AO.ON.bbQ(244556), Utils.FixTimespan(num, AO.ON.bbQ(192010)), this.FadeOutLength);
-					}
-					else
-					{
-						this.RLn.FadeOut = double.MaxValue;
-						if (this.ELB != null && this.MLQ)
-						{
-							if (this.JLV)
-							{
-								this.ELB.SetCuePoint(AO.ON.bbQ(12144), this.RLn);
-							}
-							else
-							{
-								this.ELB.FadeOut = double.MaxValue;
-							}
-							if (this.xP.Ga.Config.AutoSaveEventDataTAG)
-							{
-								this.pkz |= SaveMetaDataType.SAVE_METADATA;
-							}
-						}
-						if (this.XLy != null)
-						{
-							this.XLy.RemoveMarker(AO.ON.bbQ(68364));
-						}
-						this.oev.Appearance.BorderColor = Color.LightGray;
-						this.oev.ToolTip = AO.ON.bbQ(244602);
-					}
-					try
-					{
-						((DevExpress.Utils.ToolTipTitleItem)this.oev.SuperTip.Items[2]).Text = this.oev.ToolTip;
-					}
-					catch
-					{
-					}
-					if (this.Dk4 != null && this.MLQ)
-					{
-						this.Dk4.ReassignTrackData(true);
-					}
-					WaveForm? xLy = this.XLy;
-					if (xLy != null && xLy.IsRendered)
-					{
-						this.eac();
-					}
-					if (this.MLQ)
-					{
-						this.qa4(true, false);
-					}
+					return;
 				}
+				if ((outputStream != 0))
+				{
+					//switch to new output
+					OutputMixer.MoveMixerSource(outputStream, output, value);
+				}
+				output = value;
 			}
 		}
-
-		/// <summary>
-		/// Gets a value indicating whether the fade-out position is set.
-		/// </summary>
-		public bool IsFadeOutPositionSet => this.rLJ != long.MaxValue;
-
-		/// <summary>
-		/// Clears the fade-out position.
-		/// </summary>
-		public void FadeOutPositionClear()
-		{
-			this.FadeOutPosition = long.MaxValue;
-		}
-
-		/// <summary>
-		/// Gets the fade-out length in milliseconds.
-		/// </summary>
-		public int FadeOutLength
+		public Single OutputVolume
 		{
 			get
 			{
-				if (this.FadeOutPosition >= this.CueOutPosition)
+				return outputVolume;
+			}
+			set
+			{
+				if ((value == outputVolume))
 				{
-					return 0;
+					return;
 				}
-				return (int)Math.Round(Bass.BASS_ChannelBytes2Seconds(this.okL, this.CueOutPosition - this.FadeOutPosition) * 1000.0);
+				if (value < 0 || (value == 0 && 1 / value < 0))
+				{
+					//-0.0 or negative
+					outputVolume = 0f;
+				}
+				else if (value > 1)
+				{
+					outputVolume = 1f;
+				}
+				else
+				{
+					outputVolume = value;
+				}
+				//update instantly if possible
+				if ((outputStream != 0))
+				{
+					UpdateOutputVolumePan(0);
+				}
 			}
 		}
+		public Single OutputPan
+		{
+			get
+			{
+				return outputPan;
+			}
+			set
+			{
+				if ((value == outputPan))
+				{
+					return;
+				}
+				if (value < -1)
+				{
+					outputPan = -1f;
+				}
+				else if (value > 1)
+				{
+					outputPan = 1f;
+				}
+				else
+				{
+					outputPan = value;
+				}
+
+				//update instantly if possible
+				if ((outputStream != 0))
+				{
+					UpdateOutputVolumePan(0);
+				}
+			}
+		}
+
+		#endregion
+	}
 }
