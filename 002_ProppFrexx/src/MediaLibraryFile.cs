@@ -1,454 +1,1226 @@
-#nullable disable
-
 using System;
-using System.Xml;
-using System.Xml.Xsl;
-using System.Xml.Schema;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
 
 namespace ProppFrexx
 {
-	public sealed partial class MediaLibraryFile : MediaLibrary
-	{
-		private void WriteMediaEntry(XmlWriter writer, bool addPlaytime, MediaEntry entry, string mediaDirectory, bool writeTagLastRead = false)
-		{
-			if(entry == null) { return; }
-			writer.WriteStartElement("track");
-			try {
-				string location = PlayerHelper.FilePathToLocation(mediaDirectory, entry.Filename, false, false);
-				writer.WriteElementString("location", location);
-				writer.WriteElementString("duration", XmlConvert.ToString((Int64)entry.Duration.TotalMilliseconds));
-				if(entry.GUID == Guid.Empty && !CollectingOldFormat) { entry.GUID = Guid.NewGuid(); }
-				writer.WriteElementString("guid", entry.GUID.ToString("B"));
-				if(!string.IsNullOrEmpty(entry.Title)) { writer.WriteElementString("title", entry.Title); }
-				else { writer.WriteElementString("title", entry.Trackname); }
-				if(!String.IsNullOrEmpty(entry.Artist)) {writer.WriteElementString("artist", entry.Artist);}
-				if(!String.IsNullOrEmpty(entry.Album)) {writer.WriteElementString("album", entry.Album);}
-				if(addPlaytime) {
-					writer.WriteStartElement("Playtimes");
-					try {
-						writer.WriteAttributeString("xmlns", "ns", null, "http://www.VelriFen.de/MediaLibrary/v4.3/elements");
-						writer.WriteStartElement("ns", "PlayTimes", null);
-						try {
-							writer.WriteStartElement("ns", "PlaytimeData", null);
-							try {
-								if(writeTagLastRead) {
-									writer.WriteElementString("tagslastread", XmlConvert.ToString(entry.TAGsLastRead, XmlDateTimeSerializationMode.RoundtripKind));
-								}
-								writer.WriteElementString("entrytype", XmlConvert.ToString((int)entry.EntryType));
-								if(entry.Options != MediaEntryFlags.None) {
-									writer.WriteElementString("options", XmlConvert.ToString((int)entry.Options));
-								}
-								if(entry.TrackStartIndicator != ' ') {
-									writer.WriteElementString("startindicator", XmlConvert.ToString(entry.TrackStartIndicator));
-								}
-								if(entry.TrackEndIndicator != ' ') {
-									writer.WriteElementString("endindicator", XmlConvert.ToString(entry.TrackEndIndicator));
-								}
-								if(entry.TempoStart > 0) {
-									writer.WriteElementString("startcontrol", XmlConvert.ToString(entry.TempoStart));
-								}
-								if(entry.TempoEnd > 0) {
-									writer.WriteElementString("endcontrol", XmlConvert.ToString(entry.TempoEnd));
-								}
-								if(entry.BPM >= 1) {
-									writer.WriteElementString("bpm", XmlConvert.ToString(entry.BPM));
-								}								
-								if(entry.Tempo != 0) {
-									writer.WriteElementString("tempo", XmlConvert.ToString(entry.Tempo));
-								}								
-								if(entry.Gain != 1f) {
-									writer.WriteElementString("gain", XmlConvert.ToString(entry.Gain));
-								}
-								if(!string.IsNullOrEmpty(entry.Genre)) {writer.WriteElementString("genre", entry.Genre);}
-								if(!string.IsNullOrEmpty(entry.Year)) {writer.WriteElementString("year", entry.Year);}
-								if(!string.IsNullOrEmpty(entry.Grouping)) {writer.WriteElementString("grouping", entry.Grouping);}
-								if(!string.IsNullOrEmpty(entry.Mood)) {writer.WriteElementString("mood", entry.Mood);}
-								if(!string.IsNullOrEmpty(entry.Rating)) {
-									uint ratingVal;
-									if(uint.TryParse(entry.Rating, out ratingVal)) {
-										writer.WriteElementString("rating", XmlConvert.ToString(ratingVal));
-									}
-									else if(entry.Rating[0] > ' ') {
-										writer.WriteElementString("rating", entry.Rating);
-									}
-									else {
-										writer.WriteElementString("rating", XmlConvert.ToString((byte)entry.Rating[0]));
-									}
-								}
-								if(!string.IsNullOrEmpty(entry.ISRC)) {writer.WriteElementString("isrc", entry.ISRC);}
-								if(entry.TAGs != null && !string.IsNullOrEmpty(entry.TAGs.pfrestrictions)) { writer.WriteElementString("pfpermissions", entry.TAGs.pfrestrictions); }
-								if(!string.IsNullOrEmpty(entry.ModeratorText)) { 
-									writer.WriteElementString("parentalstatementtext", entry.ModeratorText.Replace("\r\n", "\n"));
-								}
-								if((entry != null) && (entry.TAGs != null)) {
-									if(TagHelper.Settings.PLS_PFPSaveTAGData)
-									{
-										if(entry.IsAudioFile != false)
-										{
-											if(entry.IsURL != true)
-											{
-												writer.WriteElementString("tagslastread", XmlConvert.ToString(entry.TAGsLastRead, XmlDateTimeSerializationMode.RoundtripKind));
-												writer.WriteElementString("tagtype", XmlConvert.ToString((int)entry.TAGs.tagType));
-												writer.WriteElementString("contentrating", XmlConvert.ToString(entry.TAGs.bitrate));
-												if(!string.IsNullOrEmpty(entry.TAGs.albumartist)) {writer.WriteElementString("albumartist", entry.TAGs.albumartist);}
-												if(!string.IsNullOrEmpty(entry.TAGs.comment)) {writer.WriteElementString("comment", entry.TAGs.comment.Replace("\r\n", "\n"));}
-												if(!string.IsNullOrEmpty(entry.TAGs.track)) {writer.WriteElementString("tracknumber", entry.TAGs.track);}
-												if(!string.IsNullOrEmpty(entry.TAGs.disc)) {writer.WriteElementString("disc", entry.TAGs.disc);}
-												if(!string.IsNullOrEmpty(entry.TAGs.copyright)) {writer.WriteElementString("copyright", entry.TAGs.copyright);}
-												if(!string.IsNullOrEmpty(entry.TAGs.encodedby)) {writer.WriteElementString("encodedby", entry.TAGs.encodedby);}
-												if(!string.IsNullOrEmpty(entry.TAGs.composer)) {writer.WriteElementString("composer", entry.TAGs.composer);}
-												if(!string.IsNullOrEmpty(entry.TAGs.publisher)) {writer.WriteElementString("publisher", entry.TAGs.publisher);}
-												if(!string.IsNullOrEmpty(entry.TAGs.conductor)) {writer.WriteElementString("conductor", entry.TAGs.conductor);}
-												if(!string.IsNullOrEmpty(entry.TAGs.lyricist)) {writer.WriteElementString("lyricist", entry.TAGs.lyricist);}
-												if(!string.IsNullOrEmpty(entry.TAGs.remixer)) {writer.WriteElementString("remixer", entry.TAGs.remixer);}
-												if(!string.IsNullOrEmpty(entry.TAGs.producer)) {writer.WriteElementString("producer", entry.TAGs.producer);}
-												if(!string.IsNullOrEmpty(entry.TAGs.style)) {writer.WriteElementString("style", entry.TAGs.style);}
-												if(!string.IsNullOrEmpty(entry.TAGs.energy)) {writer.WriteElementString("energy", entry.TAGs.energy);}
-												if(!string.IsNullOrEmpty(entry.TAGs.gender)) {writer.WriteElementString("gender", entry.TAGs.gender);}
-												if(!string.IsNullOrEmpty(entry.TAGs.country)) {writer.WriteElementString("country", entry.TAGs.country);}
-												if((entry.TAGs.channelinfo != null)) {
-													writer.WriteElementString("freq", XmlConvert.ToString(entry.TAGs.channelinfo.freq));
-													writer.WriteElementString("chans", XmlConvert.ToString(entry.TAGs.channelinfo.chans));
-													writer.WriteElementString("flags", XmlConvert.ToString((int)entry.TAGs.channelinfo.flags));
-													writer.WriteElementString("ctype", XmlConvert.ToString((int)entry.TAGs.channelinfo.ctype));
-													writer.WriteElementString("origres", XmlConvert.ToString(entry.TAGs.channelinfo.origres));
-												}											
-											}
-										}
-									}
-								}
-							}
-							catch {}
-							writer.WriteEndElement();
-							writer.WriteStartElement("ns", "HotStart", null);
-							try {
-								if(entry.CueIn != -1) {writer.WriteElementString("cuein", XmlConvert.ToString(entry.CueIn));}
-								if(entry.FullLevel != -1) {writer.WriteElementString("fulllevel", XmlConvert.ToString(entry.FullLevel));}
-								if(entry.Ramp != -1) {writer.WriteElementString("ramp", XmlConvert.ToString(entry.Ramp));}
-								if(entry.Ramp2 != -1) {writer.WriteElementString("ramp2", XmlConvert.ToString(entry.Ramp2));}
-								if(entry.Outro != double.MaxValue) {writer.WriteElementString("outro", XmlConvert.ToString(entry.Outro));}
-								if(entry.FadeOut != double.MaxValue) {writer.WriteElementString("fade", XmlConvert.ToString(entry.FadeOut));}
-								if(entry.Next != double.MaxValue) {writer.WriteElementString("next", XmlConvert.ToString(entry.Next));}
-								if(entry.CueOut != double.MaxValue) {writer.WriteElementString("cueout", XmlConvert.ToString(entry.CueOut));}
-								if(entry.CueInOffset < 0) {writer.WriteElementString("cueinoffset", XmlConvert.ToString(entry.CueInOffset));}
-								if(entry.MixIn != MediaEntryMixInSpec.None) { writer.WriteElementString("mixin", XmlConvert.ToString((int)entry.MixIn)); }
-							}
-							catch {}
-							writer.WriteEndElement();
-							if(entry.CuePoints != null) {
-								if(entry.CuePoints.Count > 0) {
-									foreach(KeyValuePair<string, CuePoint> item in entry.CuePoints) {
-										if(item.Value != null) {
-											if(item.Key != null) {
-												if(item.Key.Equals("M") != true) {
-													writer.WriteStartElement("fx");
-													try {
-														writer.WriteElementString("cname", item.Key);
-														if(item.Value.CueIn != -1) {writer.WriteElementString("cuein", XmlConvert.ToString(item.Value.CueIn));}
-														if(item.Value.FullLevel != -1) {writer.WriteElementString("fulllevel", XmlConvert.ToString(item.Value.FullLevel));}
-														if(item.Value.Ramp != -1) {writer.WriteElementString("ramp", XmlConvert.ToString(item.Value.Ramp));}
-														if(item.Value.Ramp2 != -1) {writer.WriteElementString("ramp2", XmlConvert.ToString(item.Value.Ramp2));}
-														if(item.Value.Outro != double.MaxValue) {writer.WriteElementString("outro", XmlConvert.ToString(item.Value.Outro));}
-														if(item.Value.FadeOut != double.MaxValue) {writer.WriteElementString("fade", XmlConvert.ToString(item.Value.FadeOut));}
-														if(item.Value.Next != double.MaxValue) {writer.WriteElementString("next", XmlConvert.ToString(item.Value.Next));}
-														if(item.Value.CueOut != double.MaxValue) {writer.WriteElementString("cueout", XmlConvert.ToString(item.Value.CueOut));}
-													}
-													catch {}
-													writer.WriteEndElement();
-												}
-											}
-										}
-									}
-								}
-							}
-							int HotStartPointCount = entry.HotStartPositionCount;
-							if(HotStartPointCount > 0) {
-								writer.WriteStartElement("hotstart");
-								for(int i = 0; i < HotStartPointCount; i++) {
-									try {
-										writer.WriteElementString("point" + i.ToString(), XmlConvert.ToString(entry.GetHotStartPosition(i)));
-									}
-									catch {}
-								}
-								writer.WriteEndElement();
-							}
-							int LoopPointCount = entry.LoopPointCount;
-							if(LoopPointCount > 0) {
-								writer.WriteStartElement("loop");
-								int countValid = 0;
-								for(int i = 0; i < LoopPointCount; i++)
-								{
-									try {
-										LoopPoint pt = entry.GetLoopPoint(i);
-										if(pt != null)
-										{
-											writer.WriteStartElement("point" + countValid.ToString());
-											writer.WriteElementString("type", XmlConvert.ToString(pt.LoopType));
-											writer.WriteElementString("begin", XmlConvert.ToString(pt.LoopStart));
-											writer.WriteElementString("end", XmlConvert.ToString(pt.LoopEnd));
-											writer.WriteEndElement();
-											countValid++;
-										}
-									}
-									catch {
-									}
-								}
-								writer.WriteEndElement();
-							}
-							int VolumePointCount = entry.GetVolumePointCount(false);
-							if(VolumePointCount > 0) {
-								int countValid = 0;
-								writer.WriteStartElement("mixpointstream");
-								for(int i = 0; i < VolumePointCount; i++) {
-									try {
-										VolumePoint pt = entry.GetVolumePoint(i, false);
-										if((pt != null) && (pt.Position >= 0.0) && (pt.Position < double.MaxValue))
-										{
-											writer.WriteStartElement("point" + countValid.ToString());
-											writer.WriteElementString("position", XmlConvert.ToString(pt.Position));
-											writer.WriteElementString("volume", XmlConvert.ToString(pt.Level));
-											writer.WriteEndElement();
-											countValid++;
-										}
-									}
-									catch {}
-								}
-								writer.WriteEndElement();
-							}
-							VolumePointCount = entry.GetVolumePointCount(true);
-							if(VolumePointCount > 0) {
-								int countValid = 0;
-								writer.WriteStartElement("mixpointairplay");
-								for(int i = 0; i < VolumePointCount; i++) {
-									try {
-										VolumePoint pt = entry.GetVolumePoint(i, true);
-										if((pt != null) && (pt.Position >= 0.0) && (pt.Position < double.MaxValue))
-										{
-											writer.WriteStartElement("point" + countValid.ToString());
-											writer.WriteElementString("position", XmlConvert.ToString(pt.Position));
-											writer.WriteElementString("volume", XmlConvert.ToString(pt.Level));
-											writer.WriteEndElement();
-											countValid++;
-										}
-									}
-									catch {}
-								}
-								writer.WriteEndElement();
-							}							
-							int EventCount = entry.GetEventEntryCount();
-							if(EventCount > 0) {
-								int countValid = 0;
-								writer.WriteStartElement("events");
-								for(int i = 0; i < EventCount; i++) {
-									try {
-										EventEntry evtEntry = entry.GetEventEntry(i);
-										if(evtEntry != null) {
-											if(evtEntry.Data != null) {
-												if(evtEntry.Position != -1 && evtEntry.Position != double.MaxValue)
-												{
-													writer.WriteStartElement("point" + countValid.ToString());
-													try {
-														writer.WriteElementString("position", XmlConvert.ToString(evtEntry.Position));
-														writer.WriteElementString("type", XmlConvert.ToString((byte)evtEntry.EventType));
-														switch(evtEntry.EventType) {
-															case TrackEventType.TempoChange: {
-																writer.WriteElementString("eventdata", XmlConvert.ToString((float)evtEntry.Data));
-																break;
-															}
-															case TrackEventType.FXChange: {
-																writer.WriteElementString("eventdata", XmlConvert.ToString((Int32)evtEntry.Data));
-																break;
-															}
-															case TrackEventType.ExecuteCommand: {
-																if(evtEntry.Data is string) {
-																	string strCmds = (string)evtEntry.Data;
-																	strCmds = strCmds.Replace(Environment.NewLine, "\n");
-																	writer.WriteElementString("eventdata", strCmds);
-																}
-																else {
-																	writer.WriteElementString("eventdata", string.Empty);
-																}
-																break;
-															}
-															case TrackEventType.SoundBed: {
-																if(evtEntry.Data is EventEntrySoundbed) {
-																	EventEntrySoundbed soundbedData = (EventEntrySoundbed)evtEntry.Data;
-																	writer.WriteStartElement("eventdata");
-																	try {
-																		writer.WriteAttributeString("Level", XmlConvert.ToString(soundbedData.Gain));
-																		writer.WriteString(PlayerHelper.FilePathToLocation(mediaDirectory, soundbedData.Filename, false, false));
-																	}
-																	catch {}
-																	writer.WriteEndElement();
-																}
-																break;
-															}
-															case TrackEventType.TrackInsert: {
-																if(evtEntry.Data is MediaEntry) {
-																	MediaEntry insertedTrack = (MediaEntry)evtEntry.Data;
-																	writer.WriteStartElement("eventdata");
-																	try {
-																		if(insertedTrack.CueIn != -1) { writer.WriteAttributeString("CueIn", XmlConvert.ToString(insertedTrack.CueIn)); }
-																		if(insertedTrack.FullLevel != -1) { writer.WriteAttributeString("Cue", XmlConvert.ToString(insertedTrack.FullLevel)); }
-																		if(insertedTrack.Ramp != -1) { writer.WriteAttributeString("ramp", XmlConvert.ToString(insertedTrack.Ramp)); }
-																		if(insertedTrack.Ramp2 != -1) { writer.WriteAttributeString("ramp2", XmlConvert.ToString(insertedTrack.Ramp2)); }
-																		if(insertedTrack.Outro != double.MaxValue) { writer.WriteAttributeString("outro", XmlConvert.ToString(insertedTrack.Outro)); }
-																		if(insertedTrack.Next != double.MaxValue) { writer.WriteAttributeString("next", XmlConvert.ToString(insertedTrack.Next)); }
-																		if(insertedTrack.FadeOut != double.MaxValue) { writer.WriteAttributeString("Discover", XmlConvert.ToString(insertedTrack.FadeOut)); }
-																		if(insertedTrack.CueOut != double.MaxValue) { writer.WriteAttributeString("FrexxNext", XmlConvert.ToString(insertedTrack.CueOut)); }
-																		if(insertedTrack.Gain != 1f) { writer.WriteAttributeString("gain", XmlConvert.ToString(insertedTrack.Gain)); }
-																		if(insertedTrack.Tempo != 0) { writer.WriteAttributeString("tempo", XmlConvert.ToString(insertedTrack.Tempo)); }
-																		writer.WriteString(PlayerHelper.FilePathToLocation(mediaDirectory, insertedTrack.Filename, false, false));
-																	}
-																	catch {}
-																	writer.WriteEndElement();
-																}
-																else {
-																	writer.WriteElementString("eventdata", PlayerHelper.FilePathToLocation(mediaDirectory, evtEntry.Data as string, false, false));
-																}
-																break;
-															}
-															default: {
-																writer.WriteElementString("eventdata", PlayerHelper.FilePathToLocation(mediaDirectory, evtEntry.Data as string, false, false));
-																break;
-															}
-														}
-													}
-													catch {}
-													writer.WriteEndElement();
-													countValid++;
-												}
-											}
-										}
-									}
-									catch {}
-								}
-								writer.WriteEndElement();
-							}
-							if(entry.OtherFields != null) {
-								if(entry.OtherFields.Count > 0) {
-									writer.WriteStartElement("ns", "OtherFields", null);
-									foreach(KeyValuePair<string, string> item in entry.OtherFields) {
-										if(item.Value != null) {
-											if(item.Key != null) {
-												try {
-													writer.WriteStartElement("parameters");
-													try {
-														writer.WriteElementString("key", item.Key);
-														writer.WriteElementString("value", item.Value);
-													}
-													catch {}
-													writer.WriteEndElement();
-												}
-												catch {}
-											}
-										}
-									}
-									writer.WriteEndElement();
-								}
-							}
-						}
-						catch {}
-						writer.WriteEndElement();
-						if(entry.IsEmbeddedContainer) {
-							writer.WriteStartElement("ns", "EmbeddedContainer", null);
-							try {
-								if(entry.IsEmbeddedScriptContainer) {
-									if(entry.IsEmbeddedOverlayContainer) {
-										writer.WriteElementString("ns", "EventData", null, "Overlay");
-									}
-									else if(entry.IsEmbeddedAdvertContainer) {
-										writer.WriteElementString("ns", "EventData", null, "Ad");
-									}
-									else if(entry.IsEmbeddedNewsContainer) {
-										writer.WriteElementString("ns", "EventData", null, "News");
-										writer.WriteElementString("ns", "ScriptDurationMS", null, XmlConvert.ToString((Int64)entry.ScriptDuration.TotalMilliseconds));
-										if(entry.MediaCollection != null) {
-											writer.WriteElementString("ns", "MediaCollectionCapacity", null, XmlConvert.ToString(entry.MediaCollection.Capacity));
-										}
-									}
-									else if(entry.IsEmbeddedLineInContainer) {
-										writer.WriteElementString("ns", "EventData", null, "CueLineIn");
-										writer.WriteElementString("ns", "ScriptDurationMS", null, XmlConvert.ToString((Int64)entry.ScriptDuration.TotalMilliseconds));
-									}
-									else {
-										writer.WriteElementString("ns", "EventData", null, "Script");
-										writer.WriteElementString("ns", "ScriptDurationMS", null, XmlConvert.ToString((Int64)entry.ScriptDuration.TotalMilliseconds));
-										if(entry.MediaCollection != null) {
-											writer.WriteElementString("ns", "MediaCollectionCapacity", null, XmlConvert.ToString(entry.MediaCollection.Capacity));
-										}
-									}
-								}
-								else {
-									// track container
-									if(entry.MediaCollection != null) {
-										writer.WriteElementString("ns", "EventData", null, "Track");
-										writer.WriteElementString("ns", "MediaCollectionCapacity", null, XmlConvert.ToString(entry.MediaCollection.Count));
-										writer.WriteStartElement("ns", "EmbeddedTrackEntries", null);
-										for(int i = 0; i < entry.MediaCollection.Count; i++) {
-											try {
-												MediaEntry subEntry = entry.MediaCollection[i];
-												WriteMediaEntry(writer, addPlaytime, subEntry, mediaDirectory, false);
-											}
-											catch {}
-										}
-										writer.WriteEndElement();
-									}
-								}
-							}
-							catch {}
-							writer.WriteEndElement();
-						}
-						if(entry.IsSpecialElement && Globals.PFPDataRead == true) {
-							if(entry.SpecialElement.IsFixTimeElement) {
-								writer.WriteStartElement("ns", "EventData", null);
-								try {
-									writer.WriteElementString("ns", "StartTime", null, XmlConvert.ToString(entry.SpecialElement.StartDateTime.TimeOfDay));
-									writer.WriteElementString("ns", "StartType", null, entry.SpecialElement.StartType.ToString());
-									if(entry.SpecialElement.StartType == ProgramStartType.EndsAt) {
-										writer.WriteElementString("ns", "Duration", null, XmlConvert.ToString(entry.SpecialElement.ApproxDuration));
-									}
-									writer.WriteElementString("ns", "MaxDelay", null, XmlConvert.ToString(entry.SpecialElement.MaxDelay));
-									writer.WriteElementString("ns", "MaxEarly", null, XmlConvert.ToString(entry.SpecialElement.MaxEarly));
-									writer.WriteElementString("ns", "MaxLate", null, XmlConvert.ToString(entry.SpecialElement.MaxLate));
-									writer.WriteElementString("ns", "MaxRemain", null, XmlConvert.ToString(entry.SpecialElement.MaxRemain));
-									writer.WriteElementString("ns", "AsOverlay", null, XmlConvert.ToString(entry.SpecialElement.AsOverlay));
-									writer.WriteElementString("ns", "Volume", null, XmlConvert.ToString(entry.SpecialElement.Attenuation));
-								}
-								catch {}
-								writer.WriteEndElement();
-							}
-							else if(entry.SpecialElement.IsTimeUpdateSync) {
-								writer.WriteStartElement("ns", "EventData", null);
-								try {
-									writer.WriteElementString("ns", "StartTime", null, XmlConvert.ToString(entry.SpecialElement.StartDateTime.TimeOfDay));
-									writer.WriteElementString("ns", "StartType", null, entry.SpecialElement.StartType.ToString());
-									writer.WriteElementString("ns", "MaxDelay", null, XmlConvert.ToString(entry.SpecialElement.MaxDelay));
-									writer.WriteElementString("ns", "MaxEarly", null, XmlConvert.ToString(entry.SpecialElement.MaxEarly));
-									writer.WriteElementString("ns", "MaxLate", null, XmlConvert.ToString(entry.SpecialElement.MaxLate));
-									writer.WriteElementString("ns", "Fadeout", null, XmlConvert.ToString(entry.SpecialElement.FadeoutTime));
-								}
-								catch {}
-								writer.WriteEndElement();
-							}
-							else if(entry.SpecialElement.IsTrackInsertTransition) {
-								writer.WriteStartElement("ns", "EventData", null);
-								try {
-									writer.WriteElementString("ns", "TransitionType", null, entry.SpecialElement.TransitionType.ToString());
-									writer.WriteElementString("ns", "TransitionAttenuation", null, XmlConvert.ToString(entry.SpecialElement.TransitionAttenuation));
-								}
-								catch {}
-								writer.WriteEndElement();
-							}							
-						}
-					}
-					catch {}
-					writer.WriteEndElement();
-				}
-			}
-			catch {}
-			writer.WriteEndElement();
-		}
-	}
+    /// <summary>
+    /// Editable media library (song lib, weather lib etc.), supports files and folders
+    /// </summary>
+    public sealed partial class MediaLibraryFile : MediaLibrary
+    {
+        List<MediaEntry> _tracks;
+        DelayedFileSystemWatcher _fswatcher;
+        internal bool LoadingActive;
+        List<MediaEntry> GetRandomRecentPlaytimes;
+        string GetRandomFilterString;
+        TimeSpan? _lastTargetDuration;
+        string _auxText;
+        internal int getrandomrecentSameLibLastIdx;
+        bool _auxFlag;
+        volatile bool _auxBusy;
+        int _auxCounter;
+
+        /// <param name="dontReload">initial or later (re)loading, useful for delaying load for weather and idjcommand libraries (after initial loading of config file)</param>
+        public MediaLibraryFile(string filename, int maxhistory, bool isAdditionalLibrary, bool dontReload, bool autoWatch, bool clearSongHistoryAtReload)
+            : base(filename, maxhistory, isAdditionalLibrary, dontReload, autoWatch, clearSongHistoryAtReload)
+        {
+            GetRandomRecentPlaytimes = new List<MediaEntry>();
+            GetRandomFilterString = string.Empty;
+
+            getrandomrecentSameLibLastIdx = -1;
+
+            if (Directory.Exists(filename))
+            {
+                try
+                {
+                    System.IO.DirectoryInfo di = new DirectoryInfo(filename);
+                    Name = strings.Get(12984) + di.Name;
+                    _isFolderLib = true;
+                }
+                catch
+                {
+                    Name = filename;
+                }
+            }
+            else
+            {
+                Name = PlayerHelper.GetFileNameWithoutExtension(filename);
+            }
+
+            this._tracks = new List<MediaEntry>(500);
+
+            if (autoWatch)
+            {
+                _fswatcher = new DelayedFileSystemWatcher();
+                startWatcher();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (!_disposed)
+            {
+                if (_fswatcher != null)
+                {
+                    stopWatcher();
+                }
+
+                this._tracks.Clear();
+                this._tracks = null;
+
+                if (GetRandomRecentPlaytimes != null)
+                {
+                    lock (GetRandomRecentPlaytimes)
+                    {
+                        GetRandomFilterString = string.Empty;
+                        GetRandomRecentPlaytimes.Clear();
+                    }
+                }
+            }
+
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
+        /// Get the media tracks list. Danger! Not thread-safe! Make sure to use Monitor.lock when using the list.
+        /// </summary>
+        public override List<MediaEntry> Tracks
+        {
+            get
+            {
+                return (this._tracks);
+            }
+        }
+
+        /// <summary>
+        /// get current number of tracks
+        /// </summary>
+        public override int TrackCount
+        {
+            get
+            {
+                return (this._tracks == null ? 0 : this._tracks.Count);
+            }
+        }
+
+        /// <summary>
+        /// get or set whether to automatically watch the loaded library file/folder(s) for changes.
+        /// </summary>
+        public override bool AutoWatch
+        {
+            get { return _autoWatch; }
+            set
+            {
+                if (_autoWatch && !value)
+                {
+                    stopWatcher();
+                }
+
+                this._autoWatch = value;
+
+                if (_autoWatch && _fswatcher == null)
+                {
+                    _fswatcher = new DelayedFileSystemWatcher();
+                    startWatcher();
+                }
+            }
+        }
+
+        /// <summary>
+        /// returns index position of file in library, or -1 if not existant
+        /// fileName can either only file name or full path to file
+        /// </summary>
+        /// <param name="fileName"></param>
+        /// <returns></returns>
+        public override int Contains(string fileName)
+        {
+            int idx = -1;
+            if (!string.IsNullOrEmpty(fileName))
+            {
+                if (this._tracks != null)
+                {
+                    lock (this._tracks)
+                    {
+                        MediaEntry entry;
+
+                        for (int e = 0; e < this._tracks.Count; e++)
+                        {
+                            entry = GetTrack(e, false);
+
+                            if (entry != null)
+                            {
+                                if (Path.GetFileName(entry.Filename) == Path.GetFileName(fileName))
+                                {
+                                    if (entry.Filename.Equals(fileName) || entry.Filename.Equals(Path.GetFullPath(fileName))
+                                        || (entry.Filename.StartsWith(strings.Get(20522)) && entry.Filename.Equals(PlayerHelper.FilePathToLocation(null, fileName, true, false))))
+                                    {
+                                        idx = e;
+
+                                        break;
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+
+            return (idx);
+        }
+
+        /// <summary>
+        /// returns entry position of entry in library, or -1 if not existant.
+        /// </summary>
+        /// <param name="entry"></param>
+        /// <returns></returns>
+        public override int Contains(MediaEntry entry)
+        {
+            if (entry != null && this._tracks != null)
+            {
+                try
+                {
+                    return (this._tracks.IndexOf(entry));
+                }
+                catch { }
+
+                return (-1);
+            }
+            else
+                return (-1);
+        }
+
+        public int Contains(MediaEntry entry, int startIdx)
+        {
+            if (entry != null && this._tracks != null)
+            {
+                try
+                {
+                    return (this._tracks.IndexOf(entry, startIdx));
+                }
+                catch { }
+
+                return (-1);
+            }
+            else
+                return (-1);
+        }
+        public int Contains(MediaEntry entry, int startIdx, int count)
+        {
+            if (entry != null && this._tracks != null)
+            {
+                try
+                {
+                    return (this._tracks.IndexOf(entry, startIdx, count));
+                }
+                catch { }
+
+                return (-1);
+            }
+            else
+                return (-1);
+        }
+
+        /// <summary>
+        /// adds an entry to the library
+        /// </summary>
+        /// <param name="entry"></param>
+        public override void AddEntry(MediaEntry entry)
+        {
+            if (entry.GUID == Guid.Empty && !LoadingActive)
+                entry.GUID = Guid.NewGuid();
+
+            lock (this._tracks)
+            {
+                this._tracks.Add(entry);
+                _isModified = true;
+
+                lock (GetRandomRecentPlaytimes)
+                {
+                    GetRandomFilterString = string.Empty;
+                    GetRandomRecentPlaytimes.Clear();
+                }
+            }
+        }
+
+        /// <summary>
+        /// adds an entry to the library
+        /// </summary>
+        /// <param name="entry"></param>
+        public override void AddEntry(MediaEntry entry, int index)
+        {
+            if (entry.GUID == Guid.Empty && !LoadingActive)
+                entry.GUID = Guid.NewGuid();
+
+            lock (this._tracks)
+            {
+                if (index < 0)
+                    index = 0;
+                else if (index > this._tracks.Count)
+                    index = this._tracks.Count;
+
+                this._tracks.Insert(index, entry);
+                _isModified = true;
+
+                lock (GetRandomRecentPlaytimes)
+                {
+                    GetRandomFilterString = string.Empty;
+                    GetRandomRecentPlaytimes.Clear();
+                }
+            }
+        }
+
+        /// <summary>
+        /// adds files/folders (by recursion) to the library
+        /// </summary>
+        /// <param name="files"></param>
+        public override void AddFiles(string[] files, bool sorted, bool asynchronous)
+        {
+            if (files != null)
+            {
+                lock (GetRandomRecentPlaytimes)
+                {
+                    GetRandomFilterString = string.Empty;
+                    GetRandomRecentPlaytimes.Clear();
+                }
+
+                if (asynchronous)
+                {
+                    if (sorted)
+                        ThreadPool.QueueUserWorkItem(addFilesSorted, (object)files);
+                    else
+                        ThreadPool.QueueUserWorkItem(addFiles, (object)files);
+                }
+                else
+                {
+                    if (sorted)
+                        addFilesSorted(files);
+                    else
+                        addFiles(files);
+                }
+            }
+        }
+        private void addFilesSorted(object o)
+        {
+            string[] files = o as string[];
+            addFilesSorted(files);
+        }
+        private void addFilesSorted(IEnumerable<string> o)
+        {
+            if (o != null)
+            {
+                AppGlobals.Main.BusyIndicator.SetBusy(true);
+
+                try
+                {
+                    foreach (string filename in o)
+                    {
+                        if (Directory.Exists(filename))
+                        {
+                            try
+                            {
+                                List<System.IO.FileInfo> fileInfos = AppGlobals.Main.GetFiles(filename, strings.Get(11562), true, AppGlobals.Main.Settings.ExcludeHiddenFiles, MediaEntry._audioExts.Keys);
+
+                                if (SortBy == FileComparer.CompareBy.Random)
+                                    FileComparer.Shuffle(fileInfos);
+                                else
+                                    fileInfos.Sort(new FileComparer(SortBy));
+
+                                foreach (FileInfo fi in fileInfos)
+                                {
+                                    string fileNameNoExt = PlayerHelper.GetFileNameWithoutExtension(fi.Name);
+
+                                    if (!fileNameNoExt.EndsWith(strings.Get(37586)) && !fileNameNoExt.EndsWith(strings.Get(37628)))
+                                    {
+                                        MediaEntry me = new MediaEntry(fi.FullName, fileNameNoExt, AppGlobals.Main.Settings.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1d));
+
+                                        if (this.DefaultMediaEntryType >= 0 && me.EntryType == 0)
+                                        {
+                                            me.EntryType = this.DefaultMediaEntryType;
+                                        }
+
+                                        if (me.IsAudioFile)
+                                        {
+                                            this.AddEntry(me);
+
+                                            if (_isFolderLib)
+                                            {
+                                                if (AppGlobals.Main.Settings.ForceTAGReadingFolderLibs || AppGlobals.Main.Settings.PLS_KeepPFPwithFolderLibs)
+                                                {
+                                                    if (!AppGlobals.Main.Settings.ForceTAGReading && !NeverReadTAGs)
+                                                        ProppFrexx_ONAIR.TagReader2.Enqueue(me);
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            if (!filename.EndsWith(strings.Get(37668)))
+                            {
+                                MediaEntry me = new MediaEntry(filename, PlayerHelper.GetFileNameWithoutExtension(filename), AppGlobals.Main.Settings.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1d));
+
+                                if (this.DefaultMediaEntryType >= 0 && me.EntryType == 0)
+                                {
+                                    me.EntryType = this.DefaultMediaEntryType;
+                                }
+
+                                if (me.IsAudioFile)
+                                {
+                                    this.AddEntry(me);
+
+                                    if (_isFolderLib)
+                                    {
+                                        if (AppGlobals.Main.Settings.ForceTAGReadingFolderLibs || AppGlobals.Main.Settings.PLS_KeepPFPwithFolderLibs)
+                                        {
+                                            if (!AppGlobals.Main.Settings.ForceTAGReading && !NeverReadTAGs)
+                                                ProppFrexx_ONAIR.TagReader2.Enqueue(me);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                RecalculateLibraryDuration();
+
+                _isModified = true;
+
+                AppGlobals.Main.BusyIndicator.SetBusy(false);
+            }
+
+            if (this._tracks != null && _isModified)
+            {
+                if (ProppFrexx_ONAIR.TagReader2.Count > 0)  // still reading tag infos
+                {
+                    ProppFrexx_ONAIR.TagReader2.SetSaveLibsOnEmpty();
+                }
+                else
+                {
+                    if (IsFolderLib || this.IsAutoSaveSupported)
+                        Save();
+                }
+            }
+        }
+
+        private void addFiles(object o)
+        {
+            string[] files = o as string[];
+            addFiles(files);
+        }
+        private void addFiles(IEnumerable<string> o)
+        {
+            if (o != null)
+            {
+                AppGlobals.Main.BusyIndicator.SetBusy(true);
+
+                try
+                {
+
+                    foreach (string filename in o)
+                    {
+                        if (Directory.Exists(filename))
+                        {
+                            try
+                            {
+                                List<System.IO.FileInfo> fileInfos = AppGlobals.Main.GetFiles(filename, strings.Get(11562), true, AppGlobals.Main.Settings.ExcludeHiddenFiles, MediaEntry._audioExts.Keys);
+
+                                foreach (FileInfo fi in fileInfos)
+                                {
+                                    string fileNameNoExt = PlayerHelper.GetFileNameWithoutExtension(fi.Name);
+
+                                    if (!fileNameNoExt.EndsWith(strings.Get(37586)) && !fileNameNoExt.EndsWith(strings.Get(37628)))
+                                    {
+                                        MediaEntry me = new MediaEntry(fi.FullName, fileNameNoExt, AppGlobals.Main.Settings.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1d));
+
+                                        if (this.DefaultMediaEntryType >= 0 && me.EntryType == 0)
+                                        {
+                                            me.EntryType = this.DefaultMediaEntryType;
+                                        }
+
+                                        if (me.IsAudioFile)
+                                        {
+                                            this.AddEntry(me);
+
+                                            if (_isFolderLib)
+                                            {
+                                                if (AppGlobals.Main.Settings.ForceTAGReadingFolderLibs || AppGlobals.Main.Settings.PLS_KeepPFPwithFolderLibs)
+                                                {
+                                                    if (!AppGlobals.Main.Settings.ForceTAGReading && !NeverReadTAGs)
+                                                        ProppFrexx_ONAIR.TagReader2.Enqueue(me);
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+                            catch
+                            {
+                            }
+                        }
+                        else
+                        {
+                            if (!filename.EndsWith(strings.Get(37668)))
+                            {
+                                MediaEntry me = new MediaEntry(filename, PlayerHelper.GetFileNameWithoutExtension(filename), AppGlobals.Main.Settings.ForceTAGReading ? TimeSpan.Zero : TimeSpan.FromSeconds(-1d));
+
+                                if (this.DefaultMediaEntryType >= 0 && me.EntryType == 0)
+                                {
+                                    me.EntryType = this.DefaultMediaEntryType;
+                                }
+
+                                if (me.IsAudioFile)
+                                {
+                                    this.AddEntry(me);
+
+                                    if (_isFolderLib)
+                                    {
+                                        if (AppGlobals.Main.Settings.ForceTAGReadingFolderLibs || AppGlobals.Main.Settings.PLS_KeepPFPwithFolderLibs)
+                                        {
+                                            if (!AppGlobals.Main.Settings.ForceTAGReading && !NeverReadTAGs)
+                                                ProppFrexx_ONAIR.TagReader2.Enqueue(me);
+                                        }
+                                    }
+                                }
+                            }
+                        }
+                    }
+                }
+                catch
+                {
+                }
+
+                RecalculateLibraryDuration();
+                
+                _isModified = true;
+
+                AppGlobals.Main.BusyIndicator.SetBusy(false);
+            }
+
+            if (this._tracks != null && _isModified)
+            {
+                if (ProppFrexx_ONAIR.TagReader2.Count > 0)  // still reading tag infos
+                {
+                    ProppFrexx_ONAIR.TagReader2.SetSaveLibsOnEmpty();
+                }
+                else
+                {
+                    if (IsFolderLib || this.IsAutoSaveSupported)
+                        Save();
+                }
+            }
+        }
+
+        /// <summary>
+        /// removes an entry from the library
+        /// </summary>
+        /// <param name="index"></param>
+        public override void RemoveEntry(int index)
+        {
+            if (index >= 0 && index < this.TrackCount)
+            {
+                lock (this._tracks)
+                {
+                    this._tracks.RemoveAt(index);
+
+                    if (this._trackpointer > 0 && this._trackpointer >= index)
+                        this._trackpointer--;
+
+                    _isModified = true;
+
+                    lock (GetRandomRecentPlaytimes)
+                    {
+                        GetRandomFilterString = string.Empty;
+                        GetRandomRecentPlaytimes.Clear();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// removes an entry from the library
+        /// </summary>
+        /// <param name="entry"></param>
+        public override void RemoveEntry(MediaEntry entry)
+        {
+            if (entry != null)
+            {
+                lock (this._tracks)
+                {
+                    int index = this._tracks.IndexOf(entry);
+
+                    if (index >= 0)
+                    {
+                        this._tracks.Remove(entry);
+
+                        if (this._trackpointer > 0 && this._trackpointer >= index)
+                            this._trackpointer--;
+
+                        _isModified = true;
+
+                        lock (GetRandomRecentPlaytimes)
+                        {
+                            GetRandomFilterString = string.Empty;
+                            GetRandomRecentPlaytimes.Clear();
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// update an existing entry of the library
+        /// </summary>
+        /// <param name="newEntry"></param>
+        public override void UpdateEntry(int index, MediaEntry newEntry)
+        {
+            if (index >= 0 && index < this.TrackCount)
+            {
+                if (newEntry.GUID == Guid.Empty && !LoadingActive)
+                    newEntry.GUID = Guid.NewGuid();
+
+                lock (this._tracks)
+                {
+                    this._tracks[index] = newEntry;
+                    _isModified = true;
+
+                    lock (GetRandomRecentPlaytimes)
+                    {
+                        GetRandomFilterString = string.Empty;
+                        GetRandomRecentPlaytimes.Clear();
+                    }
+                }
+            }
+        }
+
+        public override void SetEntryIndex(MediaEntry entry, int index)
+        {
+            if (entry == null)
+                return;
+
+            if (entry.GUID == Guid.Empty && !LoadingActive)
+                entry.GUID = Guid.NewGuid();
+
+            lock (this._tracks)
+            {
+                int curindex = this._tracks.IndexOf(entry);
+
+                if (curindex >= 0)
+                {
+                    this._tracks.RemoveAt(curindex);
+
+                    curindex = index;
+                    if (curindex < 0)
+                        curindex = 0;
+                    else
+                    if (curindex >= this._tracks.Count)
+                        curindex = this._tracks.Count;
+
+                    this._tracks.Insert(curindex, entry);
+                }
+
+                _isModified = true;
+            }
+        }
+
+        /// <summary>
+        /// get track by position
+        /// </summary>
+        /// <param name="index"></param>
+        /// <returns></returns>
+        public override MediaEntry GetTrack(int index, bool addToSongHistory)
+        {
+            MediaEntry me = null;
+            try
+            {
+                lock (this._tracks)
+                {
+                    me = this._tracks[index];
+                }
+
+                if (addToSongHistory)
+                    AddSongHistory(me);
+            }
+            catch
+            {
+            }
+            return (me);
+        }
+
+        /// <summary>
+        /// get next track (alphabetically sequential)
+        /// </summary>
+        /// <returns></returns>
+        public override MediaEntry GetTrackSequential(bool checkhistory)
+        {
+            return GetTrackSequential(checkhistory, null);
+        }
+
+        /// <summary>
+        /// get next track (alphabetically sequential)
+        /// </summary>
+        /// <returns></returns>
+        public override MediaEntry GetTrackSequential(bool checkhistory, FilterHelper filter)
+        {
+            MediaEntry entry = null;
+            bool success = false;
+            int maxtune = 0;
+            int count = TrackCount;
+
+            if (count > 0)
+            {
+                DateTime dt = DateTime.Now;
+
+                if (filter != null && this.Tracks.Count(ii => !ii.IsBuiltInEntry) > 200)
+                    checkAndRemove500DB();
+
+                while (!success)
+                {
+                    maxtune++;
+
+                    this._trackpointer++;
+                    if (this._trackpointer >= this.TrackCount)
+                        this._trackpointer = 0;
+
+                    lock (this._tracks)
+                    {
+                        try
+                        {
+                            entry = this._tracks[this._trackpointer];
+                        }
+                        catch (Exception ee)
+                        {
+                            entry = null;
+                            if (ProppFrexx_ONAIR.DebugLogger != null)
+                                ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(25210), this.Name, this._trackpointer, this.TrackCount, ee.Message));
+                        }
+                    }
+
+                    if (entry != null)
+                    {
+                        blockTAGRead(entry);
+
+                        success = true;
+
+                        if (filter != null)
+                            success = filter.DoMatch(entry, MediaEntryComparer._suppressCompareTAGReading <= 0);
+
+                        if (success)
+                        {
+                            if (checkhistory)
+                                success = CheckSongHistory(entry, false);
+                            else
+                                success = true;
+                        }
+
+                        if (!success && maxtune > count)
+                        {
+                            entry = null;
+
+                            if (ProppFrexx_ONAIR.DebugLogger != null)
+                                ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(37696), Name, filter != null ? filter.FilterExpression : strings.Get(25520), count));
+
+                            break;
+                        }
+                    }
+                    else
+                        break;
+                }
+
+                if (entry != null)
+                {
+                    AddSongHistory(entry);
+
+                    this._dtLastAccess = DateTime.Now;
+
+                    if ((this._dtLastAccess - dt).TotalSeconds > 3)
+                    {
+                        if (ProppFrexx_ONAIR.DebugLogger != null)
+                            ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(25532), Name, filter != null ? filter.FilterExpression : strings.Get(25520), (this._dtLastAccess - dt).TotalSeconds));
+                    }
+
+                    if (this._trackhits == int.MaxValue)
+                        this._trackhits = 0;
+                    this._trackhits++;
+                }
+            }
+
+            return (entry);
+        }
+
+        /// <summary>
+        /// get random track
+        /// </summary>
+        /// <returns></returns>
+        public override MediaEntry GetTrackRandom(bool checkhistory, MediaLibraryGetRandomMode randomMode = MediaLibraryGetRandomMode.Random, TimeSpan? targetDuration = null)
+        {
+            return GetTrackRandom(checkhistory, null, randomMode, targetDuration, false);
+        }
+
+        /// <summary>
+        /// get random track
+        /// </summary>
+        /// <returns></returns>
+        public override MediaEntry GetTrackRandom(bool checkhistory, FilterHelper filter, MediaLibraryGetRandomMode randomMode = MediaLibraryGetRandomMode.Random, TimeSpan? targetDuration = null, bool checkGlobalHistory = false)
+        {
+            MediaEntry entry = null;
+            bool success = false;
+            int sseq = 0;
+
+            //target duration mode ended -> reset list
+            if (_lastTargetDuration.HasValue && !targetDuration.HasValue)
+            {
+                lock (GetRandomRecentPlaytimes)
+                {
+                    GetRandomFilterString = string.Empty;
+                    GetRandomRecentPlaytimes.Clear();
+                    this._trackpointer = 0;
+                }
+            }
+
+            _lastTargetDuration = targetDuration;
+
+            if (TrackCount > 0)
+            {
+                DateTime dt = DateTime.Now;
+
+                if (filter != null || randomMode != MediaLibraryGetRandomMode.Random || targetDuration.HasValue)
+                {
+                    if (this.Tracks.Count(ii => !ii.IsBuiltInEntry) > 200)
+                        checkAndRemove500DB();
+
+                    List<MediaEntry> entries = new List<MediaEntry>(filter != null ? 100 : this.TrackCount);
+
+                    string sfilter = randomMode.ToString();
+                    if (targetDuration.HasValue)
+                        sfilter += targetDuration.ToString();
+
+                    if (filter != null)
+                        sfilter += filter.FilterExpression;
+
+                    if (GetRandomFilterString == sfilter && GetRandomFilterString != string.Empty && GetRandomRecentPlaytimes != null && GetRandomRecentPlaytimes.Count > 0)
+                    {
+                        lock (GetRandomRecentPlaytimes)
+                        {
+                            entries.AddRange(GetRandomRecentPlaytimes);
+
+                            _trackpointer++;
+                            if (_trackpointer >= entries.Count)
+                                _trackpointer = 0;
+                        }
+                    }
+                    else
+                    {
+                        if (filter != null)
+                        {
+                            try
+                            {
+                                for (int idx = 0; idx < this._tracks.Count; idx++)
+                                {
+                                    try
+                                    {
+                                        MediaEntry me = this._tracks[idx];
+
+                                        if (filter.DoMatch(me, MediaEntryComparer._suppressCompareTAGReading <= 0))
+                                            entries.Add(me);
+                                    }
+                                    catch { }
+                                }
+                            }
+                            catch { }
+                        }
+                        else
+                            entries.AddRange(this.Tracks);
+
+                        MediaEntryComparer._compareRandomSeed = AppGlobals.Main.NextRandom(100) + 1;
+
+                        if (targetDuration.HasValue)
+                        {
+                            try
+                            {
+                                entries.Sort(new MediaEntryComparer(MediaEntryComparer.CompareBy.Playtime));
+                            }
+                            catch
+                            { }
+
+                            _trackpointer = 0;
+                        }
+                        else if (randomMode == MediaLibraryGetRandomMode.LeastTimesPlayed)
+                        {
+                            try
+                            {
+                                entries.Sort(new MediaEntryComparer(MediaEntryComparer.CompareBy.LeastTimesPlayed));
+                            }
+                            catch
+                            { }
+
+                            _trackpointer = 0;
+                        }
+                        else if (randomMode == MediaLibraryGetRandomMode.LeastRecentlyPlayed)
+                        {
+                            try
+                            {
+                                entries.Sort(new MediaEntryComparer(MediaEntryComparer.CompareBy.LeastRecentlyPlayed));
+                            }
+                            catch
+                            { }
+
+                            _trackpointer = 0;
+                        }
+
+                        lock (GetRandomRecentPlaytimes)
+                        {
+                            GetRandomFilterString = sfilter;
+                            GetRandomRecentPlaytimes = entries;
+                        }
+                    }
+
+
+                    int fitems = entries.Count;
+
+                    if (fitems > 0)
+                    {
+                        if (ProppFrexx_ONAIR.DebugLogger != null)
+                            ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(25646), Name, this._trackpointer, fitems, sfilter, targetDuration));
+
+                        if (targetDuration.HasValue && fitems > 1)
+                        {
+                            TimeSpan firstSong = entries[0].EffectivePlaytime;
+                            TimeSpan lastSong = entries[fitems - 1].EffectivePlaytime;
+
+                            if (targetDuration.Value > lastSong)   //list is sorted ascending, check if longest track (last) fits in
+                            {
+                                if (targetDuration.Value.Subtract(lastSong) >= firstSong)
+                                {
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(25822), Name, targetDuration, firstSong, lastSong, fitems));
+
+                                    randomMode = MediaLibraryGetRandomMode.Random;
+
+                                    entries.RemoveRange(0, 2 * fitems / 3);
+                                    fitems = entries.Count;
+
+                                    targetDuration = null;
+                                }
+                                else if (targetDuration.Value > firstSong.Add(firstSong))
+                                {
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26038), Name, targetDuration, firstSong, lastSong, fitems));
+
+                                    randomMode = MediaLibraryGetRandomMode.Random;
+
+                                    fitems = fitems / 3;
+                                    if (fitems < 1)
+                                        fitems = 1;
+
+                                    targetDuration = null;
+                                }
+                                else
+                                {
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26256), Name, targetDuration, firstSong, lastSong, fitems));
+
+                                    randomMode = MediaLibraryGetRandomMode.Random;
+
+                                    targetDuration = null;
+                                }
+                            }
+                            else if (targetDuration.Value < firstSong)   //list is sorted ascending, check if target duration is smaller than the first song in list 
+                            {
+                                if (ProppFrexx_ONAIR.DebugLogger != null)
+                                    ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26038), Name, targetDuration, firstSong, lastSong, fitems));
+
+                                randomMode = MediaLibraryGetRandomMode.Random;
+
+                                fitems = fitems / 3;
+                                if (fitems < 1)
+                                    fitems = 1;
+
+                                targetDuration = null;
+                            }
+                        }
+
+                        if (targetDuration.HasValue)
+                        {
+                            for (int idx2 = fitems; idx2 > 0; idx2--)
+                            {
+                                if (_trackpointer >= fitems)
+                                    _trackpointer = 0;
+
+                                success = false;
+
+                                try
+                                {
+                                    entry = entries[_trackpointer];
+                                }
+                                catch (Exception ee)
+                                {
+                                    entry = null;
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26460), Name, sseq, fitems, ee.Message));
+                                }
+
+                                if (entry != null)
+                                {
+                                    blockTAGRead(entry);
+
+                                    if (entry.EffectivePlaytime.TotalSeconds < targetDuration.Value.TotalSeconds - 1)
+                                    {
+                                        _trackpointer++;
+                                    }
+                                    else
+                                    {
+                                        success = true;
+
+                                        if (checkhistory)
+                                            success = CheckSongHistory(entry, checkGlobalHistory);
+
+                                        if (success)
+                                            break;
+
+                                        _trackpointer++;
+                                    }
+                                }
+                                else
+                                {
+                                    if (fitems <= 1)
+                                        break;
+
+                                    _trackpointer++;
+                                }
+                            } //for
+                        
+                            sseq = _trackpointer;
+
+                            if (!success)
+                            {
+                                entry = null;
+                                if (ProppFrexx_ONAIR.DebugLogger != null)
+                                    ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(37858), Name, sfilter, fitems, targetDuration));
+                            }
+                        }                        
+                        else if (randomMode != MediaLibraryGetRandomMode.Random)
+                        {
+                            int maxtune = fitems;
+
+                            while (!success)
+                            {
+                                if (_trackpointer >= fitems)
+                                    _trackpointer = 0;
+
+                                try
+                                {
+                                    entry = entries[_trackpointer];
+                                }
+                                catch (Exception ee)
+                                {
+                                    entry = null;
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26460), Name, this._trackpointer, fitems, ee.Message));
+                                }
+
+                                if (entry != null)
+                                {
+                                    blockTAGRead(entry);
+
+                                    if (checkhistory)
+                                        success = CheckSongHistory(entry, checkGlobalHistory);
+                                    else
+                                        success = true;
+                                }
+                                else if (fitems <= 1)
+                                    break;
+
+                                maxtune--;
+
+                                if (!success && maxtune <= 0)
+                                {
+                                    success = true;
+
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26726), randomMode, Name, sfilter, fitems));
+
+                                    break;
+                                }
+
+                                if (!success)
+                                    _trackpointer++;
+                            }
+
+                            sseq = _trackpointer;
+
+                            if (_trackpointer >= fitems - 1 || maxtune <= 0)
+                            {
+                                lock (GetRandomRecentPlaytimes)
+                                {
+                                    GetRandomFilterString = string.Empty;
+                                    GetRandomRecentPlaytimes.Clear();
+                                }
+                            }
+                        }
+                        else
+                        {
+                            bool useRnd = true;
+                            int maxtune = fitems;
+                            int minTotalHits = 3;
+
+                            while (!success)
+                            {
+                                if (useRnd)
+                                    sseq = _random.Next(fitems);
+                                else
+                                {
+                                    sseq += 1;
+
+                                    if (sseq >= fitems)
+                                        sseq = 0;
+                                }
+
+                                try
+                                {
+                                    entry = entries[sseq];
+                                }
+                                catch (Exception ee)
+                                {
+                                    entry = null;
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26460), Name, sseq, fitems, ee.Message));
+                                }
+
+                                if (entry != null)
+                                {
+                                    blockTAGRead(entry);
+
+                                    if (checkhistory)
+                                        success = CheckSongHistory(entry, checkGlobalHistory);
+                                    else
+                                        success = true;
+
+                                    //switch from random to sequential search after a few misses
+                                    minTotalHits--;
+
+                                    if (!success && minTotalHits < 0)
+                                        useRnd = false;
+                                }
+                                else if (fitems <= 1)
+                                    break;
+
+                                maxtune--;
+
+                                if (!success && maxtune <= 0)
+                                {
+                                    success = true;
+
+                                    if (ProppFrexx_ONAIR.DebugLogger != null)
+                                        ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26886), Name, sfilter, fitems));
+                                }
+                            }
+                        }
+                    }
+                    else
+                    {
+                        if (ProppFrexx_ONAIR.DebugLogger != null)
+                            ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(27040), Name, sfilter));
+                    }
+                }
+                else
+                {
+                    bool useRnd = true;
+                    int maxtune = TrackCount;
+                    int minTotalHits = 3;
+
+                    while (!success)
+                    {
+                        if (useRnd)
+                            sseq = _random.Next(TrackCount);
+                        else
+                        {
+                            sseq += 1;
+
+                            if (sseq >= TrackCount)
+                                sseq = 0;
+                        }
+
+                        try
+                        {
+                            entry = this._tracks[sseq];
+                        }
+                        catch (Exception ee)
+                        {
+                            entry = null;
+                            if (ProppFrexx_ONAIR.DebugLogger != null)
+                                ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(26460), Name, sseq, TrackCount, ee.Message));
+                        }
+
+                        if (entry != null)
+                        {
+                            blockTAGRead(entry);
+
+                            if (checkhistory)
+                                success = CheckSongHistory(entry, checkGlobalHistory);
+                            else
+                                success = true;
+
+                            //switch from random to sequential search after a few misses
+                            minTotalHits--;
+
+                            if (!success && minTotalHits < 0)
+                                useRnd = false;
+                        }
+                        else if (TrackCount <= 1)
+                            break;
+
+                        maxtune--;
+
+                        if (!success && maxtune <= 0)
+                        {
+                            success = true;
+
+                            if (ProppFrexx_ONAIR.DebugLogger != null)
+                                ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(27160), Name, TrackCount));
+                        }
+                    }
+                }
+
+                if (success && entry != null)
+                {
+                    this._trackpointer = sseq;
+
+                    AddSongHistory(entry);
+
+                    this._dtLastAccess = DateTime.Now;
+
+                    if ((this._dtLastAccess - dt).TotalSeconds > 3)
+                    {
+                        if (ProppFrexx_ONAIR.DebugLogger != null)
+                            ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(37994), Name, filter != null ? filter.FilterExpression : strings.Get(25520), (this._dtLastAccess - dt).TotalSeconds));
+                    }
+
+                    if (this._trackhits == int.MaxValue)
+                        this._trackhits = 0;
+                    this._trackhits++;
+                }
+                else
+                    entry = null;
+            }
+            else
+            {
+                if (ProppFrexx_ONAIR.DebugLogger != null)
+                    ProppFrexx_ONAIR.DebugLogger.Enqueue(string.Format(strings.Get(38100), Name, TrackCount));
+            }
+
+            return (entry);
+        }
+    }
 }
