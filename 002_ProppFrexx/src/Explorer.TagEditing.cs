@@ -307,7 +307,7 @@ namespace ProppFrexx
                     treeListExplorer.EndUnboundLoad();
                 }
             }
-            if (b_enableSaveMetaDataButton) xP.Ga.MainForm.lvX.Enabled = true;
+            if (b_enableSaveMetaDataButton) xP.Ga.MainForm.barButtonItem13.Enabled = true;
         }
         #endregion
 
@@ -359,7 +359,7 @@ namespace ProppFrexx
                         }
                 }
                 catch { }
-                xP.Ga.MainForm.lvX.Enabled = enableSaveMetaDataButton;
+                xP.Ga.MainForm.barButtonItem13.Enabled = enableSaveMetaDataButton;
             }
             return bResult;
         }
@@ -476,7 +476,7 @@ namespace ProppFrexx
             xP.Ga.MainForm.SetProgressBar(-1);
             xP.Ga.MainForm.SetStatusText(string.Format(AO.ON.bbQ(232224), e.Cancelled ? AO.ON.bbQ(228636) : AO.ON.bbQ(228614)));
             treeListExplorer.Refresh();
-            if (!e.Cancelled && (bool)e.Result) xP.Ga.MainForm.lvX.Enabled = true;
+            if (!e.Cancelled && (bool)e.Result) xP.Ga.MainForm.barButtonItem13.Enabled = true;
         }
 
         private void CalcThreadMethod(List<TreeListNode> selection, BackgroundWorker bw, DoWorkEventArgs e, bool readTAGs, bool calcACPD, bool calcBPM, bool calcRG)

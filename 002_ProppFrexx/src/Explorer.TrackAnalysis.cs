@@ -67,7 +67,7 @@ namespace ProppFrexx
             xP.Ga.MainForm.SetStatusText(String.Format(UniDic.bbQ(232326), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
             qVO.Refresh();
             if ((e.Error == null) && !e.Cancelled && (bool)e.Result)
-                xP.Ga.MainForm.lvX.Enabled = true;
+                xP.Ga.MainForm.barButtonItem13.Enabled = true;
         }
 
         private void CalcTrackBPM(List<TreeListNode> allMedia, BackgroundWorker bw, DoWorkEventArgs e)
@@ -321,7 +321,7 @@ namespace ProppFrexx
             xP.Ga.MainForm.SetStatusText(String.Format(UniDic.bbQ(232552), e.Cancelled ? UniDic.bbQ(228636) : UniDic.bbQ(228614)));
             qVO.Refresh();
             if ((e.Error == null) && !e.Cancelled && (bool)e.Result)
-                xP.Ga.MainForm.lvX.Enabled = true;
+                xP.Ga.MainForm.barButtonItem13.Enabled = true;
         }
 
         private void CalcTrackGetAutomaticCuePoints(List<TreeListNode> allMedia, BackgroundWorker bw, DoWorkEventArgs e)
@@ -436,7 +436,7 @@ namespace ProppFrexx
             xP.Ga.MainForm.SetProgressBar(-1f);
             qVO.Refresh();
             if ((e.Error == null) && !e.Cancelled && (bool)e.Result)
-                xP.Ga.MainForm.lvX.Enabled = true;
+                xP.Ga.MainForm.barButtonItem13.Enabled = true;
         }
 
         private void ClearTracksCuePoints(List<TreeListNode> allMedia, BackgroundWorker bw, DoWorkEventArgs e)

@@ -12,7 +12,7 @@ namespace ProppFrexx
         }
         private void ExecuteCancellableAction()
         {
-            tPc(rPP.Token);
+            tPc(TagAnalyzerCancellationTokenSource.Token);
         }
         
         private void ApplyAudioConfig()
@@ -51,7 +51,7 @@ namespace ProppFrexx
         }
         void ApplyGeneralConfig()
         {
-            Wvu.DefaultController.Active = xP.Ga.AppConfig.ShowToolTips;
+            defaultToolTipController1.DefaultController.Active = xP.Ga.AppConfig.ShowToolTips;
             foreach(var child in MdiChildren)
             {
                 if (child is Explorer)
@@ -59,14 +59,14 @@ namespace ProppFrexx
                     (child as Explorer).UpdateConfig();
                 }
             }
-            if (nPv != null)
+            if (nowPlaying != null)
             {
-                nPv.UpdateConfig();
+                nowPlaying.UpdateConfig();
             }
         }
         void UpdateButtonImage()
         {
-            BvB.ImageIndex = FPZ > 0 ? 19 : 26;
+            armIconButton.ImageIndex = _busyCounter > 0 ? 19 : 26;
         }
     }
 }

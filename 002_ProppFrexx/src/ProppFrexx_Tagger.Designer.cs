@@ -21,82 +21,9 @@ namespace ProppFrexx
         // The designer (Initializecomponents, once fPk) and the handler pieces use the obfuscated names;
         // Source/PropFrexx_Tagger declares the same objects under readable names (bar item Ids in the same order,
         // same types): each such name is that field.
-        private RibbonControl Vvd { get { return ribbonControl1; } set { ribbonControl1 = value; } }
-        private ApplicationMenu kvK { get { return applicationMenu1; } set { applicationMenu1 = value; } }
-        private BarButtonItem tvt { get { return barButtonItem1; } set { barButtonItem1 = value; } }
-        private BarButtonItem BvB { get { return armIconButton; } set { armIconButton = value; } }
-        private BarStaticItem Svy { get { return barSR; } set { barSR = value; } }
-        private BarEditItem YvS { get { return barProgress; } set { barProgress = value; } }
-        private RepositoryItemProgressBar sv8 { get { return repositoryItemProgressBar1; } set { repositoryItemProgressBar1 = value; } }
-        private BarSubItem svg { get { return barSubItem1; } set { barSubItem1 = value; } }
-        private BarStaticItem nvl { get { return barStaticItem1; } set { barStaticItem1 = value; } }
-        private BarButtonItem VvH { get { return barButtonItem2; } set { barButtonItem2 = value; } }
-        private BarStaticItem Fv6 { get { return barStaticItem2; } set { barStaticItem2 = value; } }
-        private BarEditItem Ovf { get { return barEditItem1; } set { barEditItem1 = value; } }
-        private RepositoryItemProgressBar svU { get { return repositoryItemProgressBar2; } set { repositoryItemProgressBar2 = value; } }
-        private BarButtonItem bvJ { get { return barButtonItem3; } set { barButtonItem3 = value; } }
-        private BarButtonItem mvs { get { return barButtonItem4; } set { barButtonItem4 = value; } }
-        private BarButtonItem gvc { get { return barButtonItem5; } set { barButtonItem5 = value; } }
-        private PopupMenu Tv0 { get { return MRUMenu; } set { MRUMenu = value; } }
-        private BarButtonItem Lv3 { get { return barButtonItem6; } set { barButtonItem6 = value; } }
-        private BarButtonItem TvF { get { return barButtonItem7; } set { barButtonItem7 = value; } }
-        private BarButtonItem Dvn { get { return barButtonItem8; } set { barButtonItem8 = value; } }
-        private BarButtonItem wvV { get { return barButtonItem9; } set { barButtonItem9 = value; } }
-        private BarButtonItem Ivh { get { return barButtonItem10; } set { barButtonItem10 = value; } }
-        private BarButtonItem nvp { get { return barButtonItem11; } set { barButtonItem11 = value; } }
-        private PopupControlContainer Fva { get { return popupControlContainer1; } set { popupControlContainer1 = value; } }
-        private AVFader bv4 { get { return avFader1; } set { avFader1 = value; } }
-        private BarButtonItem gvN { get { return barButtonItem12; } set { barButtonItem12 = value; } }
-        internal BarButtonItem lvX { get { return barButtonItem13; } set { barButtonItem13 = value; } }
-        private BarButtonItem rvq { get { return barButtonItem14; } set { barButtonItem14 = value; } }
-        private PopupMenu hvY { get { return popupMenu1; } set { popupMenu1 = value; } }
-        private RepositoryItemDateEdit uvP { get { return repositoryItemDateEdit1; } set { repositoryItemDateEdit1 = value; } }
-        private BarCheckItem yvv { get { return barCheckItem1; } set { barCheckItem1 = value; } }
-        private BarEditItem cvM { get { return pFilterDate; } set { pFilterDate = value; } }
-        private BarButtonItem SvZ { get { return barButtonItem15; } set { barButtonItem15 = value; } }
         internal BarButtonItem aboutItem { get { return barButtonItem15; } }
         internal BarButtonItem MenuLibSave { get { return barButtonItem13; } }
-        private AlertControl wvw { get { return alertControl1; } set { alertControl1 = value; } }
-        private BarSubItem tv1 { get { return barSubItem2; } set { barSubItem2 = value; } }
-        private BarCheckItem av9 { get { return barCheckItem2; } set { barCheckItem2 = value; } }
-        private BarCheckItem Qvb { get { return barCheckItem3; } set { barCheckItem3 = value; } }
-        private BarCheckItem cvz { get { return barCheckItem4; } set { barCheckItem4 = value; } }
-        private BarCheckItem oMA { get { return barCheckItem5; } set { barCheckItem5 = value; } }
-        private BarCheckItem TMI { get { return barCheckItem6; } set { barCheckItem6 = value; } }
-        private BarCheckItem nMT { get { return barCheckItem7; } set { barCheckItem7 = value; } }
-        private BarButtonItem yMC { get { return barButtonItem16; } set { barButtonItem16 = value; } }
-        private BarButtonItem FMD { get { return barButtonItem17; } set { barButtonItem17 = value; } }
-        private RibbonGalleryBarItem mMK { get { return rgbiSkins; } set { rgbiSkins = value; } }
-        private ImageCollection AvW { get { return imageCollectionSmall; } set { imageCollectionSmall = value; } }
-        private ImageCollection Mv2 { get { return imageCollectionLarge; } set { imageCollectionLarge = value; } }
-        private RibbonPage dvC { get { return ribbonPage1; } set { ribbonPage1 = value; } }
-        private RibbonPageGroup WvD { get { return ribbonPageGroup1; } set { ribbonPageGroup1 = value; } }
-        private RibbonPageGroup tvi { get { return ribbonPageGroup2; } set { ribbonPageGroup2 = value; } }
-        private RibbonPageGroup TvR { get { return ribbonPageGroup3; } set { ribbonPageGroup3 = value; } }
-        private RibbonPageGroup CMo { get { return ribbonPageGroup4; } set { ribbonPageGroup4 = value; } }
-        private RibbonStatusBar Rvo { get { return ribbonStatusBar1; } set { ribbonStatusBar1 = value; } }
-        private DefaultToolTipController Wvu { get { return defaultToolTipController1; } set { defaultToolTipController1 = value; } }
-        private DefaultLookAndFeel VvG { get { return defaultLookAndFeel; } set { defaultLookAndFeel = value; } }
-        private DefaultBarAndDockingController Nvx { get { return defaultBarAndDockingController1; } set { defaultBarAndDockingController1 = value; } }
-        private DockManager Kv5 { get { return dockManager1; } set { dockManager1 = value; } }
-        private DockPanel mMm { get { return dSideToolBox; } set { dSideToolBox = value; } }
-        private ControlContainer UM7 { get { return controlContainer1; } set { controlContainer1 = value; } }
-        private Trackboard HMd { get { return trackboard; } set { trackboard = value; } }
-        private DockPanel aMu { get { return dBrowser; } set { dBrowser = value; } }
-        private ControlContainer oMG { get { return controlContainer2; } set { controlContainer2 = value; } }
-        private WebBrowser yMx { get { return webBrowser; } set { webBrowser = value; } }
-        private XtraTabbedMdiManager Svr { get { return xtraTabbedMdiManager1; } set { xtraTabbedMdiManager1 = value; } }
-        private System.Windows.Forms.Timer ovO { get { return timer1; } set { timer1 = value; } }
-        private IContainer fv7 { get { return components; } }
-        private OutputMixer fPw { get { return mixer; } }
-        private DirectPlayer WP1 { get { return dPlayer; } }
-        internal PFLPlayer nPv { get { return nowPlaying; } set { nowPlaying = value; } }
-        private CancellationTokenSource rPP { get { return TagAnalyzerCancellationTokenSource; } set { TagAnalyzerCancellationTokenSource = value; } }
-        private int FPZ { get { return _busyCounter; } }
         private BASS_NFX_PLM KvA { get { return PLM; } }
-        private float[] MvI { get { return plmStereoLevel; } }
-        private int[] OvT { get { return plmChannelMap; } }
-        private float Pvm { get { return plmMono; } set { plmMono = value; } }
 
         // The meter popup's children: the readable names (peakMeter1-3, labelControl1-5) cannot be told apart.
         private PeakMeter dvQ;
@@ -150,19 +77,19 @@ namespace ProppFrexx
         // read them; the designer gave them repeat-mode texts) and the dock manager's events.
         private void InitializecomponentsRest()
         {
-            tv1.Caption = "Ribbon style";
-            av9.Caption = "Default";
-            Qvb.Caption = (string)(Qvb.Tag = AO.ON.bbQ(278588));
-            cvz.Caption = (string)(cvz.Tag = AO.ON.bbQ(278612));
-            oMA.Caption = (string)(oMA.Tag = AO.ON.bbQ(278636));
-            TMI.Caption = (string)(TMI.Tag = AO.ON.bbQ(278660));
-            nMT.Caption = (string)(nMT.Tag = AO.ON.bbQ(278682));
-            Kv5.ActivePanelChanged += new ActivePanelChangedEventHandler(DockManager_ActivePanelChanged);
-            Kv5.ClosingPanel += new DockPanelCancelEventHandler(DockPanel_ClosingPanel);
-            Kv5.RegisterDockPanel += new DockPanelEventHandler(DockPanel_Initialize);
-            Kv5.StartDocking += new DockPanelCancelEventHandler(DockPanel_StartDocking);
-            Kv5.EndDocking += new EndDockingEventHandler(DockPanel_EndDocking);
-            Kv5.LayoutUpgrade += new LayoutUpgradeEventHandler(MainForm_DockPanelLayoutUpgrade);
+            barSubItem2.Caption = "Ribbon style";
+            barCheckItem2.Caption = "Default";
+            barCheckItem3.Caption = (string)(barCheckItem3.Tag = AO.ON.bbQ(278588));
+            barCheckItem4.Caption = (string)(barCheckItem4.Tag = AO.ON.bbQ(278612));
+            barCheckItem5.Caption = (string)(barCheckItem5.Tag = AO.ON.bbQ(278636));
+            barCheckItem6.Caption = (string)(barCheckItem6.Tag = AO.ON.bbQ(278660));
+            barCheckItem7.Caption = (string)(barCheckItem7.Tag = AO.ON.bbQ(278682));
+            dockManager1.ActivePanelChanged += new ActivePanelChangedEventHandler(DockManager_ActivePanelChanged);
+            dockManager1.ClosingPanel += new DockPanelCancelEventHandler(DockPanel_ClosingPanel);
+            dockManager1.RegisterDockPanel += new DockPanelEventHandler(DockPanel_Initialize);
+            dockManager1.StartDocking += new DockPanelCancelEventHandler(DockPanel_StartDocking);
+            dockManager1.EndDocking += new EndDockingEventHandler(DockPanel_EndDocking);
+            dockManager1.LayoutUpgrade += new LayoutUpgradeEventHandler(MainForm_DockPanelLayoutUpgrade);
         }
     }
 }

@@ -36,9 +36,9 @@ namespace ProppFrexx
 		void OnBeforeSyncFoldersPopup(object sender, CancelEventArgs e)
 			{
 			// Löschen der alten Item Links
-			for (int i = hvY.ItemLinks.Count - 1; i >= 0; i--)
+			for (int i = popupMenu1.ItemLinks.Count - 1; i >= 0; i--)
 				{
-				BarItemLink link = hvY.ItemLinks[i];
+				BarItemLink link = popupMenu1.ItemLinks[i];
 				BarButtonItem bi = link.Item as BarButtonItem;
 				if (bi != null)
 				bi.ItemClick -= new ItemClickEventHandler(OnSyncFolderItemClick);
@@ -60,11 +60,11 @@ namespace ProppFrexx
 				link.Manager.Items.Remove(link.Item);
 				}
 			// clear all direct links
-			hvY.ClearLinks();
+			popupMenu1.ClearLinks();
 
 			if (gRemotecore.Settings.MRUSyncFolders.Count > 0)
 			    {
-			    hvY.MenuDrawMode = MenuDrawMode.LargeImagesTextDescription;
+			    popupMenu1.MenuDrawMode = MenuDrawMode.LargeImagesTextDescription;
 			    foreach (String item in gRemotecore.Settings.MRUSyncFolders)
 			        {
 			        try
@@ -80,7 +80,7 @@ namespace ProppFrexx
 			            mruItem.ItemClick += new ItemClickEventHandler(OnSyncFolderItemClick);
 
 			            // add to main menu
-			            hvY.AddItem(mruItem);
+			            popupMenu1.AddItem(mruItem);
 			            }
 			        catch
 			            {
@@ -550,8 +550,8 @@ namespace ProppFrexx
 			
 			if (CurrentExplorer != null && CurrentExplorer._playList.FocusedNode != null)
 				{
-				Kv5.ActivePanel = aMu;
-				yMx.DoSearch(CurrentExplorer._playList.FocusedNode.Tag as MediaEntry);
+				dockManager1.ActivePanel = dBrowser;
+				webBrowser.DoSearch(CurrentExplorer._playList.FocusedNode.Tag as MediaEntry);
 				}
 			}
 
@@ -561,9 +561,9 @@ namespace ProppFrexx
 		/// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
 		protected override void Dispose(bool disposing)
 			{
-			if (disposing && (fv7 != null))
+			if (disposing && (components != null))
 				{
-				fv7.Dispose();
+				components.Dispose();
 				}
 			base.Dispose(disposing);
 			}

@@ -73,7 +73,7 @@ namespace ProppFrexx
 			}
 			if (!saveFailed)
 			{
-				lvX.Enabled = false;
+				barButtonItem13.Enabled = false;
 			}
 			this.Cursor = Cursors.Default;
 		}
@@ -102,12 +102,12 @@ namespace ProppFrexx
 
 		private void UpdateRibbonStyleChecks(object sender, EventArgs e)
 		{
-			av9.Checked = xP.Ga.AppConfig.RibbonStyle == 0;
-			Qvb.Checked = xP.Ga.AppConfig.RibbonStyle == 1;
-			cvz.Checked = xP.Ga.AppConfig.RibbonStyle == 2;
-			oMA.Checked = xP.Ga.AppConfig.RibbonStyle == 3;
-			TMI.Checked = xP.Ga.AppConfig.RibbonStyle == 4;
-			nMT.Checked = xP.Ga.AppConfig.RibbonStyle == 5;
+			barCheckItem2.Checked = xP.Ga.AppConfig.RibbonStyle == 0;
+			barCheckItem3.Checked = xP.Ga.AppConfig.RibbonStyle == 1;
+			barCheckItem4.Checked = xP.Ga.AppConfig.RibbonStyle == 2;
+			barCheckItem5.Checked = xP.Ga.AppConfig.RibbonStyle == 3;
+			barCheckItem6.Checked = xP.Ga.AppConfig.RibbonStyle == 4;
+			barCheckItem7.Checked = xP.Ga.AppConfig.RibbonStyle == 5;
 		}
 
 		private void RibbonStyle_ItemClick(object sender, ItemClickEventArgs e)
@@ -120,53 +120,53 @@ namespace ProppFrexx
 			if (style == AO.ON.bbQ(278588))
 			{
 				xP.Ga.AppConfig.RibbonStyle = 1;
-				Vvd.RibbonStyle = RibbonControlStyle.Office2007;
+				ribbonControl1.RibbonStyle = RibbonControlStyle.Office2007;
 			}
 			else if (style == AO.ON.bbQ(278612))
 			{
 				xP.Ga.AppConfig.RibbonStyle = 2;
-				Vvd.RibbonStyle = RibbonControlStyle.Office2010;
+				ribbonControl1.RibbonStyle = RibbonControlStyle.Office2010;
 			}
 			else if (style == AO.ON.bbQ(278636))
 			{
 				xP.Ga.AppConfig.RibbonStyle = 3;
-				Vvd.RibbonStyle = RibbonControlStyle.Office2013;
+				ribbonControl1.RibbonStyle = RibbonControlStyle.Office2013;
 			}
 			else if (style == AO.ON.bbQ(278660))
 			{
 				xP.Ga.AppConfig.RibbonStyle = 4;
-				Vvd.RibbonStyle = RibbonControlStyle.MacOffice;
+				ribbonControl1.RibbonStyle = RibbonControlStyle.MacOffice;
 			}
 			else if (style == AO.ON.bbQ(278682))
 			{
 				xP.Ga.AppConfig.RibbonStyle = 5;
-				Vvd.RibbonStyle = RibbonControlStyle.TabletOffice;
+				ribbonControl1.RibbonStyle = RibbonControlStyle.TabletOffice;
 			}
 			else
 			{
 				xP.Ga.AppConfig.RibbonStyle = 0;
-				Vvd.RibbonStyle = RibbonControlStyle.Default;
+				ribbonControl1.RibbonStyle = RibbonControlStyle.Default;
 			}
-			if (Vvd.RibbonStyle == RibbonControlStyle.Office2007)
+			if (ribbonControl1.RibbonStyle == RibbonControlStyle.Office2007)
 			{
-				Vvd.ApplicationIcon = ProppFrexx.Properties.Resources.PFTAG;
+				ribbonControl1.ApplicationIcon = ProppFrexx.Properties.Resources.PFTAG;
 			}
 			else
 			{
-				Vvd.ApplicationIcon = null;
+				ribbonControl1.ApplicationIcon = null;
 			}
 		}
 
 		private void FilterEnabled_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			FilterEnabled = (cvM.Enabled = yvv.Checked);
+			FilterEnabled = (pFilterDate.Enabled = barCheckItem1.Checked);
 		}
 
 		private void FilterDate_EditValueChanged(object sender, EventArgs e)
 		{
-			if (cvM.EditValue is DateTime)
+			if (pFilterDate.EditValue is DateTime)
 			{
-				FilterLessDate = (DateTime)cvM.EditValue;
+				FilterLessDate = (DateTime)pFilterDate.EditValue;
 			}
 		}
 
@@ -226,22 +226,22 @@ namespace ProppFrexx
 			OnKeyDown(e);
 		}
 
-		public OutputMixer Output => fPw;
+		public OutputMixer Output => mixer;
 
-		public DirectPlayer MonitorPlayer => WP1;
+		public DirectPlayer MonitorPlayer => dPlayer;
 
 		public bool AutoCollaps
 		{
 			get
 			{
-				return Lv3.Down;
+				return barButtonItem6.Down;
 			}
 			set
 			{
-				Lv3.Down = value;
+				barButtonItem6.Down = value;
 				if (CurrentExplorer != null)
 				{
-					CurrentExplorer.AutoCollaps = Lv3.Down;
+					CurrentExplorer.AutoCollaps = barButtonItem6.Down;
 				}
 			}
 		}
@@ -250,16 +250,16 @@ namespace ProppFrexx
 		{
 			get
 			{
-				return TvF.Down;
+				return barButtonItem7.Down;
 			}
 			set
 			{
-				TvF.Down = value;
+				barButtonItem7.Down = value;
 				if (CurrentExplorer != null)
 				{
-					CurrentExplorer.ShowAllFiles = TvF.Down;
+					CurrentExplorer.ShowAllFiles = barButtonItem7.Down;
 				}
-				TvF.Caption = (TvF.Down ? AO.ON.bbQ(278822) : AO.ON.bbQ(278776));
+				barButtonItem7.Caption = (barButtonItem7.Down ? AO.ON.bbQ(278822) : AO.ON.bbQ(278776));
 			}
 		}
 
@@ -267,14 +267,14 @@ namespace ProppFrexx
 		{
 			get
 			{
-				return Dvn.Down;
+				return barButtonItem8.Down;
 			}
 			set
 			{
-				Dvn.Down = value;
+				barButtonItem8.Down = value;
 				if (CurrentExplorer != null)
 				{
-					CurrentExplorer.ShowFileInfo = Dvn.Down;
+					CurrentExplorer.ShowFileInfo = barButtonItem8.Down;
 				}
 			}
 		}
@@ -332,24 +332,24 @@ namespace ProppFrexx
 			}
 			else if (base.IsHandleCreated)
 			{
-				AlertInfo alertInfo = new AlertInfo(caption, text, Mv2.Images[imageIdx]);
-				wvw.Show(this, alertInfo);
+				AlertInfo alertInfo = new AlertInfo(caption, text, imageCollectionLarge.Images[imageIdx]);
+				alertControl1.Show(this, alertInfo);
 			}
 		}
 
 		private void AutoCollaps_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			AutoCollaps = Lv3.Down;
+			AutoCollaps = barButtonItem6.Down;
 		}
 
 		private void ShowAllFiles_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			ShowAllFiles = TvF.Down;
+			ShowAllFiles = barButtonItem7.Down;
 		}
 
 		private void ShowInfoPanel_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			ShowInfoPanel = Dvn.Down;
+			ShowInfoPanel = barButtonItem8.Down;
 		}
 
 		private void InitExplorer_ItemClick(object sender, ItemClickEventArgs e)
@@ -364,22 +364,22 @@ namespace ProppFrexx
 
 		private void MonitorEject_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			if (WP1.Track != null)
+			if (dPlayer.Track != null)
 			{
-				WP1.MONStop(eject: true);
+				dPlayer.MONStop(eject: true);
 			}
-			VvH.Caption = string.Empty;
-			Fv6.Caption = string.Empty;
-			VvH.Hint = AO.ON.bbQ(278854);
-			Ovf.EditValue = 0;
+			barButtonItem2.Caption = string.Empty;
+			barStaticItem2.Caption = string.Empty;
+			barButtonItem2.Hint = AO.ON.bbQ(278854);
+			barEditItem1.EditValue = 0;
 		}
 
 		private void MonitorPosition_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			if (WP1.Track != null)
+			if (dPlayer.Track != null)
 			{
-				double num = (double)(MousePosition.X - Ovf.Links[0].ScreenBounds.Left) / (double)Ovf.Links[0].ScreenBounds.Width;
-				WP1.TrackPosition = (long)((double)WP1.TrackLength * num);
+				double num = (double)(MousePosition.X - barEditItem1.Links[0].ScreenBounds.Left) / (double)barEditItem1.Links[0].ScreenBounds.Width;
+				dPlayer.TrackPosition = (long)((double)dPlayer.TrackLength * num);
 			}
 		}
 
@@ -401,43 +401,43 @@ namespace ProppFrexx
 			{
 				return;
 			}
-			if (!WP1.IsPlayingPaused && WP1.Track != null && WP1.Track.Filename.Equals(entry.Filename))
+			if (!dPlayer.IsPlayingPaused && dPlayer.Track != null && dPlayer.Track.Filename.Equals(entry.Filename))
 			{
 				DoQuickMonitorStop(eject: false);
 				return;
 			}
-			WP1.Track = entry;
-			if (!WP1.HasSource)
+			dPlayer.Track = entry;
+			if (!dPlayer.HasSource)
 			{
-				Ovf.EditValue = 0;
-				VvH.Caption = string.Empty;
-				Fv6.Caption = string.Empty;
-				VvH.Hint = AO.ON.bbQ(278854);
+				barEditItem1.EditValue = 0;
+				barButtonItem2.Caption = string.Empty;
+				barStaticItem2.Caption = string.Empty;
+				barButtonItem2.Hint = AO.ON.bbQ(278854);
 				return;
 			}
-			WP1.MONStart(startDirect);
-			if (startDirect && WP1.IsPlayingPaused)
+			dPlayer.MONStart(startDirect);
+			if (startDirect && dPlayer.IsPlayingPaused)
 			{
-				WP1.MONStop(eject: true);
-				Ovf.EditValue = 0;
-				VvH.Caption = string.Empty;
-				Fv6.Caption = string.Empty;
-				VvH.Hint = AO.ON.bbQ(278854);
+				dPlayer.MONStop(eject: true);
+				barEditItem1.EditValue = 0;
+				barButtonItem2.Caption = string.Empty;
+				barStaticItem2.Caption = string.Empty;
+				barButtonItem2.Hint = AO.ON.bbQ(278854);
 				return;
 			}
 			if (!startDirect)
 			{
-				WP1.MONStop(eject: false);
+				dPlayer.MONStop(eject: false);
 			}
-			Ovf.EditValue = 1;
-			VvH.Caption = entry.Trackname.Replace(AO.ON.bbQ(114), AO.ON.bbQ(232160));
-			VvH.Hint = string.Format(AO.ON.bbQ(278872), Un4seen.Bass.Utils.FixTimespan((float)entry.Duration.TotalSeconds, AO.ON.bbQ(245818)), (string.IsNullOrEmpty(entry.Album) ? string.Empty : entry.Album), (entry.TAGs == null || string.IsNullOrEmpty(entry.TAGs.albumartist)) ? string.Empty : (AO.ON.bbQ(15022) + entry.TAGs.albumartist), (entry.TAGs == null || string.IsNullOrEmpty(entry.TAGs.year)) ? string.Empty : (AO.ON.bbQ(15022) + entry.TAGs.year), (entry.TAGs == null || string.IsNullOrEmpty(entry.TAGs.genre)) ? string.Empty : (AO.ON.bbQ(15022) + entry.TAGs.genre));
-			Fv6.Caption = AO.ON.bbQ(278906) + Un4seen.Bass.Utils.FixTimespan(WP1.RemainingTime, AO.ON.bbQ(245818)) + AO.ON.bbQ(245040) + Un4seen.Bass.Utils.FixTimespan(WP1.TrackLengthSeconds, AO.ON.bbQ(245818));
+			barEditItem1.EditValue = 1;
+			barButtonItem2.Caption = entry.Trackname.Replace(AO.ON.bbQ(114), AO.ON.bbQ(232160));
+			barButtonItem2.Hint = string.Format(AO.ON.bbQ(278872), Un4seen.Bass.Utils.FixTimespan((float)entry.Duration.TotalSeconds, AO.ON.bbQ(245818)), (string.IsNullOrEmpty(entry.Album) ? string.Empty : entry.Album), (entry.TAGs == null || string.IsNullOrEmpty(entry.TAGs.albumartist)) ? string.Empty : (AO.ON.bbQ(15022) + entry.TAGs.albumartist), (entry.TAGs == null || string.IsNullOrEmpty(entry.TAGs.year)) ? string.Empty : (AO.ON.bbQ(15022) + entry.TAGs.year), (entry.TAGs == null || string.IsNullOrEmpty(entry.TAGs.genre)) ? string.Empty : (AO.ON.bbQ(15022) + entry.TAGs.genre));
+			barStaticItem2.Caption = AO.ON.bbQ(278906) + Un4seen.Bass.Utils.FixTimespan(dPlayer.RemainingTime, AO.ON.bbQ(245818)) + AO.ON.bbQ(245040) + Un4seen.Bass.Utils.FixTimespan(dPlayer.TrackLengthSeconds, AO.ON.bbQ(245818));
 		}
 
 		public void DoQuickMonitorCheckAndEject(MediaEntry entry)
 		{
-			if (WP1.Track != null && entry != null && WP1.Track.Filename.Equals(entry.Filename))
+			if (dPlayer.Track != null && entry != null && dPlayer.Track.Filename.Equals(entry.Filename))
 			{
 				DoQuickMonitorStop(eject: true);
 			}
@@ -445,7 +445,7 @@ namespace ProppFrexx
 
 		public void DoQuickMonitorCheckAndEject(string fileName)
 		{
-			if (WP1.Track != null && WP1.Track.Filename.Equals(fileName))
+			if (dPlayer.Track != null && dPlayer.Track.Filename.Equals(fileName))
 			{
 				DoQuickMonitorStop(eject: true);
 			}
@@ -453,54 +453,54 @@ namespace ProppFrexx
 
 		public void DoQuickMonitorStop(bool eject)
 		{
-			WP1.MONStop(eject);
-			Ovf.EditValue = 0;
+			dPlayer.MONStop(eject);
+			barEditItem1.EditValue = 0;
 			if (eject)
 			{
-				VvH.Caption = string.Empty;
-				Fv6.Caption = string.Empty;
-				VvH.Hint = AO.ON.bbQ(278854);
+				barButtonItem2.Caption = string.Empty;
+				barStaticItem2.Caption = string.Empty;
+				barButtonItem2.Hint = AO.ON.bbQ(278854);
 			}
 		}
 
 		public void DoQuickMonitorPause()
 		{
-			if (!WP1.IsPlayingPaused && WP1.Track != null)
+			if (!dPlayer.IsPlayingPaused && dPlayer.Track != null)
 			{
-				WP1.MONPause(rewind: false);
-				Ovf.EditValue = 0;
+				dPlayer.MONPause(rewind: false);
+				barEditItem1.EditValue = 0;
 			}
 		}
 
 		public void DoQuickMonitorFastFwd()
 		{
-			if (WP1.HasSource)
+			if (dPlayer.HasSource)
 			{
-				WP1.MONFastFwd();
+				dPlayer.MONFastFwd();
 			}
 		}
 
 		public void DoQuickMonitorFastRwd()
 		{
-			if (WP1.HasSource)
+			if (dPlayer.HasSource)
 			{
-				WP1.MONFastRwd();
+				dPlayer.MONFastRwd();
 			}
 		}
 
 		public bool QuickMonitorCanSeek()
 		{
-			return !WP1.IsPlayingPaused;
+			return !dPlayer.IsPlayingPaused;
 		}
 
 		public bool QuickMonitorHasSource()
 		{
-			return WP1.HasSource;
+			return dPlayer.HasSource;
 		}
 
 		public bool QuickMonitorHasCDTrack()
 		{
-			if (WP1.Track != null && WP1.Track.TAGs != null && WP1.Track.TAGs.channelinfo.ctype == BASSChannelType.BASS_CTYPE_STREAM_CD)
+			if (dPlayer.Track != null && dPlayer.Track.TAGs != null && dPlayer.Track.TAGs.channelinfo.ctype == BASSChannelType.BASS_CTYPE_STREAM_CD)
 			{
 				return true;
 			}
@@ -509,19 +509,19 @@ namespace ProppFrexx
 
 		private void LevelMeter_Start(object sender, EventArgs e)
 		{
-			PPz = Bass.BASS_ChannelSetFX(fPw.MixerStream, (BASSFXType)PeakLevelMeterFxType, 0);
-			ovO.Enabled = true;
-			bv4.Value = bv4.Maximum * fPw.Volume;
+			PPz = Bass.BASS_ChannelSetFX(mixer.MixerStream, (BASSFXType)PeakLevelMeterFxType, 0);
+			timer1.Enabled = true;
+			avFader1.Value = avFader1.Maximum * mixer.Volume;
 		}
 
 		private void LevelMeter_Stop(object sender, EventArgs e)
 		{
-			ovO.Enabled = false;
+			timer1.Enabled = false;
 			if (PPz != 0)
 			{
 				try
 				{
-					Bass.BASS_ChannelRemoveFX(fPw.MixerStream, PPz);
+					Bass.BASS_ChannelRemoveFX(mixer.MixerStream, PPz);
 				}
 				catch
 				{
@@ -536,7 +536,7 @@ namespace ProppFrexx
 
 		private void MasterFader_ValueChanged(object sender, AVFader.AVFaderValueEventArgs e)
 		{
-			fPw.Volume = (float)(bv4.Value / bv4.Maximum);
+			mixer.Volume = (float)(avFader1.Value / avFader1.Maximum);
 		}
 
 		private void LevelTimer_Tick(object sender, EventArgs e)
@@ -554,44 +554,44 @@ namespace ProppFrexx
 			{
 				if (KvA.fPeak[0] != 0f || KvA.fPeak[1] != 0f)
 				{
-					MvI[0] = KvA.fPeak[0];
-					MvI[1] = KvA.fPeak[1];
+					plmStereoLevel[0] = KvA.fPeak[0];
+					plmStereoLevel[1] = KvA.fPeak[1];
 				}
 				else
 				{
-					if (MvI[0] > 0f)
+					if (plmStereoLevel[0] > 0f)
 					{
-						MvI[0] /= 2f;
+						plmStereoLevel[0] /= 2f;
 					}
-					else if (MvI[0] < 0.0005f)
+					else if (plmStereoLevel[0] < 0.0005f)
 					{
-						MvI[0] = 0f;
+						plmStereoLevel[0] = 0f;
 					}
-					if (MvI[1] > 0f)
+					if (plmStereoLevel[1] > 0f)
 					{
-						MvI[1] /= 2f;
+						plmStereoLevel[1] /= 2f;
 					}
-					else if (MvI[1] < 0.0005f)
+					else if (plmStereoLevel[1] < 0.0005f)
 					{
-						MvI[1] = 0f;
+						plmStereoLevel[1] = 0f;
 					}
 				}
 			}
 			else
 			{
-				MvI[0] = 0f;
-				MvI[1] = 0f;
+				plmStereoLevel[0] = 0f;
+				plmStereoLevel[1] = 0f;
 			}
-			Pvm = fPw.Volume;
-			OvT[0] = (int)(32768f * MvI[0] * Pvm);
-			OvT[1] = (int)(32768f * MvI[1] * Pvm);
-			dvQ.Value = OvT[0];
-			Nvk.Value = OvT[1];
-			if (OvT[0] > 32768)
+			plmMono = mixer.Volume;
+			plmChannelMap[0] = (int)(32768f * plmStereoLevel[0] * plmMono);
+			plmChannelMap[1] = (int)(32768f * plmStereoLevel[1] * plmMono);
+			dvQ.Value = plmChannelMap[0];
+			Nvk.Value = plmChannelMap[1];
+			if (plmChannelMap[0] > 32768)
 			{
 				xMW.BackColor = Color.Red;
 			}
-			else if (OvT[0] >= 32022)
+			else if (plmChannelMap[0] >= 32022)
 			{
 				xMW.BackColor = Color.Orange;
 			}
@@ -599,11 +599,11 @@ namespace ProppFrexx
 			{
 				xMW.BackColor = Color.Transparent;
 			}
-			if (OvT[1] > 32768)
+			if (plmChannelMap[1] > 32768)
 			{
 				FM2.BackColor = Color.Red;
 			}
-			else if (OvT[1] >= 32022)
+			else if (plmChannelMap[1] >= 32022)
 			{
 				FM2.BackColor = Color.Orange;
 			}
@@ -615,15 +615,15 @@ namespace ProppFrexx
 
 		private void StopClockTask()
 		{
-			if (rPP == null)
+			if (TagAnalyzerCancellationTokenSource == null)
 			{
 				return;
 			}
 			try
 			{
-				if (rPP != null)
+				if (TagAnalyzerCancellationTokenSource != null)
 				{
-					rPP.Cancel();
+					TagAnalyzerCancellationTokenSource.Cancel();
 				}
 			}
 			catch
@@ -631,14 +631,14 @@ namespace ProppFrexx
 			}
 			try
 			{
-				rPP.Dispose();
+				TagAnalyzerCancellationTokenSource.Dispose();
 			}
 			catch
 			{
 			}
 			finally
 			{
-				rPP = null;
+				TagAnalyzerCancellationTokenSource = null;
 			}
 		}
 
@@ -668,26 +668,26 @@ namespace ProppFrexx
 
 		private void UpdateClock()
 		{
-			nvl.Caption = DateTime.Now.ToString(AO.ON.bbQ(278926));
-			if (!WP1.IsPlayingPaused || (int)Ovf.EditValue > 0)
+			barStaticItem1.Caption = DateTime.Now.ToString(AO.ON.bbQ(278926));
+			if (!dPlayer.IsPlayingPaused || (int)barEditItem1.EditValue > 0)
 			{
-				Ovf.EditValue = (int)(10000.0 * WP1.RelativeTrackPosition);
-				if ((int)Ovf.EditValue == 0)
+				barEditItem1.EditValue = (int)(10000.0 * dPlayer.RelativeTrackPosition);
+				if ((int)barEditItem1.EditValue == 0)
 				{
-					Ovf.EditValue = 1;
+					barEditItem1.EditValue = 1;
 				}
-				Fv6.Caption = AO.ON.bbQ(278906) + Un4seen.Bass.Utils.FixTimespan(WP1.RemainingTime, AO.ON.bbQ(245818)) + AO.ON.bbQ(245040) + Un4seen.Bass.Utils.FixTimespan(WP1.TrackLengthSeconds, AO.ON.bbQ(245818));
+				barStaticItem2.Caption = AO.ON.bbQ(278906) + Un4seen.Bass.Utils.FixTimespan(dPlayer.RemainingTime, AO.ON.bbQ(245818)) + AO.ON.bbQ(245040) + Un4seen.Bass.Utils.FixTimespan(dPlayer.TrackLengthSeconds, AO.ON.bbQ(245818));
 			}
-			else if (WP1.IsPlayingPaused && (int)Ovf.EditValue == 0)
+			else if (dPlayer.IsPlayingPaused && (int)barEditItem1.EditValue == 0)
 			{
-				Ovf.EditValue = -1;
-				if (WP1.Track != null)
+				barEditItem1.EditValue = -1;
+				if (dPlayer.Track != null)
 				{
-					Fv6.Caption = AO.ON.bbQ(278982) + Un4seen.Bass.Utils.FixTimespan(WP1.TrackLengthSeconds, AO.ON.bbQ(245818));
+					barStaticItem2.Caption = AO.ON.bbQ(278982) + Un4seen.Bass.Utils.FixTimespan(dPlayer.TrackLengthSeconds, AO.ON.bbQ(245818));
 				}
 				else
 				{
-					Fv6.Caption = string.Empty;
+					barStaticItem2.Caption = string.Empty;
 				}
 			}
 		}
@@ -709,32 +709,32 @@ namespace ProppFrexx
 
 		public void UpdateText()
 		{
-			Vvd.ApplicationCaption = ((CurrentExplorer != null) ? CurrentExplorer.ExplorerPath : null);
-			Vvd.ApplicationDocumentCaption = AO.ON.bbQ(67112);
+			ribbonControl1.ApplicationCaption = ((CurrentExplorer != null) ? CurrentExplorer.ExplorerPath : null);
+			ribbonControl1.ApplicationDocumentCaption = AO.ON.bbQ(67112);
 		}
 
 		public void UpdateRibbon()
 		{
-			Vvd.SuspendLayout();
+			ribbonControl1.SuspendLayout();
 			if (base.MdiChildren == null || base.MdiChildren.Length == 0 || CurrentExplorer == null)
 			{
-				mvs.Enabled = false;
-				Lv3.Down = true;
-				TvF.Down = false;
-				Dvn.Down = true;
-				wvV.Enabled = false;
-				Ivh.Enabled = false;
+				barButtonItem4.Enabled = false;
+				barButtonItem6.Down = true;
+				barButtonItem7.Down = false;
+				barButtonItem8.Down = true;
+				barButtonItem9.Enabled = false;
+				barButtonItem10.Enabled = false;
 			}
 			else
 			{
-				mvs.Enabled = true;
-				Lv3.Down = CurrentExplorer.AutoCollaps;
-				TvF.Down = CurrentExplorer.ShowAllFiles;
-				Dvn.Down = CurrentExplorer.ShowFileInfo;
-				wvV.Enabled = true;
-				Ivh.Enabled = true;
+				barButtonItem4.Enabled = true;
+				barButtonItem6.Down = CurrentExplorer.AutoCollaps;
+				barButtonItem7.Down = CurrentExplorer.ShowAllFiles;
+				barButtonItem8.Down = CurrentExplorer.ShowFileInfo;
+				barButtonItem9.Enabled = true;
+				barButtonItem10.Enabled = true;
 			}
-			Vvd.ResumeLayout(performLayout: true);
+			ribbonControl1.ResumeLayout(performLayout: true);
 		}
 
 		private void MdiChild_Changed(object sender, EventArgs e)
@@ -795,25 +795,25 @@ namespace ProppFrexx
 		{
 			get
 			{
-				if (nPv == null || nPv.IsDisposed)
+				if (nowPlaying == null || nowPlaying.IsDisposed)
 				{
 					CreatePFLPlayer();
 				}
-				return nPv;
+				return nowPlaying;
 			}
 		}
 
 		private void CreatePFLPlayer()
 		{
-			if (nPv == null || nPv.IsDisposed)
+			if (nowPlaying == null || nowPlaying.IsDisposed)
 			{
-				nPv = new PFLPlayer(Output, new Arguments(null));
-				nPv.Show();
-				nPv.DesktopLocation = new Point(xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276382), nPv.Location.X), xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276406), nPv.Location.Y));
-				nPv.Width = xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276430), nPv.DesktopBounds.Width);
-				nPv.Height = xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276462), nPv.DesktopBounds.Height);
-				nPv.Hide();
-				nPv.Opacity = 1.0;
+				nowPlaying = new PFLPlayer(Output, new Arguments(null));
+				nowPlaying.Show();
+				nowPlaying.DesktopLocation = new Point(xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276382), nowPlaying.Location.X), xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276406), nowPlaying.Location.Y));
+				nowPlaying.Width = xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276430), nowPlaying.DesktopBounds.Width);
+				nowPlaying.Height = xP.Ga.AppConfig._config.GetValue(AO.ON.bbQ(1554), AO.ON.bbQ(276462), nowPlaying.DesktopBounds.Height);
+				nowPlaying.Hide();
+				nowPlaying.Opacity = 1.0;
 			}
 		}
 
@@ -821,9 +821,9 @@ namespace ProppFrexx
 		{
 			get
 			{
-				if (nPv != null)
+				if (nowPlaying != null)
 				{
-					return nPv.Visible;
+					return nowPlaying.Visible;
 				}
 				return false;
 			}
@@ -831,31 +831,31 @@ namespace ProppFrexx
 			{
 				if (!value)
 				{
-					if (nPv != null && nPv.Visible)
+					if (nowPlaying != null && nowPlaying.Visible)
 					{
-						nPv.PFLStop(); nPv.Hide();
+						nowPlaying.PFLStop(); nowPlaying.Hide();
 					}
-					gvN.Down = IsPFLPlayerShown;
+					barButtonItem12.Down = IsPFLPlayerShown;
 				}
 			}
 		}
 
 		private void PFL_ItemClick(object sender, ItemClickEventArgs e)
 		{
-			_ = Kv5.ActivePanel;
-			if (!gvN.Down)
+			_ = dockManager1.ActivePanel;
+			if (!barButtonItem12.Down)
 			{
-				if (nPv != null)
+				if (nowPlaying != null)
 				{
-					nPv.PFLStop(); nPv.Hide();
+					nowPlaying.PFLStop(); nowPlaying.Hide();
 				}
 			}
 			else if (CurrentExplorer != null)
 			{
-				gvN.Down = CurrentExplorer.DoPFL(fromStart: true);
+				barButtonItem12.Down = CurrentExplorer.DoPFL(fromStart: true);
 				return;
 			}
-			gvN.Down = IsPFLPlayerShown;
+			barButtonItem12.Down = IsPFLPlayerShown;
 		}
 
 		public bool DoPFL(bool fromStart, MediaEntry track, IPFLEnabled player, TreeListNode node)
@@ -864,31 +864,31 @@ namespace ProppFrexx
 			{
 				return false;
 			}
-			if (nPv == null || nPv.IsDisposed)
+			if (nowPlaying == null || nowPlaying.IsDisposed)
 			{
 				CreatePFLPlayer();
 			}
-			nPv.Show(); nPv.LoadEntry(track);
-			gvN.Down = nPv.Visible;
-			return nPv.Visible;
+			nowPlaying.Show(); nowPlaying.LoadEntry(track);
+			barButtonItem12.Down = nowPlaying.Visible;
+			return nowPlaying.Visible;
 		}
 
 		public bool DoPFLStop()
 		{
-			if (nPv == null)
+			if (nowPlaying == null)
 			{
 				return true;
 			}
-			if (nPv.Visible)
+			if (nowPlaying.Visible)
 			{
-				nPv.PFLStop(); nPv.Hide();
+				nowPlaying.PFLStop(); nowPlaying.Hide();
 			}
-			return !nPv.Visible;
+			return !nowPlaying.Visible;
 		}
 
 		public void TrackBoardAdd(MediaEntry entry)
 		{
-			HMd.TrackBoardAdd(entry);
+			trackboard.TrackBoardAdd(entry);
 		}
 
 		private void SyncFolders_ItemClick(object sender, ItemClickEventArgs e)

@@ -158,158 +158,158 @@ namespace ProppFrexx
             ToolTipTitleItem scratchModeTitle = new ToolTipTitleItem();
             ToolTipItem scratchModeDescription = new ToolTipItem();
 
-            Vvd = new RibbonControl();
-            kvK = new ApplicationMenu();
-            gvc = new BarButtonItem();
-            Tv0 = new PopupMenu();
-            mvs = new BarButtonItem();
-            yMC = new BarButtonItem();
-            bvJ = new BarButtonItem();
-            svg = new BarSubItem();
-            tv1 = new BarSubItem();
-            av9 = new BarCheckItem();
-            Qvb = new BarCheckItem();
-            cvz = new BarCheckItem();
-            oMA = new BarCheckItem();
-            TMI = new BarCheckItem();
-            nMT = new BarCheckItem();
-            mMK = new RibbonGalleryBarItem();
-            SvZ = new BarButtonItem();
-            tvt = new BarButtonItem();
-            AvW = new ImageCollection();
-            BvB = new BarButtonItem();
-            Svy = new BarStaticItem();
-            YvS = new BarEditItem();
-            sv8 = new RepositoryItemProgressBar();
-            nvl = new BarStaticItem();
-            VvH = new BarButtonItem();
-            Fv6 = new BarStaticItem();
-            Ovf = new BarEditItem();
-            svU = new RepositoryItemProgressBar();
-            Lv3 = new BarButtonItem();
-            TvF = new BarButtonItem();
-            Dvn = new BarButtonItem();
-            wvV = new BarButtonItem();
-            Ivh = new BarButtonItem();
-            nvp = new BarButtonItem();
-            Fva = new PopupControlContainer();
+            ribbonControl1 = new RibbonControl();
+            applicationMenu1 = new ApplicationMenu();
+            barButtonItem5 = new BarButtonItem();
+            MRUMenu = new PopupMenu();
+            barButtonItem4 = new BarButtonItem();
+            barButtonItem16 = new BarButtonItem();
+            barButtonItem3 = new BarButtonItem();
+            barSubItem1 = new BarSubItem();
+            barSubItem2 = new BarSubItem();
+            barCheckItem2 = new BarCheckItem();
+            barCheckItem3 = new BarCheckItem();
+            barCheckItem4 = new BarCheckItem();
+            barCheckItem5 = new BarCheckItem();
+            barCheckItem6 = new BarCheckItem();
+            barCheckItem7 = new BarCheckItem();
+            rgbiSkins = new RibbonGalleryBarItem();
+            barButtonItem15 = new BarButtonItem();
+            barButtonItem1 = new BarButtonItem();
+            imageCollectionSmall = new ImageCollection();
+            armIconButton = new BarButtonItem();
+            barSR = new BarStaticItem();
+            barProgress = new BarEditItem();
+            repositoryItemProgressBar1 = new RepositoryItemProgressBar();
+            barStaticItem1 = new BarStaticItem();
+            barButtonItem2 = new BarButtonItem();
+            barStaticItem2 = new BarStaticItem();
+            barEditItem1 = new BarEditItem();
+            repositoryItemProgressBar2 = new RepositoryItemProgressBar();
+            barButtonItem6 = new BarButtonItem();
+            barButtonItem7 = new BarButtonItem();
+            barButtonItem8 = new BarButtonItem();
+            barButtonItem9 = new BarButtonItem();
+            barButtonItem10 = new BarButtonItem();
+            barButtonItem11 = new BarButtonItem();
+            popupControlContainer1 = new PopupControlContainer();
             dvQ = new PeakMeter();
             Nvk = new PeakMeter();
             FM2 = new LabelControl();
             xMW = new LabelControl();
-            bv4 = new AVFader();
+            avFader1 = new AVFader();
             Bvj = new LabelControl();
             PvL = new PeakMeter();
             Vve = new LabelControl();
             cvE = new LabelControl();
-            gvN = new BarButtonItem();
-            lvX = new BarButtonItem();
-            rvq = new BarButtonItem();
-            hvY = new PopupMenu();
-            yvv = new BarCheckItem();
-            cvM = new BarEditItem();
-            uvP = new RepositoryItemDateEdit();
-            FMD = new BarButtonItem();
-            Mv2 = new ImageCollection();
-            dvC = new RibbonPage();
-            WvD = new RibbonPageGroup();
-            tvi = new RibbonPageGroup();
-            TvR = new RibbonPageGroup();
-            CMo = new RibbonPageGroup();
-            Rvo = new RibbonStatusBar();
-            Wvu = new DefaultToolTipController();
-            UM7 = new ControlContainer();
-            HMd = new Trackboard();
-            oMG = new ControlContainer();
-            yMx = new WebBrowser();
-            VvG = new DefaultLookAndFeel();
-            Nvx = new DefaultBarAndDockingController();
+            barButtonItem12 = new BarButtonItem();
+            barButtonItem13 = new BarButtonItem();
+            barButtonItem14 = new BarButtonItem();
+            popupMenu1 = new PopupMenu();
+            barCheckItem1 = new BarCheckItem();
+            pFilterDate = new BarEditItem();
+            repositoryItemDateEdit1 = new RepositoryItemDateEdit();
+            barButtonItem17 = new BarButtonItem();
+            imageCollectionLarge = new ImageCollection();
+            ribbonPage1 = new RibbonPage();
+            ribbonPageGroup1 = new RibbonPageGroup();
+            ribbonPageGroup2 = new RibbonPageGroup();
+            ribbonPageGroup3 = new RibbonPageGroup();
+            ribbonPageGroup4 = new RibbonPageGroup();
+            ribbonStatusBar1 = new RibbonStatusBar();
+            defaultToolTipController1 = new DefaultToolTipController();
+            controlContainer1 = new ControlContainer();
+            trackboard = new Trackboard();
+            controlContainer2 = new ControlContainer();
+            webBrowser = new WebBrowser();
+            defaultLookAndFeel = new DefaultLookAndFeel();
+            defaultBarAndDockingController1 = new DefaultBarAndDockingController();
             openFileDialog = new OpenFileDialog();
             openPlaylistDialog = new OpenFileDialog();
             savePlaylistDialog = new SaveFileDialog();
             folderBrowserDialog = new FolderBrowserDialog();
-            Kv5 = new DockManager();
-            mMm = new DockPanel();
-            aMu = new DockPanel();
-            Svr = new XtraTabbedMdiManager();
+            dockManager1 = new DockManager();
+            dSideToolBox = new DockPanel();
+            dBrowser = new DockPanel();
+            xtraTabbedMdiManager1 = new XtraTabbedMdiManager();
             saveFileDialog = new SaveFileDialog();
-            ovO = new Timer();
-            wvw = new AlertControl();
-            ((System.ComponentModel.ISupportInitialize)(Vvd)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(kvK)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(Tv0)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(AvW)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(sv8)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(svU)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(Fva)).BeginInit();
-            Fva.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(hvY)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(uvP)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(uvP.CalendarTimeProperties)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(Mv2)).BeginInit();
-            UM7.SuspendLayout();
-            oMG.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(Nvx.Controller)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(Kv5)).BeginInit();
-            mMm.SuspendLayout();
-            aMu.SuspendLayout();
-            ((System.ComponentModel.ISupportInitialize)(Svr)).BeginInit();
+            timer1 = new Timer();
+            alertControl1 = new AlertControl();
+            ((System.ComponentModel.ISupportInitialize)(ribbonControl1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(applicationMenu1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(MRUMenu)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(imageCollectionSmall)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemProgressBar1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemProgressBar2)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(popupControlContainer1)).BeginInit();
+            popupControlContainer1.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(popupMenu1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemDateEdit1)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemDateEdit1.CalendarTimeProperties)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(imageCollectionLarge)).BeginInit();
+            controlContainer1.SuspendLayout();
+            controlContainer2.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(defaultBarAndDockingController1.Controller)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(dockManager1)).BeginInit();
+            dSideToolBox.SuspendLayout();
+            dBrowser.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(xtraTabbedMdiManager1)).BeginInit();
             SuspendLayout();
             // 
-            // Vvd
+            // ribbonControl1
             // 
-            Vvd.ApplicationButtonDropDownControl = kvK;
+            ribbonControl1.ApplicationButtonDropDownControl = applicationMenu1;
             applicationButtonTitle.Text = "ProppFrexx Tagger";
             applicationButtonHint.LeftIndent = 6;
             applicationButtonHint.Text = "Press F1 for help";
             applicationButtonSuperTip.Items.Add(applicationButtonTitle);
             applicationButtonSuperTip.Items.Add(applicationButtonHint);
-            Vvd.ApplicationButtonSuperTip = applicationButtonSuperTip;
-            Vvd.ApplicationButtonText = null;
-            Vvd.ApplicationIcon = global::ProppFrexx.Properties.Resources.PFTAG;
-            Vvd.AutoSizeItems = true;
-            Vvd.ExpandCollapseItem.Id = 0;
-            Vvd.Images = AvW;
-            Vvd.Items.AddRange(new BarItem[] { Vvd.ExpandCollapseItem, tvt, BvB, Svy, YvS, svg, nvl, VvH, Fv6, Ovf, bvJ, mvs, gvc, Lv3, TvF, Dvn, wvV, Ivh, nvp, gvN, lvX, rvq, yvv, cvM, SvZ, tv1, av9, Qvb, cvz, oMA, TMI, nMT, mMK, yMC, FMD });
-            Vvd.LargeImages = Mv2;
-            Vvd.Location = new System.Drawing.Point(0, 0);
-            Vvd.MaxItemId = 39;
-            Vvd.Name = "Vvd";
-            Vvd.Pages.AddRange(new RibbonPage[] { dvC });
-            Vvd.QuickToolbarItemLinks.Add(bvJ);
-            Vvd.QuickToolbarItemLinks.Add(svg);
-            Vvd.QuickToolbarItemLinks.Add(gvc);
-            Vvd.RepositoryItems.AddRange(new RepositoryItem[] { sv8, svU, uvP });
-            Vvd.RibbonStyle = RibbonControlStyle.Office2007;
-            Vvd.Size = new System.Drawing.Size(990, 166);
-            Vvd.StatusBar = Rvo;
-            Vvd.ToolTipController = Wvu.DefaultController;
-            Vvd.TransparentEditorsMode = DevExpress.Utils.DefaultBoolean.True;
+            ribbonControl1.ApplicationButtonSuperTip = applicationButtonSuperTip;
+            ribbonControl1.ApplicationButtonText = null;
+            ribbonControl1.ApplicationIcon = global::ProppFrexx.Properties.Resources.PFTAG;
+            ribbonControl1.AutoSizeItems = true;
+            ribbonControl1.ExpandCollapseItem.Id = 0;
+            ribbonControl1.Images = imageCollectionSmall;
+            ribbonControl1.Items.AddRange(new BarItem[] { ribbonControl1.ExpandCollapseItem, barButtonItem1, armIconButton, barSR, barProgress, barSubItem1, barStaticItem1, barButtonItem2, barStaticItem2, barEditItem1, barButtonItem3, barButtonItem4, barButtonItem5, barButtonItem6, barButtonItem7, barButtonItem8, barButtonItem9, barButtonItem10, barButtonItem11, barButtonItem12, barButtonItem13, barButtonItem14, barCheckItem1, pFilterDate, barButtonItem15, barSubItem2, barCheckItem2, barCheckItem3, barCheckItem4, barCheckItem5, barCheckItem6, barCheckItem7, rgbiSkins, barButtonItem16, barButtonItem17 });
+            ribbonControl1.LargeImages = imageCollectionLarge;
+            ribbonControl1.Location = new System.Drawing.Point(0, 0);
+            ribbonControl1.MaxItemId = 39;
+            ribbonControl1.Name = "Vvd";
+            ribbonControl1.Pages.AddRange(new RibbonPage[] { ribbonPage1 });
+            ribbonControl1.QuickToolbarItemLinks.Add(barButtonItem3);
+            ribbonControl1.QuickToolbarItemLinks.Add(barSubItem1);
+            ribbonControl1.QuickToolbarItemLinks.Add(barButtonItem5);
+            ribbonControl1.RepositoryItems.AddRange(new RepositoryItem[] { repositoryItemProgressBar1, repositoryItemProgressBar2, repositoryItemDateEdit1 });
+            ribbonControl1.RibbonStyle = RibbonControlStyle.Office2007;
+            ribbonControl1.Size = new System.Drawing.Size(990, 166);
+            ribbonControl1.StatusBar = ribbonStatusBar1;
+            ribbonControl1.ToolTipController = defaultToolTipController1.DefaultController;
+            ribbonControl1.TransparentEditorsMode = DevExpress.Utils.DefaultBoolean.True;
             // 
-            // kvK
+            // applicationMenu1
             // 
-            kvK.ItemLinks.Add(gvc);
-            kvK.ItemLinks.Add(mvs);
-            kvK.ItemLinks.Add(yMC);
-            kvK.ItemLinks.Add(bvJ, true);
-            kvK.ItemLinks.Add(svg);
-            kvK.ItemLinks.Add(SvZ, true);
-            kvK.ItemLinks.Add(tvt);
-            kvK.Name = "kvK";
-            kvK.Ribbon = Vvd;
+            applicationMenu1.ItemLinks.Add(barButtonItem5);
+            applicationMenu1.ItemLinks.Add(barButtonItem4);
+            applicationMenu1.ItemLinks.Add(barButtonItem16);
+            applicationMenu1.ItemLinks.Add(barButtonItem3, true);
+            applicationMenu1.ItemLinks.Add(barSubItem1);
+            applicationMenu1.ItemLinks.Add(barButtonItem15, true);
+            applicationMenu1.ItemLinks.Add(barButtonItem1);
+            applicationMenu1.Name = "kvK";
+            applicationMenu1.Ribbon = ribbonControl1;
             // 
-            // gvc
+            // barButtonItem5
             // 
-            gvc.ButtonStyle = BarButtonStyle.DropDown;
-            gvc.Caption = "Open";
-            gvc.Description = "Open file or stream to edit tags";
-            gvc.DropDownControl = Tv0;
-            gvc.Hint = "Open file or stream to edit tags";
-            gvc.Id = 14;
-            gvc.ImageOptions.ImageIndex = 4;
-            gvc.ImageOptions.LargeImageIndex = 9;
-            gvc.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O));
-            gvc.Name = "gvc";
+            barButtonItem5.ButtonStyle = BarButtonStyle.DropDown;
+            barButtonItem5.Caption = "Open";
+            barButtonItem5.Description = "Open file or stream to edit tags";
+            barButtonItem5.DropDownControl = MRUMenu;
+            barButtonItem5.Hint = "Open file or stream to edit tags";
+            barButtonItem5.Id = 14;
+            barButtonItem5.ImageOptions.ImageIndex = 4;
+            barButtonItem5.ImageOptions.LargeImageIndex = 9;
+            barButtonItem5.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.O));
+            barButtonItem5.Name = "gvc";
             openTitle.Text = "Open Media";
             openDescription.LeftIndent = 6;
             openDescription.Text = "Open file or stream to edit tags";
@@ -318,27 +318,27 @@ namespace ProppFrexx
             openSuperTip.Items.Add(openTitle);
             openSuperTip.Items.Add(openDescription);
             openSuperTip.Items.Add(openNote);
-            gvc.SuperTip = openSuperTip;
-            gvc.ItemClick += new ItemClickEventHandler(PYz);
+            barButtonItem5.SuperTip = openSuperTip;
+            barButtonItem5.ItemClick += new ItemClickEventHandler(PYz);
             // 
-            // Tv0
+            // MRUMenu
             // 
-            Tv0.MenuCaption = "Recently used";
-            Tv0.Name = "Tv0";
-            Tv0.Ribbon = Vvd;
-            Tv0.ShowCaption = true;
-            Tv0.BeforePopup += new System.ComponentModel.CancelEventHandler(PPA);
+            MRUMenu.MenuCaption = "Recently used";
+            MRUMenu.Name = "Tv0";
+            MRUMenu.Ribbon = ribbonControl1;
+            MRUMenu.ShowCaption = true;
+            MRUMenu.BeforePopup += new System.ComponentModel.CancelEventHandler(PPA);
             // 
-            // mvs
+            // barButtonItem4
             // 
-            mvs.Caption = "Stream";
-            mvs.Description = "Open URL";
-            mvs.Hint = "Open URL";
-            mvs.Id = 12;
-            mvs.ImageOptions.ImageIndex = 9;
-            mvs.ImageOptions.LargeImageIndex = 8;
-            mvs.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.F4));
-            mvs.Name = "mvs";
+            barButtonItem4.Caption = "Stream";
+            barButtonItem4.Description = "Open URL";
+            barButtonItem4.Hint = "Open URL";
+            barButtonItem4.Id = 12;
+            barButtonItem4.ImageOptions.ImageIndex = 9;
+            barButtonItem4.ImageOptions.LargeImageIndex = 8;
+            barButtonItem4.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.F4));
+            barButtonItem4.Name = "mvs";
             streamTitle.Text = "Stream";
             streamDescription.LeftIndent = 6;
             streamDescription.Text = "Open URL";
@@ -347,30 +347,30 @@ namespace ProppFrexx
             streamSuperTip.Items.Add(streamTitle);
             streamSuperTip.Items.Add(streamDescription);
             streamSuperTip.Items.Add(streamNote);
-            mvs.SuperTip = streamSuperTip;
-            mvs.ItemClick += new ItemClickEventHandler(cPT);
+            barButtonItem4.SuperTip = streamSuperTip;
+            barButtonItem4.ItemClick += new ItemClickEventHandler(cPT);
             // 
-            // yMC
+            // barButtonItem16
             // 
-            yMC.Caption = "Disc / DVD";
-            yMC.Description = "Load audio files from DVD or audio CD";
-            yMC.Hint = "Load audio files from DVD or audio CD";
-            yMC.Id = 32;
-            yMC.ImageOptions.ImageIndex = 11;
-            yMC.ImageOptions.LargeImageIndex = 73;
-            yMC.Name = "yMC";
-            yMC.ItemClick += new ItemClickEventHandler(rPR);
+            barButtonItem16.Caption = "Disc / DVD";
+            barButtonItem16.Description = "Load audio files from DVD or audio CD";
+            barButtonItem16.Hint = "Load audio files from DVD or audio CD";
+            barButtonItem16.Id = 32;
+            barButtonItem16.ImageOptions.ImageIndex = 11;
+            barButtonItem16.ImageOptions.LargeImageIndex = 73;
+            barButtonItem16.Name = "yMC";
+            barButtonItem16.ItemClick += new ItemClickEventHandler(rPR);
             // 
-            // bvJ
+            // barButtonItem3
             // 
-            bvJ.Caption = "Disk";
-            bvJ.Description = "Add file to playlist";
-            bvJ.Hint = "Add file to playlist";
-            bvJ.Id = 10;
-            bvJ.ImageOptions.ImageIndex = 49;
-            bvJ.ImageOptions.LargeImageIndex = 38;
-            bvJ.ItemShortcut = new BarShortcut((Keys)(Keys.F3));
-            bvJ.Name = "bvJ";
+            barButtonItem3.Caption = "Disk";
+            barButtonItem3.Description = "Add file to playlist";
+            barButtonItem3.Hint = "Add file to playlist";
+            barButtonItem3.Id = 10;
+            barButtonItem3.ImageOptions.ImageIndex = 49;
+            barButtonItem3.ImageOptions.LargeImageIndex = 38;
+            barButtonItem3.ItemShortcut = new BarShortcut((Keys)(Keys.F3));
+            barButtonItem3.Name = "bvJ";
             diskTitle.Text = "Open Disk File";
             diskDescription.LeftIndent = 6;
             diskDescription.Text = "Add file to playlist";
@@ -379,103 +379,103 @@ namespace ProppFrexx
             diskSuperTip.Items.Add(diskTitle);
             diskSuperTip.Items.Add(diskDescription);
             diskSuperTip.Items.Add(diskNote);
-            bvJ.SuperTip = diskSuperTip;
-            bvJ.ItemClick += new ItemClickEventHandler(fP7);
+            barButtonItem3.SuperTip = diskSuperTip;
+            barButtonItem3.ItemClick += new ItemClickEventHandler(fP7);
             // 
-            // svg
+            // barSubItem1
             // 
-            svg.Caption = "Playlist";
-            svg.Description = "Manage current playlist";
-            svg.Hint = "Manage current playlist";
-            svg.Id = 5;
-            svg.ImageOptions.ImageIndex = 17;
-            svg.ImageOptions.LargeImageIndex = 24;
-            svg.LinksPersistInfo.AddRange(new LinkPersistInfo[] { new LinkPersistInfo(tv1), new LinkPersistInfo(mMK) });
-            svg.MenuDrawMode = MenuDrawMode.LargeImagesText;
-            svg.Name = "svg";
+            barSubItem1.Caption = "Playlist";
+            barSubItem1.Description = "Manage current playlist";
+            barSubItem1.Hint = "Manage current playlist";
+            barSubItem1.Id = 5;
+            barSubItem1.ImageOptions.ImageIndex = 17;
+            barSubItem1.ImageOptions.LargeImageIndex = 24;
+            barSubItem1.LinksPersistInfo.AddRange(new LinkPersistInfo[] { new LinkPersistInfo(barSubItem2), new LinkPersistInfo(rgbiSkins) });
+            barSubItem1.MenuDrawMode = MenuDrawMode.LargeImagesText;
+            barSubItem1.Name = "svg";
             playlistTitle.Text = "Playlist";
             playlistDescription.LeftIndent = 6;
             playlistDescription.Text = "Manage current playlist";
             playlistSuperTip.Items.Add(playlistTitle);
             playlistSuperTip.Items.Add(playlistDescription);
-            svg.SuperTip = playlistSuperTip;
-            svg.Popup += new EventHandler(jPC);
+            barSubItem1.SuperTip = playlistSuperTip;
+            barSubItem1.Popup += new EventHandler(jPC);
             // 
-            // tv1
+            // barSubItem2
             // 
-            tv1.Caption = "Repeat";
-            tv1.Id = 28;
-            tv1.LinksPersistInfo.AddRange(new LinkPersistInfo[] { new LinkPersistInfo(av9), new LinkPersistInfo(Qvb), new LinkPersistInfo(cvz), new LinkPersistInfo(oMA), new LinkPersistInfo(TMI), new LinkPersistInfo(nMT) });
-            tv1.Name = "tv1";
-            tv1.Popup += new EventHandler(LPD);
+            barSubItem2.Caption = "Repeat";
+            barSubItem2.Id = 28;
+            barSubItem2.LinksPersistInfo.AddRange(new LinkPersistInfo[] { new LinkPersistInfo(barCheckItem2), new LinkPersistInfo(barCheckItem3), new LinkPersistInfo(barCheckItem4), new LinkPersistInfo(barCheckItem5), new LinkPersistInfo(barCheckItem6), new LinkPersistInfo(barCheckItem7) });
+            barSubItem2.Name = "tv1";
+            barSubItem2.Popup += new EventHandler(LPD);
             // 
-            // av9
+            // barCheckItem2
             // 
-            av9.Caption = "No repeat";
-            av9.Id = 29;
-            av9.Name = "av9";
-            av9.Tag = "No repeat";
-            av9.ItemClick += new ItemClickEventHandler(IPo);
+            barCheckItem2.Caption = "No repeat";
+            barCheckItem2.Id = 29;
+            barCheckItem2.Name = "av9";
+            barCheckItem2.Tag = "No repeat";
+            barCheckItem2.ItemClick += new ItemClickEventHandler(IPo);
             // 
-            // Qvb
+            // barCheckItem3
             // 
-            Qvb.Caption = "Repeat playlist";
-            Qvb.Id = 30;
-            Qvb.Name = "Qvb";
-            Qvb.Tag = "RepeatPlaylist";
-            Qvb.ItemClick += new ItemClickEventHandler(IPo);
+            barCheckItem3.Caption = "Repeat playlist";
+            barCheckItem3.Id = 30;
+            barCheckItem3.Name = "Qvb";
+            barCheckItem3.Tag = "RepeatPlaylist";
+            barCheckItem3.ItemClick += new ItemClickEventHandler(IPo);
             // 
-            // cvz
+            // barCheckItem4
             // 
-            cvz.Caption = "Repeat song";
-            cvz.Id = 31;
-            cvz.Name = "cvz";
-            cvz.Tag = "RepeatSong";
-            cvz.ItemClick += new ItemClickEventHandler(IPo);
+            barCheckItem4.Caption = "Repeat song";
+            barCheckItem4.Id = 31;
+            barCheckItem4.Name = "cvz";
+            barCheckItem4.Tag = "RepeatSong";
+            barCheckItem4.ItemClick += new ItemClickEventHandler(IPo);
             // 
-            // oMA
+            // barCheckItem5
             // 
-            oMA.Caption = "Normal";
-            oMA.GroupIndex = 7;
-            oMA.Id = 11;
-            oMA.Name = "oMA";
-            oMA.Tag = "Normal";
-            oMA.ItemClick += new ItemClickEventHandler(IPo);
+            barCheckItem5.Caption = "Normal";
+            barCheckItem5.GroupIndex = 7;
+            barCheckItem5.Id = 11;
+            barCheckItem5.Name = "oMA";
+            barCheckItem5.Tag = "Normal";
+            barCheckItem5.ItemClick += new ItemClickEventHandler(IPo);
             // 
-            // TMI
+            // barCheckItem6
             // 
-            TMI.Caption = "Shuffle";
-            TMI.GroupIndex = 7;
-            TMI.Id = 12;
-            TMI.Name = "TMI";
-            TMI.Tag = "Shuffle";
-            TMI.ItemClick += new ItemClickEventHandler(IPo);
+            barCheckItem6.Caption = "Shuffle";
+            barCheckItem6.GroupIndex = 7;
+            barCheckItem6.Id = 12;
+            barCheckItem6.Name = "TMI";
+            barCheckItem6.Tag = "Shuffle";
+            barCheckItem6.ItemClick += new ItemClickEventHandler(IPo);
             // 
-            // nMT
+            // barCheckItem7
             // 
-            nMT.Caption = "Random";
-            nMT.GroupIndex = 7;
-            nMT.Id = 13;
-            nMT.Name = "nMT";
-            nMT.Tag = "Random";
-            nMT.ItemClick += new ItemClickEventHandler(IPo);
+            barCheckItem7.Caption = "Random";
+            barCheckItem7.GroupIndex = 7;
+            barCheckItem7.Id = 13;
+            barCheckItem7.Name = "nMT";
+            barCheckItem7.Tag = "Random";
+            barCheckItem7.ItemClick += new ItemClickEventHandler(IPo);
             // 
-            // mMK
+            // rgbiSkins
             // 
-            mMK.Caption = "Format";
-            mMK.Id = 38;
-            mMK.Name = "mMK";
+            rgbiSkins.Caption = "Format";
+            rgbiSkins.Id = 38;
+            rgbiSkins.Name = "mMK";
             // 
-            // SvZ
+            // barButtonItem15
             // 
-            SvZ.Caption = "Info";
-            SvZ.Description = "Show info dialog";
-            SvZ.Hint = "Show info dialog";
-            SvZ.Id = 27;
-            SvZ.ImageOptions.ImageIndex = 99;
-            SvZ.ImageOptions.LargeImageIndex = 72;
-            SvZ.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.F1));
-            SvZ.Name = "SvZ";
+            barButtonItem15.Caption = "Info";
+            barButtonItem15.Description = "Show info dialog";
+            barButtonItem15.Hint = "Show info dialog";
+            barButtonItem15.Id = 27;
+            barButtonItem15.ImageOptions.ImageIndex = 99;
+            barButtonItem15.ImageOptions.LargeImageIndex = 72;
+            barButtonItem15.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.F1));
+            barButtonItem15.Name = "SvZ";
             helpTitle.Text = "Show Help";
             helpDescription.LeftIndent = 6;
             helpDescription.Text = "Show info dialog";
@@ -484,19 +484,19 @@ namespace ProppFrexx
             helpSuperTip.Items.Add(helpTitle);
             helpSuperTip.Items.Add(helpDescription);
             helpSuperTip.Items.Add(helpNote);
-            SvZ.SuperTip = helpSuperTip;
-            SvZ.ItemClick += new ItemClickEventHandler(hPx);
+            barButtonItem15.SuperTip = helpSuperTip;
+            barButtonItem15.ItemClick += new ItemClickEventHandler(hPx);
             // 
-            // tvt
+            // barButtonItem1
             // 
-            tvt.Caption = "Exit";
-            tvt.Description = "Exit to Windows";
-            tvt.Hint = "Exit to Windows";
-            tvt.Id = 0;
-            tvt.ImageOptions.ImageIndex = 13;
-            tvt.ImageOptions.LargeImageIndex = 1;
-            tvt.ItemShortcut = new BarShortcut((Keys)(Keys.Alt | Keys.F4));
-            tvt.Name = "tvt";
+            barButtonItem1.Caption = "Exit";
+            barButtonItem1.Description = "Exit to Windows";
+            barButtonItem1.Hint = "Exit to Windows";
+            barButtonItem1.Id = 0;
+            barButtonItem1.ImageOptions.ImageIndex = 13;
+            barButtonItem1.ImageOptions.LargeImageIndex = 1;
+            barButtonItem1.ItemShortcut = new BarShortcut((Keys)(Keys.Alt | Keys.F4));
+            barButtonItem1.Name = "tvt";
             exitTitle.Text = "Exit";
             exitDescription.LeftIndent = 6;
             exitDescription.Text = "Exit to Windows";
@@ -505,189 +505,189 @@ namespace ProppFrexx
             exitSuperTip.Items.Add(exitTitle);
             exitSuperTip.Items.Add(exitDescription);
             exitSuperTip.Items.Add(exitNote);
-            tvt.SuperTip = exitSuperTip;
-            tvt.ItemClick += new ItemClickEventHandler(uPd);
+            barButtonItem1.SuperTip = exitSuperTip;
+            barButtonItem1.ItemClick += new ItemClickEventHandler(uPd);
             // 
-            // AvW
+            // imageCollectionSmall
             // 
-            AvW.ImageStream = (DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("AvW.ImageStream"));
-            AvW.Images.SetKeyName(13, "Exit to Windows");
-            AvW.Images.SetKeyName(55, "pe_information-circle-fill.png");
-            AvW.Images.SetKeyName(56, "pe_add.png");
-            AvW.Images.SetKeyName(64, "Warning.png");
-            AvW.Images.SetKeyName(78, "pe_edit.png");
-            AvW.Images.SetKeyName(80, "pe_plus.png");
-            AvW.Images.SetKeyName(81, "pe_save.png");
-            AvW.Images.SetKeyName(82, "pe_leather.png");
-            AvW.Images.SetKeyName(83, "pe_delete.png");
-            AvW.Images.SetKeyName(84, "pe_wand.png");
-            AvW.Images.SetKeyName(85, "pe_save-all.png");
-            AvW.Images.SetKeyName(86, "pe_en.png");
-            AvW.Images.SetKeyName(87, "pe_settings.png");
-            AvW.Images.SetKeyName(88, "pe_focus.png");
-            AvW.Images.SetKeyName(89, "pe_arrow-left.png");
-            AvW.Images.SetKeyName(90, "iPod_48x48.png");
-            AvW.Images.SetKeyName(91, "pe_remove.png");
-            AvW.Images.SetKeyName(92, "pe_play.png");
-            AvW.Images.SetKeyName(93, "pe_stop.png");
-            AvW.Images.SetKeyName(94, "pe_arrow-right.png");
-            AvW.Images.SetKeyName(95, "pe_refresh.png");
-            AvW.Images.SetKeyName(96, "pe_search.png");
-            AvW.Images.SetKeyName(97, "pe_arrow-down.png");
-            AvW.Images.SetKeyName(98, "pe_heart-blue.png");
-            AvW.Images.SetKeyName(99, "pe_information.png");
-            AvW.Images.SetKeyName(100, "pe_icons.png");
+            imageCollectionSmall.ImageStream = (DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("AvW.ImageStream"));
+            imageCollectionSmall.Images.SetKeyName(13, "Exit to Windows");
+            imageCollectionSmall.Images.SetKeyName(55, "pe_information-circle-fill.png");
+            imageCollectionSmall.Images.SetKeyName(56, "pe_add.png");
+            imageCollectionSmall.Images.SetKeyName(64, "Warning.png");
+            imageCollectionSmall.Images.SetKeyName(78, "pe_edit.png");
+            imageCollectionSmall.Images.SetKeyName(80, "pe_plus.png");
+            imageCollectionSmall.Images.SetKeyName(81, "pe_save.png");
+            imageCollectionSmall.Images.SetKeyName(82, "pe_leather.png");
+            imageCollectionSmall.Images.SetKeyName(83, "pe_delete.png");
+            imageCollectionSmall.Images.SetKeyName(84, "pe_wand.png");
+            imageCollectionSmall.Images.SetKeyName(85, "pe_save-all.png");
+            imageCollectionSmall.Images.SetKeyName(86, "pe_en.png");
+            imageCollectionSmall.Images.SetKeyName(87, "pe_settings.png");
+            imageCollectionSmall.Images.SetKeyName(88, "pe_focus.png");
+            imageCollectionSmall.Images.SetKeyName(89, "pe_arrow-left.png");
+            imageCollectionSmall.Images.SetKeyName(90, "iPod_48x48.png");
+            imageCollectionSmall.Images.SetKeyName(91, "pe_remove.png");
+            imageCollectionSmall.Images.SetKeyName(92, "pe_play.png");
+            imageCollectionSmall.Images.SetKeyName(93, "pe_stop.png");
+            imageCollectionSmall.Images.SetKeyName(94, "pe_arrow-right.png");
+            imageCollectionSmall.Images.SetKeyName(95, "pe_refresh.png");
+            imageCollectionSmall.Images.SetKeyName(96, "pe_search.png");
+            imageCollectionSmall.Images.SetKeyName(97, "pe_arrow-down.png");
+            imageCollectionSmall.Images.SetKeyName(98, "pe_heart-blue.png");
+            imageCollectionSmall.Images.SetKeyName(99, "pe_information.png");
+            imageCollectionSmall.Images.SetKeyName(100, "pe_icons.png");
             // 
-            // BvB
+            // armIconButton
             // 
-            BvB.Id = 1;
-            BvB.ImageOptions.ImageIndex = 26;
-            BvB.Name = "BvB";
+            armIconButton.Id = 1;
+            armIconButton.ImageOptions.ImageIndex = 26;
+            armIconButton.Name = "BvB";
             playTitle.Text = "Play";
             playDescription.LeftIndent = 6;
             playDescription.Text = "Play / pause current track";
             playSuperTip.Items.Add(playTitle);
             playSuperTip.Items.Add(playDescription);
-            BvB.SuperTip = playSuperTip;
-            BvB.ItemClick += new ItemClickEventHandler(uYb);
+            armIconButton.SuperTip = playSuperTip;
+            armIconButton.ItemClick += new ItemClickEventHandler(uYb);
             // 
-            // Svy
+            // barSR
             // 
-            Svy.Caption = "Slider";
-            Svy.Id = 2;
-            Svy.Name = "Svy";
+            barSR.Caption = "Slider";
+            barSR.Id = 2;
+            barSR.Name = "Svy";
             // 
-            // YvS
+            // barProgress
             // 
-            YvS.Alignment = BarItemLinkAlignment.Right;
-            YvS.Caption = "barEditItem1";
-            YvS.Edit = sv8;
-            YvS.EditHeight = 10;
-            YvS.EditValue = 0;
-            YvS.EditWidth = 95;
-            YvS.Id = 3;
-            YvS.Name = "YvS";
-            YvS.Visibility = BarItemVisibility.Never;
+            barProgress.Alignment = BarItemLinkAlignment.Right;
+            barProgress.Caption = "barEditItem1";
+            barProgress.Edit = repositoryItemProgressBar1;
+            barProgress.EditHeight = 10;
+            barProgress.EditValue = 0;
+            barProgress.EditWidth = 95;
+            barProgress.Id = 3;
+            barProgress.Name = "YvS";
+            barProgress.Visibility = BarItemVisibility.Never;
             // 
-            // sv8
+            // repositoryItemProgressBar1
             // 
-            sv8.AllowFocused = false;
-            sv8.Name = "sv8";
-            sv8.ReadOnly = true;
-            sv8.Step = 1;
+            repositoryItemProgressBar1.AllowFocused = false;
+            repositoryItemProgressBar1.Name = "sv8";
+            repositoryItemProgressBar1.ReadOnly = true;
+            repositoryItemProgressBar1.Step = 1;
             // 
-            // nvl
+            // barStaticItem1
             // 
-            nvl.Alignment = BarItemLinkAlignment.Right;
-            nvl.Caption = "barStaticItem1";
-            nvl.Id = 6;
-            nvl.Name = "nvl";
+            barStaticItem1.Alignment = BarItemLinkAlignment.Right;
+            barStaticItem1.Caption = "barStaticItem1";
+            barStaticItem1.Id = 6;
+            barStaticItem1.Name = "nvl";
             // 
-            // VvH
+            // barButtonItem2
             // 
-            VvH.Id = 7;
-            VvH.LargeWidth = 180;
-            VvH.Name = "VvH";
-            VvH.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
-            VvH.SmallWithoutTextWidth = 240;
-            VvH.SmallWithTextWidth = 240;
-            VvH.ItemClick += new ItemClickEventHandler(kPf);
+            barButtonItem2.Id = 7;
+            barButtonItem2.LargeWidth = 180;
+            barButtonItem2.Name = "VvH";
+            barButtonItem2.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
+            barButtonItem2.SmallWithoutTextWidth = 240;
+            barButtonItem2.SmallWithTextWidth = 240;
+            barButtonItem2.ItemClick += new ItemClickEventHandler(kPf);
             // 
-            // Fv6
+            // barStaticItem2
             // 
-            Fv6.Id = 8;
-            Fv6.Name = "Fv6";
-            Fv6.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
+            barStaticItem2.Id = 8;
+            barStaticItem2.Name = "Fv6";
+            barStaticItem2.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             // 
-            // Ovf
+            // barEditItem1
             // 
-            Ovf.CanOpenEdit = false;
-            Ovf.Edit = svU;
-            Ovf.EditHeight = 14;
-            Ovf.EditValue = 0;
-            Ovf.EditWidth = 232;
-            Ovf.Id = 9;
-            Ovf.Name = "Ovf";
-            Ovf.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithoutText;
+            barEditItem1.CanOpenEdit = false;
+            barEditItem1.Edit = repositoryItemProgressBar2;
+            barEditItem1.EditHeight = 14;
+            barEditItem1.EditValue = 0;
+            barEditItem1.EditWidth = 232;
+            barEditItem1.Id = 9;
+            barEditItem1.Name = "Ovf";
+            barEditItem1.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithoutText;
             volumeTitle.Text = "Volume";
             volumeDescription.LeftIndent = 6;
             volumeDescription.Text = "Adjust volume";
             volumeSuperTip.Items.Add(volumeTitle);
             volumeSuperTip.Items.Add(volumeDescription);
-            Ovf.SuperTip = volumeSuperTip;
-            Ovf.ItemClick += new ItemClickEventHandler(cPU);
+            barEditItem1.SuperTip = volumeSuperTip;
+            barEditItem1.ItemClick += new ItemClickEventHandler(cPU);
             // 
-            // svU
+            // repositoryItemProgressBar2
             // 
-            svU.AllowFocused = false;
-            svU.Maximum = 10000;
-            svU.Name = "svU";
-            svU.PercentView = false;
-            svU.ProgressViewStyle = ProgressViewStyle.Broken;
-            svU.ReadOnly = true;
-            svU.Step = 1;
+            repositoryItemProgressBar2.AllowFocused = false;
+            repositoryItemProgressBar2.Maximum = 10000;
+            repositoryItemProgressBar2.Name = "svU";
+            repositoryItemProgressBar2.PercentView = false;
+            repositoryItemProgressBar2.ProgressViewStyle = ProgressViewStyle.Broken;
+            repositoryItemProgressBar2.ReadOnly = true;
+            repositoryItemProgressBar2.Step = 1;
             // 
-            // Lv3
+            // barButtonItem6
             // 
-            Lv3.ButtonStyle = BarButtonStyle.Check;
-            Lv3.Caption = "Info";
-            Lv3.Down = true;
-            Lv3.Id = 16;
-            Lv3.ImageOptions.ImageIndex = 92;
-            Lv3.ImageOptions.LargeImageIndex = 67;
-            Lv3.Name = "Lv3";
-            Lv3.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
+            barButtonItem6.ButtonStyle = BarButtonStyle.Check;
+            barButtonItem6.Caption = "Info";
+            barButtonItem6.Down = true;
+            barButtonItem6.Id = 16;
+            barButtonItem6.ImageOptions.ImageIndex = 92;
+            barButtonItem6.ImageOptions.LargeImageIndex = 67;
+            barButtonItem6.Name = "Lv3";
+            barButtonItem6.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             infoTitle.Text = "Info";
             infoDescription.LeftIndent = 6;
             infoDescription.Text = "Show / hide the track info panel";
             infoSuperTip.Items.Add(infoTitle);
             infoSuperTip.Items.Add(infoDescription);
-            Lv3.SuperTip = infoSuperTip;
-            Lv3.ItemClick += new ItemClickEventHandler(EP8);
+            barButtonItem6.SuperTip = infoSuperTip;
+            barButtonItem6.ItemClick += new ItemClickEventHandler(EP8);
             // 
-            // TvF
+            // barButtonItem7
             // 
-            TvF.ButtonStyle = BarButtonStyle.Check;
-            TvF.Caption = "Player";
-            TvF.Id = 17;
-            TvF.ImageOptions.DisabledLargeImageIndex = 65;
-            TvF.ImageOptions.ImageIndex = 91;
-            TvF.Name = "TvF";
-            TvF.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
+            barButtonItem7.ButtonStyle = BarButtonStyle.Check;
+            barButtonItem7.Caption = "Player";
+            barButtonItem7.Id = 17;
+            barButtonItem7.ImageOptions.DisabledLargeImageIndex = 65;
+            barButtonItem7.ImageOptions.ImageIndex = 91;
+            barButtonItem7.Name = "TvF";
+            barButtonItem7.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             playerPanelTitle.Text = "Player";
             playerPanelDescription.LeftIndent = 6;
             playerPanelDescription.Text = "Show / hide the player panel";
             playerPanelSuperTip.Items.Add(playerPanelTitle);
             playerPanelSuperTip.Items.Add(playerPanelDescription);
-            TvF.SuperTip = playerPanelSuperTip;
-            TvF.ItemClick += new ItemClickEventHandler(fPg);
+            barButtonItem7.SuperTip = playerPanelSuperTip;
+            barButtonItem7.ItemClick += new ItemClickEventHandler(fPg);
             // 
-            // Dvn
+            // barButtonItem8
             // 
-            Dvn.ButtonStyle = BarButtonStyle.Check;
-            Dvn.Caption = "Playlist";
-            Dvn.Down = true;
-            Dvn.Id = 18;
-            Dvn.ImageOptions.DisabledLargeImageIndex = 66;
-            Dvn.ImageOptions.ImageIndex = 93;
-            Dvn.Name = "Dvn";
-            Dvn.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
+            barButtonItem8.ButtonStyle = BarButtonStyle.Check;
+            barButtonItem8.Caption = "Playlist";
+            barButtonItem8.Down = true;
+            barButtonItem8.Id = 18;
+            barButtonItem8.ImageOptions.DisabledLargeImageIndex = 66;
+            barButtonItem8.ImageOptions.ImageIndex = 93;
+            barButtonItem8.Name = "Dvn";
+            barButtonItem8.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             playlistPanelTitle.Text = "Playlist";
             playlistPanelDescription.LeftIndent = 6;
             playlistPanelDescription.Text = "Show / hide the playlist panel";
             playlistPanelSuperTip.Items.Add(playlistPanelTitle);
             playlistPanelSuperTip.Items.Add(playlistPanelDescription);
-            Dvn.SuperTip = playlistPanelSuperTip;
-            Dvn.ItemClick += new ItemClickEventHandler(dPl);
+            barButtonItem8.SuperTip = playlistPanelSuperTip;
+            barButtonItem8.ItemClick += new ItemClickEventHandler(dPl);
             // 
-            // wvV
+            // barButtonItem9
             // 
-            wvV.Caption = "File Explorer";
-            wvV.Id = 19;
-            wvV.ImageOptions.ImageIndex = 95;
-            wvV.ImageOptions.LargeImageIndex = 68;
-            wvV.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.F5 | System.Windows.Forms.Keys.Shift));
-            wvV.Name = "wvV";
+            barButtonItem9.Caption = "File Explorer";
+            barButtonItem9.Id = 19;
+            barButtonItem9.ImageOptions.ImageIndex = 95;
+            barButtonItem9.ImageOptions.LargeImageIndex = 68;
+            barButtonItem9.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.F5 | System.Windows.Forms.Keys.Shift));
+            barButtonItem9.Name = "wvV";
             explorerTitle.Text = "File Explorer";
             explorerDescription.LeftIndent = 6;
             explorerDescription.Text = "Show/ hide file explorer window";
@@ -696,17 +696,17 @@ namespace ProppFrexx
             explorerSuperTip.Items.Add(explorerTitle);
             explorerSuperTip.Items.Add(explorerDescription);
             explorerSuperTip.Items.Add(explorerNote);
-            wvV.SuperTip = explorerSuperTip;
-            wvV.ItemClick += new ItemClickEventHandler(VPH);
+            barButtonItem9.SuperTip = explorerSuperTip;
+            barButtonItem9.ItemClick += new ItemClickEventHandler(VPH);
             // 
-            // Ivh
+            // barButtonItem10
             // 
-            Ivh.Caption = "Player";
-            Ivh.Id = 20;
-            Ivh.ImageOptions.ImageIndex = 96;
-            Ivh.ImageOptions.LargeImageIndex = 69;
-            Ivh.ItemShortcut = new BarShortcut((Keys)(Keys.F5));
-            Ivh.Name = "Ivh";
+            barButtonItem10.Caption = "Player";
+            barButtonItem10.Id = 20;
+            barButtonItem10.ImageOptions.ImageIndex = 96;
+            barButtonItem10.ImageOptions.LargeImageIndex = 69;
+            barButtonItem10.ItemShortcut = new BarShortcut((Keys)(Keys.F5));
+            barButtonItem10.Name = "Ivh";
             playerTitle.Text = "Player";
             playerDescription.LeftIndent = 6;
             playerDescription.Text = "Show / hide player window";
@@ -715,58 +715,58 @@ namespace ProppFrexx
             playerSuperTip.Items.Add(playerTitle);
             playerSuperTip.Items.Add(playerDescription);
             playerSuperTip.Items.Add(playerNote);
-            Ivh.SuperTip = playerSuperTip;
-            Ivh.ItemClick += new ItemClickEventHandler(KP6);
+            barButtonItem10.SuperTip = playerSuperTip;
+            barButtonItem10.ItemClick += new ItemClickEventHandler(KP6);
             // 
-            // nvp
+            // barButtonItem11
             // 
-            nvp.ActAsDropDown = true;
-            nvp.ButtonStyle = BarButtonStyle.DropDown;
-            nvp.Caption = "Meter";
-            nvp.Description = "Openm VU-Meter and Fader";
-            nvp.DropDownControl = Fva;
-            nvp.Hint = "Openm VU-Meter and Fader";
-            nvp.Id = 21;
-            nvp.ImageOptions.ImageIndex = 25;
-            nvp.ImageOptions.LargeImageIndex = 47;
-            nvp.Name = "nvp";
+            barButtonItem11.ActAsDropDown = true;
+            barButtonItem11.ButtonStyle = BarButtonStyle.DropDown;
+            barButtonItem11.Caption = "Meter";
+            barButtonItem11.Description = "Openm VU-Meter and Fader";
+            barButtonItem11.DropDownControl = popupControlContainer1;
+            barButtonItem11.Hint = "Openm VU-Meter and Fader";
+            barButtonItem11.Id = 21;
+            barButtonItem11.ImageOptions.ImageIndex = 25;
+            barButtonItem11.ImageOptions.LargeImageIndex = 47;
+            barButtonItem11.Name = "nvp";
             meterTitle.Text = "Peak meters";
             meterDescription.LeftIndent = 6;
             meterDescription.Text = "Openm VU-Meter and Fader";
             meterSuperTip.Items.Add(meterTitle);
             meterSuperTip.Items.Add(meterDescription);
-            nvp.SuperTip = meterSuperTip;
+            barButtonItem11.SuperTip = meterSuperTip;
             // 
-            // Fva
+            // popupControlContainer1
             // 
-            Wvu.SetAllowHtmlText(Fva, DevExpress.Utils.DefaultBoolean.Default);
-            Fva.Appearance.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
-            Fva.Appearance.Options.UseBackColor = true;
-            Fva.BorderStyle = BorderStyles.NoBorder;
-            Fva.Controls.Add(dvQ);
-            Fva.Controls.Add(Nvk);
-            Fva.Controls.Add(FM2);
-            Fva.Controls.Add(xMW);
-            Fva.Controls.Add(bv4);
-            Fva.Controls.Add(Bvj);
-            Fva.Controls.Add(PvL);
-            Fva.Controls.Add(Vve);
-            Fva.Controls.Add(cvE);
-            Fva.Location = new System.Drawing.Point(628, 156);
-            Fva.LookAndFeel.SkinName = "Caramel";
-            Fva.LookAndFeel.UseDefaultLookAndFeel = false;
-            Fva.Name = "Fva";
-            Fva.Ribbon = Vvd;
-            Fva.ShowCloseButton = true;
-            Fva.Size = new System.Drawing.Size(75, 301);
-            Fva.TabIndex = 3;
-            Fva.Visible = false;
-            Fva.CloseUp += new System.EventHandler(vPJ);
-            Fva.Popup += new System.EventHandler(bPi);
+            defaultToolTipController1.SetAllowHtmlText(popupControlContainer1, DevExpress.Utils.DefaultBoolean.Default);
+            popupControlContainer1.Appearance.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
+            popupControlContainer1.Appearance.Options.UseBackColor = true;
+            popupControlContainer1.BorderStyle = BorderStyles.NoBorder;
+            popupControlContainer1.Controls.Add(dvQ);
+            popupControlContainer1.Controls.Add(Nvk);
+            popupControlContainer1.Controls.Add(FM2);
+            popupControlContainer1.Controls.Add(xMW);
+            popupControlContainer1.Controls.Add(avFader1);
+            popupControlContainer1.Controls.Add(Bvj);
+            popupControlContainer1.Controls.Add(PvL);
+            popupControlContainer1.Controls.Add(Vve);
+            popupControlContainer1.Controls.Add(cvE);
+            popupControlContainer1.Location = new System.Drawing.Point(628, 156);
+            popupControlContainer1.LookAndFeel.SkinName = "Caramel";
+            popupControlContainer1.LookAndFeel.UseDefaultLookAndFeel = false;
+            popupControlContainer1.Name = "Fva";
+            popupControlContainer1.Ribbon = ribbonControl1;
+            popupControlContainer1.ShowCloseButton = true;
+            popupControlContainer1.Size = new System.Drawing.Size(75, 301);
+            popupControlContainer1.TabIndex = 3;
+            popupControlContainer1.Visible = false;
+            popupControlContainer1.CloseUp += new System.EventHandler(vPJ);
+            popupControlContainer1.Popup += new System.EventHandler(bPi);
             // 
             // dvQ
             // 
-            Wvu.SetAllowHtmlText(dvQ, DevExpress.Utils.DefaultBoolean.Default);
+            defaultToolTipController1.SetAllowHtmlText(dvQ, DevExpress.Utils.DefaultBoolean.Default);
             dvQ.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
             dvQ.Band1_Color = System.Drawing.Color.FromArgb(((int)(((byte)(179)))), ((int)(((byte)(201)))), ((int)(((byte)(252)))));
             dvQ.Band1_DimColor = System.Drawing.Color.FromArgb(((int)(((byte)(127)))), ((int)(((byte)(143)))), ((int)(((byte)(179)))));
@@ -832,7 +832,7 @@ namespace ProppFrexx
             // 
             // Nvk
             // 
-            Wvu.SetAllowHtmlText(Nvk, DevExpress.Utils.DefaultBoolean.Default);
+            defaultToolTipController1.SetAllowHtmlText(Nvk, DevExpress.Utils.DefaultBoolean.Default);
             Nvk.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
             Nvk.Band1_Color = System.Drawing.Color.FromArgb(((int)(((byte)(179)))), ((int)(((byte)(201)))), ((int)(((byte)(252)))));
             Nvk.Band1_DimColor = System.Drawing.Color.FromArgb(((int)(((byte)(127)))), ((int)(((byte)(143)))), ((int)(((byte)(179)))));
@@ -922,17 +922,17 @@ namespace ProppFrexx
             xMW.Size = new System.Drawing.Size(6, 5);
             xMW.TabIndex = 34;
             // 
-            // bv4
+            // avFader1
             // 
-            Wvu.SetAllowHtmlText(bv4, DevExpress.Utils.DefaultBoolean.Default);
-            bv4.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
-            bv4.DefaultValue = 10000D;
-            bv4.FaderImageNegative = global::ProppFrexx.Properties.Resources.Fader_LightLightGray_Negative;
-            bv4.FaderImagePositive = global::ProppFrexx.Properties.Resources.Fader_LightLightGray_Positive;
-            bv4.FaderImageZero = global::ProppFrexx.Properties.Resources.Fader_LightLightGray_Zero;
-            bv4.Font = new System.Drawing.Font("Tahoma", 6.75F);
-            bv4.ForeColor = System.Drawing.Color.DarkGray;
-            bv4.LargeChange = 500D;
+            defaultToolTipController1.SetAllowHtmlText(avFader1, DevExpress.Utils.DefaultBoolean.Default);
+            avFader1.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
+            avFader1.DefaultValue = 10000D;
+            avFader1.FaderImageNegative = global::ProppFrexx.Properties.Resources.Fader_LightLightGray_Negative;
+            avFader1.FaderImagePositive = global::ProppFrexx.Properties.Resources.Fader_LightLightGray_Positive;
+            avFader1.FaderImageZero = global::ProppFrexx.Properties.Resources.Fader_LightLightGray_Zero;
+            avFader1.Font = new System.Drawing.Font("Tahoma", 6.75F);
+            avFader1.ForeColor = System.Drawing.Color.DarkGray;
+            avFader1.LargeChange = 500D;
             faderLevel1.Level = 10000D;
             faderLevel1.Text = "0 dB";
             faderLevel2.Level = 7079D;
@@ -967,7 +967,7 @@ namespace ProppFrexx
             faderLevel16.Text = "-45 dB";
             faderLevel17.Level = 0D;
             faderLevel17.Text = "-INF dB";
-            bv4.LevelText = new LevelTextEntry[] {
+            avFader1.LevelText = new LevelTextEntry[] {
             faderLevel1,
             faderLevel2,
             faderLevel3,
@@ -985,17 +985,17 @@ namespace ProppFrexx
             faderLevel15,
             faderLevel16,
             faderLevel17};
-            bv4.Location = new System.Drawing.Point(3, 3);
-            bv4.Maximum = 10000D;
-            bv4.Name = "bv4";
-            bv4.ScaleLogarithmic = true;
-            bv4.ShowToolTip = AVFader.ShowToolTipStyle.ShowValueDB;
-            bv4.Size = new System.Drawing.Size(25, 268);
-            bv4.SmallChange = 10D;
-            bv4.TabIndex = 28;
-            bv4.Value = 10000D;
-            bv4.ZeroDBValue = 10000D;
-            bv4.PositionChanged += new AVFader.AVFaderPositionEventHandler(NPs);
+            avFader1.Location = new System.Drawing.Point(3, 3);
+            avFader1.Maximum = 10000D;
+            avFader1.Name = "bv4";
+            avFader1.ScaleLogarithmic = true;
+            avFader1.ShowToolTip = AVFader.ShowToolTipStyle.ShowValueDB;
+            avFader1.Size = new System.Drawing.Size(25, 268);
+            avFader1.SmallChange = 10D;
+            avFader1.TabIndex = 28;
+            avFader1.Value = 10000D;
+            avFader1.ZeroDBValue = 10000D;
+            avFader1.PositionChanged += new AVFader.AVFaderPositionEventHandler(NPs);
             // 
             // Bvj
             // 
@@ -1012,7 +1012,7 @@ namespace ProppFrexx
             // 
             // PvL
             // 
-            Wvu.SetAllowHtmlText(PvL, DevExpress.Utils.DefaultBoolean.Default);
+            defaultToolTipController1.SetAllowHtmlText(PvL, DevExpress.Utils.DefaultBoolean.Default);
             PvL.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(50)))), ((int)(((byte)(50)))), ((int)(((byte)(50)))));
             PvL.Band1_Color = System.Drawing.Color.Transparent;
             PvL.Band1_DimColor = System.Drawing.Color.Transparent;
@@ -1104,15 +1104,15 @@ namespace ProppFrexx
             cvE.TabIndex = 29;
             cvE.Text = "";
             // 
-            // gvN
+            // barButtonItem12
             // 
-            gvN.ButtonStyle = BarButtonStyle.Check;
-            gvN.Caption = "Scratching";
-            gvN.Id = 22;
-            gvN.ImageOptions.ImageIndex = 31;
-            gvN.ImageOptions.LargeImageIndex = 20;
-            gvN.ItemShortcut = new BarShortcut((Keys)(Keys.F11));
-            gvN.Name = "gvN";
+            barButtonItem12.ButtonStyle = BarButtonStyle.Check;
+            barButtonItem12.Caption = "Scratching";
+            barButtonItem12.Id = 22;
+            barButtonItem12.ImageOptions.ImageIndex = 31;
+            barButtonItem12.ImageOptions.LargeImageIndex = 20;
+            barButtonItem12.ItemShortcut = new BarShortcut((Keys)(Keys.F11));
+            barButtonItem12.Name = "gvN";
             scratchingTitle.Text = "Scratching";
             scratchingDescription.LeftIndent = 6;
             scratchingDescription.Text = "Enable/disable scratching";
@@ -1121,18 +1121,18 @@ namespace ProppFrexx
             scratchingSuperTip.Items.Add(scratchingTitle);
             scratchingSuperTip.Items.Add(scratchingDescription);
             scratchingSuperTip.Items.Add(scratchingNote);
-            gvN.SuperTip = scratchingSuperTip;
-            gvN.ItemClick += new ItemClickEventHandler(vPn);
+            barButtonItem12.SuperTip = scratchingSuperTip;
+            barButtonItem12.ItemClick += new ItemClickEventHandler(vPn);
             // 
-            // lvX
+            // barButtonItem13
             // 
-            lvX.Caption = "Save";
-            lvX.Enabled = false;
-            lvX.Id = 23;
-            lvX.ImageOptions.ImageIndex = 7;
-            lvX.ImageOptions.LargeImageIndex = 7;
-            lvX.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S));
-            lvX.Name = "lvX";
+            barButtonItem13.Caption = "Save";
+            barButtonItem13.Enabled = false;
+            barButtonItem13.Id = 23;
+            barButtonItem13.ImageOptions.ImageIndex = 7;
+            barButtonItem13.ImageOptions.LargeImageIndex = 7;
+            barButtonItem13.ItemShortcut = new BarShortcut((System.Windows.Forms.Keys.Control | System.Windows.Forms.Keys.S));
+            barButtonItem13.Name = "lvX";
             saveTitle.Text = "Save";
             saveDescription.LeftIndent = 6;
             saveDescription.Text = "Save changes in active editor";
@@ -1141,21 +1141,21 @@ namespace ProppFrexx
             saveSuperTip.Items.Add(saveTitle);
             saveSuperTip.Items.Add(saveDescription);
             saveSuperTip.Items.Add(saveNote);
-            lvX.SuperTip = saveSuperTip;
-            lvX.ItemClick += new ItemClickEventHandler(IPm);
+            barButtonItem13.SuperTip = saveSuperTip;
+            barButtonItem13.ItemClick += new ItemClickEventHandler(IPm);
             // 
-            // rvq
+            // barButtonItem14
             // 
-            rvq.ButtonStyle = BarButtonStyle.DropDown;
-            rvq.Caption = "Level";
-            rvq.Description = "Volume Level";
-            rvq.DropDownControl = hvY;
-            rvq.Hint = "Volume Level";
-            rvq.Id = 24;
-            rvq.ImageOptions.ImageIndex = 97;
-            rvq.ImageOptions.LargeImageIndex = 70;
-            rvq.ItemShortcut = new BarShortcut((Keys)(Keys.F7));
-            rvq.Name = "rvq";
+            barButtonItem14.ButtonStyle = BarButtonStyle.DropDown;
+            barButtonItem14.Caption = "Level";
+            barButtonItem14.Description = "Volume Level";
+            barButtonItem14.DropDownControl = popupMenu1;
+            barButtonItem14.Hint = "Volume Level";
+            barButtonItem14.Id = 24;
+            barButtonItem14.ImageOptions.ImageIndex = 97;
+            barButtonItem14.ImageOptions.LargeImageIndex = 70;
+            barButtonItem14.ItemShortcut = new BarShortcut((Keys)(Keys.F7));
+            barButtonItem14.Name = "rvq";
             levelTitle.Text = "Level";
             levelDescription.LeftIndent = 6;
             levelNote.LeftIndent = 6;
@@ -1163,198 +1163,198 @@ namespace ProppFrexx
             levelSuperTip.Items.Add(levelTitle);
             levelSuperTip.Items.Add(levelDescription);
             levelSuperTip.Items.Add(levelNote);
-            rvq.SuperTip = levelSuperTip;
-            rvq.ItemClick += new ItemClickEventHandler(jPV);
+            barButtonItem14.SuperTip = levelSuperTip;
+            barButtonItem14.ItemClick += new ItemClickEventHandler(jPV);
             // 
-            // hvY
+            // popupMenu1
             // 
-            hvY.MenuCaption = "Ribbon Quick Actions";
-            hvY.Name = "hvY";
-            hvY.Ribbon = Vvd;
-            hvY.ShowCaption = true;
-            hvY.BeforePopup += new System.ComponentModel.CancelEventHandler(pPh);
+            popupMenu1.MenuCaption = "Ribbon Quick Actions";
+            popupMenu1.Name = "hvY";
+            popupMenu1.Ribbon = ribbonControl1;
+            popupMenu1.ShowCaption = true;
+            popupMenu1.BeforePopup += new System.ComponentModel.CancelEventHandler(pPh);
             // 
-            // yvv
+            // barCheckItem1
             // 
-            yvv.Caption = "Scratching";
-            yvv.Id = 25;
-            yvv.Name = "yvv";
-            yvv.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
+            barCheckItem1.Caption = "Scratching";
+            barCheckItem1.Id = 25;
+            barCheckItem1.Name = "yvv";
+            barCheckItem1.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             scratchModeTitle.Text = "Scratching";
             scratchModeDescription.LeftIndent = 6;
             scratchModeDescription.Text = "Enable scratching";
             scratchModeSuperTip.Items.Add(scratchModeTitle);
             scratchModeSuperTip.Items.Add(scratchModeDescription);
-            yvv.SuperTip = scratchModeSuperTip;
-            yvv.CheckedChanged += new ItemClickEventHandler(DPu);
+            barCheckItem1.SuperTip = scratchModeSuperTip;
+            barCheckItem1.CheckedChanged += new ItemClickEventHandler(DPu);
             // 
-            // cvM
+            // pFilterDate
             // 
-            cvM.Edit = uvP;
-            cvM.EditValue = new System.DateTime(1900, 1, 1, 0, 0, 0, 0);
-            cvM.EditWidth = 84;
-            cvM.Enabled = false;
-            cvM.Id = 26;
-            cvM.Name = "cvM";
-            cvM.EditValueChanged += new EventHandler(CPG);
+            pFilterDate.Edit = repositoryItemDateEdit1;
+            pFilterDate.EditValue = new System.DateTime(1900, 1, 1, 0, 0, 0, 0);
+            pFilterDate.EditWidth = 84;
+            pFilterDate.Enabled = false;
+            pFilterDate.Id = 26;
+            pFilterDate.Name = "cvM";
+            pFilterDate.EditValueChanged += new EventHandler(CPG);
             // 
-            // uvP
+            // repositoryItemDateEdit1
             // 
-            uvP.AllowFocused = false;
-            uvP.AppearanceDisabled.BackColor = System.Drawing.Color.Transparent;
-            uvP.AppearanceDisabled.Options.UseBackColor = true;
-            uvP.BorderStyle = BorderStyles.NoBorder;
-            uvP.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
+            repositoryItemDateEdit1.AllowFocused = false;
+            repositoryItemDateEdit1.AppearanceDisabled.BackColor = System.Drawing.Color.Transparent;
+            repositoryItemDateEdit1.AppearanceDisabled.Options.UseBackColor = true;
+            repositoryItemDateEdit1.BorderStyle = BorderStyles.NoBorder;
+            repositoryItemDateEdit1.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Delete)});
-            uvP.CalendarTimeProperties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
+            repositoryItemDateEdit1.CalendarTimeProperties.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton()});
-            uvP.HighlightHolidays = false;
-            uvP.Name = "uvP";
+            repositoryItemDateEdit1.HighlightHolidays = false;
+            repositoryItemDateEdit1.Name = "uvP";
             // 
-            // FMD
+            // barButtonItem17
             // 
-            FMD.Caption = "barButtonItem1";
-            FMD.CategoryGuid = new System.Guid("bc3b4346-4844-46b8-a6af-df02fa2e5c03");
-            FMD.Id = 33;
-            FMD.ImageOptions.LargeImageIndex = 74;
-            FMD.Name = "FMD";
-            FMD.ItemClick += new ItemClickEventHandler(xPQ);
+            barButtonItem17.Caption = "barButtonItem1";
+            barButtonItem17.CategoryGuid = new System.Guid("bc3b4346-4844-46b8-a6af-df02fa2e5c03");
+            barButtonItem17.Id = 33;
+            barButtonItem17.ImageOptions.LargeImageIndex = 74;
+            barButtonItem17.Name = "FMD";
+            barButtonItem17.ItemClick += new ItemClickEventHandler(xPQ);
             // 
-            // Mv2
+            // imageCollectionLarge
             // 
-            Mv2.ImageSize = new System.Drawing.Size(32, 32);
-            Mv2.ImageStream = (DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("Mv2.ImageStream"));
-            Mv2.Images.SetKeyName(40, "pe_information-circle-fill.png");
-            Mv2.Images.SetKeyName(41, "pe_add.png");
-            Mv2.Images.SetKeyName(53, "pe_edit.png");
-            Mv2.Images.SetKeyName(54, "pe_plus.png");
-            Mv2.Images.SetKeyName(55, "pe_edit.png");
-            Mv2.Images.SetKeyName(56, "wand.png");
-            Mv2.Images.SetKeyName(57, "pe_plus.png");
-            Mv2.Images.SetKeyName(58, "pe_save.png");
-            Mv2.Images.SetKeyName(59, "pe_leather.png");
-            Mv2.Images.SetKeyName(60, "pe_delete.png");
-            Mv2.Images.SetKeyName(61, "pe_focus.png");
-            Mv2.Images.SetKeyName(62, "pe_leather.png");
-            Mv2.Images.SetKeyName(63, "pe_settings.png");
-            Mv2.Images.SetKeyName(64, "pe_arrow-left.png");
-            Mv2.Images.SetKeyName(65, "pe_remove.png");
-            Mv2.Images.SetKeyName(66, "pe_stop.png");
-            Mv2.Images.SetKeyName(67, "pe_play.png");
-            Mv2.Images.SetKeyName(68, "pe_refresh.png");
-            Mv2.Images.SetKeyName(69, "pe_search.png");
-            Mv2.Images.SetKeyName(70, "pe_arrow-down.png");
-            Mv2.Images.SetKeyName(71, "pe_heart-blue.png");
-            Mv2.Images.SetKeyName(72, "pe_information.png");
-            Mv2.Images.SetKeyName(73, "pe_icons.png");
-            Mv2.Images.SetKeyName(74, "pe_heart-blue.png");
+            imageCollectionLarge.ImageSize = new System.Drawing.Size(32, 32);
+            imageCollectionLarge.ImageStream = (DevExpress.Utils.ImageCollectionStreamer)(resources.GetObject("Mv2.ImageStream"));
+            imageCollectionLarge.Images.SetKeyName(40, "pe_information-circle-fill.png");
+            imageCollectionLarge.Images.SetKeyName(41, "pe_add.png");
+            imageCollectionLarge.Images.SetKeyName(53, "pe_edit.png");
+            imageCollectionLarge.Images.SetKeyName(54, "pe_plus.png");
+            imageCollectionLarge.Images.SetKeyName(55, "pe_edit.png");
+            imageCollectionLarge.Images.SetKeyName(56, "wand.png");
+            imageCollectionLarge.Images.SetKeyName(57, "pe_plus.png");
+            imageCollectionLarge.Images.SetKeyName(58, "pe_save.png");
+            imageCollectionLarge.Images.SetKeyName(59, "pe_leather.png");
+            imageCollectionLarge.Images.SetKeyName(60, "pe_delete.png");
+            imageCollectionLarge.Images.SetKeyName(61, "pe_focus.png");
+            imageCollectionLarge.Images.SetKeyName(62, "pe_leather.png");
+            imageCollectionLarge.Images.SetKeyName(63, "pe_settings.png");
+            imageCollectionLarge.Images.SetKeyName(64, "pe_arrow-left.png");
+            imageCollectionLarge.Images.SetKeyName(65, "pe_remove.png");
+            imageCollectionLarge.Images.SetKeyName(66, "pe_stop.png");
+            imageCollectionLarge.Images.SetKeyName(67, "pe_play.png");
+            imageCollectionLarge.Images.SetKeyName(68, "pe_refresh.png");
+            imageCollectionLarge.Images.SetKeyName(69, "pe_search.png");
+            imageCollectionLarge.Images.SetKeyName(70, "pe_arrow-down.png");
+            imageCollectionLarge.Images.SetKeyName(71, "pe_heart-blue.png");
+            imageCollectionLarge.Images.SetKeyName(72, "pe_information.png");
+            imageCollectionLarge.Images.SetKeyName(73, "pe_icons.png");
+            imageCollectionLarge.Images.SetKeyName(74, "pe_heart-blue.png");
             // 
-            // dvC
+            // ribbonPage1
             // 
-            dvC.Groups.AddRange(new RibbonPageGroup[] { WvD, tvi, TvR, CMo });
-            dvC.Name = "dvC";
-            dvC.Text = "Main";
+            ribbonPage1.Groups.AddRange(new RibbonPageGroup[] { ribbonPageGroup1, ribbonPageGroup2, ribbonPageGroup3, ribbonPageGroup4 });
+            ribbonPage1.Name = "dvC";
+            ribbonPage1.Text = "Main";
             // 
-            // WvD
+            // ribbonPageGroup1
             // 
-            WvD.ItemLinks.Add(gvc);
-            WvD.ItemLinks.Add(mvs);
-            WvD.ItemLinks.Add(lvX);
-            WvD.ItemLinks.Add(Lv3, true);
-            WvD.ItemLinks.Add(TvF);
-            WvD.ItemLinks.Add(Dvn);
-            WvD.ItemLinks.Add(wvV, true);
-            WvD.ItemLinks.Add(Ivh);
-            WvD.ItemLinks.Add(yvv, true);
-            WvD.ItemLinks.Add(cvM);
-            WvD.ItemLinks.Add(gvN, true);
-            WvD.ItemLinks.Add(rvq, true);
-            WvD.Name = "WvD";
-            WvD.ShowCaptionButton = false;
-            WvD.Text = "Tools";
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem5);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem4);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem13);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem6, true);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem7);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem8);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem9, true);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem10);
+            ribbonPageGroup1.ItemLinks.Add(barCheckItem1, true);
+            ribbonPageGroup1.ItemLinks.Add(pFilterDate);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem12, true);
+            ribbonPageGroup1.ItemLinks.Add(barButtonItem14, true);
+            ribbonPageGroup1.Name = "WvD";
+            ribbonPageGroup1.ShowCaptionButton = false;
+            ribbonPageGroup1.Text = "Tools";
             // 
-            // tvi
+            // ribbonPageGroup2
             // 
-            tvi.ItemLinks.Add(VvH);
-            tvi.ItemLinks.Add(Fv6);
-            tvi.ItemLinks.Add(Ovf);
-            tvi.Name = "tvi";
-            tvi.ShowCaptionButton = false;
-            tvi.Text = "Progress";
+            ribbonPageGroup2.ItemLinks.Add(barButtonItem2);
+            ribbonPageGroup2.ItemLinks.Add(barStaticItem2);
+            ribbonPageGroup2.ItemLinks.Add(barEditItem1);
+            ribbonPageGroup2.Name = "tvi";
+            ribbonPageGroup2.ShowCaptionButton = false;
+            ribbonPageGroup2.Text = "Progress";
             // 
-            // TvR
+            // ribbonPageGroup3
             // 
-            TvR.ItemLinks.Add(nvp);
-            TvR.Name = "TvR";
-            TvR.ShowCaptionButton = false;
-            TvR.Text = "Setup";
+            ribbonPageGroup3.ItemLinks.Add(barButtonItem11);
+            ribbonPageGroup3.Name = "TvR";
+            ribbonPageGroup3.ShowCaptionButton = false;
+            ribbonPageGroup3.Text = "Setup";
             // 
-            // CMo
+            // ribbonPageGroup4
             // 
-            CMo.ItemLinks.Add(FMD);
-            CMo.Name = "CMo";
-            CMo.ShowCaptionButton = false;
-            CMo.Text = "Update";
+            ribbonPageGroup4.ItemLinks.Add(barButtonItem17);
+            ribbonPageGroup4.Name = "CMo";
+            ribbonPageGroup4.ShowCaptionButton = false;
+            ribbonPageGroup4.Text = "Update";
             // 
-            // Rvo
+            // ribbonStatusBar1
             // 
-            Rvo.ItemLinks.Add(BvB);
-            Rvo.ItemLinks.Add(Svy);
-            Rvo.ItemLinks.Add(YvS);
-            Rvo.ItemLinks.Add(nvl);
-            Rvo.Location = new System.Drawing.Point(0, 600);
-            Rvo.Name = "Rvo";
-            Rvo.Ribbon = Vvd;
-            Rvo.Size = new System.Drawing.Size(990, 39);
+            ribbonStatusBar1.ItemLinks.Add(armIconButton);
+            ribbonStatusBar1.ItemLinks.Add(barSR);
+            ribbonStatusBar1.ItemLinks.Add(barProgress);
+            ribbonStatusBar1.ItemLinks.Add(barStaticItem1);
+            ribbonStatusBar1.Location = new System.Drawing.Point(0, 600);
+            ribbonStatusBar1.Name = "Rvo";
+            ribbonStatusBar1.Ribbon = ribbonControl1;
+            ribbonStatusBar1.Size = new System.Drawing.Size(990, 39);
             // 
-            // Wvu
+            // defaultToolTipController1
             // 
-            Wvu.DefaultController.ToolTipType = DevExpress.Utils.ToolTipType.SuperTip;
+            defaultToolTipController1.DefaultController.ToolTipType = DevExpress.Utils.ToolTipType.SuperTip;
             // 
-            // UM7
+            // controlContainer1
             // 
-            Wvu.SetAllowHtmlText(UM7, DevExpress.Utils.DefaultBoolean.Default);
-            UM7.Controls.Add(HMd);
-            UM7.Location = new System.Drawing.Point(5, 24);
-            UM7.Name = "UM7";
-            UM7.Size = new System.Drawing.Size(407, 406);
-            UM7.TabIndex = 0;
+            defaultToolTipController1.SetAllowHtmlText(controlContainer1, DevExpress.Utils.DefaultBoolean.Default);
+            controlContainer1.Controls.Add(trackboard);
+            controlContainer1.Location = new System.Drawing.Point(5, 24);
+            controlContainer1.Name = "UM7";
+            controlContainer1.Size = new System.Drawing.Size(407, 406);
+            controlContainer1.TabIndex = 0;
             // 
-            // HMd
+            // trackboard
             // 
-            Wvu.SetAllowHtmlText(HMd, DevExpress.Utils.DefaultBoolean.Default);
-            HMd.Dock = System.Windows.Forms.DockStyle.Fill;
-            HMd.Location = new System.Drawing.Point(0, 0);
-            HMd.Name = "HMd";
-            HMd.Size = new System.Drawing.Size(407, 406);
-            HMd.TabIndex = 0;
+            defaultToolTipController1.SetAllowHtmlText(trackboard, DevExpress.Utils.DefaultBoolean.Default);
+            trackboard.Dock = System.Windows.Forms.DockStyle.Fill;
+            trackboard.Location = new System.Drawing.Point(0, 0);
+            trackboard.Name = "HMd";
+            trackboard.Size = new System.Drawing.Size(407, 406);
+            trackboard.TabIndex = 0;
             // 
-            // oMG
+            // controlContainer2
             // 
-            Wvu.SetAllowHtmlText(oMG, DevExpress.Utils.DefaultBoolean.Default);
-            oMG.Controls.Add(yMx);
-            oMG.Location = new System.Drawing.Point(4, 25);
-            oMG.Name = "oMG";
-            oMG.Size = new System.Drawing.Size(566, 171);
-            oMG.TabIndex = 0;
+            defaultToolTipController1.SetAllowHtmlText(controlContainer2, DevExpress.Utils.DefaultBoolean.Default);
+            controlContainer2.Controls.Add(webBrowser);
+            controlContainer2.Location = new System.Drawing.Point(4, 25);
+            controlContainer2.Name = "oMG";
+            controlContainer2.Size = new System.Drawing.Size(566, 171);
+            controlContainer2.TabIndex = 0;
             // 
-            // yMx
+            // webBrowser
             // 
-            Wvu.SetAllowHtmlText(yMx, DevExpress.Utils.DefaultBoolean.Default);
-            yMx.Dock = System.Windows.Forms.DockStyle.Fill;
-            yMx.Location = new System.Drawing.Point(0, 0);
-            yMx.Name = "yMx";
-            yMx.Size = new System.Drawing.Size(566, 171);
-            yMx.TabIndex = 0;
+            defaultToolTipController1.SetAllowHtmlText(webBrowser, DevExpress.Utils.DefaultBoolean.Default);
+            webBrowser.Dock = System.Windows.Forms.DockStyle.Fill;
+            webBrowser.Location = new System.Drawing.Point(0, 0);
+            webBrowser.Name = "yMx";
+            webBrowser.Size = new System.Drawing.Size(566, 171);
+            webBrowser.TabIndex = 0;
             // 
-            // VvG
+            // defaultLookAndFeel
             // 
-            VvG.LookAndFeel.SkinName = "Dark Side";
+            defaultLookAndFeel.LookAndFeel.SkinName = "Dark Side";
             // 
-            // Nvx
+            // defaultBarAndDockingController1
             // 
-            Nvx.Controller.PropertiesBar.DefaultGlyphSize = new System.Drawing.Size(16, 16);
-            Nvx.Controller.PropertiesBar.DefaultLargeGlyphSize = new System.Drawing.Size(32, 32);
+            defaultBarAndDockingController1.Controller.PropertiesBar.DefaultGlyphSize = new System.Drawing.Size(16, 16);
+            defaultBarAndDockingController1.Controller.PropertiesBar.DefaultLargeGlyphSize = new System.Drawing.Size(32, 32);
             // 
             // openFileDialog
             // 
@@ -1380,50 +1380,50 @@ namespace ProppFrexx
             // 
             folderBrowserDialog.Description = "Select directory";
             // 
-            // Kv5
+            // dockManager1
             // 
-            Kv5.DockingOptions.ShowCloseButton = false;
-            Kv5.Form = this;
-            Kv5.Images = AvW;
-            Kv5.RootPanels.AddRange(new DockPanel[] { mMm, aMu });
-            Kv5.TopZIndexControls.AddRange(new string[] {
+            dockManager1.DockingOptions.ShowCloseButton = false;
+            dockManager1.Form = this;
+            dockManager1.Images = imageCollectionSmall;
+            dockManager1.RootPanels.AddRange(new DockPanel[] { dSideToolBox, dBrowser });
+            dockManager1.TopZIndexControls.AddRange(new string[] {
             "DevExpress.XtraBars.BarDockControl",
             "System.Windows.Forms.StatusBar",
             "System.Windows.Forms.MenuStrip",
             "DevExpress.XtraBars.Docking.DockPanel"});
             // 
-            // mMm
+            // dSideToolBox
             // 
-            mMm.Controls.Add(UM7);
-            mMm.Dock = DockingStyle.Right;
-            mMm.FloatSize = new System.Drawing.Size(200, 93);
-            mMm.ID = new System.Guid("ecd017b9-6d41-4a09-8844-1a9223f10c0d");
-            mMm.ImageIndex = 90;
-            mMm.Location = new System.Drawing.Point(574, 166);
-            mMm.Name = "mMm";
-            mMm.OriginalSize = new System.Drawing.Size(416, 200);
-            mMm.Size = new System.Drawing.Size(416, 434);
-            mMm.TabText = "Info";
-            mMm.Text = "Info";
+            dSideToolBox.Controls.Add(controlContainer1);
+            dSideToolBox.Dock = DockingStyle.Right;
+            dSideToolBox.FloatSize = new System.Drawing.Size(200, 93);
+            dSideToolBox.ID = new System.Guid("ecd017b9-6d41-4a09-8844-1a9223f10c0d");
+            dSideToolBox.ImageIndex = 90;
+            dSideToolBox.Location = new System.Drawing.Point(574, 166);
+            dSideToolBox.Name = "mMm";
+            dSideToolBox.OriginalSize = new System.Drawing.Size(416, 200);
+            dSideToolBox.Size = new System.Drawing.Size(416, 434);
+            dSideToolBox.TabText = "Info";
+            dSideToolBox.Text = "Info";
             // 
-            // aMu
+            // dBrowser
             // 
-            aMu.Controls.Add(oMG);
-            aMu.Dock = DockingStyle.Bottom;
-            aMu.ID = new System.Guid("105c4112-541c-4aef-8380-2eac545d5b94");
-            aMu.ImageIndex = 100;
-            aMu.Location = new System.Drawing.Point(0, 400);
-            aMu.Name = "aMu";
-            aMu.OriginalSize = new System.Drawing.Size(200, 200);
-            aMu.Size = new System.Drawing.Size(574, 200);
-            aMu.TabText = "Player";
-            aMu.Text = "Player";
+            dBrowser.Controls.Add(controlContainer2);
+            dBrowser.Dock = DockingStyle.Bottom;
+            dBrowser.ID = new System.Guid("105c4112-541c-4aef-8380-2eac545d5b94");
+            dBrowser.ImageIndex = 100;
+            dBrowser.Location = new System.Drawing.Point(0, 400);
+            dBrowser.Name = "aMu";
+            dBrowser.OriginalSize = new System.Drawing.Size(200, 200);
+            dBrowser.Size = new System.Drawing.Size(574, 200);
+            dBrowser.TabText = "Player";
+            dBrowser.Text = "Player";
             // 
-            // Svr
+            // xtraTabbedMdiManager1
             // 
-            Svr.ClosePageButtonShowMode = ClosePageButtonShowMode.InTabControlHeader;
-            Svr.MdiParent = this;
-            Svr.ToolTipController = Wvu.DefaultController;
+            xtraTabbedMdiManager1.ClosePageButtonShowMode = ClosePageButtonShowMode.InTabControlHeader;
+            xtraTabbedMdiManager1.MdiParent = this;
+            xtraTabbedMdiManager1.ToolTipController = defaultToolTipController1.DefaultController;
             // 
             // saveFileDialog
             // 
@@ -1431,62 +1431,62 @@ namespace ProppFrexx
             saveFileDialog.SupportMultiDottedExtensions = true;
             saveFileDialog.Title = "Save Player Settings";
             // 
-            // ovO
+            // timer1
             // 
-            ovO.Interval = 60;
-            ovO.Tick += new EventHandler(nP5);
+            timer1.Interval = 60;
+            timer1.Tick += new EventHandler(nP5);
             // 
-            // wvw
+            // alertControl1
             // 
-            wvw.AllowHtmlText = true;
-            wvw.FormDisplaySpeed = DevExpress.XtraBars.Alerter.AlertFormDisplaySpeed.Fast;
-            wvw.LookAndFeel.SkinName = "Office 2007 Black";
-            wvw.ShowPinButton = false;
+            alertControl1.AllowHtmlText = true;
+            alertControl1.FormDisplaySpeed = DevExpress.XtraBars.Alerter.AlertFormDisplaySpeed.Fast;
+            alertControl1.LookAndFeel.SkinName = "Office 2007 Black";
+            alertControl1.ShowPinButton = false;
             // 
             // ProppFrexx_Tagger
             // 
             AllowFormGlass = DevExpress.Utils.DefaultBoolean.False;
-            Wvu.SetAllowHtmlText(this, DevExpress.Utils.DefaultBoolean.Default);
+            defaultToolTipController1.SetAllowHtmlText(this, DevExpress.Utils.DefaultBoolean.Default);
             AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             ClientSize = new System.Drawing.Size(990, 639);
-            Controls.Add(Fva);
-            Controls.Add(aMu);
-            Controls.Add(mMm);
-            Controls.Add(Rvo);
-            Controls.Add(Vvd);
+            Controls.Add(popupControlContainer1);
+            Controls.Add(dBrowser);
+            Controls.Add(dSideToolBox);
+            Controls.Add(ribbonStatusBar1);
+            Controls.Add(ribbonControl1);
             Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
             IsMdiContainer = true;
             KeyPreview = true;
             MinimumSize = new System.Drawing.Size(1022, 400);
             Name = "ProppFrexx_Tagger";
-            Ribbon = Vvd;
+            Ribbon = ribbonControl1;
             StartPosition = System.Windows.Forms.FormStartPosition.Manual;
-            StatusBar = Rvo;
+            StatusBar = ribbonStatusBar1;
             Text = "ProppFrexx Tagger 3.8.4";
             FormClosing += new System.Windows.Forms.FormClosingEventHandler(gYv);
             Load += new System.EventHandler(HYN);
             MdiChildActivate += new EventHandler(IP3);
             Shown += new System.EventHandler(vYX);
-            ((System.ComponentModel.ISupportInitialize)(Vvd)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(kvK)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(Tv0)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(AvW)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(sv8)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(svU)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(Fva)).EndInit();
-            Fva.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(hvY)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(uvP.CalendarTimeProperties)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(uvP)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(Mv2)).EndInit();
-            UM7.ResumeLayout(false);
-            oMG.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(Nvx.Controller)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(Kv5)).EndInit();
-            mMm.ResumeLayout(false);
-            aMu.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(Svr)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(ribbonControl1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(applicationMenu1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(MRUMenu)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(imageCollectionSmall)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemProgressBar1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemProgressBar2)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(popupControlContainer1)).EndInit();
+            popupControlContainer1.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(popupMenu1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemDateEdit1.CalendarTimeProperties)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(repositoryItemDateEdit1)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(imageCollectionLarge)).EndInit();
+            controlContainer1.ResumeLayout(false);
+            controlContainer2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(defaultBarAndDockingController1.Controller)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(dockManager1)).EndInit();
+            dSideToolBox.ResumeLayout(false);
+            dBrowser.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(xtraTabbedMdiManager1)).EndInit();
             InitializecomponentsRest();
             ResumeLayout(false);
             PerformLayout();
