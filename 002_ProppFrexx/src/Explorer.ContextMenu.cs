@@ -242,7 +242,7 @@ namespace ProppFrexx
 
     private void barCalculateAll_ItemClick(object a, ItemClickEventArgs b)
     {
-      if (yVa) { CancelAll(); return; } // stop
+      if (_b_runWorkerBatchUpdate) { CancelAll(); return; } // stop
       if (qVO.Selection == null) return;
       DialogResult q = DialogResult.OK;
       if (qVO.Selection.Count > 20) q = XtraMessageBox.Show(this, AO.ON.bbQ(228760), AO.ON.bbQ(229054), MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
@@ -309,7 +309,7 @@ namespace ProppFrexx
     private void popupMenu_Popup(object a, System.ComponentModel.CancelEventArgs b)
     {
       if (qVO.FocusedNode == null) { b.Cancel = true; return; }
-      if (yVa) Eh1.Caption = AO.ON.bbQ(229696); else Eh1.Caption = AO.ON.bbQ(229744);
+      if (_b_runWorkerBatchUpdate) Eh1.Caption = AO.ON.bbQ(229696); else Eh1.Caption = AO.ON.bbQ(229744);
       if (NVj) Phb.Caption = AO.ON.bbQ(229782); else Phb.Caption = AO.ON.bbQ(197642);
       if (vVk) Ohz.Caption = AO.ON.bbQ(229844); else Ohz.Caption = AO.ON.bbQ(197848);
       if (zVL) UpA.Caption = AO.ON.bbQ(229912); else UpA.Caption = AO.ON.bbQ(197930);

@@ -59,15 +59,6 @@ namespace ProppFrexx
 		private int yVV, fV5;
 		private readonly string rootSep = Path.DirectorySeparatorChar.ToString();
 		private readonly string ext_peak = AO.ON.bbQ(145134), ext_cue = AO.ON.bbQ(13318);
-		private bool yVa { get { return _b_runWorkerBatchUpdate; } }
-		private bool UV0 { get { return autoCollaps; } }
-		private bool sVF { get { return showFileInfo; } }
-		private string tVc { get { return explorerPath; } }
-		private DriveInfo XVr { get { return dInfo; } set { dInfo = value; } }
-		private StringBuilder UVh { get { return stringBuilder; } }
-		private Rectangle bVp { get { return dragRectangle; } set { dragRectangle = value; } }
-		private TreeListNode hVR { get { return currentNode; } set { currentNode = value; } }
-		private IContainer QVE { get { return components; } }
 		private static TagReaderWorker TagReader { get { return ProppFrexx_Tagger.TagReader; } }
 
 		private void InitializeMissingComponents()

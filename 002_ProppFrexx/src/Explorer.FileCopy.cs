@@ -86,9 +86,9 @@ namespace ProppFrexx
 							{
 								// is the Folder inside the Library Folder ?
 								if((theMediaLibrary.IsFolderLib 
-									&& !outPath.StartsWith(this.tVc) 
-									&& !this.tVc.StartsWith(outPath))
-									|| outPath != this.tVc)
+									&& !outPath.StartsWith(this.explorerPath) 
+									&& !this.explorerPath.StartsWith(outPath))
+									|| outPath != this.explorerPath)
 								{
 									Task.Run(delegate()
 									{
@@ -138,10 +138,10 @@ namespace ProppFrexx
 								string  rootFolder = srcFilename;
 								string	outFilename = outPath;
 
-								if(!string.IsNullOrEmpty(this.tVc))
+								if(!string.IsNullOrEmpty(this.explorerPath))
 								{
 									// need to cut off lib path !
-									rootFolder = Path.GetDirectoryName(this.tVc);
+									rootFolder = Path.GetDirectoryName(this.explorerPath);
 									if(srcFilename.StartsWith(rootFolder))
 									{
 										try

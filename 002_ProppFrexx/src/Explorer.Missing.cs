@@ -15,7 +15,7 @@ namespace ProppFrexx
         private void MediaNodeTAGsetter(TreeListNode node, bool async) { ReadNodeTAGs(node, async); }
         private void CancelSaveTags() { CancelAll(); }
         private void SearchSubDirectory(TreeListNode node) { UpdateNodeInfo(node); }
-        private void ShowInExplorer() { global::xP.Glob.ShowInExplorer(tVc); }
+        private void ShowInExplorer() { global::xP.Glob.ShowInExplorer(explorerPath); }
         private DataObject GetDraggingDataObject(TreeListNode node, bool overrideData) { return CreateDragDataObject(node, overrideData); }
         private void DismissPFL() { xP.Ga.MainForm.DoPFLStop(); }
         private void RescanFolder(bool saveUrls) { SaveCheckedNodesMetaData(saveUrls); }

@@ -194,27 +194,27 @@ namespace ProppFrexx
 				{
 					// calc the drag size and set the drag rect
 					Size dragSize = SystemInformation.DragSize;
-					this.bVp = new Rectangle(new Point(e.X - dragSize.Width / 2, e.Y - dragSize.Height / 2), dragSize);
-					this.hVR = hi.Node;
+					this.dragRectangle = new Rectangle(new Point(e.X - dragSize.Width / 2, e.Y - dragSize.Height / 2), dragSize);
+					this.currentNode = hi.Node;
 					return;
 				}
 				return;
 			}
 
-			this.bVp = Rectangle.Empty;
-			this.hVR = null;
+			this.dragRectangle = Rectangle.Empty;
+			this.currentNode = null;
 		}
 
 		private void TreeList_MouseMove(object sender, MouseEventArgs e)
 		{
 			// check whether we have a node captured, the Drag-Rect
-			if(this.hVR != null &&
+			if(this.currentNode != null &&
 				e.Button == MouseButtons.Left)
 			{
-				if(this.bVp != Rectangle.Empty && 
-					!this.bVp.Contains(e.X, e.Y))
+				if(this.dragRectangle != Rectangle.Empty && 
+					!this.dragRectangle.Contains(e.X, e.Y))
 				{
-					DataObject dataObject = this.CreateDragDataObject(this.hVR, false);
+					DataObject dataObject = this.CreateDragDataObject(this.currentNode, false);
 					if(dataObject != null)
 					{
 						this.qVO.DoDragDrop(dataObject, DragDropEffects.Copy | DragDropEffects.Move | DragDropEffects.Link);
@@ -223,15 +223,15 @@ namespace ProppFrexx
 			}
 			else
 			{
-				this.bVp = Rectangle.Empty;
-				this.hVR = null;
+				this.dragRectangle = Rectangle.Empty;
+				this.currentNode = null;
 			}
 		}
 
 		private void TreeList_MouseUp(object sender, MouseEventArgs e)
 		{
-			this.bVp = Rectangle.Empty;
-			this.hVR = null;
+			this.dragRectangle = Rectangle.Empty;
+			this.currentNode = null;
 
 			if(xP.Ga.MainForm.QuickMonitorHasCDTrack() == true)
 				xP.Ga.MainForm.DoQuickMonitorStop(true);

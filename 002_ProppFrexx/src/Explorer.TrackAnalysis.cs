@@ -557,10 +557,10 @@ namespace ProppFrexx
 
         protected override void Dispose(bool disposing)
         {
-            if (disposing && QVE != null)
+            if (disposing && components != null)
             {
                 hpK.AllowDrop = false;
-                QVE.Dispose();
+                components.Dispose();
             }
             base.Dispose(disposing);
         }

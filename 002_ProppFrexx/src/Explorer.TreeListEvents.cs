@@ -105,7 +105,7 @@ namespace ProppFrexx
             if (file_nodes.Count > 0)
             {
                 using (FilenameFromTAGs dialog = new FilenameFromTAGs(file_nodes, this))
-                    if (DialogResult.OK == dialog.ShowDialog(this) && sVF && this.qVO.FocusedNode != null)
+                    if (DialogResult.OK == dialog.ShowDialog(this) && showFileInfo && this.qVO.FocusedNode != null)
                         SearchSubDirectory(this.qVO.FocusedNode);
             }
         }
@@ -133,7 +133,7 @@ namespace ProppFrexx
                 {
                     if (DialogResult.OK == dialog.ShowDialog(this))
                     {
-                        if (sVF)
+                        if (showFileInfo)
                             SearchSubDirectory(this.qVO.FocusedNode);
                         Program.Form1.aboutItem.Enabled = true;
                     }
@@ -307,7 +307,7 @@ namespace ProppFrexx
         {
             if (e.Node == null)
                 return;
-            if (UV0)
+            if (autoCollaps)
             {
                 TreeListNodes nodes;
                 if (e.Node.ParentNode == null)
@@ -367,15 +367,15 @@ namespace ProppFrexx
             {
                 try
                 {
-                    XVr = new DriveInfo(tVc);
-                    if (XVr.IsReady)
-                        GVv.Caption = String.Format(Strings.Frmt_StatusBar1, XVr.VolumeLabel, XVr.Name, XVr.TotalFreeSpace / (1024 * 1024));
+                    dInfo = new DriveInfo(explorerPath);
+                    if (dInfo.IsReady)
+                        GVv.Caption = String.Format(Strings.Frmt_StatusBar1, dInfo.VolumeLabel, dInfo.Name, dInfo.TotalFreeSpace / (1024 * 1024));
                     else
-                        GVv.Caption = String.Format(Strings.Frmt_StatusBar2, tVc);
+                        GVv.Caption = String.Format(Strings.Frmt_StatusBar2, explorerPath);
                 }
                 catch
                 {
-                    GVv.Caption = tVc;
+                    GVv.Caption = explorerPath;
                 }
 
                 wpl.Text = String.Empty;
@@ -404,8 +404,8 @@ namespace ProppFrexx
                 FileInfo fileInfo = (FileInfo)e.Node[KVN];
                 GVv.Caption = fileInfo.FullName.Replace(rootSep, " > ");
 
-                if (sVF)
-                    if (XVr == null || !XVr.IsReady || XVr.DriveType != DriveType.CDRom)
+                if (showFileInfo)
+                    if (dInfo == null || !dInfo.IsReady || dInfo.DriveType != DriveType.CDRom)
                         dhy.Start();
 
                 MediaEntry me = null;
@@ -492,48 +492,48 @@ namespace ProppFrexx
             }
             if (e.Column == QhV)
             {
-                UVh.Length = 0;
+                stringBuilder.Length = 0;
                 if (me.UseHookCuePoints)
-                    UVh.Append('H');
+                    stringBuilder.Append('H');
                 if (me.ShouldLoopEntry)
-                    UVh.Append('L');
+                    stringBuilder.Append('L');
                 if (me.ShouldStopAtEnd)
-                    UVh.Append('E');
+                    stringBuilder.Append('E');
                 if (me.ShouldRecalcACDP)
-                    UVh.Append('r');
+                    stringBuilder.Append('r');
                 if (me.ShouldSuppressACPD)
-                    UVh.Append('d');
+                    stringBuilder.Append('d');
                 if (me.ShouldSuppressFading)
-                    UVh.Append('f');
+                    stringBuilder.Append('f');
                 if (me.ShouldSuppressOverlay)
-                    UVh.Append('o');
+                    stringBuilder.Append('o');
                 if (me.ShouldSuppressGlobalLogging)
-                    UVh.Append('g');
+                    stringBuilder.Append('g');
                 if (me.ShouldSuppressPlaylistLogging)
-                    UVh.Append('p');
+                    stringBuilder.Append('p');
                 if (me.ShouldSuppressBacktiming)
-                    UVh.Append('b');
+                    stringBuilder.Append('b');
                 if (me.ShouldSkipDuringAutoPlay)
-                    UVh.Append('S');
+                    stringBuilder.Append('S');
                 if (me.ShouldClearAllCuePoints)
-                    UVh.Append('c');
+                    stringBuilder.Append('c');
                 if (me.ShouldClearAllEventEntries)
-                    UVh.Append('e');
+                    stringBuilder.Append('e');
                 if (me.ShouldClearAllVolumePoints)
-                    UVh.Append('v');
+                    stringBuilder.Append('v');
                 if (me.ShouldKeepStreamAlive)
-                    UVh.Append('k');
+                    stringBuilder.Append('k');
                 if (me.ShouldKeepStreamLoading)
-                    UVh.Append('l');
+                    stringBuilder.Append('l');
                 if (me.ShouldSuppressTrackInsertTransition)
-                    UVh.Append('i');
+                    stringBuilder.Append('i');
                 if (me.ShouldAutoPlayNext)
-                    UVh.Append('N');
+                    stringBuilder.Append('N');
                 if (me.ShouldStartAutoPlay)
-                    UVh.Append('A');
+                    stringBuilder.Append('A');
                 if (me.ShouldStopAutoPlay)
-                    UVh.Append('a');
-                e.Value = UVh.ToString();
+                    stringBuilder.Append('a');
+                e.Value = stringBuilder.ToString();
                 return;
             }
             if (e.Column == mhh)

@@ -19,8 +19,8 @@ namespace ProppFrexx
         {
             try
             {
-                string drive = System.IO.Path.GetPathRoot(QTv[0]).TrimEnd('\\', '/');
-                string dir = QTv[0].TrimEnd('\\', '/');
+                string drive = System.IO.Path.GetPathRoot(TopLevelBlockerList[0]).TrimEnd('\\', '/');
+                string dir = TopLevelBlockerList[0].TrimEnd('\\', '/');
                 
                 string filepath = PlayerHelper.LocationToFilePath(drive, dir, location);
                 
@@ -35,22 +35,22 @@ namespace ProppFrexx
                 {
                     try
                     {
-                        IEnumerable<string> files = Directory.EnumerateFiles(QTv[0], Path.GetFileName(location), SearchOption.AllDirectories);
+                        IEnumerable<string> files = Directory.EnumerateFiles(TopLevelBlockerList[0], Path.GetFileName(location), SearchOption.AllDirectories);
                         if (files != null && files.Count() > 0)
                         {
                             filepath = files.First();
                         }
-                        else if (QTv.Length > 1)
+                        else if (TopLevelBlockerList.Length > 1)
                         {
                             // Search all configured directories for the file
-                            for (int i = QTv.Length - 1; i >= 0; i--)
+                            for (int i = TopLevelBlockerList.Length - 1; i >= 0; i--)
                             {
                                 try
                                 {
-                                    if (!string.IsNullOrEmpty(QTv[i]) && QTv[i].Length > 1)
+                                    if (!string.IsNullOrEmpty(TopLevelBlockerList[i]) && TopLevelBlockerList[i].Length > 1)
                                     {
-                                        drive = System.IO.Path.GetPathRoot(QTv[i]).TrimEnd('\\', '/');
-                                        dir = QTv[i].TrimEnd('\\', '/');
+                                        drive = System.IO.Path.GetPathRoot(TopLevelBlockerList[i]).TrimEnd('\\', '/');
+                                        dir = TopLevelBlockerList[i].TrimEnd('\\', '/');
                                     }
                                     filepath = PlayerHelper.LocationToFilePath(drive, dir, location);
                                     
@@ -66,7 +66,7 @@ namespace ProppFrexx
                                     
                                     try
                                     {
-                                        files = Directory.EnumerateFiles(QTv[i], Path.GetFileName(location), SearchOption.AllDirectories);
+                                        files = Directory.EnumerateFiles(TopLevelBlockerList[i], Path.GetFileName(location), SearchOption.AllDirectories);
                                         if (files != null && files.Count() > 0)
                                         {
                                             filepath = files.First();
@@ -247,24 +247,24 @@ namespace ProppFrexx
 
             _lastSaveException = string.Empty;
 
-            if (TTP.ToLower().EndsWith(AO.ON.bbQ(27532))
-                || HTY.ToLower().Contains(AO.ON.bbQ(27544))
-                || HTY.ToLower().Contains(AO.ON.bbQ(27556)))
+            if (TargetIdent.ToLower().EndsWith(AO.ON.bbQ(27532))
+                || TargetDirName.ToLower().Contains(AO.ON.bbQ(27544))
+                || TargetDirName.ToLower().Contains(AO.ON.bbQ(27556)))
             {
-                pT9 = false;
+                _removeUnknownEntries = false;
                 _lastSaveException = AO.ON.bbQ(36362);
                 return false;
             }
 
-            if (!nT0)
+            if (!_isSaving)
             {
-                nT0 = true;
-                ThreadPool.QueueUserWorkItem(tTL);
+                _isSaving = true;
+                ThreadPool.QueueUserWorkItem(SaveLibraryThread);
                 return true;
             }
             else
             {
-                pT9 = false;
+                _removeUnknownEntries = false;
                 return true;
             }
         }

@@ -9,25 +9,15 @@ namespace ProppFrexx
     public sealed partial class MediaLibraryDB
     {
         // Members the other pieces call under other names. The library's file name is "DB:connection/table/root folders".
-        private List<MediaEntry> lTM { get { return tracks; } }
         private List<MediaEntry> _entries { get { return tracks; } }
-        private List<MediaEntry> eTZ { get { return _filteredTracks; } }
-        private string RTw { get { return _filterExpression; } set { _filterExpression = value; } }
-        private string HTY { get { return TargetDirName; } }
         private string _connectionString { get { return TargetDirName; } }
-        private string TTP { get { return TargetIdent; } }
         private string _tableName { get { return TargetIdent; } }
-        private string[] QTv { get { return TopLevelBlockerList; } }
         private string[] _rootDirectories { get { return TopLevelBlockerList; } }
-        private System.Random gTr { get { return _random; } }
         private string _lastError { get { return _lastSaveException; } set { _lastSaveException = value; } }
         private string WTb { set { _lastSaveException = value; } }
-        private WaitCallback tTL { get { return SaveLibraryThread; } }
         public bool IsSaving { get { return _isSaving; } }
         public string LastError { get { return _lastSaveException; } }
         public string DB_WriteTimeoutError { get { return _lastSaveException; } }
-        private bool nT0 { get { return _isSaving; } set { _isSaving = value; } }
-        private bool pT9 { get { return _removeUnknownEntries; } set { _removeUnknownEntries = value; } }
         private void aTJ(MediaEntry entry) { EnsureTagInfo(entry); }
         private void DeleteFiles(OdbcConnection con, OdbcDataAdapter adapter, DataTable table) { _CreateDeleteCommand(con, adapter, table); }
         private void RenameFiles(OdbcConnection con, OdbcDataAdapter adapter, DataTable table) { _CreateInsertCommand(con, adapter, table); }

@@ -152,10 +152,10 @@ namespace ProppFrexx
 		public override void Rescan(RescanHelper rescanHelper)
             {
 			// reset the current search...
-			lock (eTZ)
+			lock (_filteredTracks)
 				{
-				RTw = string.Empty;
-				eTZ.Clear();
+				_filterExpression = string.Empty;
+				_filteredTracks.Clear();
 				} 
 
 			// process busy ?
@@ -245,11 +245,11 @@ namespace ProppFrexx
 				{
 					try
 					{
-						for (int i = lTM.Count - 1; i >= 0; i--)
+						for (int i = tracks.Count - 1; i >= 0; i--)
 						{
 							try
 							{
-								MediaEntry me = lTM[i];
+								MediaEntry me = tracks[i];
 								numRead++;
 
 								if (me.IsAudioFile && me.IsEmptyTAGs && !me.IsURL)
@@ -341,14 +341,14 @@ namespace ProppFrexx
 				{
 				try
 					{
-					for (int i = lTM.Count - 1; i >= 0; i--)
+					for (int i = tracks.Count - 1; i >= 0; i--)
 						{
 						// canceled by the user ?
 						if (UTF)
 							break;
 						try
 							{
-							MediaEntry me = lTM[i];
+							MediaEntry me = tracks[i];
 							numRead++;
 
 							if ((!me.IsAudioFile && !me.IsEmbeddedPlaylist) || me.IsURL)
@@ -417,7 +417,7 @@ namespace ProppFrexx
 				{
 				try
 					{
-					pT9 = true;
+					_removeUnknownEntries = true;
 					if (xP.Ga.Config.TAGReadingInBackground && ProppFrexx_ONAIR.TagReader2.Count > 0)
 						ProppFrexx_ONAIR.TagReader2.SetSaveLibsOnEmpty();
 					else if (IsAutoSaveSupported)

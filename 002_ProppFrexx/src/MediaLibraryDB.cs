@@ -845,7 +845,7 @@ namespace ProppFrexx
                             {
                                 if (versuchRandom)
                                 {
-                                    loopCounter = gTr.Next(n);
+                                    loopCounter = _random.Next(n);
                                 }
                                 else
                                 {
@@ -903,7 +903,7 @@ namespace ProppFrexx
                     {
                         if (versuchRandom)
                         {
-                            loopCounter = gTr.Next(TrackCount);
+                            loopCounter = _random.Next(TrackCount);
                         }
                         else
                         {

@@ -8,18 +8,18 @@ namespace ProppFrexx
     {
         override public void ClearTracks()
         {
-            if (Lmj == null)
+            if (_tracks == null)
             {
                 return;
             }
-            lock (Lmj)
+            lock (_tracks)
             {
-                Lmj.Clear();
+                _tracks.Clear();
                 ResetTrackPointer();
-                lock (gmL)
+                lock (GetRandomRecentPlaytimes)
                 {
-                    Ime = String.Empty;
-                    gmL.Clear();
+                    GetRandomFilterString = String.Empty;
+                    GetRandomRecentPlaytimes.Clear();
                 }
             }
             _dtLastAccess = DateTime.Now;
@@ -32,10 +32,10 @@ namespace ProppFrexx
             _trackpointer = -1;
             _trackhits = 0;
             _dtLastAccess = DateTime.Now;
-            lock (gmL)
+            lock (GetRandomRecentPlaytimes)
             {
-                Ime = String.Empty;
-                gmL.Clear();
+                GetRandomFilterString = String.Empty;
+                GetRandomRecentPlaytimes.Clear();
             }
         }
 
@@ -43,7 +43,7 @@ namespace ProppFrexx
 
         override public void RecalculateLibraryDuration()
         {
-            if (Lmj == null || TrackCount == 0)
+            if (_tracks == null || TrackCount == 0)
             {
                 return;
             }
@@ -54,11 +54,11 @@ namespace ProppFrexx
             // recalculate
             try
             {
-                for (Int32 i = 0; i < Lmj.Count; i++)
+                for (Int32 i = 0; i < _tracks.Count; i++)
                 {
                     try
                     {
-                        MediaEntry me = Lmj[i];
+                        MediaEntry me = _tracks[i];
                         _sumduration += me.EffectiveDuration;
                         _effduration += me.EffectivePlaytime;
                     }
@@ -72,12 +72,12 @@ namespace ProppFrexx
 
         public override void FreeTAGs()
         {
-            if (Lmj == null) return;
+            if (_tracks == null) return;
             try
             {
-                for (Int32 n = 0; n < Lmj.Count; n++)
+                for (Int32 n = 0; n < _tracks.Count; n++)
                 {
-                    Lmj[n].TAGs = null;
+                    _tracks[n].TAGs = null;
                 }
             }
             catch { }
@@ -93,14 +93,14 @@ namespace ProppFrexx
             DateTime startTime;
             startTime = DateTime.Now;
             //
-            xmO = innerPlaylistName;
+            _innerPlaylistName = innerPlaylistName;
             Boolean bResult = false;
             Boolean bMerged = false;
             //
-            lock (gmL)
+            lock (GetRandomRecentPlaytimes)
             {
-                Ime = String.Empty;
-                gmL.Clear();
+                GetRandomFilterString = String.Empty;
+                GetRandomRecentPlaytimes.Clear();
             }
             if (Directory.Exists(Filename))
             {
@@ -311,7 +311,7 @@ namespace ProppFrexx
                                 {
                                     try
                                     {
-                                        xmN = xr.ReadElementContentAsInt();
+                                        _maxhistory = xr.ReadElementContentAsInt();
                                     }
                                     catch { }
                                     continue;

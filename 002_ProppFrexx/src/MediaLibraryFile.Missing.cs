@@ -9,11 +9,6 @@ namespace ProppFrexx
     public sealed partial class MediaLibraryFile
     {
         // Members the obfuscated pieces call under other names.
-        private List<MediaEntry> Lmj { get { return _tracks; } }
-        private List<MediaEntry> gmL { get { return GetRandomRecentPlaytimes; } }
-        private string Ime { get { return GetRandomFilterString; } set { GetRandomFilterString = value; } }
-        private string xmO { get { return _innerPlaylistName; } set { _innerPlaylistName = value; } }
-        private int xmN { get { return _maxhistory; } set { _maxhistory = value; } }
         private void KmW(XmlWriter writer, bool addPlaytime, MediaEntry entry, string mediaDirectory, bool writeTagLastRead) { WriteMediaEntry(writer, addPlaytime, entry, mediaDirectory, writeTagLastRead); }
         private bool UmK(FileInfo fi, bool utf8) { return saveas_M3U(fi, utf8); }
         private bool OmB(FileInfo fi, bool utf8) { return saveas_PLS(fi, utf8); }

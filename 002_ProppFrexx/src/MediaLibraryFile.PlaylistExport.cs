@@ -22,10 +22,10 @@ namespace ProppFrexx
                     int nr = 1;
                     try
                     {
-                        for (int nCount = 0; nCount < Lmj.Count; nCount++)
+                        for (int nCount = 0; nCount < _tracks.Count; nCount++)
                             try
                             {
-                                MediaEntry me = Lmj[nCount];
+                                MediaEntry me = _tracks[nCount];
                                 write_m3u(stream, me, path, nr);
                                 nr++;
                             }
@@ -101,10 +101,10 @@ namespace ProppFrexx
                     int nr = 1;
                     try
                     {
-                        for (int nCount = 0; nCount < Lmj.Count; nCount++)
+                        for (int nCount = 0; nCount < _tracks.Count; nCount++)
                             try
                             {
-                                MediaEntry me = Lmj[nCount];
+                                MediaEntry me = _tracks[nCount];
                                 write_pls(stream, me, path, nr);
                                 nr++;
                             }
@@ -207,10 +207,10 @@ namespace ProppFrexx
                     int nr = 1;
                     try
                     {
-                        for (int nCount = 0; nCount < Lmj.Count; nCount++)
+                        for (int nCount = 0; nCount < _tracks.Count; nCount++)
                             try
                             {
-                                MediaEntry me = Lmj[nCount];
+                                MediaEntry me = _tracks[nCount];
                                 write_asx(xml, me, path, nr, utf8);
                                 nr++;
                             }
@@ -305,10 +305,10 @@ namespace ProppFrexx
                     int nr = 1;
                     try
                     {
-                        for (int nCount = 0; nCount < Lmj.Count; nCount++)
+                        for (int nCount = 0; nCount < _tracks.Count; nCount++)
                             try
                             {
-                                MediaEntry me = Lmj[nCount];
+                                MediaEntry me = _tracks[nCount];
                                 write_wpl_me(xml, me, nr);
                                 nr++;
                             }
@@ -336,10 +336,10 @@ namespace ProppFrexx
                     nr = 1;
                     try
                     {
-                        for (int nCount = 0; nCount < Lmj.Count; nCount++)
+                        for (int nCount = 0; nCount < _tracks.Count; nCount++)
                             try
                             {
-                                MediaEntry me = Lmj[nCount];
+                                MediaEntry me = _tracks[nCount];
                                 write_wpl_seq(xml, me, nr);
                                 nr++;
                             }
@@ -513,10 +513,10 @@ namespace ProppFrexx
                         int nr = 1;
                         try
                         {
-                            for (int nCount = 0; nCount < Lmj.Count; nCount++)
+                            for (int nCount = 0; nCount < _tracks.Count; nCount++)
                                 try
                                 {
-                                    MediaEntry me = Lmj[nCount];
+                                    MediaEntry me = _tracks[nCount];
                                     write_extern(writer, format, me, path, nr);
                                     nr++;
                                 }
@@ -703,11 +703,11 @@ namespace ProppFrexx
             {
                 MediaEntry me;
                 bool checkCreationTime = (Path.GetExtension(OriginalFilename).ToLower() == AO.ON.bbQ(13332));
-                for (int i = 0; i < Lmj.Count; i++)
+                for (int i = 0; i < _tracks.Count; i++)
                 {
                     try
                     {
-                        me = Lmj[i];
+                        me = _tracks[i];
                         if (me != null)
                             if (me.IsAudioFile || me.IsEmbeddedType)
                             {
@@ -745,10 +745,10 @@ namespace ProppFrexx
         public override void Rescan(RescanHelper rescanHelper)
         {
             // interne Liste nullen
-            lock (gmL)
+            lock (GetRandomRecentPlaytimes)
             {
-                Ime = string.Empty;
-                gmL.Clear();
+                GetRandomFilterString = string.Empty;
+                GetRandomRecentPlaytimes.Clear();
             }
             // doppelten Aufruf abfangen
             if (_rescanRunning) return;

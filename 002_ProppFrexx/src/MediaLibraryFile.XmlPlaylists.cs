@@ -667,7 +667,7 @@ namespace ProppFrexx
 				return true;
 			}
 
-			if (Lmj == null)
+			if (_tracks == null)
 			{
 				return true;
 			}
@@ -871,18 +871,18 @@ namespace ProppFrexx
 					xw.WriteElementString(ON.bbQ(17000), this.Name);
 					xw.WriteElementString(ON.bbQ(38768), ON.bbQ(9364));
 					xw.WriteElementString(ON.bbQ(41254), System.Xml.XmlConvert.ToString(DateTime.Now, System.Xml.XmlDateTimeSerializationMode.RoundtripKind));
-					if (xmN >= 0)
+					if (_maxhistory >= 0)
 					{
-						xw.WriteElementString(ON.bbQ(38234), XmlConvert.ToString(xmN));
+						xw.WriteElementString(ON.bbQ(38234), XmlConvert.ToString(_maxhistory));
 					}
 					xw.WriteStartElement(ON.bbQ(38284));
 					try
 					{
-						for (Int32 i = 0; i < Lmj.Count; i++)
+						for (Int32 i = 0; i < _tracks.Count; i++)
 						{
 							try
 							{
-								MediaEntry iitem = Lmj[i];
+								MediaEntry iitem = _tracks[i];
 								KmW(xw, pfpFormat, iitem, dir, writeExtras);
 							}
 							catch (Exception ei)

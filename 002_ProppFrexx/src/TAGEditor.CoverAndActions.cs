@@ -427,7 +427,7 @@ namespace ProppFrexx
 
                         this.Cursor = Cursors.Default;
                         PlayerHelper.FreeStream(stream);
-                        this.Ws0 = true;
+                        this._MetadataChanged = true;
                     }
                     this.UpdateFileInfo();
                 }
@@ -449,7 +449,7 @@ namespace ProppFrexx
 
             this.qsc.ReplayGain = -1;
             this.qsc.ReplayGainPeak = -1;
-            this.Ws0 = true;
+            this._MetadataChanged = true;
             this.UpdateFileInfo();
         }
 

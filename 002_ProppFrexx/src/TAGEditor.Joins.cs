@@ -24,14 +24,7 @@ namespace ProppFrexx
 
         private MediaEntry _e { get { return qsc; } }
         private MediaEntry entryInfo { get { return qsc; } }
-        private int dsF { get { return activeStream; } }
-        private int msk { get { return mixStartStream; } set { mixStartStream = value; } }
-        private bool BsQ { get { return playingCustom; } set { playingCustom = value; } }
-        private bool WsR { get { return ddChanged; } set { ddChanged = value; } }
-        private bool Ws0 { get { return _MetadataChanged; } set { _MetadataChanged = value; } }
         private OutputMixer mixer { get { return OutputMix; } }
-        private OutputMixer qs3 { get { return OutputMix; } }
-        private IContainer psL { get { return components; } }
 
         // The cue editor's texts by key: the program's table holds them (the other piece reads them by number).
         private sealed class CueTexts

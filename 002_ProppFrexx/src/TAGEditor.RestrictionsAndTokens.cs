@@ -402,10 +402,10 @@ namespace ProppFrexx
 
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing && psL != null)
+			if (disposing && components != null)
 			{
 				u5t.AllowDrop = false;
-				psL.Dispose();
+				components.Dispose();
 			}
 			base.Dispose(disposing);
 		}

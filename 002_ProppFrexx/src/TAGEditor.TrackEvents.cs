@@ -18,9 +18,9 @@ namespace ProppFrexx
     {
         private void TagsMarker1_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
                     if (string.IsNullOrEmpty(erp.Text))
@@ -42,7 +42,7 @@ namespace ProppFrexx
                 {
                     d0Q.Text = (string.Empty);
                 }
-                WsR = true;
+                ddChanged = true;
             }
         }
 
@@ -68,9 +68,9 @@ namespace ProppFrexx
 
         private void tagsMarker_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
                     mrh.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
@@ -79,7 +79,7 @@ namespace ProppFrexx
                 {
                     mrh.Text = (string.Empty);
                 }
-                WsR = true;
+                ddChanged = true;
             }
         }
 
@@ -105,9 +105,9 @@ namespace ProppFrexx
 
         private void tagsMark_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
                     SrV.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
@@ -116,7 +116,7 @@ namespace ProppFrexx
                 {
                     SrV.Text = (string.Empty);
                 }
-                WsR = true;
+                ddChanged = true;
             }
         }
 
@@ -142,9 +142,9 @@ namespace ProppFrexx
 
         private void TagsMark(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
                     ArQ.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
@@ -153,7 +153,7 @@ namespace ProppFrexx
                 {
                     ArQ.Text = (string.Empty);
                 }
-                WsR = true;
+                ddChanged = true;
             }
         }
 
@@ -179,9 +179,9 @@ namespace ProppFrexx
 
         private void NewMt(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
                     Vrj.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
@@ -190,7 +190,7 @@ namespace ProppFrexx
                 {
                     Vrj.Text = (string.Empty);
                 }
-                WsR = true;
+                ddChanged = true;
             }
         }
 
@@ -216,9 +216,9 @@ namespace ProppFrexx
 
         private void StartCrossFadeAtThisPos(string time)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                BassMix.BASS_Mixer_ChannelPause(dsF);
+                BassMix.BASS_Mixer_ChannelPause(activeStream);
                 tcs.Text = Messages.GetString(191998);
                 if (qsc != null && qsc.IsEmbeddedType)
                 {
@@ -232,16 +232,16 @@ namespace ProppFrexx
                 else
                 {
                     double pos = ParseTimeString(time, 0);
-                    BassMix.BASS_Mixer_ChannelSetPosition(dsF, Bass.BASS_ChannelSeconds2Bytes(dsF, pos));
+                    BassMix.BASS_Mixer_ChannelSetPosition(activeStream, Bass.BASS_ChannelSeconds2Bytes(activeStream, pos));
                 }
             }
         }
 
         private void GoToTimeForCue(string time)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                BassMix.BASS_Mixer_ChannelPause(dsF);
+                BassMix.BASS_Mixer_ChannelPause(activeStream);
                 tcs.Text = Messages.GetString(191998);
                 double pos = ParseTimeString(time, 0);
                 double preRoll = 3;
@@ -251,34 +251,34 @@ namespace ProppFrexx
                     preRoll += pos;
                     pos = 0;
                 }
-                qs3.RemoveMixerSource(dsF);
-                Bass.BASS_ChannelSetPosition(dsF, Bass.BASS_ChannelSeconds2Bytes(dsF, pos));
+                OutputMix.RemoveMixerSource(activeStream);
+                Bass.BASS_ChannelSetPosition(activeStream, Bass.BASS_ChannelSeconds2Bytes(activeStream, pos));
                 BASSFlag flags = BASSFlag.BASS_DEFAULT;
                 if (xP.Ga.Config.AUDIO_Downmix)
                 {
                     flags |= BASSFlag.BASS_MIXER_DOWNMIX;
                 }
-                if (BassMix.BASS_Mixer_StreamAddChannelEx(qs3.MixerStream, dsF, flags, 0, Bass.BASS_ChannelSeconds2Bytes(qs3.MixerStream, preRoll)))
+                if (BassMix.BASS_Mixer_StreamAddChannelEx(OutputMix.MixerStream, activeStream, flags, 0, Bass.BASS_ChannelSeconds2Bytes(OutputMix.MixerStream, preRoll)))
                 {
-                    BsQ = true;
+                    playingCustom = true;
                 }
                 else
                 {
-                    qs3.AddMixerSource(dsF, true);
-                    BsQ = false;
+                    OutputMix.AddMixerSource(activeStream, true);
+                    playingCustom = false;
                 }
             }
         }
 
         private void GoToTime(string time)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                BassMix.BASS_Mixer_ChannelPause(dsF);
+                BassMix.BASS_Mixer_ChannelPause(activeStream);
                 tcs.Text = Messages.GetString(191998);
                 double pos = ParseTimeString(time, 0);
-                Bass.BASS_ChannelSetPosition(dsF, Bass.BASS_ChannelSeconds2Bytes(dsF, pos));
-                BassMix.BASS_Mixer_ChannelPlay(dsF);
+                Bass.BASS_ChannelSetPosition(activeStream, Bass.BASS_ChannelSeconds2Bytes(activeStream, pos));
+                BassMix.BASS_Mixer_ChannelPlay(activeStream);
                 tcs.Text = Messages.GetString(192032);
             }
         }
@@ -297,15 +297,15 @@ namespace ProppFrexx
 
         private void Play_Click(object sender, EventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                BassMix.BASS_Mixer_ChannelPause(dsF);
+                BassMix.BASS_Mixer_ChannelPause(activeStream);
                 tcs.Text = Messages.GetString(191998);
-                if (msk != 0)
+                if (mixStartStream != 0)
                 {
-                    BassMix.BASS_Mixer_ChannelRemove(msk);
-                    Bass.BASS_StreamFree(msk);
-                    msk = 0;
+                    BassMix.BASS_Mixer_ChannelRemove(mixStartStream);
+                    Bass.BASS_StreamFree(mixStartStream);
+                    mixStartStream = 0;
                 }
                 else
                 {
@@ -319,15 +319,15 @@ namespace ProppFrexx
 
                         List<MediaEntry> entryList = new List<MediaEntry>();
                         entryList.Add(qsc);
-                        msk = PlayerHelper.CreateEmbeddedPlaylistStream(entryList, qs3.yau.OutputFrequency, true, !qsc.ShouldSuppressFading, false, qsc.ShouldRecalcACDP, ref qar, ref qai, ref lql);
-                        if (msk != 0)
+                        mixStartStream = PlayerHelper.CreateEmbeddedPlaylistStream(entryList, OutputMix.yau.OutputFrequency, true, !qsc.ShouldSuppressFading, false, qsc.ShouldRecalcACDP, ref qar, ref qai, ref lql);
+                        if (mixStartStream != 0)
                         {
                             BASSFlag fla = BASSFlag.BASS_STREAM_AUTOFREE;
                             if (xP.Ga.Config.AUDIO_Downmix)
                             {
                                 fla |= BASSFlag.BASS_MIXER_DOWNMIX;
                             }
-                            BassMix.BASS_Mixer_StreamAddChannelEx(qs3.MixerStream, msk, fla, 0, 0);
+                            BassMix.BASS_Mixer_StreamAddChannelEx(OutputMix.MixerStream, mixStartStream, fla, 0, 0);
                         }
                     }
                     else
@@ -340,12 +340,12 @@ namespace ProppFrexx
 
         private void TAGEditor_CloseUp(object sender, CancelEventArgs e)
         {
-            if (dsF == 0 || (!qsc.IsAudioFile && !qsc.IsEmbeddedType) || qsc.IsURL || !Y0L.Checked)
+            if (activeStream == 0 || (!qsc.IsAudioFile && !qsc.IsEmbeddedType) || qsc.IsURL || !Y0L.Checked)
             {
                 e.Cancel = true;
                 return;
             }
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
                 yrw.Enabled = true;
                 Qr1.Enabled = true;
@@ -365,9 +365,9 @@ namespace ProppFrexx
 
         private void whileplbtnPFL_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t >= 0)
                 {
                     InsertSound(t);
@@ -377,9 +377,9 @@ namespace ProppFrexx
 
         private void whileplbtnInsert_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t >= 0)
                 {
                     InsertPlaylist(t);
@@ -389,9 +389,9 @@ namespace ProppFrexx
 
         private void whileplltnAdjust_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t >= 0)
                 {
                     AdjustTempo(t);
@@ -401,9 +401,9 @@ namespace ProppFrexx
 
         private void whileplbtnFx_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t >= 0)
                 {
                     FxChangeSound(t);
@@ -413,9 +413,9 @@ namespace ProppFrexx
 
         private void whileplbtnExecuteCommand_ItemClick(object sender, ItemClickEventArgs e)
         {
-            if (dsF != 0 && !BsQ)
+            if (activeStream != 0 && !playingCustom)
             {
-                double t = Bass.BASS_ChannelBytes2Seconds(dsF, BassMix.BASS_Mixer_ChannelGetPosition(dsF));
+                double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t >= 0)
                 {
                     ExecuteCommand(t);

@@ -387,7 +387,7 @@ namespace ProppFrexx
 				E5E.Enabled = true;
 			}
 			IcV.Checked = true;
-			if (!infoOnly) Ws0 = false;
+			if (!infoOnly) _MetadataChanged = false;
 			ResumeLayout(true);
 			if (d5z.SelectedTabPage == arT && infoOnly == false) piY();
 		} // void AUY(MediaEntry, bool)
@@ -397,7 +397,7 @@ namespace ProppFrexx
 			if (qsc == null) return;
 			TUv(qsc, true);
 			IcV.Checked = true;
-			Ws0 = false;
+			_MetadataChanged = false;
 		} // void TUP()
 	} // TAGEditor
 
