@@ -34,13 +34,13 @@ namespace ProppFrexx
                 {
                     try
                     {
-                        this.u5t.Image = TagPicture.LoadImageFromFile(dialog.FileName);
+                        this.pic_Cover.Image = TagPicture.LoadImageFromFile(dialog.FileName);
                     }
                     catch
                     {
                     }
 
-                    if (this.u5t.Image != null && this.IcV.Checked)
+                    if (this.pic_Cover.Image != null && this.IcV.Checked)
                     {
                         if (!xP.Ga.Config.CoverSaveAsTAG)
                         {
@@ -57,7 +57,7 @@ namespace ProppFrexx
 
         private void OnRemoveCoverItemClick(object sender, ItemClickEventArgs e)
         {
-            this.u5t.Image = null;
+            this.pic_Cover.Image = null;
             if (this.Icp.Checked && this.qsc != null && this.qsc.TAGs != null)
             {
                 if (DialogResult.Yes == XtraMessageBox.Show(this,
@@ -85,7 +85,7 @@ namespace ProppFrexx
             if (this.IcV.Checked || this.Icp.Checked) return;
             try
             {
-                if (this.u5t.Image == null)
+                if (this.pic_Cover.Image == null)
                 {
                     string target = MY.Variable01.vY9llg(6838);
                     if (this.P5i.Checked)
@@ -111,7 +111,7 @@ namespace ProppFrexx
                         else if (this.D5U.Checked)
                         {
                             cover = Path.Combine(
-                                Path.GetDirectoryName(entry.Filename), xP.Ga.SanitizeFileName(this.EsM.Text, false, MY.Variable01.vY9llg(6844)));
+                                Path.GetDirectoryName(entry.Filename), xP.Ga.SanitizeFileName(this.cboAlbum.Text, false, MY.Variable01.vY9llg(6844)));
                         }
 
                         if (File.Exists(cover))
@@ -138,10 +138,10 @@ namespace ProppFrexx
                     {
                         cover = Path.ChangeExtension(entry.Filename, MY.Variable01.vY9llg(6843));
                     }
-                    else if (this.D5U.Checked && !string.IsNullOrEmpty(this.EsM.Text))
+                    else if (this.D5U.Checked && !string.IsNullOrEmpty(this.cboAlbum.Text))
                     {
                         cover = Path.Combine(
-                            Path.GetDirectoryName(entry.Filename), xP.Ga.SanitizeFileName(this.EsM.Text, false, MY.Variable01.vY9llg(6844)));
+                            Path.GetDirectoryName(entry.Filename), xP.Ga.SanitizeFileName(this.cboAlbum.Text, false, MY.Variable01.vY9llg(6844)));
                     }
 
                     string description = MY.Variable01.vY9llg(6845);
@@ -160,12 +160,12 @@ namespace ProppFrexx
                         string.Format(MY.Variable01.vY9llg(6848), description, Path.GetFileName(cover)),
                         MY.Variable01.vY9llg(6849), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1))
                     {
-                        TagPicture.SaveImageToFile(this.u5t.Image, cover, ImageFormat.Jpeg);
+                        TagPicture.SaveImageToFile(this.pic_Cover.Image, cover, ImageFormat.Jpeg);
                         if (!this.P5i.Checked)
                         {
                             cover = Path.Combine(
                                 Path.GetDirectoryName(entry.Filename), MY.Variable01.vY9llg(471));
-                            TagPicture.SaveImageToFile(this.u5t.Image, cover, ImageFormat.Jpeg);
+                            TagPicture.SaveImageToFile(this.pic_Cover.Image, cover, ImageFormat.Jpeg);
                         }
                     }
                 }
@@ -192,13 +192,13 @@ namespace ProppFrexx
                 {
                     try
                     {
-                        this.u5t.Image = TagPicture.LoadImageFromFile(files[0]);
+                        this.pic_Cover.Image = TagPicture.LoadImageFromFile(files[0]);
                     }
                     catch
                     {
                     }
 
-                    if (this.u5t.Image != null && this.IcV.Checked)
+                    if (this.pic_Cover.Image != null && this.IcV.Checked)
                     {
                         if (!xP.Ga.Config.CoverSaveAsTAG)
                         {
@@ -215,14 +215,14 @@ namespace ProppFrexx
 
         private void OnCoverDoubleClick(object sender, EventArgs e)
         {
-            if (this.u5t.Image != null)
+            if (this.pic_Cover.Image != null)
             {
-                Point location = this.d5z.PointToScreen(this.u5t.Location);
+                Point location = this.xtraTabControl1.PointToScreen(this.pic_Cover.Location);
                 location.Offset(
-                    this.u5t.Width - (this.u5t.Image.Width > 450 ? 450 : this.u5t.Image.Width) + 3,
+                    this.pic_Cover.Width - (this.pic_Cover.Image.Width > 450 ? 450 : this.pic_Cover.Image.Width) + 3,
                     3);
 
-                using (ImageView viewer = new ImageView(location, this.u5t.Image)) viewer.ShowDialog(this);
+                using (ImageView viewer = new ImageView(location, this.pic_Cover.Image)) viewer.ShowDialog(this);
             }
         }
 
@@ -233,7 +233,7 @@ namespace ProppFrexx
                 e.Cancel = true;
             }
 
-            this.r33.Enabled = this.u5t.Image != null;
+            this.r33.Enabled = this.pic_Cover.Image != null;
 
             if (Clipboard.ContainsImage() || Clipboard.ContainsText())
             {
@@ -484,13 +484,13 @@ namespace ProppFrexx
 
             if (this.qsc.ReplayGain <= 0)
             {
-                this.Sr6.Value = 0.0m;
-                this.Sr6.Properties.ReadOnly = true;
+                this.spinReplayGain.Value = 0.0m;
+                this.spinReplayGain.Properties.ReadOnly = true;
             }
             else
             {
-                this.Sr6.Value = (decimal)Utils.LevelToDB(this.qsc.ReplayGain, 1d);
-                this.Sr6.Properties.ReadOnly = false;
+                this.spinReplayGain.Value = (decimal)Utils.LevelToDB(this.qsc.ReplayGain, 1d);
+                this.spinReplayGain.Properties.ReadOnly = false;
             }
 
             if (this.qsc.ReplayGainPeak <= 0)
@@ -612,8 +612,8 @@ namespace ProppFrexx
             this.R5Q.Enabled = this.T5O.Enabled;
             this.w5q.Enabled = this.T5O.Enabled;
 
-            this.T5k.Enabled = this.HrB.Enabled;
-            this.C5e.Enabled = this.HrB.Enabled && this.qsc.TAGs != null && this.qsc.TAGs.replaygain_track_gain >= -60;
+            this.T5k.Enabled = this.spinGainTAG.Enabled;
+            this.C5e.Enabled = this.spinGainTAG.Enabled && this.qsc.TAGs != null && this.qsc.TAGs.replaygain_track_gain >= -60;
 
             this.Q0O.Enabled = this.i0X.Enabled;
             this.P0N.Enabled = true;
@@ -720,7 +720,7 @@ namespace ProppFrexx
 
         private void DetectCuePoints()
         {
-            if (this.qsc == null || !this.qsc.IsAudioFile || this.qsc.IsURL || !this.Y0L.Checked)
+            if (this.qsc == null || !this.qsc.IsAudioFile || this.qsc.IsURL || !this.cbLegacy.Checked)
                 return;
             this.Cursor = Cursors.WaitCursor;
             PlayerHelper.AutomaticCuePointDetection(this.qsc, null, 0, true, false);
@@ -732,7 +732,7 @@ namespace ProppFrexx
         {
             if (this.qsc == null)
                 return;
-            if (this.Y0L.Checked)
+            if (this.cbLegacy.Checked)
             {
                 this.qsc.CueIn = -1;
                 this.qsc.FullLevel = -1;
@@ -762,7 +762,7 @@ namespace ProppFrexx
             if (bpm >= 0)
             {
                 this.qsc.BPM = bpm;
-                this.f5x.Text = this.qsc.BPM.ToString(MY.Variable01.vY9llg(6880));
+                this.txtMetadataBPM.Text = this.qsc.BPM.ToString(MY.Variable01.vY9llg(6880));
             }
             this.Cursor = Cursors.Default;
         }

@@ -13,27 +13,27 @@ using DevExpress.XtraTreeList.Columns;
 
 namespace ProppFrexx
 {
-    // The tag editor's controls. The pieces name one control in up to three ways (plain, obfuscated, another
-    // version's name): each control is made once and every name of it is given the same instance.
+    // The tag editor's controls. The pieces name some controls in two ways (plain and another version's name): each
+    // control is made once and both names are given the same instance.
     public partial class TAGEditor
     {
-        private TextEdit U5W, txtFilename, qsw, txtTitle, ysZ, txtArtistTag, DsX, txtAlbumArtist, fsb, txtTrackNr, Vcq, txtDiscNr, f5x, txtMetadataBPM, DcL, txtISRC,
-            f5T, txtComposer, sc4, txtConductor, N0w, txtLyricist, A0M, txtRemixer, u0v, txtProducer, h57, txtPublisher, a5C, txtCopyrightMessage, t5o, txtEncodedBy,
-            f3p, txtTrackStart, T3R, txtTrackEnd,
+        private TextEdit txtFilename, txtTitle, txtArtistTag, txtAlbumArtist, txtTrackNr, txtDiscNr, txtMetadataBPM, txtISRC,
+            txtComposer, txtConductor, txtLyricist, txtRemixer, txtProducer, txtPublisher, txtCopyrightMessage, txtEncodedBy,
+            txtTrackStart, txtTrackEnd,
             txtTitleID3, txtArtistID3, txtAlbumID3, txtGenreID3, txtISRCID3, txtCue, txtIntroTag, txtMixPoint, txtQuiet, txtVoice, txtCueStartFrame, txtMixOutFrame,
             txtIntroFrame, txtMixPointFrame, txtQuietFrame, txtVoiceFrame, txtNextFrame, txtFadeOutFrame, txtFullLevelFrame, txtCustom1Frame, txtCustom2Frame,
-            txtCueIn, err, txtLevel, srR, txtRamp1, erp, txtRamp2, d0Q, txtOutro, mrh, txtFadeOut, SrV, txtNext, ArQ, txtCueOut, Vrj,
+            txtCueIn, txtLevel, txtRamp1, txtRamp2, txtOutro, txtFadeOut, txtNext, txtCueOut,
             q5r, K5c, J50, q5R, Tcz, L0T, B0I, w0d, D0D, S0u, p0x, u0W, B0t, M0S, k08, M0y, X0l, P06, r0U, z00, Y0J;
-        private MemoEdit Rse, txtComment, o5j, txtIntro, p5a, i05;
-        private ComboBoxEdit EsM, cboAlbum, Psz, cboYear, ecN, ddRating, cbMixIn;
-        private TokenEdit I55, txtGenre, gcE, txtGrouping, Bce, txtMood, k38, txtStyle, F3S, txtEnergy, t3O, txtGender, T3L, txtCountry, u3f;
-        private ImageComboBoxEdit Lr2, cboType;
-        private CheckedComboBoxEdit Q0n, cboAudioTrackOptions, o3o, b3W;
-        private TimeEdit PrK, dEditDuration, arl, oc9, F53, I5p, o3d, h37, tEditLength;
+        private MemoEdit txtComment, txtIntro, p5a, i05;
+        private ComboBoxEdit cboAlbum, cboYear, ddRating, cbMixIn;
+        private TokenEdit txtGenre, txtGrouping, txtMood, txtStyle, txtEnergy, txtGender, txtCountry, u3f;
+        private ImageComboBoxEdit cboType;
+        private CheckedComboBoxEdit cboAudioTrackOptions;
+        private TimeEdit dEditDuration, arl, oc9, F53, I5p, o3d, h37, tEditLength;
         private DateEdit n5F, a3x, R3G, dEditReleased;
-        private SpinEdit HrB, spinGainTAG, Lrt, spinTrackTempo, Sr6, spinReplayGain, yri, e3n, txtTrackTempoStart, g3F, txtTrackTempoEnd, R54, l3J, spinBPM, nudCIO, p3a;
-        private CheckEdit J3H, chkOverwriteNative, chkLogicalCuts, cbLegacy, Y0L, cbLHk, K0k;
-        private PictureEdit u5t, pboxCover;
+        private SpinEdit spinGainTAG, spinTrackTempo, spinReplayGain, yri, txtTrackTempoStart, txtTrackTempoEnd, R54, l3J, spinBPM, nudCIO;
+        private CheckEdit J3H, chkOverwriteNative, chkLogicalCuts, cbLegacy, cbLHk;
+        private PictureEdit pboxCover;
         private LabelControl Ps1, L5u, lblPosition, lblHookInfo;
         private DropDownButton E5E;
         private TrackBarControl pbPosition;
@@ -41,14 +41,13 @@ namespace ProppFrexx
             btnC2L, btnForwardCue, btnPushCueIn, btnPlayCue, btnL2F, btnForwardLevel, btnPushLevel, btnPlayFull, btnF2O, btnForwardRamp, btnPushRamp, btnPlayRamp,
             btnSetRamp2, btnForwardRamp2, btnPushRamp2, btnPlayRamp2, btnO2C, btnForwardOutro, btnPushOutro, btnPlayOutro, btnSetFadeOut, btnForwardFadeOut, btnPushFadeOut, btnPlayFO,
             btnSetNext, btnForwardNext, btnPushNext, btnPlayNext, btnSetCueOut, btnForwardCueOut, btnPushCueOut, btnPlayCueOut;
-        private TreeList ArE, vgOutputInfo, i52;
+        private TreeList ArE, vgOutputInfo;
         private TreeListColumn qrO, krN, Hrq;
         private RepositoryItemButtonEdit Arv, YrM;
         private RepositoryItemSpinEdit yrP;
         private RepositoryItemComboBox nrY;
         private RepositoryItemMemoExEdit fc1;
-        private XtraTabControl d5z;
-        private XtraTabPage tabTAGs, tabTAGsNative, YrI, arT, NcR, Ucb, y3A;
+        private XtraTabPage tabTAGs, tabTAGsNative;
         private DataNavigator navigatorTracks;
         private PopupMenu yrZ;
         private BarButtonItem D5Y, I5P, T5v, G5M, q5Z, W5w, H51, t59, e5b, acX, m0c, R5Q, w5q, T5k, C5e, Q0O, P0N, G5X, W5N, Ncv, rcM, McZ, r33, J56, yrw, Qr1, Yr9, qrb, lcw;
@@ -140,56 +139,56 @@ namespace ProppFrexx
             yrZ = Menu(yrw, Qr1, Yr9, qrb, lcw, Item("Remove Event", whileplbtnPFL_Click), Item("Clear Events", whileplbtnPause_Click), Item("Track Event Commands...", whileplbtnPause1_Click));
             yrZ.BeforePopup += TAGEditor_CloseUp;
 
-            xtraTabControl1 = d5z = new XtraTabControl { Dock = DockStyle.Fill };
+            xtraTabControl1 = new XtraTabControl { Dock = DockStyle.Fill };
             tp_TAGEditor = tabTAGs = new XtraTabPage { Text = "TAGs" };
-            tp_Nowplaying = NcR = new XtraTabPage { Text = "Metadata" };
-            tp_TAGStructure = tabTAGsNative = YrI = new XtraTabPage { Text = "Native TAGs" };
-            tp_TAG_TBA = arT = new XtraTabPage { Text = "Cue Points" };
-            tp_RIFF = Ucb = new XtraTabPage { Text = "RIFF BEXT/CART" };
-            tp_TAGComments = y3A = new XtraTabPage { Text = "TAG List" };
+            tp_Nowplaying = new XtraTabPage { Text = "Metadata" };
+            tp_TAGStructure = tabTAGsNative = new XtraTabPage { Text = "Native TAGs" };
+            tp_TAG_TBA = new XtraTabPage { Text = "Cue Points" };
+            tp_RIFF = new XtraTabPage { Text = "RIFF BEXT/CART" };
+            tp_TAGComments = new XtraTabPage { Text = "TAG List" };
             tp_TAGInspector = new XtraTabPage { Text = "Restrictions" };
-            xtraTabControl1.TabPages.AddRange(new TabPage[] { tabTAGs, NcR, YrI, arT, Ucb, y3A, tp_TAGInspector });
+            xtraTabControl1.TabPages.AddRange(new TabPage[] { tabTAGs, tp_Nowplaying, tp_TAGStructure, tp_TAG_TBA, tp_RIFF, tp_TAGComments, tp_TAGInspector });
 
             // TAGs page
-            U5W = txtFilename = new TextEdit();
-            qsw = txtTitle = new TextEdit();
-            ysZ = txtArtistTag = new TextEdit();
-            EsM = cboAlbum = new ComboBoxEdit();
-            DsX = txtAlbumArtist = new TextEdit();
-            Psz = cboYear = new ComboBoxEdit();
-            I55 = txtGenre = new TokenEdit();
-            gcE = txtGrouping = new TokenEdit();
-            Bce = txtMood = new TokenEdit();
-            k38 = txtStyle = new TokenEdit();
-            F3S = txtEnergy = new TokenEdit();
-            t3O = txtGender = new TokenEdit();
-            T3L = txtCountry = new TokenEdit();
-            ecN = ddRating = new ComboBoxEdit();
-            ecN.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
-            ecN.Properties.Items.AddRange(new object[] { "-", "*", "**", "***", "****", "*****" });
-            fsb = txtTrackNr = new TextEdit();
-            Vcq = txtDiscNr = new TextEdit();
-            f5x = txtMetadataBPM = new TextEdit();
-            DcL = txtISRC = new TextEdit();
-            f5T = txtComposer = new TextEdit();
-            sc4 = txtConductor = new TextEdit();
-            N0w = txtLyricist = new TextEdit();
-            A0M = txtRemixer = new TextEdit();
-            u0v = txtProducer = new TextEdit();
-            h57 = txtPublisher = new TextEdit();
-            a5C = txtCopyrightMessage = new TextEdit();
-            t5o = txtEncodedBy = new TextEdit();
-            Rse = txtComment = new MemoEdit { Height = 60 };
-            Cells(Grid(tabTAGs, "LELE"), "File", U5W, "Title", qsw, "Artist", ysZ, "Album", EsM, "Album Artist", DsX, "Year", Psz, "Genre", I55, "Grouping", gcE,
-                "Mood", Bce, "Style", k38, "Energy", F3S, "Gender", t3O, "Country", T3L, "Rating", ecN, "Track", fsb, "Disc", Vcq, "BPM", f5x, "ISRC", DcL,
-                "Composer", f5T, "Conductor", sc4, "Lyricist", N0w, "Remixer", A0M, "Producer", u0v, "Publisher", h57, "Copyright", a5C, "Encoded By", t5o, "Comment", Rse);
-            foreach (TokenEdit token in new[] { I55, gcE, Bce, k38, F3S, t3O, T3L }) token.Properties.ValidateToken += TokenEdit_ValidateToken;
-            pic_Cover = u5t = pboxCover = new PictureEdit { Size = new Size(220, 220), AllowDrop = true, BorderStyle = BorderStyle.FixedSingle };
-            u5t.Properties.SizeMode = PictureSizeMode.Stretch;
-            u5t.DragEnter += OnCoverDragEnter;
-            u5t.DragDrop += OnCoverDragDrop;
-            u5t.DoubleClick += OnCoverDoubleClick;
-            barManager1.SetPopupContextMenu(u5t, cover);
+            txtFilename = new TextEdit();
+            txtTitle = new TextEdit();
+            txtArtistTag = new TextEdit();
+            cboAlbum = new ComboBoxEdit();
+            txtAlbumArtist = new TextEdit();
+            cboYear = new ComboBoxEdit();
+            txtGenre = new TokenEdit();
+            txtGrouping = new TokenEdit();
+            txtMood = new TokenEdit();
+            txtStyle = new TokenEdit();
+            txtEnergy = new TokenEdit();
+            txtGender = new TokenEdit();
+            txtCountry = new TokenEdit();
+            ddRating = new ComboBoxEdit();
+            ddRating.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
+            ddRating.Properties.Items.AddRange(new object[] { "-", "*", "**", "***", "****", "*****" });
+            txtTrackNr = new TextEdit();
+            txtDiscNr = new TextEdit();
+            txtMetadataBPM = new TextEdit();
+            txtISRC = new TextEdit();
+            txtComposer = new TextEdit();
+            txtConductor = new TextEdit();
+            txtLyricist = new TextEdit();
+            txtRemixer = new TextEdit();
+            txtProducer = new TextEdit();
+            txtPublisher = new TextEdit();
+            txtCopyrightMessage = new TextEdit();
+            txtEncodedBy = new TextEdit();
+            txtComment = new MemoEdit { Height = 60 };
+            Cells(Grid(tabTAGs, "LELE"), "File", txtFilename, "Title", txtTitle, "Artist", txtArtistTag, "Album", cboAlbum, "Album Artist", txtAlbumArtist, "Year", cboYear, "Genre", txtGenre, "Grouping", txtGrouping,
+                "Mood", txtMood, "Style", txtStyle, "Energy", txtEnergy, "Gender", txtGender, "Country", txtCountry, "Rating", ddRating, "Track", txtTrackNr, "Disc", txtDiscNr, "BPM", txtMetadataBPM, "ISRC", txtISRC,
+                "Composer", txtComposer, "Conductor", txtConductor, "Lyricist", txtLyricist, "Remixer", txtRemixer, "Producer", txtProducer, "Publisher", txtPublisher, "Copyright", txtCopyrightMessage, "Encoded By", txtEncodedBy, "Comment", txtComment);
+            foreach (TokenEdit token in new[] { txtGenre, txtGrouping, txtMood, txtStyle, txtEnergy, txtGender, txtCountry }) token.Properties.ValidateToken += TokenEdit_ValidateToken;
+            pic_Cover = pboxCover = new PictureEdit { Size = new Size(220, 220), AllowDrop = true, BorderStyle = BorderStyle.FixedSingle };
+            pic_Cover.Properties.SizeMode = PictureSizeMode.Stretch;
+            pic_Cover.DragEnter += OnCoverDragEnter;
+            pic_Cover.DragDrop += OnCoverDragDrop;
+            pic_Cover.DoubleClick += OnCoverDoubleClick;
+            barManager1.SetPopupContextMenu(pic_Cover, cover);
             E5E = new DropDownButton { Text = "Cover", AutoSize = true, DropDownControl = cover };
             Ps1 = new LabelControl();
             L5u = new LabelControl { MaximumSize = new Size(225, 0) };
@@ -210,35 +209,35 @@ namespace ProppFrexx
             J30 = new SimpleButton();
             Jr5 = new SimpleButton();
             FlowLayoutPanel side = new FlowLayoutPanel { Dock = DockStyle.Right, Width = 240, FlowDirection = FlowDirection.TopDown, WrapContents = false, AutoScroll = true };
-            side.Controls.AddRange(new Control[] { u5t, E5E, Ps1, L5u, T5O, z01, i0X, X0q, XcY });
+            side.Controls.AddRange(new Control[] { pic_Cover, E5E, Ps1, L5u, T5O, z01, i0X, X0q, XcY });
             tabTAGs.Controls.Add(side);
 
             // Metadata page
-            Lr2 = cboType = new ImageComboBoxEdit();
+            cboType = new ImageComboBoxEdit();
             foreach (string name in Enum.GetNames(typeof(MediaEntryType)))
             {
                 int value = (int)Enum.Parse(typeof(MediaEntryType), name);
-                if (!Lr2.Properties.Items.Any(i => (int)i.Value == value)) Lr2.Properties.Items.Add(new ImageComboBoxItem(name, (object)value));
+                if (!cboType.Properties.Items.Any(i => (int)i.Value == value)) cboType.Properties.Items.Add(new ImageComboBoxItem(name, (object)value));
             }
-            cb_MarkF_Values = Q0n = cboAudioTrackOptions = new CheckedComboBoxEdit();
-            PrK = dEditDuration = new TimeEdit();
+            cb_MarkF_Values = cboAudioTrackOptions = new CheckedComboBoxEdit();
+            dEditDuration = new TimeEdit();
             arl = new TimeEdit();
             oc9 = new TimeEdit();
-            HrB = spinGainTAG = new SpinEdit();
-            Lrt = spinTrackTempo = new SpinEdit();
-            Sr6 = spinReplayGain = new SpinEdit();
+            spinGainTAG = new SpinEdit();
+            spinTrackTempo = new SpinEdit();
+            spinReplayGain = new SpinEdit();
             yri = new SpinEdit();
-            foreach (SpinEdit spin in new[] { HrB, Lrt, Sr6, yri }) spin.Properties.IsFloatValue = true;
-            f3p = txtTrackStart = new TextEdit();
-            T3R = txtTrackEnd = new TextEdit();
-            e3n = txtTrackTempoStart = new SpinEdit();
-            g3F = txtTrackTempoEnd = new SpinEdit();
-            e3n.Properties.MaxValue = g3F.Properties.MaxValue = 255;
-            o5j = txtIntro = new MemoEdit { Height = 80 };
-            Cells(Grid(NcR, "LELE"), "Type", Lr2, "Options", Q0n, "Duration", PrK, "Effective Duration", arl, "Gain (dB)", HrB, "Effective Playtime", oc9,
-                "Tempo (%)", Lrt, "ReplayGain (dB)", Sr6, "Start Indicator", f3p, "ReplayGain Peak (dB)", yri, "End Indicator", T3R, "Tempo Start", e3n,
-                "Moderator Text", o5j, "Tempo End", g3F);
-            foreach (BaseEdit edit in new BaseEdit[] { Lr2, Q0n, PrK, HrB, Lrt, Sr6, f3p, T3R, e3n, g3F }) edit.EditValueChanged += TxtMetadataChanged;
+            foreach (SpinEdit spin in new[] { spinGainTAG, spinTrackTempo, spinReplayGain, yri }) spin.Properties.IsFloatValue = true;
+            txtTrackStart = new TextEdit();
+            txtTrackEnd = new TextEdit();
+            txtTrackTempoStart = new SpinEdit();
+            txtTrackTempoEnd = new SpinEdit();
+            txtTrackTempoStart.Properties.MaxValue = txtTrackTempoEnd.Properties.MaxValue = 255;
+            txtIntro = new MemoEdit { Height = 80 };
+            Cells(Grid(tp_Nowplaying, "LELE"), "Type", cboType, "Options", cb_MarkF_Values, "Duration", dEditDuration, "Effective Duration", arl, "Gain (dB)", spinGainTAG, "Effective Playtime", oc9,
+                "Tempo (%)", spinTrackTempo, "ReplayGain (dB)", spinReplayGain, "Start Indicator", txtTrackStart, "ReplayGain Peak (dB)", yri, "End Indicator", txtTrackEnd, "Tempo Start", txtTrackTempoStart,
+                "Moderator Text", txtIntro, "Tempo End", txtTrackTempoEnd);
+            foreach (BaseEdit edit in new BaseEdit[] { cboType, cb_MarkF_Values, dEditDuration, spinGainTAG, spinTrackTempo, spinReplayGain, txtTrackStart, txtTrackEnd, txtTrackTempoStart, txtTrackTempoEnd }) edit.EditValueChanged += TxtMetadataChanged;
 
             // Native TAGs page (ID3v2 frames, logical cut points)
             txtTitleID3 = new TextEdit();
@@ -268,7 +267,7 @@ namespace ProppFrexx
             txtFullLevelFrame = new TextEdit();
             txtCustom1Frame = new TextEdit();
             txtCustom2Frame = new TextEdit();
-            Cells(Grid(YrI, "LELE"), "Title (TIT2)", txtTitleID3, "Artist (TPE1)", txtArtistID3, "Album (TALB)", txtAlbumID3, "Genre (TCON)", txtGenreID3,
+            Cells(Grid(tp_TAGStructure, "LELE"), "Title (TIT2)", txtTitleID3, "Artist (TPE1)", txtArtistID3, "Album (TALB)", txtAlbumID3, "Genre (TCON)", txtGenreID3,
                 "Released (TDEN)", dEditReleased, "Length (TLEN)", tEditLength, "BPM (TBPM)", spinBPM, "ISRC (TSRC)", txtISRCID3, "", chkOverwriteNative, "", chkLogicalCuts,
                 "Cue (TSOT)", txtCue, "Intro", txtIntroTag, "Mix Point (TOPE)", txtMixPoint, "Quiet (TIPL)", txtQuiet, "Voice (TPUB)", txtVoice,
                 "Cue-In Frame", txtCueStartFrame, "Cue-Out Frame", txtMixOutFrame, "Intro Frame", txtIntroFrame, "Ramp Frame", txtMixPointFrame,
@@ -276,16 +275,16 @@ namespace ProppFrexx
                 "Full Level Frame", txtFullLevelFrame, "Custom1 Frame", txtCustom1Frame, "Custom2 Frame", txtCustom2Frame);
 
             // Cue Points page: prelisten with the cue points, the track events
-            TableLayoutPanel cues = Grid(arT, "LELLLL");
-            txtCueIn = err = new TextEdit();
-            txtLevel = srR = new TextEdit();
-            txtRamp1 = erp = new TextEdit();
-            txtRamp2 = d0Q = new TextEdit();
-            txtOutro = mrh = new TextEdit();
-            txtFadeOut = SrV = new TextEdit();
-            txtNext = ArQ = new TextEdit();
-            txtCueOut = Vrj = new TextEdit();
-            nudCIO = p3a = new SpinEdit();
+            TableLayoutPanel cues = Grid(tp_TAG_TBA, "LELLLL");
+            txtCueIn = new TextEdit();
+            txtLevel = new TextEdit();
+            txtRamp1 = new TextEdit();
+            txtRamp2 = new TextEdit();
+            txtOutro = new TextEdit();
+            txtFadeOut = new TextEdit();
+            txtNext = new TextEdit();
+            txtCueOut = new TextEdit();
+            nudCIO = new SpinEdit();
             nudCIO.Properties.IsFloatValue = true;
             cbMixIn = new ComboBoxEdit();
             cbMixIn.Properties.TextEditStyle = TextEditStyles.DisableTextEditor;
@@ -341,7 +340,7 @@ namespace ProppFrexx
             btnPlayCueOut.MouseClick += Meth;
             btnPushCueOut.MouseClick += Meth3;
             vgOutputInfo = new TreeList { Dock = DockStyle.Right, Width = 220 };
-            arT.Controls.Add(vgOutputInfo);
+            tp_TAG_TBA.Controls.Add(vgOutputInfo);
             ArE = new TreeList { Dock = DockStyle.Bottom, Height = 150 };
             qrO = new TreeListColumn { Caption = "Event", VisibleIndex = 0, Width = 120 };
             krN = new TreeListColumn { Caption = "Position", VisibleIndex = 1, Width = 100 };
@@ -361,9 +360,9 @@ namespace ProppFrexx
             ArE.CustomNodeCellEdit += ArL_GetCustomNodeCellEdit;
             ArE.MouseDown += ArL_MouseDown;
             ArE.MouseDown += Ar_M_use_Down;
-            arT.Controls.Add(ArE);
-            cbLegacy = Y0L = new CheckEdit { Text = "Cue Points", AutoSize = true };
-            cbLHk = K0k = new CheckEdit { Text = "Hook", AutoSize = true };
+            tp_TAG_TBA.Controls.Add(ArE);
+            cbLegacy = new CheckEdit { Text = "Cue Points", AutoSize = true };
+            cbLHk = new CheckEdit { Text = "Hook", AutoSize = true };
             cbLegacy.Properties.RadioGroupIndex = cbLHk.Properties.RadioGroupIndex = 1;
             cbLHk.CheckedChanged += DisplayChanged;
             lblHookInfo = new LabelControl { Text = "The hook is the part of the track played as its teaser.", Visible = false };
@@ -391,7 +390,7 @@ namespace ProppFrexx
             pbPosition.ValueChanged += SeekBarControl1_ValueChanged;
             FlowLayoutPanel transport = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
             transport.Controls.AddRange(new Control[] { cbLegacy, cbLHk, btnBack, btnBack10, btnPlayPause, btnForward10, btnEnd, btnLoop, B0h, btnAutoCue, lblPosition, pbPosition, lblHookInfo });
-            arT.Controls.Add(transport);
+            tp_TAG_TBA.Controls.Add(transport);
             Timer tStreamPos = new Timer(components) { Interval = 100, Enabled = true };
             tStreamPos.Tick += tStreamPos_Tick;
 
@@ -408,22 +407,22 @@ namespace ProppFrexx
             R54.EditValueChanged += OnCueSamplesChanged;
             p5a = new MemoEdit { Height = 60 };
             i05 = new MemoEdit { Height = 60 };
-            Cells(Grid(Ucb, "LELE"), "BWF Description", q5r, "CART Version", Tcz, "BWF Originator", K5c, "CART Title", L0T, "BWF Originator Ref.", J50, "CART Artist", B0I,
+            Cells(Grid(tp_RIFF, "LELE"), "BWF Description", q5r, "CART Version", Tcz, "BWF Originator", K5c, "CART Title", L0T, "BWF Originator Ref.", J50, "CART Artist", B0I,
                 "BWF UMID", q5R, "CART Cut ID", w0d, "BWF Origination Date", n5F, "CART Client ID", D0D, "BWF Origination Time", F53, "CART Category", S0u,
                 "BWF Time Reference", I5p, "CART Classification", p0x, "BWF Time Ref. (Samples)", R54, "CART Out Cue", u0W, "BWF Coding History", p5a, "CART Start Date", B0t,
                 "CART Start Time", M0S, "CART End Date", k08, "CART End Time", M0y, "CART Producer App ID", X0l, "CART Producer App Version", P06, "CART User Def.", r0U,
                 "CART Level Reference", z00, "CART URL", Y0J, "CART TAG Text", i05);
 
             // TAG List page: the native TAGs of the file
-            tree_Structure = i52 = new TreeList { Dock = DockStyle.Fill };
-            i52.Columns.AddRange(new[] { new TreeListColumn { Caption = "TAG", VisibleIndex = 0, Width = 200 }, new TreeListColumn { Caption = "Value", VisibleIndex = 1, Width = 500 } });
-            y3A.Controls.Add(i52);
+            tree_Structure = new TreeList { Dock = DockStyle.Fill };
+            tree_Structure.Columns.AddRange(new[] { new TreeListColumn { Caption = "TAG", VisibleIndex = 0, Width = 200 }, new TreeListColumn { Caption = "Value", VisibleIndex = 1, Width = 500 } });
+            tp_TAGComments.Controls.Add(tree_Structure);
 
             // Restrictions page (PFRestriction)
             o3d = new TimeEdit();
             h37 = new TimeEdit();
-            checkedComboBoxEdit1 = o3o = new CheckedComboBoxEdit();
-            checkedComboBoxEdit2 = b3W = new CheckedComboBoxEdit();
+            checkedComboBoxEdit1 = new CheckedComboBoxEdit();
+            checkedComboBoxEdit2 = new CheckedComboBoxEdit();
             a3x = new DateEdit();
             R3G = new DateEdit();
             J3H = new CheckEdit { Text = "Dates repeat every year", AutoSize = true };
@@ -434,7 +433,7 @@ namespace ProppFrexx
             SimpleButton clear = Btn("Clear Restrictions"), ruleSets = Btn("Edit Rule Sets...");
             clear.Click += ClearRestriction_Click;
             ruleSets.Click += EditRuleSets_Click;
-            Cells(Grid(tp_TAGInspector, "LELE"), "Time Start", o3d, "Time End", h37, "Days", o3o, "Months", b3W, "Date Start", a3x, "Date End", R3G, "", J3H,
+            Cells(Grid(tp_TAGInspector, "LELE"), "Time Start", o3d, "Time End", h37, "Days", checkedComboBoxEdit1, "Months", checkedComboBoxEdit2, "Date Start", a3x, "Date End", R3G, "", J3H,
                 "No Repeat (Days)", l3J, "Rule Sets", u3f, "", ruleSets, "", clear);
 
             // below: the entries to step through, OK and Cancel

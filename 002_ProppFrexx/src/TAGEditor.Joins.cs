@@ -75,8 +75,8 @@ namespace ProppFrexx
             MediaEntry entry = qsc;
             Image image = entry?.TAGs?.PictureGetImage(0);
             if (image == null) return;
-            if (InvokeRequired) BeginInvoke(new MethodInvoker(delegate { if (entry == qsc) u5t.Image = image; }));
-            else u5t.Image = image;
+            if (InvokeRequired) BeginInvoke(new MethodInvoker(delegate { if (entry == qsc) pic_Cover.Image = image; }));
+            else pic_Cover.Image = image;
         }
 
         // The native ID3v2 frames and logical cut points, as SaveTrackData writes them back.

@@ -30,15 +30,15 @@ namespace ProppFrexx
         {
             try
             {
-                i52.BeginUnboundLoad();
-                i52.ClearNodes();
+                tree_Structure.BeginUnboundLoad();
+                tree_Structure.ClearNodes();
                 foreach (string tag in qsc.TAGs.NativeTags)
                 {
                     var arr = tag.Split(new[] { '=', ':' }, 2);
                     if (arr.Length == 2)
-                        i52.AppendNode(arr, null);
+                        tree_Structure.AppendNode(arr, null);
                 }
-                i52.EndUnboundLoad();
+                tree_Structure.EndUnboundLoad();
             }
             catch { }
         }

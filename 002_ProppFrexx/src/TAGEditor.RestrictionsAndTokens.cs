@@ -21,27 +21,27 @@ namespace ProppFrexx
 			{
 				if (qsc.UseHookCuePoints)
 				{
-					K0k.Checked = true;
+					cbLHk.Checked = true;
 				}
 				else
 				{
-					Y0L.Checked = true;
+					cbLegacy.Checked = true;
 				}
 				Wiw();
 			}
 			else
 			{
-				err.Text = string.Empty;
-				p3a.Value = decimal.Zero;
-				srR.Text = string.Empty;
-				erp.Text = string.Empty;
-				d0Q.Text = string.Empty;
-				mrh.Text = string.Empty;
-				SrV.Text = string.Empty;
-				ArQ.Text = string.Empty;
-				Vrj.Text = string.Empty;
-				Y0L.Enabled = false;
-				K0k.Enabled = false;
+				txtCueIn.Text = string.Empty;
+				nudCIO.Value = decimal.Zero;
+				txtLevel.Text = string.Empty;
+				txtRamp1.Text = string.Empty;
+				txtRamp2.Text = string.Empty;
+				txtOutro.Text = string.Empty;
+				txtFadeOut.Text = string.Empty;
+				txtNext.Text = string.Empty;
+				txtCueOut.Text = string.Empty;
+				cbLegacy.Enabled = false;
+				cbLHk.Enabled = false;
 			}
 		}
 
@@ -51,11 +51,11 @@ namespace ProppFrexx
 			{
 				if (qsc.UseHookCuePoints)
 				{
-					K0k.Checked = true;
+					cbLHk.Checked = true;
 				}
 				else
 				{
-					Y0L.Checked = true;
+					cbLegacy.Checked = true;
 				}
 				Wiw();
 				mJz();
@@ -63,17 +63,17 @@ namespace ProppFrexx
 			}
 			else
 			{
-				err.Text = string.Empty;
-				p3a.Value = decimal.Zero;
-				srR.Text = string.Empty;
-				erp.Text = string.Empty;
-				d0Q.Text = string.Empty;
-				mrh.Text = string.Empty;
-				SrV.Text = string.Empty;
-				ArQ.Text = string.Empty;
-				Vrj.Text = string.Empty;
-				Y0L.Enabled = false;
-				K0k.Enabled = false;
+				txtCueIn.Text = string.Empty;
+				nudCIO.Value = decimal.Zero;
+				txtLevel.Text = string.Empty;
+				txtRamp1.Text = string.Empty;
+				txtRamp2.Text = string.Empty;
+				txtOutro.Text = string.Empty;
+				txtFadeOut.Text = string.Empty;
+				txtNext.Text = string.Empty;
+				txtCueOut.Text = string.Empty;
+				cbLegacy.Enabled = false;
+				cbLHk.Enabled = false;
 				ArE.ClearNodes();
 			}
 		}
@@ -90,8 +90,8 @@ namespace ProppFrexx
 			}
 			o3d.Time = System.DateTime.Today.Add(pFRestriction.TimeStart);
 			h37.EditValue = System.DateTime.Today.Add(pFRestriction.TimeEnd);
-			o3o.SetEditValue(pFRestriction.Days);
-			b3W.SetEditValue(pFRestriction.Months);
+			checkedComboBoxEdit1.SetEditValue(pFRestriction.Days);
+			checkedComboBoxEdit2.SetEditValue(pFRestriction.Months);
 			a3x.DateTime = pFRestriction.DateStart;
 			R3G.DateTime = pFRestriction.DateEnd;
 			J3H.Checked = pFRestriction.DateRepeated;
@@ -115,14 +115,14 @@ namespace ProppFrexx
 
 		private string GetRestrictionConfig()
 		{
-			if (o3d.EditValue == null && h37.EditValue == null && o3o.EditValue == null && b3W.EditValue == null && a3x.EditValue == null && R3G.EditValue == null && u3f.EditValue == null && (int)l3J.Value == 0)
+			if (o3d.EditValue == null && h37.EditValue == null && checkedComboBoxEdit1.EditValue == null && checkedComboBoxEdit2.EditValue == null && a3x.EditValue == null && R3G.EditValue == null && u3f.EditValue == null && (int)l3J.Value == 0)
 			{
 				return string.Empty;
 			}
 			PFRDayOfWeek days = (PFRDayOfWeek)0;
 			try
 			{
-				days = (PFRDayOfWeek)o3o.EditValue;
+				days = (PFRDayOfWeek)checkedComboBoxEdit1.EditValue;
 			}
 			catch
 			{
@@ -130,7 +130,7 @@ namespace ProppFrexx
 			PFRMonthOfYear months = (PFRMonthOfYear)0;
 			try
 			{
-				months = (PFRMonthOfYear)b3W.EditValue;
+				months = (PFRMonthOfYear)checkedComboBoxEdit2.EditValue;
 			}
 			catch
 			{
@@ -152,10 +152,10 @@ namespace ProppFrexx
 		{
 			o3d.EditValue = null;
 			h37.EditValue = null;
-			o3o.EditValue = null;
-			o3o.RefreshEditValue();
-			b3W.EditValue = null;
-			b3W.RefreshEditValue();
+			checkedComboBoxEdit1.EditValue = null;
+			checkedComboBoxEdit1.RefreshEditValue();
+			checkedComboBoxEdit2.EditValue = null;
+			checkedComboBoxEdit2.RefreshEditValue();
 			a3x.EditValue = null;
 			R3G.EditValue = null;
 			J3H.Checked = true;
@@ -251,7 +251,7 @@ namespace ProppFrexx
 			{
 				foreach (string item in xP.Ga.IoO())
 				{
-					I55.Properties.Tokens.Add(new TokenEditToken
+					txtGenre.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item,
 						Description = item
@@ -260,14 +260,14 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListGenreAutoEdit)
 			{
-				I55.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				I55.Properties.ShowRemoveTokenButtons = true;
+				txtGenre.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtGenre.Properties.ShowRemoveTokenButtons = true;
 			}
 			if (xP.Ga.joq() != null)
 			{
 				foreach (string item2 in xP.Ga.joq())
 				{
-					gcE.Properties.Tokens.Add(new TokenEditToken
+					txtGrouping.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item2,
 						Description = item2
@@ -276,14 +276,14 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListGroupingAutoEdit)
 			{
-				gcE.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				gcE.Properties.ShowRemoveTokenButtons = true;
+				txtGrouping.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtGrouping.Properties.ShowRemoveTokenButtons = true;
 			}
 			if (xP.Ga.tov() != null)
 			{
 				foreach (string item3 in xP.Ga.tov())
 				{
-					Bce.Properties.Tokens.Add(new TokenEditToken
+					txtMood.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item3,
 						Description = item3
@@ -292,14 +292,14 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListMoodAutoEdit)
 			{
-				Bce.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				Bce.Properties.ShowRemoveTokenButtons = true;
+				txtMood.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtMood.Properties.ShowRemoveTokenButtons = true;
 			}
 			if (xP.Ga.cow() != null)
 			{
 				foreach (string item4 in xP.Ga.cow())
 				{
-					k38.Properties.Tokens.Add(new TokenEditToken
+					txtStyle.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item4,
 						Description = item4
@@ -308,14 +308,14 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListStyleAutoEdit)
 			{
-				k38.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				k38.Properties.ShowRemoveTokenButtons = true;
+				txtStyle.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtStyle.Properties.ShowRemoveTokenButtons = true;
 			}
 			if (xP.Ga.Job() != null)
 			{
 				foreach (string item5 in xP.Ga.Job())
 				{
-					F3S.Properties.Tokens.Add(new TokenEditToken
+					txtEnergy.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item5,
 						Description = item5
@@ -324,14 +324,14 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListEnergyAutoEdit)
 			{
-				F3S.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				F3S.Properties.ShowRemoveTokenButtons = true;
+				txtEnergy.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtEnergy.Properties.ShowRemoveTokenButtons = true;
 			}
 			if (xP.Ga.pu7() != null)
 			{
 				foreach (string item6 in xP.Ga.pu7())
 				{
-					t3O.Properties.Tokens.Add(new TokenEditToken
+					txtGender.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item6,
 						Description = item6
@@ -340,14 +340,14 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListGenderAutoEdit)
 			{
-				t3O.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				t3O.Properties.ShowRemoveTokenButtons = true;
+				txtGender.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtGender.Properties.ShowRemoveTokenButtons = true;
 			}
 			if (xP.Ga.PuI() != null)
 			{
 				foreach (string item7 in xP.Ga.PuI())
 				{
-					T3L.Properties.Tokens.Add(new TokenEditToken
+					txtCountry.Properties.Tokens.Add(new TokenEditToken
 					{
 						Value = item7,
 						Description = item7
@@ -356,8 +356,8 @@ namespace ProppFrexx
 			}
 			if (xP.Ga.Config.ListCountryAutoEdit)
 			{
-				T3L.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
-				T3L.Properties.ShowRemoveTokenButtons = true;
+				txtCountry.Properties.TokenPopulateMode = TokenEditTokenPopupateMode.Default;
+				txtCountry.Properties.ShowRemoveTokenButtons = true;
 			}
 		}
 
@@ -365,37 +365,37 @@ namespace ProppFrexx
 		{
 			if (xP.Ga.Config.ListGenreAutoEdit)
 			{
-				xP.Ga.toN(I55.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.toN(txtGenre.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.NDq();
 			}
 			if (xP.Ga.Config.ListGroupingAutoEdit)
 			{
-				xP.Ga.moY(gcE.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.moY(txtGrouping.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.kDP();
 			}
 			if (xP.Ga.Config.ListMoodAutoEdit)
 			{
-				xP.Ga.MoM(Bce.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.MoM(txtMood.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.hDM();
 			}
 			if (xP.Ga.Config.ListStyleAutoEdit)
 			{
-				xP.Ga.Po1(k38.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.Po1(txtStyle.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.bDw();
 			}
 			if (xP.Ga.Config.ListEnergyAutoEdit)
 			{
-				xP.Ga.Moz(F3S.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.Moz(txtEnergy.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.rD9();
 			}
 			if (xP.Ga.Config.ListGenderAutoEdit)
 			{
-				xP.Ga.Hud(t3O.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.Hud(txtGender.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.BoI();
 			}
 			if (xP.Ga.Config.ListCountryAutoEdit)
 			{
-				xP.Ga.KuT(T3L.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
+				xP.Ga.KuT(txtCountry.Properties.Tokens.Select((TokenEditToken token) => token.Value.ToString()).ToArray());
 				xP.Ga.bDz();
 			}
 		}
@@ -404,7 +404,7 @@ namespace ProppFrexx
 		{
 			if (disposing && components != null)
 			{
-				u5t.AllowDrop = false;
+				pic_Cover.AllowDrop = false;
 				components.Dispose();
 			}
 			base.Dispose(disposing);

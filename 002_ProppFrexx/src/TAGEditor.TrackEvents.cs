@@ -23,24 +23,24 @@ namespace ProppFrexx
                 double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
-                    if (string.IsNullOrEmpty(erp.Text))
+                    if (string.IsNullOrEmpty(txtRamp1.Text))
                     {
-                        erp.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
-                        d0Q.Text = string.Empty;
+                        txtRamp1.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                        txtRamp2.Text = string.Empty;
                     }
                     else
                     {
-                        d0Q.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
-                        if (string.Compare(d0Q.Text, erp.Text, true, CultureInfo.InvariantCulture) < 0)
+                        txtRamp2.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                        if (string.Compare(txtRamp2.Text, txtRamp1.Text, true, CultureInfo.InvariantCulture) < 0)
                         {
-                            d0Q.Text = (erp.Text);
-                            erp.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                            txtRamp2.Text = (txtRamp1.Text);
+                            txtRamp1.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
                         }
                     }
                 }
                 else
                 {
-                    d0Q.Text = (string.Empty);
+                    txtRamp2.Text = (string.Empty);
                 }
                 ddChanged = true;
             }
@@ -48,22 +48,22 @@ namespace ProppFrexx
 
         private void TagsMarker2_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            d0Q.Text = string.Empty;
+            txtRamp2.Text = string.Empty;
         }
 
         private void TagsMarker3_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTime(d0Q.Text);
+            GoToTime(txtRamp2.Text);
         }
 
         private void TagsMarker4_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTimeForCue(d0Q.Text);
+            GoToTimeForCue(txtRamp2.Text);
         }
 
         private void TagsMarker5_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            StartCrossFadeAtThisPos(d0Q.Text);
+            StartCrossFadeAtThisPos(txtRamp2.Text);
         }
 
         private void tagsMarker_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -73,11 +73,11 @@ namespace ProppFrexx
                 double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
-                    mrh.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                    txtOutro.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
                 }
                 else
                 {
-                    mrh.Text = (string.Empty);
+                    txtOutro.Text = (string.Empty);
                 }
                 ddChanged = true;
             }
@@ -85,22 +85,22 @@ namespace ProppFrexx
 
         private void tagsMarker__MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            mrh.Text = string.Empty;
+            txtOutro.Text = string.Empty;
         }
 
         private void txt_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTime(mrh.Text);
+            GoToTime(txtOutro.Text);
         }
 
         private void txt__MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTimeForCue(mrh.Text);
+            GoToTimeForCue(txtOutro.Text);
         }
 
         private void txt___MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            StartCrossFadeAtThisPos(mrh.Text);
+            StartCrossFadeAtThisPos(txtOutro.Text);
         }
 
         private void tagsMark_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -110,11 +110,11 @@ namespace ProppFrexx
                 double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
-                    SrV.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                    txtFadeOut.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
                 }
                 else
                 {
-                    SrV.Text = (string.Empty);
+                    txtFadeOut.Text = (string.Empty);
                 }
                 ddChanged = true;
             }
@@ -122,22 +122,22 @@ namespace ProppFrexx
 
         private void tag_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            SrV.Text = string.Empty;
+            txtFadeOut.Text = string.Empty;
         }
 
         private void text_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTime(SrV.Text);
+            GoToTime(txtFadeOut.Text);
         }
 
         private void text_MouseClick2(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTimeForCue(SrV.Text);
+            GoToTimeForCue(txtFadeOut.Text);
         }
 
         private void text_MouseClick3(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            StartCrossFadeAtThisPos(SrV.Text);
+            StartCrossFadeAtThisPos(txtFadeOut.Text);
         }
 
         private void TagsMark(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -147,11 +147,11 @@ namespace ProppFrexx
                 double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
-                    ArQ.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                    txtNext.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
                 }
                 else
                 {
-                    ArQ.Text = (string.Empty);
+                    txtNext.Text = (string.Empty);
                 }
                 ddChanged = true;
             }
@@ -159,22 +159,22 @@ namespace ProppFrexx
 
         private void NewMth(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            ArQ.Text = string.Empty;
+            txtNext.Text = string.Empty;
         }
 
         private void Text_MouseClick(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTime(ArQ.Text);
+            GoToTime(txtNext.Text);
         }
 
         private void Text_MouseClick2(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTimeForCue(ArQ.Text);
+            GoToTimeForCue(txtNext.Text);
         }
 
         private void Text_MouseClick3(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            StartCrossFadeAtThisPos(ArQ.Text);
+            StartCrossFadeAtThisPos(txtNext.Text);
         }
 
         private void NewMt(object sender, System.Windows.Forms.MouseEventArgs e)
@@ -184,11 +184,11 @@ namespace ProppFrexx
                 double t = Bass.BASS_ChannelBytes2Seconds(activeStream, BassMix.BASS_Mixer_ChannelGetPosition(activeStream));
                 if (t > 0)
                 {
-                    Vrj.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
+                    txtCueOut.Text = (Utils.FixTimespan(t, Messages.GetString(192010)));
                 }
                 else
                 {
-                    Vrj.Text = (string.Empty);
+                    txtCueOut.Text = (string.Empty);
                 }
                 ddChanged = true;
             }
@@ -196,22 +196,22 @@ namespace ProppFrexx
 
         private void Metho(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            Vrj.Text = string.Empty;
+            txtCueOut.Text = string.Empty;
         }
 
         private void Method(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTime(Vrj.Text);
+            GoToTime(txtCueOut.Text);
         }
 
         private void Meth(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            GoToTimeForCue(Vrj.Text);
+            GoToTimeForCue(txtCueOut.Text);
         }
 
         private void Meth3(object sender, System.Windows.Forms.MouseEventArgs e)
         {
-            StartCrossFadeAtThisPos(Vrj.Text);
+            StartCrossFadeAtThisPos(txtCueOut.Text);
         }
 
         private void StartCrossFadeAtThisPos(string time)
@@ -309,7 +309,7 @@ namespace ProppFrexx
                 }
                 else
                 {
-                    if (!string.IsNullOrEmpty(err.Text) && !err.Text.Equals(Messages.GetString(191970)) && !string.IsNullOrEmpty(Vrj.Text) && !Vrj.Text.Equals(Messages.GetString(191970)))
+                    if (!string.IsNullOrEmpty(txtCueIn.Text) && !txtCueIn.Text.Equals(Messages.GetString(191970)) && !string.IsNullOrEmpty(txtCueOut.Text) && !txtCueOut.Text.Equals(Messages.GetString(191970)))
                     {
                         Di1(false);
                         Wiw();
@@ -340,7 +340,7 @@ namespace ProppFrexx
 
         private void TAGEditor_CloseUp(object sender, CancelEventArgs e)
         {
-            if (activeStream == 0 || (!qsc.IsAudioFile && !qsc.IsEmbeddedType) || qsc.IsURL || !Y0L.Checked)
+            if (activeStream == 0 || (!qsc.IsAudioFile && !qsc.IsEmbeddedType) || qsc.IsURL || !cbLegacy.Checked)
             {
                 e.Cancel = true;
                 return;
@@ -824,7 +824,7 @@ namespace ProppFrexx
             if (qsc != null)
             {
                 StartCrossFadeAtThisPos(string.Empty);
-                Di1(K0k.Checked);
+                Di1(cbLHk.Checked);
                 xP.Ga.MainForm.DoPFL(true, qsc, this, null);
             }
         }

@@ -24,13 +24,13 @@ namespace ProppFrexx
 		private void AUY(MediaEntry entry, bool infoOnly = false)
 		{
 			// infoOnly = fill information only, don't change anything
-			if (d5z.SelectedTabPage == arT && infoOnly == false) aiM();
+			if (xtraTabControl1.SelectedTabPage == tp_TAG_TBA && infoOnly == false) aiM();
 			if (infoOnly == false) { qsc = entry; _what = SaveMetaDataType.SAVE_NONE; }
 			if (qsc == null) return;
 			SuspendLayout();
 			esg(null, EventArgs.Empty);
-			U5W.Text = entry.Filename;
-			U5W.Enabled = entry.IsAudioFile;
+			txtFilename.Text = entry.Filename;
+			txtFilename.Enabled = entry.IsAudioFile;
 			if (entry.TAGs == null || entry.TAGs.NativeTagsCount == 0)
 			{
 				if (entry.IsAudioFile)
@@ -79,7 +79,7 @@ namespace ProppFrexx
 				}
 				try
 				{
-					u5t.Image = null;
+					pic_Cover.Image = null;
 					System.Threading.Tasks.Task.Run(L1T);
 				}
 				catch (Exception)
@@ -134,184 +134,184 @@ namespace ProppFrexx
 				i05.Text = entry.TAGs.NativeTag(PFL.Get(184574));
 			} // entry.TAGs != null
 
-			qsw.Text = entry.Title;
-			ysZ.Text = entry.Artist;
-			EsM.Text = entry.Album;
-			I55.EditValue = entry.Genre;
-			gcE.EditValue = entry.Grouping;
-			ecN.SelectedIndex = UiG(entry.Rating);
-			Bce.EditValue = entry.Mood;
-			DcL.Text = entry.ISRC;
-			Psz.Text = entry.Year;
-			if (entry.BPM >= 1.0f) f5x.Text = entry.BPM.ToString("N2");
-			o5j.Text = entry.ModeratorText;
+			txtTitle.Text = entry.Title;
+			txtArtistTag.Text = entry.Artist;
+			cboAlbum.Text = entry.Album;
+			txtGenre.EditValue = entry.Genre;
+			txtGrouping.EditValue = entry.Grouping;
+			ddRating.SelectedIndex = UiG(entry.Rating);
+			txtMood.EditValue = entry.Mood;
+			txtISRC.Text = entry.ISRC;
+			cboYear.Text = entry.Year;
+			if (entry.BPM >= 1.0f) txtMetadataBPM.Text = entry.BPM.ToString("N2");
+			txtIntro.Text = entry.ModeratorText;
 			// entry type
-			Lr2.EditValue = (int)entry.EntryType;
-			Q0n.SetEditValue(entry.Options);
+			cboType.EditValue = (int)entry.EntryType;
+			cb_MarkF_Values.SetEditValue(entry.Options);
 			if (entry.IsAudioFile && !entry.IsURL)
 			{
 				// local file
-				fsb.Enabled = true;
-				Vcq.Enabled = true;
-				Rse.Enabled = true;
-				f5T.Enabled = true;
-				sc4.Enabled = true;
-				h57.Enabled = true;
-				a5C.Enabled = true;
-				t5o.Enabled = true;
-				k38.Enabled = true;
-				F3S.Enabled = true;
+				txtTrackNr.Enabled = true;
+				txtDiscNr.Enabled = true;
+				txtComment.Enabled = true;
+				txtComposer.Enabled = true;
+				txtConductor.Enabled = true;
+				txtPublisher.Enabled = true;
+				txtCopyrightMessage.Enabled = true;
+				txtEncodedBy.Enabled = true;
+				txtStyle.Enabled = true;
+				txtEnergy.Enabled = true;
 				T5O.Enabled = true;
-				Lr2.Enabled = true;
-				Q0n.Enabled = true;
-				PrK.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
-				PrK.Properties.ReadOnly = true;
+				cboType.Enabled = true;
+				cb_MarkF_Values.Enabled = true;
+				dEditDuration.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
+				dEditDuration.Properties.ReadOnly = true;
 
-				HrB.Value = (decimal)Utils.LevelToDB(entry.Gain, 1.0);
-				HrB.Enabled = true;
-				Lrt.Value = (decimal)entry.Tempo;
-				Lrt.Enabled = true;
+				spinGainTAG.Value = (decimal)Utils.LevelToDB(entry.Gain, 1.0);
+				spinGainTAG.Enabled = true;
+				spinTrackTempo.Value = (decimal)entry.Tempo;
+				spinTrackTempo.Enabled = true;
 				z01.Enabled = j3c.Enabled = qrs.Enabled = i0X.Enabled = true;
 				g09.Enabled = J30.Enabled = Jr5.Enabled = X0q.Enabled = true;
 				XcY.Enabled = true;
 				B0h.Enabled = true;
-				arT.PageVisible = true;
-				YrI.PageVisible = true;
-				Ucb.PageVisible = true;
-				NcR.PageVisible = true;
-				y3A.PageVisible = true;
+				tp_TAG_TBA.PageVisible = true;
+				tp_TAGStructure.PageVisible = true;
+				tp_RIFF.PageVisible = true;
+				tp_Nowplaying.PageVisible = true;
+				tp_TAGComments.PageVisible = true;
 
 			}
 			else if (entry.IsURL)
 			{
 				// shoutcast, or file in list marked as shoutcast
-				fsb.Enabled = false;
-				Vcq.Enabled = false;
-				Rse.Enabled = false;
-				f5T.Enabled = false;
-				sc4.Enabled = false;
-				h57.Enabled = false;
-				a5C.Enabled = false;
-				t5o.Enabled = false;
-				k38.Enabled = false;
-				F3S.Enabled = false;
+				txtTrackNr.Enabled = false;
+				txtDiscNr.Enabled = false;
+				txtComment.Enabled = false;
+				txtComposer.Enabled = false;
+				txtConductor.Enabled = false;
+				txtPublisher.Enabled = false;
+				txtCopyrightMessage.Enabled = false;
+				txtEncodedBy.Enabled = false;
+				txtStyle.Enabled = false;
+				txtEnergy.Enabled = false;
   				T5O.Enabled = false;
-				Lr2.Enabled = entry.IsDownload;
-				Q0n.Enabled = true;
+				cboType.Enabled = entry.IsDownload;
+				cb_MarkF_Values.Enabled = true;
 				if (entry.Duration < TimeSpan.Zero)
 				{
-					PrK.Time = DateTime.Today;
+					dEditDuration.Time = DateTime.Today;
 				}
 				else
 				{
-					PrK.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
+					dEditDuration.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
 				}
-				PrK.Properties.ReadOnly = false;
-				HrB.Value = (decimal)Utils.LevelToDB(entry.Gain, 1.0);
-				HrB.Enabled = true;
-				Lrt.Value = (decimal)entry.Tempo;
-				Lrt.Enabled = true;
+				dEditDuration.Properties.ReadOnly = false;
+				spinGainTAG.Value = (decimal)Utils.LevelToDB(entry.Gain, 1.0);
+				spinGainTAG.Enabled = true;
+				spinTrackTempo.Value = (decimal)entry.Tempo;
+				spinTrackTempo.Enabled = true;
 				z01.Enabled = j3c.Enabled = qrs.Enabled = i0X.Enabled = false;
 				g09.Enabled = J30.Enabled = Jr5.Enabled = X0q.Enabled = false;
 				XcY.Enabled = false;
 				B0h.Enabled = true;
-				arT.PageVisible = true;
-				YrI.PageVisible = false;
-				Ucb.PageVisible = false;
-				NcR.PageVisible = true;
-				y3A.PageVisible = false;
+				tp_TAG_TBA.PageVisible = true;
+				tp_TAGStructure.PageVisible = false;
+				tp_RIFF.PageVisible = false;
+				tp_Nowplaying.PageVisible = true;
+				tp_TAGComments.PageVisible = false;
 
 			}
 			else if (entry.IsEmbeddedType)
 			{
 				// embedded playlist or AddOn file
-				fsb.Enabled = false;
-				Vcq.Enabled = false;
-				Rse.Enabled = false;
-				f5T.Enabled = false;
-				sc4.Enabled = false;
-				h57.Enabled = false;
-				a5C.Enabled = false;
-				t5o.Enabled = false;
-				k38.Enabled = false;
-				F3S.Enabled = false;
+				txtTrackNr.Enabled = false;
+				txtDiscNr.Enabled = false;
+				txtComment.Enabled = false;
+				txtComposer.Enabled = false;
+				txtConductor.Enabled = false;
+				txtPublisher.Enabled = false;
+				txtCopyrightMessage.Enabled = false;
+				txtEncodedBy.Enabled = false;
+				txtStyle.Enabled = false;
+				txtEnergy.Enabled = false;
 				T5O.Enabled = false;
-				Lr2.Enabled = false;
-				Q0n.Enabled = true;
-				PrK.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
-				PrK.Properties.ReadOnly = true;
-				HrB.Value = (decimal)1.0;
-				HrB.Enabled = false;
-				Lrt.Value = (decimal)0.0;
-				Lrt.Enabled = false;
+				cboType.Enabled = false;
+				cb_MarkF_Values.Enabled = true;
+				dEditDuration.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
+				dEditDuration.Properties.ReadOnly = true;
+				spinGainTAG.Value = (decimal)1.0;
+				spinGainTAG.Enabled = false;
+				spinTrackTempo.Value = (decimal)0.0;
+				spinTrackTempo.Enabled = false;
 				z01.Enabled = j3c.Enabled = qrs.Enabled = i0X.Enabled = false;
 				g09.Enabled = J30.Enabled = Jr5.Enabled = X0q.Enabled = false;
 				XcY.Enabled = false;
 				B0h.Enabled = true;
-				arT.PageVisible = true;
-				YrI.PageVisible = false;
-				Ucb.PageVisible = false;
-				NcR.PageVisible = false;
-				y3A.PageVisible = false;
+				tp_TAG_TBA.PageVisible = true;
+				tp_TAGStructure.PageVisible = false;
+				tp_RIFF.PageVisible = false;
+				tp_Nowplaying.PageVisible = false;
+				tp_TAGComments.PageVisible = false;
 
 			}
 			else
 			{
 				// embedded container (Archive, Overlays), or embedded playlist (after GetTagInfo)
-				fsb.Enabled = false;
-				Vcq.Enabled = false;
-				Rse.Enabled = false;
-				f5T.Enabled = false;
-				sc4.Enabled = false;
-				h57.Enabled = false;
-				a5C.Enabled = false;
-				t5o.Enabled = false;
-				k38.Enabled = false;
-				F3S.Enabled = false;
+				txtTrackNr.Enabled = false;
+				txtDiscNr.Enabled = false;
+				txtComment.Enabled = false;
+				txtComposer.Enabled = false;
+				txtConductor.Enabled = false;
+				txtPublisher.Enabled = false;
+				txtCopyrightMessage.Enabled = false;
+				txtEncodedBy.Enabled = false;
+				txtStyle.Enabled = false;
+				txtEnergy.Enabled = false;
 				T5O.Enabled = false;
-				Lr2.SelectedIndex = -1;
-				Lr2.Enabled = false;
-				Q0n.SetEditValue(MediaEntryOptions.None);
-				Q0n.Enabled = false;
+				cboType.SelectedIndex = -1;
+				cboType.Enabled = false;
+				cb_MarkF_Values.SetEditValue(MediaEntryOptions.None);
+				cb_MarkF_Values.Enabled = false;
 				if (entry.Duration < TimeSpan.Zero)
 				{
-					PrK.Time = DateTime.Today;
+					dEditDuration.Time = DateTime.Today;
 				}
 				else
 				{
-					PrK.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
+					dEditDuration.Time = DateTime.Today.AddSeconds(entry.Duration.TotalSeconds);
 				}
-				PrK.Properties.ReadOnly = false;
-				HrB.Value = (decimal)1.0;
-				HrB.Enabled = false;
-				Lrt.Value = (decimal)0.0;
-				Lrt.Enabled = false;
+				dEditDuration.Properties.ReadOnly = false;
+				spinGainTAG.Value = (decimal)1.0;
+				spinGainTAG.Enabled = false;
+				spinTrackTempo.Value = (decimal)0.0;
+				spinTrackTempo.Enabled = false;
 				z01.Enabled = j3c.Enabled = qrs.Enabled = i0X.Enabled = false;
 				g09.Enabled = J30.Enabled = Jr5.Enabled = X0q.Enabled = false;
 				XcY.Enabled = false;
 				B0h.Enabled = true;
-				arT.PageVisible = false;
-				YrI.PageVisible = false;
-				Ucb.PageVisible = false;
-				NcR.PageVisible = false;
-				y3A.PageVisible = false;
+				tp_TAG_TBA.PageVisible = false;
+				tp_TAGStructure.PageVisible = false;
+				tp_RIFF.PageVisible = false;
+				tp_Nowplaying.PageVisible = false;
+				tp_TAGComments.PageVisible = false;
 
 			}
-			f3p.EditValue = entry.TrackStartIndicator.ToString();
-			T3R.EditValue = entry.TrackEndIndicator.ToString();
-			e3n.EditValue = entry.TempoStart;
-			g3F.EditValue = entry.TempoEnd;
+			txtTrackStart.EditValue = entry.TrackStartIndicator.ToString();
+			txtTrackEnd.EditValue = entry.TrackEndIndicator.ToString();
+			txtTrackTempoStart.EditValue = entry.TempoStart;
+			txtTrackTempoEnd.EditValue = entry.TempoEnd;
 			arl.Time = DateTime.Today.AddSeconds(entry.EffectiveDuration.TotalSeconds);
 			oc9.Time = DateTime.Today.AddSeconds(entry.EffectivePlaytime.TotalSeconds);
 			if (entry.ReplayGain <= 0)
 			{
-				Sr6.Value = (decimal)0.0;
-				Sr6.Properties.ReadOnly = true;
+				spinReplayGain.Value = (decimal)0.0;
+				spinReplayGain.Properties.ReadOnly = true;
 			}
 			else
 			{
-				Sr6.Value = (decimal)Utils.LevelToDB(entry.ReplayGain, 1.0);
-				Sr6.Properties.ReadOnly = false;
+				spinReplayGain.Value = (decimal)Utils.LevelToDB(entry.ReplayGain, 1.0);
+				spinReplayGain.Properties.ReadOnly = false;
 			}
 			if (entry.ReplayGainPeak <= 0)
 			{
@@ -323,23 +323,23 @@ namespace ProppFrexx
 			}
 			if (entry.TAGs != null)
 			{
-				DsX.Text = entry.TAGs.albumartist;
-				f5T.Text = entry.TAGs.composer;
-				h57.Text = entry.TAGs.publisher;
-				sc4.Text = entry.TAGs.conductor;
-				N0w.Text = entry.TAGs.lyricist;
-				A0M.Text = entry.TAGs.remixer;
-				u0v.Text = entry.TAGs.producer;
-				a5C.Text = entry.TAGs.copyright;
-				t5o.Text = entry.TAGs.encodedby;
-				fsb.Text = entry.TAGs.track;
-				Vcq.Text = entry.TAGs.disc;
-				k38.EditValue = entry.TAGs.style;
-				F3S.EditValue = entry.TAGs.energy;
-				t3O.EditValue = entry.TAGs.gender;
-				T3L.EditValue = entry.TAGs.country;
-				Rse.Text = entry.TAGs.comment;
-				Rse.Enabled = true;
+				txtAlbumArtist.Text = entry.TAGs.albumartist;
+				txtComposer.Text = entry.TAGs.composer;
+				txtPublisher.Text = entry.TAGs.publisher;
+				txtConductor.Text = entry.TAGs.conductor;
+				txtLyricist.Text = entry.TAGs.lyricist;
+				txtRemixer.Text = entry.TAGs.remixer;
+				txtProducer.Text = entry.TAGs.producer;
+				txtCopyrightMessage.Text = entry.TAGs.copyright;
+				txtEncodedBy.Text = entry.TAGs.encodedby;
+				txtTrackNr.Text = entry.TAGs.track;
+				txtDiscNr.Text = entry.TAGs.disc;
+				txtStyle.EditValue = entry.TAGs.style;
+				txtEnergy.EditValue = entry.TAGs.energy;
+				txtGender.EditValue = entry.TAGs.gender;
+				txtCountry.EditValue = entry.TAGs.country;
+				txtComment.Text = entry.TAGs.comment;
+				txtComment.Enabled = true;
 				FsS(entry.TAGs.pfrestrictions);
 			}
 			if (entry.TAGs == null || entry.IsURL || entry.IsEmbeddedType)
@@ -352,44 +352,44 @@ namespace ProppFrexx
 					Ps1.Text = PFL.Get(184782);
 				else
 					Ps1.Text = PFL.Get(184890);
-				DsX.Enabled = false;
-				Rse.Enabled = false;
-				f5T.Enabled = false;
-				h57.Enabled = false;
-				a5C.Enabled = false;
-				t5o.Enabled = false;
-				fsb.Enabled = false;
-				Vcq.Enabled = false;
-				sc4.Enabled = false;
-				k38.Enabled = false;
-				F3S.Enabled = false;
-				i52.Enabled = false;
-				u5t.Enabled = false;
+				txtAlbumArtist.Enabled = false;
+				txtComment.Enabled = false;
+				txtComposer.Enabled = false;
+				txtPublisher.Enabled = false;
+				txtCopyrightMessage.Enabled = false;
+				txtEncodedBy.Enabled = false;
+				txtTrackNr.Enabled = false;
+				txtDiscNr.Enabled = false;
+				txtConductor.Enabled = false;
+				txtStyle.Enabled = false;
+				txtEnergy.Enabled = false;
+				tree_Structure.Enabled = false;
+				pic_Cover.Enabled = false;
 				T5O.Enabled = false;
 				E5E.Enabled = false;
 			}
 			else
 			{
-				DsX.Enabled = true;
-				Rse.Enabled = true;
-				f5T.Enabled = true;
-				h57.Enabled = true;
-				a5C.Enabled = true;
-				t5o.Enabled = true;
-				fsb.Enabled = true;
-				Vcq.Enabled = true;
-				sc4.Enabled = true;
-				k38.Enabled = true;
-				F3S.Enabled = true;
-				i52.Enabled = true;
-				u5t.Enabled = true;
+				txtAlbumArtist.Enabled = true;
+				txtComment.Enabled = true;
+				txtComposer.Enabled = true;
+				txtPublisher.Enabled = true;
+				txtCopyrightMessage.Enabled = true;
+				txtEncodedBy.Enabled = true;
+				txtTrackNr.Enabled = true;
+				txtDiscNr.Enabled = true;
+				txtConductor.Enabled = true;
+				txtStyle.Enabled = true;
+				txtEnergy.Enabled = true;
+				tree_Structure.Enabled = true;
+				pic_Cover.Enabled = true;
 				T5O.Enabled = true;
 				E5E.Enabled = true;
 			}
 			IcV.Checked = true;
 			if (!infoOnly) _MetadataChanged = false;
 			ResumeLayout(true);
-			if (d5z.SelectedTabPage == arT && infoOnly == false) piY();
+			if (xtraTabControl1.SelectedTabPage == tp_TAG_TBA && infoOnly == false) piY();
 		} // void AUY(MediaEntry, bool)
 
 		private void TUP()
