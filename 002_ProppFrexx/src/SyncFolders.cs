@@ -146,7 +146,7 @@ namespace ProppFrexx
                     return;
                 }
                 List<FileInfo> fitarget = null;
-                if (chkUpdateSource.Checked)
+                if (chkUpdateSource.Checked || chkSyncDeleted.Checked)
                 {
                     fitarget = xP.Ga.FilesFromDirectory(targetFolder, String.Empty, true, xP.Ga.BaseSettings.ExcludeHiddenFiles, null);
                     worker.ReportProgress(0, String.Format("227 Count target", fitarget.Count));
@@ -188,10 +188,6 @@ namespace ProppFrexx
                     }
                     string sourceFile = fi.FullName;
                     var me = new MediaEntry(sourceFile, fi.Name, TimeSpan.FromSeconds(-1));
-                    if (!me.IsAudioFile && !me.IsEmbeddedPlaylist && chkSyncDeleted.Checked)
-                    {
-                        continue;
-                    }
                     string targetFile = FileInfoToTargetFilename(fi, sourceFolder, targetFolder);
                     if (File.Exists(targetFile))
                     {
@@ -289,7 +285,7 @@ namespace ProppFrexx
                         }
                     }
                 }
-                if (chkUpdateSource.Checked && !worker.CancellationPending)
+                if (fitarget != null && !worker.CancellationPending)
                 {
                     worker.ReportProgress(-1, "233 Sync to source");
                     foreach (FileInfo fi in fitarget)
@@ -312,11 +308,16 @@ namespace ProppFrexx
                         }
                         string targetFile = fi.FullName;
                         var me = new MediaEntry(fi.FullName, fi.Name, TimeSpan.FromSeconds(-1));
-                        if (!me.IsAudioFile && !me.IsEmbeddedPlaylist && chkSyncDeleted.Checked)
+                        string sourceFile = FileInfoToTargetFilename(fi, targetFolder, sourceFolder);
+                        if (chkSyncDeleted.Checked && !File.Exists(sourceFile))
+                        {
+                            File.Delete(targetFile);
+                            continue;
+                        }
+                        if (!chkUpdateSource.Checked)
                         {
                             continue;
                         }
-                        string sourceFile = FileInfoToTargetFilename(fi, targetFolder, sourceFolder);
 
                         if (File.Exists(sourceFile))
                         {

@@ -517,12 +517,12 @@ namespace ProppFrexx.Tests
 			Assert.Equal("One;Morning", File.ReadAllLines(file)[0]);
 		}
 
-		// SyncFolders' decisions: the newer file wins, two-way brings the target's back, "deleted" leaves out what is no
-		// audio, "modified after" leaves out what is older; an audio file takes its sidecar files along.
+		// SyncFolders' decisions: the newer file wins, two-way brings the target's back, "deleted" removes from the target
+		// what the source no longer has, "modified after" leaves out what is older; an audio file takes its sidecar files along.
 		[Theory]
 		[InlineData(false, false, false, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav x.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
 		[InlineData(true, false, false, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav x.wav", "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav x.wav")]
-		[InlineData(false, true, false, "a.wav=new b.wav=new c.wav e.wav e.wav.jpg old.wav x.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
+		[InlineData(false, true, false, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg old.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
 		[InlineData(false, false, true, "a.wav=new b.wav=new c.wav d.txt e.wav e.wav.jpg x.wav", "a.wav=new b.wav=old c.wav d.txt e.wav e.wav.jpg old.wav")]
 		public void SyncDecisions(bool twoWay, bool deleted, bool modifiedAfter, string expectedTarget, string expectedSource)
 		{
