@@ -398,7 +398,7 @@ namespace ProppFrexx
         }
         private string FileInfoToTargetFilename(FileInfo fi, string sourceFolderX, string targetFolderY)
         {
-            return Path.Combine(targetFolderY, fi.FullName.Substring(sourceFolderX.Length + 1));
+            return Path.Combine(targetFolderY, fi.FullName.Substring(sourceFolderX.TrimEnd(Path.DirectorySeparatorChar).Length + 1));
         }
 
         /// <summary>Copy the audio file including all additional sidecar files (e.g. jpg, csv)

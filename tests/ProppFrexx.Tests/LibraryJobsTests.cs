@@ -533,7 +533,9 @@ namespace ProppFrexx.Tests
 			put(src + "/b.wav", "old", now.AddDays(-3)); put(dst + "/b.wav", "new", now.AddHours(-2));
 			put(src + "/c.wav", "", now); put(src + "/e.wav", "", now); put(src + "/old.wav", "", new DateTime(2020, 1, 1)); put(dst + "/x.wav", "", now);
 			File.WriteAllText(src + "/d.txt", ""); File.WriteAllText(src + "/e.wav.jpg", "");
-			using (var sf = new SyncFolders(src, dst))
+			// with "deleted", both folders are given as a drive root is, with a trailing separator
+			string end = deleted ? Path.DirectorySeparatorChar.ToString() : "";
+			using (var sf = new SyncFolders(src + end, dst + end))
 			{
 				((CheckBox)F(sf, "chkUpdateSource")).Checked = twoWay;
 				((CheckBox)F(sf, "chkSyncDeleted")).Checked = deleted;
