@@ -242,16 +242,6 @@ namespace ProppFrexx
 								.Trim();
 							Int32 ph = artist.IndexOf("_");
 							if (ph > 1) { artist = artist.Substring(0, ph).Trim(); }
-							else
-								{
-								ph = artist.IndexOf("ae");
-								if (ph > 1) { artist = artist.Substring(0, ph).Trim(); }
-								else
-									{
-									ph = artist.IndexOf("Ae");
-									if (ph > 1) { artist = artist.Substring(0, ph).Trim(); }
-									}
-								}
 
 							if (artist.ToLower() == "unknown" || String.IsNullOrWhiteSpace(artist))
 								{ artist = "!_Unknown-Artist"; }
@@ -401,7 +391,7 @@ namespace ProppFrexx
 								if (gRemotecore.EnumerateFilesByDirectoryFlat(foundDirName, "*", true, gRemotecore.Settings.ExcludeHiddenFiles, MediaEntry._audioExts.Keys).Count > 0)
 									continue;
 
-								Directory.Delete(foundDirName, true);
+								Directory.Delete(foundDirName, doItForce);
 								}
 							catch
 								{

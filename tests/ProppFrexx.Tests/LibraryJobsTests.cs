@@ -636,18 +636,23 @@ namespace ProppFrexx.Tests
 		{
 			string src = Path.Combine(dir, "sort"), dst = src + "_t";
 			Directory.CreateDirectory(src); Directory.CreateDirectory(dst);
-			File.Copy(M("t1.wav"), Path.Combine(src, "a.wav")); File.Copy(M("t2.wav"), Path.Combine(src, "b.wav")); File.Copy(M("t3.wav"), Path.Combine(src, "c.wav"));
+			File.Copy(M("t1.wav"), Path.Combine(src, "a.wav")); File.Copy(M("t2.wav"), Path.Combine(src, "b.wav")); File.Copy(M("t3.wav"), Path.Combine(src, "c.wav")); File.Copy(M("t2.wav"), Path.Combine(src, "d.wav"));
 			Action<string, string, string> tag = (n, artist, title) => { using (var t = TagLib.File.Create(Path.Combine(src, n))) { t.Tag.Performers = new[] { artist }; t.Tag.Title = title; t.Save(); } };
-			tag("a.wav", "the band", "Song (Radio Mix)"); tag("c.wav", "Müller ", "12 Intro");
+			tag("a.wav", "the band", "Song (Radio Mix)"); tag("c.wav", "Müller ", "12 Intro"); tag("d.wav", "Michael", "Four");
 			var timer = new Timer { Interval = 200 };
 			timer.Tick += (s, e) => { foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) if (f.GetType().Name == "MessageBoxForm") f.Close(); };
 			timer.Start();
 			typeof(ProppFrexx_Tagger).GetMethod("SortIntoDirectories", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(G.MainForm, new object[] { src, dst, true, false });
+			// moving, with "also delete dependent files" answered No: the emptied folder keeps its other files
+			string moved = Path.Combine(dir, "sortmove", "Sub");
+			Directory.CreateDirectory(moved); File.Copy(M("t2.wav"), Path.Combine(moved, "b.wav")); File.WriteAllText(Path.Combine(moved, "notes.txt"), "");
+			typeof(ProppFrexx_Tagger).GetMethod("SortIntoDirectories", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(G.MainForm, new object[] { Path.GetDirectoryName(moved), dst + "2", false, false });
+			Assert.Equal(new[] { "notes.txt" }, Directory.GetFiles(moved).Select(Path.GetFileName));
 			timer.Stop();
 			// the test files are 8 kHz: below 31 kHz they go into the compat player folders
-			Assert.Equal(new[] { "Band (The)/Song #Radio Mix$.wav", "Beta/Two.wav", "Mueller/Intro.wav" }.Select(f => "!_old Compat Player +_" + f),
+			Assert.Equal(new[] { "Band (The)/Song #Radio Mix$.wav", "Beta/Two.wav", "Michael/Four.wav", "Mueller/Intro.wav" }.Select(f => "!_old Compat Player +_" + f),
 				Directory.GetFiles(dst, "*.wav", SearchOption.AllDirectories).Select(f => f.Substring(dst.Length + 1)).OrderBy(f => f, StringComparer.Ordinal));
-			Assert.Equal(3, Directory.GetFiles(src).Length);
+			Assert.Equal(4, Directory.GetFiles(src).Length);
 			tag("b.wav", "Beta", "07 Seven");
 			typeof(ProppFrexx_Tagger).GetMethod("CleaningDirectories", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(G.MainForm, new object[] { src });
 			Assert.Equal("Seven", TagLib.File.Create(Path.Combine(src, "b.wav")).Tag.Title);
