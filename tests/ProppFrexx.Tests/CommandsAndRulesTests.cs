@@ -258,6 +258,8 @@ namespace ProppFrexx.Tests
 			Assert.Equal("The Testers - Night Song on Radio X", CommandDispatcher.ReplaceParameter("%AB2036 - %AB2035 on %PF_J9B_STATION%", entry));
 			Assert.Equal("Night Song.wav|", CommandDispatcher.ReplaceParameter("%AB2028%|%QQ9999", entry));
 			Assert.Equal("no macros", CommandDispatcher.ReplaceParameter("no macros", entry));
+			// with a regex match as the data, its groups fill the group and divisor placeholders
+			Assert.Equal("b-2", global::xP.Glob.ExpandPlaceholders("%C9A86F[1]%9BC1A8-%9EA836[2].5%E232E8", System.Text.RegularExpressions.Regex.Match("b 1", @"(\w) (\d)")));
 		}
 	}
 }

@@ -1179,6 +1179,9 @@ namespace xP {
 
         static public string ExpandPlaceholders(string format, object a, bool b = false) {
             format = Environment.ExpandEnvironmentVariables(format);
+            if (a is System.Text.RegularExpressions.Match) {
+                ApplyRegexPlaceholders(ref format, (System.Text.RegularExpressions.Match)a);
+            }
             if (!ContainsPlaceholder(format)) {
                 return format;
             }
