@@ -373,7 +373,8 @@ namespace ProppFrexx.Tests
 			Assert.True(lib.CheckSongHistory(t[2]));
 		}
 
-		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start; Remove removes.
+		// MediaLibsDialog: libraries dropped on its list are added and written to the .mlb profile, read back at start; a reload keeps
+		// the song history unless the library clears it at reload; Remove removes.
 		[Fact]
 		public void ConfiguredLibrariesDialogAndProfile()
 		{
@@ -401,7 +402,11 @@ namespace ProppFrexx.Tests
 				G.LoadLibraries(true);
 				Assert.Equal(3, G.GetLibrary(lf.Media).TrackCount);
 				Assert.Null(G.GetLibrary(P("cfg.pfp")));
-				Assert.True(G.ReloadLibrary(G.GetLibrary(lf.Media), true, false, false));
+				var played = G.GetLibrary(lf.Media);
+				played.MaxHistory = 5; played.ClearSongHistoryAtReload = false;
+				played.AddSongHistory(played.GetTrack(0, false));
+				Assert.True(G.ReloadLibrary(played, true, false, false));
+				Assert.Equal(1, G.GetLibrary(lf.Media).SongHistory.Count);
 				G.RemoveLibrary(lf.Media);
 				Assert.Empty(new ProfileConfig(P("libs.mlb")).GetEntryNames("entries"));
 			}

@@ -670,6 +670,9 @@ namespace xP {
                 yop.Sorted = yod.Sorted;
                 yop.Name = yod.Name;
                 yop.Category = yod.Category;
+                if (!yod.ClearSongHistoryAtReload) {
+                    yop.MergeSongHistory(yod);
+                }
 
                 if (yop.Load(yod.InnerPlaylistName, null) == true) {
                     lock (Glob.Libraries) {
